@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPopupItem : MonoBehaviour {
+
+	public Text label;
+	public Toggle toggle;
+	public int index;
+
+}

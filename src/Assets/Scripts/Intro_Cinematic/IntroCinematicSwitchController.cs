@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class IntroCinematicSwitchController : MonoBehaviour
+{
+	public GameObject skipButton;
+}

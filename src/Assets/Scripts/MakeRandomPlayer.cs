@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MakeRandomPlayer : MonoBehaviour
+{
+	public MakeRandomPlayer()
+	{
+	}
+}

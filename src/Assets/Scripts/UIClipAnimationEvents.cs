@@ -1,0 +1,7 @@
+using UnityEngine;
+using Lean.Touch;
+using OpenCVForUnity;
+
+public class UIClipAnimationEvents : MonoBehaviour {
+
+}

@@ -1,0 +1,8 @@
+public abstract class Maching
+{
+	protected Maching()
+	{
+	}
+
+	public abstract bool Matches(CookedOrderData cooked, OrderData ordered);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimationEventListener : MonoBehaviour
+{
+	public void Disable()
+	{
+		base.gameObject.SetActive(false);
+	}
+}

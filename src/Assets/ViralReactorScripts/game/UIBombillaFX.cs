@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIBombillaFX : MonoBehaviour
+{
+    public void OnFinishAnim()
+    {
+        this.gameObject.SetActive(false);
+    }
+}

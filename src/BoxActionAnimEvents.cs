@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Security.Cryptography;
+using UnityEngine.UI;
+using GameVanilla.Core;
+using DAO;
+using Popups;
+using YoutubersEnums;
+
+
+public class BoxActionAnimEvents : MonoBehaviour
+{
+
+	public void EventOutEnd()
+	{
+		GetComponentInParent<UIGameBoxAction>().Disable();
+	}
+}

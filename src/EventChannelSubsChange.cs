@@ -1,0 +1,10 @@
+public class EventChannelSubsChange : EventMessagingManager.GameEvent
+{
+    public long deltaSubs;
+
+    public EventChannelSubsChange(long _deltaSubs)
+    {
+        deltaSubs = _deltaSubs;
+    }
+
+}

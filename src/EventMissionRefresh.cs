@@ -1,0 +1,19 @@
+public class EventMissionRefresh : EventMessagingManager.GameEvent
+{
+	public bool weekrefresh;
+
+	public EventMissionRefresh(bool _weekrefresh)
+	{
+		weekrefresh = _weekrefresh;
+	}
+}
+
+public class EventMissionFail : EventMessagingManager.GameEvent
+{
+	public long mission_id;
+
+	public EventMissionFail(long _mission_id)
+	{
+		mission_id = _mission_id;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class MenuFletxaFollowCursor : MonoBehaviour {
+
+public RectTransform rectTransform;
+
+}

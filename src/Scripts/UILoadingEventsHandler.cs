@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UILoadingEventsHandler : MonoBehaviour {
+	public UILoading loading;
+
+	public void EventAnimationLogoFinish(){
+		if (loading.callback != null) {
+			loading.callback ();
+		}
+	}
+}

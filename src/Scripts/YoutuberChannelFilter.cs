@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class YoutuberChannelFilter {
+
+	public YoutuberController[] FilterData(YoutuberController[] input, UIPopupItem[] selected){
+		Debug.LogError ("FALTA IMPLEMENTAR YoutuberChannelFilter.FilterData()");
+		return input;
+	}
+
+}
