@@ -5,9 +5,7 @@ using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using UnityEngine.UI;
-using GameVanilla.Core;
 using DAO;
-using Popups;
 using YoutubersEnums;
 
 

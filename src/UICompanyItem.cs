@@ -1,10 +1,7 @@
-using Framework;
 using DAO;
-using Popups;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameVanilla.Core;
 
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RAIN.Core;
-using RAIN.Action;
-using RAIN.Navigation.Graph;
 using UnityEngine.AI;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DAO;
-using Facebook.MiniJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using ParticleEffect;
-using ModifierDAO;
 
 public class Missions {
 

@@ -1,11 +1,9 @@
 using System;
 using System.Text;
 using DAO;
-using Characters;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Quests;
 
 public class UICardBox : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {

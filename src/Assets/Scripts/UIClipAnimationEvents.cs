@@ -1,6 +1,4 @@
 using UnityEngine;
-using Lean.Touch;
-using OpenCVForUnity;
 
 public class UIClipAnimationEvents : MonoBehaviour {
 

@@ -1,8 +1,6 @@
 using DAO;
-using Characters;
 using UnityEngine;
 using UnityEngine.UI;
-using Lean.Touch;
 using UnityEngine.EventSystems;
 
 public class UIClipBox : MonoBehaviour {

@@ -1,4 +1,3 @@
-using Drasavo.Narrativa;
 using DAO;
 using System;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System;
 using DAO;
-using Characters;
 using UnityEngine;
 using UnityEngine.UI;
-using Lean.Touch;
 using UnityEngine.EventSystems;
 
 public class UISituationBox : MonoBehaviour {

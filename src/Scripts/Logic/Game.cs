@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using DAO;
-using FullSerializer;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

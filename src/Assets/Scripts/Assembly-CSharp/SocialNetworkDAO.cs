@@ -1,6 +1,4 @@
 using DAO;
-using DG.Tweening;
-using Shader_Engine;
 using System;
 using System.Collections.Generic;
 using System.Linq;

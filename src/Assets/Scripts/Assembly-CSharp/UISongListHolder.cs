@@ -1,5 +1,4 @@
 using DAO;
-using SimpleSQL;
 using UnityEngine;
 using UnityEngine.UI;
 

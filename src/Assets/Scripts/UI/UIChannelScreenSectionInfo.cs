@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DAO;
 using System.Linq;
-using SimpleSQL;
-using Rewired;
 
 public class UIChannelScreenSectionInfo : UIChannelScreenSection 
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using DAO;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using SimpleSQL;
 
 public class UIChannelScreenSectionRanking : UIChannelScreenSection 
 {

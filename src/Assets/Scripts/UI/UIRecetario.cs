@@ -3,10 +3,6 @@ using UnityEngine;
 using DAO;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using YoutubeConnection.Data;
-using Twitter.Data;
-using Twitter.Presentation;
-using Controller;
 
 public class UIRecetario : UIGenericScreen
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DAO;
-using DG.Tweening;
-using I2.Loc;
 using UnityEngine;
 using YoutubersEnums;
 using Random = UnityEngine.Random;

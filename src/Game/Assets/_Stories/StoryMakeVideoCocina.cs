@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EventMessaging;
 using DAO;
 using System;
 using Loader = GameLoader.Loader;

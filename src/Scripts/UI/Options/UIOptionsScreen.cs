@@ -1,6 +1,4 @@
 using System;
-using Context;
-using Modding;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using SimpleJSON;
 using System;
 ///<summary>
 ///Auto generated class for entity: boost.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using DAO;
-using MyPersistence;
 
 public class NetworkDAO
 {

@@ -2,10 +2,6 @@ using UnityEngine;
 using DAO;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using YoutubeConnection.Data;
-using YoutubeConnection.DataPart;
-using Twitter.Data;
-using Twitter.Presentation;
 
 public class UIRecetarioItem : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DAO;
 using DAO.DAOExcel;
-using ParticleEffect;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif

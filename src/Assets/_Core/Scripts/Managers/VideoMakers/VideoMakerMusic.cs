@@ -2,7 +2,6 @@ using DAO;
 using UnityEngine;
 using DAO.DAOExcel;
 using System.Linq;
-using Tacticsoft;
 using UnityEngine.UI;
 
 public sealed class VideoMakerMusic : VideoMaker

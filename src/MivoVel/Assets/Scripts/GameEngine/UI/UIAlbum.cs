@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using Input;
 
 public class UIAlbum : UIGenericScreen {
 

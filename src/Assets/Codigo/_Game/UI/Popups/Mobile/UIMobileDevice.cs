@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DAO;
 using YoutubersEnums;
-using YoutubeDAO;
-using Stateful.PartyStates;
-using CustomizerData;
 
 public class UIMobileDevice : UIGenericScreen {
 

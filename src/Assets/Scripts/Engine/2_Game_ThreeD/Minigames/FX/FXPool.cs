@@ -1,5 +1,4 @@
 using UnityEngine;
-using RoboRyanTron.SearchableEnum;
 using System.Collections.Generic;
 using DAO;
 using System.Collections;

@@ -1,4 +1,3 @@
-using Blaze;
 using DAO;
 using System;
 using System.Collections;

@@ -1,6 +1,4 @@
 using DAO;
-using DG.DemiLib;
-using m2d;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -9,7 +7,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
-using Com.Ootii.Cameras;
 using System.Linq;
 
 public class Photocall : PlaceEvent

@@ -1,11 +1,9 @@
 using DAO;
-using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
-using UnityStandardAssets.Characters.ThirdPerson;
 
 public class Place : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using DAO;
-using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
