@@ -271,21 +271,27 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
+            bool received = false;
             foreach (Component c in components.ToArray())
             {
-                if (c is MonoBehaviour)
+                if (c is MonoBehaviour && PlayerLoop.Has(c, methodName))
                 {
-                    PlayerLoop.CallByName(c, methodName, value);
+                    received = true;
+                    PlayerLoop.Call(c, methodName, value);
                 }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
 
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            SendMessage(methodName, value, options);
+            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
             foreach (Transform child in transform.children.ToArray())
             {
-                child.gameObject.BroadcastMessage(methodName, value, options);
+                child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -92,6 +92,11 @@ namespace UnityEngine
             PlayerLoop.QueueDestroy(obj, t);
         }
 
+        public static void DestroyObject(Object obj, float t = 0f)
+        {
+            Destroy(obj, t);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             PlayerLoop.DestroyNow(obj);

@@ -258,6 +258,11 @@ namespace UnityEngine
             return found;
         }
 
+        internal static bool Has(Component c, string methodName)
+        {
+            return Find(c.GetType(), methodName) != null;
+        }
+
         internal static object CallByName(Component c, string methodName, object value)
         {
             if (Find(c.GetType(), methodName) == null)

@@ -77,6 +77,16 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
+        public Matrix4x4 localToWorldMatrix
+        {
+            get { return Matrix4x4.TRS(position, rotation, lossyScale); }
+        }
+
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get { return localToWorldMatrix.inverse; }
+        }
+
         public void SetParent(Transform p)
         {
             SetParent(p, true);

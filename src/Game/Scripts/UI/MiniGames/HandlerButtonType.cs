@@ -1,0 +1,8 @@
+public enum HandlerButtonType
+{
+	HBT_Z,
+	HBT_DOWN,
+	HBT_LEFT,
+	HBT_RIGHT,
+	HBT_FIRE
+}

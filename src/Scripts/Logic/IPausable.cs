@@ -1,0 +1,6 @@
+public interface IPausable
+{
+    void OnPause();
+
+    void OnResum();
+}
