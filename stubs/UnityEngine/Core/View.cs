@@ -478,7 +478,7 @@ namespace UnityEngine
             {
                 return MakeCollection(type, ElementType(type), new List<object>());
             }
-            if (type.IsSerializable && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+            if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 return Activator.CreateInstance(type);
             }
@@ -527,7 +527,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsStatic)
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsStatic)
             {
                 return false;
             }
