@@ -714,7 +714,7 @@ public class Engine
     {
         Debug.Log("InitEngine");
 
-        DAO.Game_balance vv = DAO.DAOExcel.Game_balance;
+        var vv = DAO.DAOExcel.Game_balance;
         seconds_per_day_default = vv.time_seconds_per_day_default.Value;
         seconds_per_day_cine_actes = vv.time_seconds_per_day_cine_actes.Value;
         seconds_per_day_waiting_for_pc = vv.time_seconds_per_day_waiting_for_pc.Value;

@@ -260,23 +260,23 @@ public class UIMobileAgendaBox : MonoBehaviour
 		string E = string.Empty;
 		if (entry.Type == (int)YoutubersEnums.AgendaDAORowType.release_game)
 		{
-			Gaming_game g = DAO.GamingGameLibraryDAO.GetGameForID(Utils.GetFromJson<int>(entry.Extra_data));
+			Gaming_game g = GamingGameLibraryDAO.GetGameForID(Utils.GetFromJson<int>(entry.Extra_data));
 			if (g != null)
 				E = LocaleManager.getLiteral(entry.Literal, "game", g.Name);
 		}
 		else if (entry.Type == (int)YoutubersEnums.AgendaDAORowType.release_platform)
 		{
-			Gaming_platform g = DAO.GamingPlatformDAO.GetPlatformById(Utils.GetFromJson<int>(entry.Extra_data));
+			Gaming_platform g = GamingPlatformDAO.GetPlatformById(Utils.GetFromJson<int>(entry.Extra_data));
 			if (g != null)
 				E = LocaleManager.getLiteral(entry.Literal, "console", GamingGameLibraryDAO.getConsoleFullName(g.Name));
 		}
 		else if (entry.Type == (int)YoutubersEnums.AgendaDAORowType.evento)
 		{
-			eventData = DAO.EventDAO.GetEvent(int.Parse(entry.Extra_data));
+			eventData = EventDAO.GetEvent(int.Parse(entry.Extra_data));
 			if (eventData != null)
 			{
-				concertData = DAO.ConcertDAO.GetConcertById(eventData.Param1);
-				desafioData = DAO.DesafioDAO.GetDesafioById(eventData.Param1);
+				concertData = ConcertDAO.GetConcertById(eventData.Param1);
+				desafioData = DesafioDAO.GetDesafioById(eventData.Param1);
 			}
 			E = LocaleManager.getLiteral(entry.Literal);
 		}
@@ -345,7 +345,7 @@ public class UIMobileAgendaBox : MonoBehaviour
 					}
 					else if (extra_delivery[0] == "song")
 					{
-						Music_song g_delivery = DAO.MusicLibraryDAO.GetSongForID(ID_Delivery);
+						Music_song g_delivery = MusicLibraryDAO.GetSongForID(ID_Delivery);
 						if (g_delivery == null)
 							second_line_message.text = string.Empty;
 						else
@@ -353,7 +353,7 @@ public class UIMobileAgendaBox : MonoBehaviour
 					}
 					else if (extra_delivery[0] == "instrument")
 					{
-						Instrument_data i_delivery = DAO.InstrumentDAO.GetInstrument(ID_Delivery);
+						Instrument_data i_delivery = InstrumentDAO.GetInstrument(ID_Delivery);
 						if (i_delivery == null)
 							second_line_message.text = string.Empty;
 						else
@@ -380,7 +380,7 @@ public class UIMobileAgendaBox : MonoBehaviour
 				break;
 			case YoutubersEnums.AgendaDAORowType.exam:
 				backgroundImage.color = ExamColor;
-				int amount = (int)DAO.ExamDAO.GetMark(ExamDAO.GetNext(), true);
+				int amount = (int)ExamDAO.GetMark(ExamDAO.GetNext(), true);
 				float x = (float)amount / 10;
 				float a_x = x - 0.1f;
 				float a_b = x + 0.1f;
@@ -875,11 +875,11 @@ public class UIMobileAgendaBox : MonoBehaviour
 				Event_data evRef2 = EventDAO.GetEventData((int)eventReference.Id_event);
 				if ((EventDAO.EType)evRef2.Type == EventDAO.EType.Cine)
 				{
-					DAO.Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Cine);
+					Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Cine);
 				}
 				else if ((EventDAO.EType)evRef2.Type == EventDAO.EType.Fiesta)
 				{
-					DAO.Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Fiesta);
+					Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Fiesta);
 				}
 
 				if (Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.ComprarEvento))

@@ -172,7 +172,7 @@ public class UIMyInfoColabPopup : MonoBehaviour
             }
         });
 
-        channeltype.sprite = DAO.ChannelDAO.GetChannelTypeSprite(Engine.GetChannelType());
+        channeltype.sprite = ChannelDAO.GetChannelTypeSprite(Engine.GetChannelType());
         colabRelationfillImage.fillAmount = friendData.Level / FriendData.GetNextLevel(friendData);
         colabRelationNumber.text = LocaleManager.formatNumber(colabRelationfillImage.fillAmount * 100);
         maxWeekVideosText.text = LocaleManager.getLiteral("_manage_collab_performance_desc", "VideosCapPerWeek", performance.Videos_week.ToString());

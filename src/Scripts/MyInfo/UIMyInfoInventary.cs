@@ -14,7 +14,7 @@ public class UIMyInfoInventary : MonoBehaviour
     /// </summary>
     public void SetInventary(YoutuberController youtuber)
     {
-        List<DAO.Gaming_platforms_owned> owned = GamingPlatformDAO.GetPlatformsOwned(DAO.StoreDAO.PuchaseState.Purchased);
+        List<DAO.Gaming_platforms_owned> owned = GamingPlatformDAO.GetPlatformsOwned(StoreDAO.PuchaseState.Purchased);
         List<DAO.Gaming_platform> platforms = GamingPlatformDAO.GetAllPlatforms();
 
         Sprite sprite = null;

@@ -1,5 +1,5 @@
 using DAO;
-using DAO.DAOExcel;
+using static DAO.DAOExcel;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

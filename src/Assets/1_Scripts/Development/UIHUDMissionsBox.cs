@@ -346,7 +346,7 @@ public class UIHUDMissionsBox : MonoBehaviour {
 		else if (data.narrativaObjective == Narrativa.EObjetivo.Casa3NuevoPC_10videos) {
             int videos_cases3 = 0;
             // Criterio de videos ciclo 3
-            DAO.Channel channel = DAO.ChannelDAO.getChannel();
+            DAO.Channel channel = ChannelDAO.getChannel();
             if (channel != null)
             {
                 int paso_criterio_ciclo3 = 19;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using DAO.DAOExcel;
+using static DAO.DAOExcel;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif
@@ -661,7 +661,7 @@ public static class MissionDAO {
             return ret;
         }
 
-        if(Engine.GetChannelType() == DAOExcel.ChannelDAO.ChannelType.Cocina && _last == null)
+        if(Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina && _last == null)
         {
             return channelMissions.Find(mission => mission.Objective == MIS_UPLOAD_ADVICE);
         }

@@ -1,6 +1,6 @@
 using DAO;
 using UnityEngine;
-using DAO.DAOExcel;
+using static DAO.DAOExcel;
 using System.Linq;
 using UnityEngine.UI;
 
@@ -64,13 +64,13 @@ public sealed class VideoMakerMusic : VideoMaker
             {
                 data.Copyright = 5;
                 
-                if (DAO.ChannelDAO.num_strikes < 3 && data.Strike == 0)
+                if (ChannelDAO.num_strikes < 3 && data.Strike == 0)
                 {
-                    DAO.ChannelDAO.num_strikes++;
+                    ChannelDAO.num_strikes++;
 
                     var not = new UINotification.Data(UINotification.EType.VIDEO_STRIKE);
                     not.title = LocaleManager.getLiteral("_notification_strike_title");
-                    not.des = LocaleManager.getLiteral("_notification_strike_desc", "strike_value", DAO.ChannelDAO.num_strikes.ToString());
+                    not.des = LocaleManager.getLiteral("_notification_strike_desc", "strike_value", ChannelDAO.num_strikes.ToString());
                     not.color = UINotification.eventcolor.red;
                     not.resting = 0f;
                     not.waitTime = 0f;
@@ -589,15 +589,15 @@ public sealed class VideoMakerMusic : VideoMaker
                     //Copyright STRIKE WARNING FINALIZADO.
                     int royalty_views = (int)MusicLibraryDAO.getRoyaltyData((int)my_song_owned.Id_royalty).Views;
                     float porcentaje = Mathf.Abs((float)my_song_owned.Remaining_views / (float)royalty_views);
-                    if (DAO.ChannelDAO.num_strikes < 3)
+                    if (ChannelDAO.num_strikes < 3)
                     {
                         if (data.Strike <= 1)
                         {
-                            DAO.ChannelDAO.num_strikes++;
+                            ChannelDAO.num_strikes++;
 
                             var not = new UINotification.Data(UINotification.EType.VIDEO_STRIKE);
                             not.title = LocaleManager.getLiteral("_notification_strike_title");
-                            not.des = LocaleManager.getLiteral("_notification_strike_desc", "strike_value", DAO.ChannelDAO.num_strikes.ToString());
+                            not.des = LocaleManager.getLiteral("_notification_strike_desc", "strike_value", ChannelDAO.num_strikes.ToString());
                             not.color = UINotification.eventcolor.red;
                             not.resting = 0f;
                             not.waitTime = 0f;

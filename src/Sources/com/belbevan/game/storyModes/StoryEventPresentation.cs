@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DAO;
-using DAO.DAOExcel;
+using static DAO.DAOExcel;
 using UnityEngine;
 
 public class StoryEventPresentation : Story

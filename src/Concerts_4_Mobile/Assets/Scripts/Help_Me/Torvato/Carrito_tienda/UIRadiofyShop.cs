@@ -142,7 +142,7 @@ public class UIRadiofyShop : UIGenericShop
     {
         if (GamepadGUIController.instance != null)
         {
-            subscribedRadios = DAO.RadioDAO.getSubscribedRadios();
+            subscribedRadios = RadioDAO.getSubscribedRadios();
 
             if (subscribedRadios.Count > 0)
             {
