@@ -64,7 +64,7 @@ public class GamingGameLibraryDAO
             {
                 _generes = new Gaming_genres();
                 _generes.FillData(
-                    delegate (Gaming_genre o) { return o.Channel_type == (long)Channel.ChannelType.Gaming; });
+                    delegate (Gaming_genre o) { return o.Channel_type == (long)ChannelDAO.ChannelType.Gaming; });
             }
             return _generes;
         }
@@ -86,7 +86,7 @@ public class GamingGameLibraryDAO
             {
                 _generationNames = new Gaming_name_generations();
                 _generationNames.FillData(
-                    delegate (Gaming_name_generation o) { return o.Channel_type == (long)Channel.ChannelType.Gaming; });
+                    delegate (Gaming_name_generation o) { return o.Channel_type == (long)ChannelDAO.ChannelType.Gaming; });
             }
             return _generationNames;
         }

@@ -584,7 +584,7 @@ public class UIMobileAgendaBox : MonoBehaviour
 				second_line_message.text = LocaleManager.getLiteral("_in_progress");
 
 				Storys stoy = new Storys();
-				stoy.FillData(delegate (Story o)
+				stoy.FillData(delegate (DAO.Story o)
 				{
 					return o.Id.ToString() == ag.Extra_data;
 				}
@@ -592,7 +592,7 @@ public class UIMobileAgendaBox : MonoBehaviour
 					);
 				if (stoy != null && stoy.Count > 0)
 				{
-					Story mission = stoy[0];
+					DAO.Story mission = stoy[0];
 					if (mission.Complete == 1)
 						second_line_message.text = LocaleManager.getLiteral("_completed");
 				}

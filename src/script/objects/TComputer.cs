@@ -63,7 +63,7 @@ public class TComputer : TGenericConsole
 
 	void Game_eventLoadingCompleted()
 	{
-		UISpawner.RemoveMenu();
+		UISpawner.RemoveMenu(-1);
 	}
 
 	public override CameraWebCamRealtimeRT GetCameraWebcamController()
@@ -265,7 +265,7 @@ public class TComputer : TGenericConsole
 			YoutuberController yt = Engine.Get().GetSelectedYoutuber();
 
 			VideoMaker workingVideo = Engine.Get().GetCurrentWorkingVideo(yt.data.Id);
-			bool selectedVideoInThisPc = yt.data.Id == Engine.Get().youtuber.GetID() && workingVideo != null && workingVideo.status <= VideoMaker.Status.Mounting;
+			bool selectedVideoInThisPc = yt.data.Id == Engine.Get().youtuber.GetID() && workingVideo != null && workingVideo.status <= VideoMaker.EState.Editing;
 			if (!selectedVideoInThisPc) //Solo mostramos crear un nuevo vídeo si no hay ningún vídeo en curso en ordenador
 			{
 				if (ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming) != null && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))

@@ -81,6 +81,16 @@ namespace UnityEngine
             return a < b ? a : b;
         }
 
+        public static float Min(params float[] values)
+        {
+            float min = values.Length > 0 ? values[0] : 0f;
+            foreach (float v in values)
+            {
+                min = v < min ? v : min;
+            }
+            return min;
+        }
+
         public static float Max(float a, float b)
         {
             return a > b ? a : b;

@@ -687,7 +687,7 @@ public class TPlayer : TActionObject
 
 
                 bool enabled = true;
-                if (crosseds[kkk].Action == (int)FriendData.EFriendActions.AskCan && Game.instance.GetEngine().Money < 2)
+                if (crosseds[kkk].Action == (int)FriendData.EFriendActions.Gift && Game.instance.GetEngine().Money < 2)
                     enabled = false;
 
                 if (items.Find(it => it.original_order == (int)crosseds[kkk].Action) == null)

@@ -4,15 +4,12 @@ using UnityEngine;
 
 namespace DAO
 {
-    // A table of balance values, read from Resources/Data/<Table>.csv (Name,Value a line) into the fields named alike.
+    // A table of balance values, read from Resources/Data/<Table>.csv (Name,Value a line, whole numbers) into the
+    // fields named alike; a value the file lacks stays null.
     public abstract class Balance_table
     {
         protected Balance_table(string table)
         {
-            foreach (FieldInfo field in GetType().GetFields())
-            {
-                field.SetValue(this, new Balance_value());
-            }
             TextAsset data = Resources.Load<TextAsset>("Data/" + table);
             if (data == null)
             {
@@ -22,17 +19,12 @@ namespace DAO
             {
                 string[] cells = line.Trim().Split(',');
                 FieldInfo field = cells.Length > 1 ? GetType().GetField(cells[0]) : null;
-                float value;
-                if (field != null && float.TryParse(cells[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                long value;
+                if (field != null && long.TryParse(cells[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
                 {
-                    ((Balance_value)field.GetValue(this)).Value = value;
+                    field.SetValue(this, value);
                 }
             }
         }
-    }
-
-    public class Balance_value
-    {
-        public float Value;
     }
 }

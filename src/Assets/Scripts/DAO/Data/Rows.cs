@@ -6,6 +6,11 @@ namespace DAO
     // The rows of a table that a query selects: where, in order, at most limit of them, or picked at random.
     public class Rows<T> : List<T> where T : Row, new()
     {
+        public void GetAll()
+        {
+            FillData();
+        }
+
         public void FillData(Predicate<T> where = null, Comparison<T> order = null, int limit = -1, bool random = false)
         {
             Clear();

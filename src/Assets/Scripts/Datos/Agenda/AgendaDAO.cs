@@ -73,7 +73,7 @@ public class AgendaDAO
                 }
                 YoutubersEnums.AgendaDAORowType type = (YoutubersEnums.AgendaDAORowType)currRow.Type;
 
-                if (type == YoutubersEnums.AgendaDAORowType.release_platform && Engine.GetChannelType() == YoutubersEnums.ChannelType.Three_d)
+                if (type == YoutubersEnums.AgendaDAORowType.release_platform && (int)Engine.GetChannelType() == (int)YoutubersEnums.ChannelType.Three_d)
                 {
                     Gaming_platform plat = GamingPlatformDAO.GetPlatformById(int.Parse(currRow.Extra_data));
                     if (plat != null)

@@ -166,7 +166,7 @@ public static class MissionDAO {
 
         foreach (Mission mission in activeMissions) {
 
-            m_data = Mission_data.getByid(mission.Id_mission);
+            m_data = DAOExcel.Mission_data.getByid(mission.Id_mission);
             if ((int)m_data.Type == (int)type) {
                 return mission;
             }
@@ -299,7 +299,7 @@ public static class MissionDAO {
             return false;
         }
 
-        Mission_data mdata = Mission_data.getByid(mission.Id_mission);
+        Mission_data mdata = DAOExcel.Mission_data.getByid(mission.Id_mission);
         int milestone = (int)mission.Milestone;
         if (milestone == 0) {
             milestone = (int)mdata.Value_min;
@@ -335,7 +335,7 @@ public static class MissionDAO {
         activeMissionsDatas = new Mission_datas();
         if (activeMissions != null) {
             foreach (Mission mission in activeMissions) {
-                Mission_data mdata = Mission_data.getByid(mission.Id_mission);
+                Mission_data mdata = DAOExcel.Mission_data.getByid(mission.Id_mission);
                 activeMissionsDatas.Add(mdata);
             }
         }
@@ -358,7 +358,7 @@ public static class MissionDAO {
         completeMissionsDatas = new Mission_datas();
         if (completeMissions != null) {
             foreach (Mission mission in completeMissions) {
-                Mission_data mdata = Mission_data.getByid(mission.Id_mission);
+                Mission_data mdata = DAOExcel.Mission_data.getByid(mission.Id_mission);
                 completeMissionsDatas.Add(mdata);
             }
         }
@@ -390,7 +390,7 @@ public static class MissionDAO {
     public static void SetProgress(int idMission, int progress) {
 
         Mission mission = Mission.getByid(idMission);
-        Mission_data m_data = Mission_data.getByid(mission.Id_mission);
+        Mission_data m_data = DAOExcel.Mission_data.getByid(mission.Id_mission);
 
         mission.Progress += progress;
 
@@ -418,7 +418,7 @@ public static class MissionDAO {
 
     public static void SetExtraProgress(int idMission, int progress) {
         Mission mission = Mission.getByid(idMission);
-        Mission_data m_data = Mission_data.getByid(mission.Id_mission);
+        Mission_data m_data = DAOExcel.Mission_data.getByid(mission.Id_mission);
 
         if (m_data.Incremental == 1) {
             mission.Progress_extra += progress;
@@ -443,7 +443,7 @@ public static class MissionDAO {
 
     public static bool CheckIfCompleted(int id) {
         Mission mission = Mission.getByid(id);
-        Mission_data m_data = Mission_data.getByid(mission.Id_mission);
+        Mission_data m_data = DAOExcel.Mission_data.getByid(mission.Id_mission);
 
         int milestone = (int)mission.Milestone;
         if (milestone == 0) milestone = (int)m_data.Value_min;

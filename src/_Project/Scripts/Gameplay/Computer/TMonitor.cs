@@ -59,7 +59,7 @@ public class TMonitor : TComputerPart
         }
     }
 
-    public void ActivateUI(UIType _type, VideoMaker videoMaker)
+    public void ActivateUI(UIType _type, VideoMaker videoMaker = null)
     {
         if(_type == UIType.Editor && editorScreen != null && editorScreen.gameObject.activeSelf)
         {

@@ -953,7 +953,7 @@ public class UIDesafioCocina : UIGenericScreen
         {
             if(desafioPlayers[i].GetID() != Engine.Get().youtuber.GetID())
             {
-                FriendData friend = FriendData.GetByYoutuber(desafioPlayers[i].GetID());
+                DAO.Friend_data friend = FriendData.GetByYoutuber(desafioPlayers[i].GetID());
                 if (friend.Relation != 4)
                 {
                     toClear = true;

@@ -100,16 +100,16 @@ public sealed class VideoMakerMusic : VideoMaker
     {
         if (data.Extra_id > 0)
         {
-            song = Music_song.getByid(data.Extra_id);
+            song = DAOExcel.Music_song.getByid(data.Extra_id);
         }
         if (data.Extra_id2 > 0)
         {
-            instrument = Instrument_data.getByid(data.Extra_id2);
+            instrument = DAOExcel.Instrument_data.getByid(data.Extra_id2);
         }
 
         if (data.Collaborator_extra > 0)
         {
-            instrument2 = Instrument_data.getByid(data.Collaborator_extra);
+            instrument2 = DAOExcel.Instrument_data.getByid(data.Collaborator_extra);
         }
     }
 
@@ -158,7 +158,7 @@ public sealed class VideoMakerMusic : VideoMaker
                 }
                 break;
             case VideoType.OriginalSong:
-                var song_info = Music_song.getByid(id_item);
+                var song_info = DAOExcel.Music_song.getByid(id_item);
                 if (song_info == null) return 0;
                 int num_originals_done = (int)ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoType.OriginalSong);
                 if (video_num_max > num_originals_done)

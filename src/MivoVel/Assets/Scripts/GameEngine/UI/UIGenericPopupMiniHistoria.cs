@@ -109,7 +109,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
         SoundManager.playSound("people_popup_exit");
         base.Out(null);
 
-        Input.InputEventManager.OnOK -= OnButtonExit;
+        InputEventManager.OnOK -= OnButtonExit;
 
         if (animator != null)
         {
@@ -168,7 +168,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
         panelAnswer.SetActive(true);
         panelQuestion.SetActive(false);
 
-        Input.InputEventManager.OnOK += OnButtonExit;
+        InputEventManager.OnOK += OnButtonExit;
         respuesta.text = text;
 
         int index = 0;

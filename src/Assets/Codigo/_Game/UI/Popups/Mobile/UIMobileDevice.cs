@@ -1192,7 +1192,7 @@ public class UIMobileDevice : UIGenericScreen {
     public void ShowSelfie()
     {
 
-        if (Game.instance.player[0].currentAction == EActions.A_NONE)
+        if (Game.instance.player[0].currentAction == EPlayerActions.PA_None)
         {
             Out();
             LoadSelfie();

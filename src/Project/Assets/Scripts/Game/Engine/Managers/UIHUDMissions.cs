@@ -121,7 +121,7 @@ public class UIHUDMissions : MonoBehaviour
 		{
 			missionBoxes[i].Init(this);
 		}
-		Missions activeMissions = MissionDAO.GetActiveMissions();
+		DAO.Missions activeMissions = MissionDAO.GetActiveMissions();
 		List<UIHUDMissionsBox> missionObjectBoxes = missionBoxes.FindAll((UIHUDMissionsBox mb) => mb.type == BoxType.Mission);
 		if (activeMissions.Count > 0)
 		{

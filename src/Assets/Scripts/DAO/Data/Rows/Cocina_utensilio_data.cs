@@ -1,0 +1,13 @@
+namespace DAO
+{
+    public class Cocina_utensilio_data : Row
+    {
+        public long Id_family;
+        public long Id_companyia;
+        public long Tipo_uso;
+    }
+
+    public class Cocina_utensilio_datas : Rows<Cocina_utensilio_data>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace DAO
+{
+    public class Course : Row
+    {
+        public long Type;
+        public long Price;
+        public long Script;
+        public long Interpret;
+        public long Audio;
+        public long Edition;
+        public long Effects;
+    }
+}

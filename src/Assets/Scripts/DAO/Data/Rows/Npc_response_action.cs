@@ -1,0 +1,6 @@
+namespace DAO
+{
+    public class Npc_response_action : Row
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DAO
+{
+    public class Royalty_data : Row
+    {
+        public string Name;
+        public float Price;
+        public long Views;
+    }
+}

@@ -1,0 +1,7 @@
+namespace DAO
+{
+    public class Situation_card : Row
+    {
+        public int Section;
+    }
+}

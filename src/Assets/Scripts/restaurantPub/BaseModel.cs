@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class BaseModel
+{
+    public Transform SpawnPoint;
+}
