@@ -53,7 +53,7 @@ public class UILoading : MonoBehaviour {
 			Destroy (gameObject);
 		}
 
-		if(SeasonCustomizer.GetCurrentSeason() != Season.WINTER){
+		if(SeasonCustomizer.GetCurrentSeason() != SeasonCustomizer.SeasonName.None){
 			int s = (int)SeasonCustomizer.GetCurrentSeason();
 			if(seasonBackgrounds.Length >= s){
 				Sprite[] allSprites = Resources.LoadAll<Sprite>(seasonImages[s - 1]);

@@ -59,7 +59,7 @@ public class PlayerPlayConsoleDuo : BasePlayerState
             return;
         }
 
-        if (order.targetPlayer != null && order.targetPlayer != manager)
+        if (order.order != EOrderActions.OA_CreateVideo && order.targetPlayer != null && order.targetPlayer != manager)
         {
             // The friend joins the youtuber who records
             isPartner = true;

@@ -2465,7 +2465,7 @@ public class Game : MonoBehaviour
 
 
         Cloth_item lpiece;
-        if (aviData.sex == Gender.male)
+        if (aviData.sex == AvatarData.ESex.Male)
         {
             lpiece = ClothDAO.GetCloth(CustomizerDAO.ClothType.legs).Find(c => c.Model == ((long)EModel.leg_2) && (c.Variation == 0) && (c.Color == 0) && c.Sex == 0);
         }

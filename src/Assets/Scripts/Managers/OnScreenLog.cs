@@ -41,11 +41,6 @@ public class OnScreenLog : MonoBehaviour
         }
     }
 
-    public static List<string> GetLines()
-    {
-        return new List<string>(lines);
-    }
-
     private void Refresh()
     {
         if (label != null)

@@ -7,6 +7,7 @@ public class StoreDAO {
 
     }
     public enum PuchaseState {
+        Catalog = 0,
         Preordered = 1,
         Delivering = 2,
         Delivered = 3,
