@@ -4,12 +4,12 @@ using System.Collections.Generic;
 // What the player does at the event he is at: how he is dressed, whom he talks to, the friends he makes.
 public class EventController
 {
-    public DAO.Event currentEvent;
-    public DAO.Youtuber youtuber;
-    public float dresscodeScore;
+    private DAO.Event currentEvent;
+    private DAO.Youtuber youtuber;
+    private float dresscodeScore;
     public Dictionary<int, int> dictTalks;
-    public Dictionary<FriendData.EFriendActions, int> relationActions;
-    public List<int> newFriends;
+    private Dictionary<FriendData.EFriendActions, int> relationActions;
+    private List<int> newFriends;
 
     private bool dresscodeScored;
 

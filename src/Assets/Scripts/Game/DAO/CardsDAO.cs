@@ -253,7 +253,7 @@ public class CardsDAO
         rewardNewCardIfAvailable(id_savegame, level, commission_card_probability, reason + "_" + story);
     }
 
-    public const int commission_card_probability = 40;
+    private const int commission_card_probability = 40;
 
     public static void checkFullCardsAchievement()
     {

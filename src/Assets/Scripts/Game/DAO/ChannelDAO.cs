@@ -38,8 +38,8 @@ public class ChannelDAO
         new Color(0.5f, 0.5f, 0.5f, 0.5f)
     };
 
-    public const float moral_decrease_per_day = 10f;
-    public const float max_moral = 100f;
+    private const float moral_decrease_per_day = 10f;
+    private const float max_moral = 100f;
     private const int audience_segments = 5;
     private const string hint_key = "hint_";
 

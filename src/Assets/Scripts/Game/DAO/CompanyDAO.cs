@@ -45,9 +45,9 @@ public class CompanyDAO
         Socio = 4
     }
 
-    public const long max_affinity = 149;
-    public static long[] affinity_levels = { 0, 25, 60, 100, 149 };
-    public static long[] action_affinity = { 0, 5, 10, 10, 5, -10, -5, -5, 5 };
+    private const long max_affinity = 149;
+    private static long[] affinity_levels = { 0, 25, 60, 100, 149 };
+    private static long[] action_affinity = { 0, 5, 10, 10, 5, -10, -5, -5, 5 };
 
     public static string[] companyActionLiterals = {
         "_company_action_none",

@@ -80,7 +80,7 @@ public class EventDAO
         versatil = 21
     }
 
-    public const float wedding_days = 10f;
+    private const float wedding_days = 10f;
 
     private static float CurrentDay()
     {

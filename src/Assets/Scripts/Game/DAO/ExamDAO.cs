@@ -4,10 +4,10 @@ using DAO;
 // The school exams of the first house: one a month, its mark from what the player studied. An exam still to do has Mark -1.
 public class ExamDAO
 {
-    public const float days_between_exams = 30f;
-    public const float exam_hour = 9f / 24f;
-    public const float fail_mark = 4f;
-    public const float max_mark = 10f;
+    private const float days_between_exams = 30f;
+    private const float exam_hour = 9f / 24f;
+    private const float fail_mark = 4f;
+    private const float max_mark = 10f;
 
     // the next exam, the one the study hours go to
     private static Exam next = null;

@@ -5,7 +5,7 @@ using DAO;
 // The food (Food_data) and what the fridge holds (Food_owned, a row per food with its quantity).
 public class FoodDAO
 {
-    public const int max_quantity = 10;
+    private const int max_quantity = 10;
 
     public static Food_data GetFood(FoodData.TYPE type)
     {

@@ -22,10 +22,10 @@ public class TechnologyDAO
         Samsung = 3
     }
 
-    public const long ON_ITS_WAY = -1;
-    public const long PUT_AWAY = 0;
-    public const long IN_USE = 1;
-    public const long WITH_MOM = 2;
+    private const long ON_ITS_WAY = -1;
+    private const long PUT_AWAY = 0;
+    private const long IN_USE = 1;
+    private const long WITH_MOM = 2;
 
     public static Technology_item GetTechById(int id)
     {

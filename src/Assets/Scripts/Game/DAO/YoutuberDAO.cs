@@ -18,7 +18,7 @@ public class YoutuberDAO
         NONE = Ninguno
     }
 
-    public const int max_level_up_items = 8;
+    private const int max_level_up_items = 8;
 
     // one data row and one controller per youtuber, so every screen changes the same youtuber
     private static Dictionary<long, Youtuber> youtubers = new Dictionary<long, Youtuber>();

@@ -83,7 +83,7 @@ public sealed class VideoMakerGeneric : VideoMaker
     float SubscribersFactor()
     {
         long subscribers = channel != null ? channel.Subscribers : 0;
-        return Mathf.Clamp01(Mathf.Log10(subscribers + 1) / TAG_FULL_SUBSCRIBERS_LOG);
+        return Mathf.Clamp01((float)System.Math.Log10(subscribers + 1) / TAG_FULL_SUBSCRIBERS_LOG);
     }
 
     string CollaboratorName()
