@@ -2,7 +2,7 @@ public class EventMissionRefresh : EventMessagingManager.GameEvent
 {
 	public bool weekrefresh;
 
-	public EventMissionRefresh(bool _weekrefresh)
+	public EventMissionRefresh(bool _weekrefresh = false)
 	{
 		weekrefresh = _weekrefresh;
 	}

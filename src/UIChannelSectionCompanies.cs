@@ -77,11 +77,11 @@ public class UIChannelSectionCompanies : UIChannelScreenSection
 		{
 			if (((System.Collections.Generic.List<Company>)CompanyDAO.UnlockedCompanies).Find((Company uc) => uc.Id_company == companies[i].Id).Unlocked == 1)
 			{
-				companiesGO[i].GetComponent<UICompanyItem>().initialize(this, companies[i], i, interactable: true);
+				companiesGO[i].GetComponent<UICompanyItem>().initialize(this, companies[i], i, _enabled: true);
 			}
 			else
 			{
-				companiesGO[i].GetComponent<UICompanyItem>().initialize(this, companies[i], i, interactable: false);
+				companiesGO[i].GetComponent<UICompanyItem>().initialize(this, companies[i], i, _enabled: false);
 			}
 		}
 	}

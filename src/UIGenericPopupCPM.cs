@@ -18,7 +18,7 @@ public class UIGenericPopupCPM : UIGenericPopup {
         base.In(null, null);
         animator.Play("in", 0, 0);
     }
-    public override void Out(delegate_OutFinished callback)
+    public override void Out(delegate_OutFinished callback = null)
     {
         SoundManager.playSound("people_popup_exit", 0.0f);
         base.Out();

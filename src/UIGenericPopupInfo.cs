@@ -55,7 +55,7 @@ public class UIGenericPopupInfo : UIGenericPopup {
         base.OnDisable();
     }
 
-	public override void Out(delegate_OutFinished callback)
+	public override void Out(delegate_OutFinished callback = null)
 	{
         SoundManager.playSound("people_popup_exit", 0.0f);
         base.Out();

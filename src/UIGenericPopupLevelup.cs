@@ -194,7 +194,7 @@ public class UIGenericPopupLevelup : UIGenericPopup {
         Out();
         this.gameObject.SetActive(false);
     }
-    public override void Out(delegate_OutFinished callback)
+    public override void Out(delegate_OutFinished callback = null)
     {
         SoundManager.playSound("people_popup_exit", 0.0f);
         CancelInvoke();

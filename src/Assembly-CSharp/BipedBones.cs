@@ -28,7 +28,7 @@ public class BipedBones : MonoBehaviour
         FindBones();
     }
 
-    public void FindBones()
+    void FindBones()
     {
         Transform[] children = GetComponentsInChildren<Transform>(true);
         if (headBone == null)

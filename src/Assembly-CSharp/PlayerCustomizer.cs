@@ -26,8 +26,6 @@ public class PlayerCustomizer : MonoBehaviour
     //the animators of the parts and the root: the closet plays the change-of-clothes animations on them
     public List<Animator> animatorsBasic = new List<Animator>();
 
-    public AvatarData currentAvatar;
-
     Animator animatorExpression;
 
     void Awake()
@@ -93,7 +91,6 @@ public class PlayerCustomizer : MonoBehaviour
             }
             yield break;
         }
-        currentAvatar = avatar;
 
         Animator rootAnimator = smc.root.GetComponent<Animator>();
         if (rootAnimator != null)
@@ -191,7 +188,7 @@ public class PlayerCustomizer : MonoBehaviour
         part.name = partName;
         part.transform.SetParent(smc.root, false);
 
-        Color color = cloth != null ? HexToColor(cloth.Color_hex) : Color.white;
+        Color color = cloth != null ? CustomizerDAO.hexToColor(cloth.Color_hex) : Color.white;
         Texture2D texture = cloth != null && !string.IsNullOrEmpty(cloth.Path_texture) ? Resources.Load<Texture2D>(cloth.Path_texture) : null;
         foreach (Renderer r in part.GetComponentsInChildren<Renderer>(true))
         {
@@ -204,21 +201,6 @@ public class PlayerCustomizer : MonoBehaviour
 
         smc.parts[piece.Enum_type] = part;
         smc.partCloth[piece.Enum_type] = piece.Id_cloth;
-    }
-
-    static Color HexToColor(string hex)
-    {
-        if (string.IsNullOrEmpty(hex))
-        {
-            return Color.white;
-        }
-        hex = hex.TrimStart('#');
-        int rgb;
-        if (hex.Length < 6 || !int.TryParse(hex.Substring(0, 6), System.Globalization.NumberStyles.HexNumber, null, out rgb))
-        {
-            return Color.white;
-        }
-        return new Color(((rgb >> 16) & 0xFF) / 255f, ((rgb >> 8) & 0xFF) / 255f, (rgb & 0xFF) / 255f, 1f);
     }
 
     public Animator GetAnimatorExpression()

@@ -949,7 +949,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
 
     void CollectionEnter(OrderQueue order)
     {
-        if (Engine.GetChannelType() == ChannelDAO.ChannelType.GamingChannel)
+        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
         {
             if (Engine.Get() != null && !Engine.Get().game_paused)
             {
@@ -2161,7 +2161,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
         }
         else if (vid.status == VideoMaker.EState.Recording)
         {
-            if (vid.channelType == ChannelDAO.ChannelType.GamingChannel && vid.videoType == VideoMaker.VideoType.Game_Unboxing)
+            if (vid.channelType == ChannelDAO.ChannelType.Gaming && vid.videoType == VideoMaker.VideoType.Game_Unboxing)
             {
                 if (Loader.IsInHouse())
                 {

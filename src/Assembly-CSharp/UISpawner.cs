@@ -345,7 +345,7 @@ public class UISpawner : MonoBehaviour {
     }
     
 
-    public static void StartExpFX(Vector3 worldPosition, ParticleFX.OnAnimFinish _callback, YoutubersEnums.FXType type, GameObject destination, bool down = false ,string t = "") {
+    public static void StartExpFX(Vector3 worldPosition, ParticleFX.OnAnimFinish _callback, YoutubersEnums.FXType type, GameObject destination = null, bool down = false ,string t = "") {
         
 
 

@@ -393,6 +393,14 @@ public class StoryEventConcertPublico : Story
     /// Brief de la story para mostrarla en el briefing.
     /// </summary>
     /// <returns></returns>
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         if (data == null)

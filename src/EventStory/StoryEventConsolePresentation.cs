@@ -205,6 +205,14 @@ public class StoryEventConsolePresentation : Story
     /// Brief de la story para mostrarla en el briefing.
     /// </summary>
     /// <returns></returns>
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         if (platform == null)

@@ -45,7 +45,7 @@ public class UIMobileFriendBoxInfo : MonoBehaviour {
 		InputEventManager.OnAlt1 -= OnButtonInvitePressed;
 	}
     
-    public void FillData(YoutuberController _youtuber, UIMobileAgendaBox _agenda_event)
+    public void FillData(YoutuberController _youtuber, UIMobileAgendaBox _agenda_event = null)
 	{
         youtuber = _youtuber;
         agenda_event = _agenda_event;

@@ -744,7 +744,7 @@ public class StoryMakeVideoGaming : Story
                     if ((int)DAO.DAOExcel.Game_balance.story_max_accepted_encargos.Value-Engine.Get().storyFactory.activeStories.Count >0)
                     {
 
-                        availables = Engine.Get().storyFactory.GetAllStoriesOfType(StoryDAO.EStoryType.MakeVideoGameplay);
+                        availables = Engine.Get().storyFactory.GetAllStoriesOfType(StoryDAO.EStoryType.MakeVideoGaming);
                         if (availables != null && availables.Count > 0)
                         {
 

@@ -625,11 +625,11 @@ public class Engine
     {
         // this gets ALL videos for this savegame, meaning it includes RELEASED videos, no need for anything else
         DAO.Videos vids = new DAO.Videos();
-        DAO.DAOExcel.Video.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Status == (int)VideoMaker.EState.Producing && o.Automatic == 1);
+        DAO.DAOExcel.Video.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Status == (int)VideoMaker.EState.Thinking && o.Automatic == 1);
         vids.FillData(o => o.Id_savegame == Engine.GetSavegame()
-        && o.Status != (int)VideoMaker.EState.Released
+        && o.Status != (int)VideoMaker.EState.Published
         && o.Status != (int)VideoMaker.EState.Canceled
-        && (o.Status >= (int)VideoMaker.EState.Finished || o.Status == (int)VideoMaker.EState.Stopped));
+        && (o.Status >= (int)VideoMaker.EState.Finish || o.Status == (int)VideoMaker.EState.Ended));
 
         // keep this if we are loading second time, to save after loading, because deleting the PendingVideoMaker and re-assign it in game would cause a memory leak.
         if (videoMaker != null)
@@ -2134,7 +2134,7 @@ public class Engine
     {
         if (pendingWorkingVideoMaker != null && pendingWorkingVideoMaker.data != null && pendingWorkingVideoMaker.data.Id_youtuber == id_youtuber)
         {
-            if (pendingWorkingVideoMaker.status == VideoMaker.EState.None || pendingWorkingVideoMaker.status == VideoMaker.EState.Producing || pendingWorkingVideoMaker.status == VideoMaker.EState.Recording || pendingWorkingVideoMaker.status == VideoMaker.EState.Editing || pendingWorkingVideoMaker.status == VideoMaker.EState.Pending)
+            if (pendingWorkingVideoMaker.status == VideoMaker.EState.None || pendingWorkingVideoMaker.status == VideoMaker.EState.Thinking || pendingWorkingVideoMaker.status == VideoMaker.EState.Recording || pendingWorkingVideoMaker.status == VideoMaker.EState.Editing || pendingWorkingVideoMaker.status == VideoMaker.EState.Pending)
             {
                 return pendingWorkingVideoMaker;
             }
@@ -2147,7 +2147,7 @@ public class Engine
                 // let's skip released and null videos (and produced ?)
                 if (videoMaker[i] != null && videoMaker[i].data != null && videoMaker[i].data.Id_youtuber == id_youtuber)
                 {
-                    if (videoMaker[i].status == VideoMaker.EState.None || videoMaker[i].status == VideoMaker.EState.Producing
+                    if (videoMaker[i].status == VideoMaker.EState.None || videoMaker[i].status == VideoMaker.EState.Thinking
                      || videoMaker[i].status == VideoMaker.EState.Recording || videoMaker[i].status == VideoMaker.EState.Editing
                      || videoMaker[i].status == VideoMaker.EState.Pending || videoMaker[i].status == VideoMaker.EState.WaitingNeeds)
                     {
@@ -2366,7 +2366,7 @@ public class Engine
     {
         if (v != null)
         {
-            if (v.status != VideoMaker.EState.None && v.status != VideoMaker.EState.Producing
+            if (v.status != VideoMaker.EState.None && v.status != VideoMaker.EState.Thinking
                 && v.status != VideoMaker.EState.Recording && v.status != VideoMaker.EState.Editing
                 && v.status != VideoMaker.EState.WaitingNeeds)
             {

@@ -448,7 +448,7 @@ public class UIController : MonoBehaviour
 				}
 			}
 
-            UISpawner.RemoveMenu();
+            UISpawner.RemoveMenu(-1);
 
             if (pop != EPopup.VdeoDetail)
 				lastPopup = null;
@@ -724,7 +724,7 @@ public class UIController : MonoBehaviour
 		globalAlertPopup.In (_message, _ok, _cancel, _callback);
 	}
 	//Alert
-	public void ShowAlertPopup (string _message, UIMenuConfirmation.delegate_Result _callback)
+	public void ShowAlertPopup (string _message, UIMenuConfirmation.delegate_Result _callback = null)
 	{
 		SoundManager.playSound ("people_popup_enter");
 		globalAlertPopup.In (_message, LocaleManager.getLiteral ("_aceptar"), _callback);

@@ -70,7 +70,7 @@ public class UIGenericPopupBi : UIGenericPopup
 			Invoke("DelayedOut", timeToHide);
         }
     }
-    public override void Out(delegate_OutFinished callback)
+    public override void Out(delegate_OutFinished callback = null)
     {
         if (!this.gameObject.activeSelf)
             return;

@@ -58,7 +58,7 @@ public class UIGenericPopupMarkExam : UIGenericPopup {
         InputEventManager.OnOK += ButtonClose;
     }
 
-	public override void Out(delegate_OutFinished callback)
+	public override void Out(delegate_OutFinished callback = null)
 	{
         SoundManager.playSound("people_popup_exit", 0.0f);
         CancelInvoke();

@@ -539,11 +539,11 @@ public class UIMobileAgendaBox : MonoBehaviour
 				{
 					if (youtcontrollers[j] != null)
 					{
-						Game.instance.youtubeGen.GetPhoto(youtcontrollers[j], delegate (Sprite s, UnityEngine.Object u)
+						Game.instance.youtubeGen.GetPhoto(youtcontrollers[j], delegate (Sprite sprite, UnityEngine.Object u)
 						{
 							if (avatarFriend != null && avatarFriend.Count > ImgPos && avatarFriend[ImgPos] != null)
 							{
-								avatarFriend[ImgPos].sprite = s;
+								avatarFriend[ImgPos].sprite = sprite;
 							}
 							if (plusFriends != null && plusFriends.Count > ImgPos && plusFriends[ImgPos] != null)
 							{

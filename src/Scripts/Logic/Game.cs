@@ -679,7 +679,7 @@ public class Game : MonoBehaviour
             List<DAO.Friend_data> otherWeddings = everyone.FindAll(
                 delegate (DAO.Friend_data obj)
                 {
-                    return (int)obj.Relation == (int)FriendData.Relationship.married 
+                    return (int)obj.Relation == (int)FriendData.EFriendRelation.Married 
                         && obj.Youtuber != Wedding.justMarriedYoutuberID;
                 }
             );
@@ -847,7 +847,7 @@ public class Game : MonoBehaviour
             }
             PlayerCreateVideoHelper.GoEdit(instance.GetPlayerFromId(youtuberId));
         }
-        else if (vm.status == VideoMaker.EState.Idle)
+        else if (vm.status == VideoMaker.EState.Thinking)
         {
             PlayerCreateVideoHelper.GoThink(instance.GetPlayerFromId(youtuberId));
         }
@@ -1335,7 +1335,7 @@ public class Game : MonoBehaviour
             {
                 int targetID = (int)Engine.Get().youtuber.currentFriendsParty[0].Youtuber;
                 DAO.Friend_data fd = FriendData.GetByYoutuber(targetID);
-                if ( fd.Relation != (int)FriendData.Relationship.engaged)
+                if ( fd.Relation != (int)FriendData.EFriendRelation.Engaged)
                 {
                     player[0].CancelCurrentAction();
                     return;
@@ -1466,7 +1466,7 @@ public class Game : MonoBehaviour
             {
                 if (boxes[i].Youtuber.GetID() == Engine.Get().youtuber.GetID() || Engine.Get().youtuber.GetID() == youtuber.GetID())
                 {
-                    if (boxes[i].GetBoxType == UIBoxComments.BoxType.Comment)
+                    if (boxes[i].GetBoxType == UIBoxComments.BoxType.Comments)
                     {
                         boxes[i].endComments();
                     }
@@ -1488,7 +1488,7 @@ public class Game : MonoBehaviour
             {
                 if (vmc.data.Id_youtuber != Engine.Get().youtuber.GetID())
                 {
-                    if (vmc.status == VideoMaker.EState.Idle || vmc.status == VideoMaker.EState.None)
+                    if (vmc.status == VideoMaker.EState.Thinking || vmc.status == VideoMaker.EState.None)
                     {
                         Engine.Get().CancelCurrentWorkingVideo(vmc.data.Id_youtuber);
                     }

@@ -18,7 +18,7 @@ public class UnexpectedIntruders
         public const int HigherPay = 204;
     }
 
-    const float FRIEND_VISIT_PROBABILITY = 0.03f;
+    const float FRIEND_VISIT_PROBABILITY = 0.01f;
 
     public int currentIntruder = IntruderType.None;
     public bool isThereIntruder = false;

@@ -11,7 +11,7 @@ public class UIMyInfoMenuYoutuber : MonoBehaviour {
 
     List<UIMyInfoMenuYoutuberItem> items = new List<UIMyInfoMenuYoutuberItem>();
 
-    public void Add(YoutuberController youtuber, UIMyInfoMenuYoutuberItem.Delegate_OnPointerEnter _callback, bool odd, UIMyInfoScreen infoscreen, bool hire)
+    public void Add(YoutuberController youtuber, UIMyInfoMenuYoutuberItem.Delegate_OnPointerEnter _callback, bool odd, UIMyInfoScreen infoscreen, bool hire = false)
     {
         UIMyInfoMenuYoutuberItem item = GetItem();
         item.gameObject.SetActive(true);

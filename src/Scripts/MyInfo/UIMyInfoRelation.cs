@@ -43,7 +43,7 @@ public class UIMyInfoRelation : MonoBehaviour {
 
         friend = FriendData.GetByYoutuber(youtuber.GetID());
 
-        if(friend.Relation == (long)FriendData.EFriendRelation.Spouse || friend.Relation == (long)FriendData.EFriendRelation.Couple)
+        if(friend.Relation == (long)FriendData.EFriendRelation.Married || friend.Relation == (long)FriendData.EFriendRelation.Dating)
         {
             labelRelationType.text = LocaleManager.getLiteral(((FriendData.EFriendRelation)friend.Relation).ToString() + "_" + youtuber.avatar.sex);
         }

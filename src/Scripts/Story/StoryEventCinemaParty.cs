@@ -48,7 +48,7 @@ public class StoryEventCinemaParty : Story
         {
             return;
         }
-        lf.RemoveAll(f => f.Relation == (long)FriendData.EFriendRelation.Enemy);
+        lf.RemoveAll(f => f.Relation == (long)FriendData.EFriendRelation.Hater);
 
         if (lf.Count > 0)
         {

@@ -43,7 +43,7 @@ public class UIAssignEncargo : MonoBehaviour
 		}
     }
 
-	public void Fill(Story story, OnCollaboratorAssgined _callback, bool fromEncargos = false)
+	public void Fill(Story story, OnCollaboratorAssgined _callback = null, bool fromEncargos = false)
 	{
 		storyToAssign = story;
 		callback = _callback;

@@ -24,6 +24,11 @@ namespace UnityEngine.EventSystems
         {
         }
 
+        public bool IsDestroyed()
+        {
+            return this == null;
+        }
+
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;

@@ -47,6 +47,11 @@ namespace UnityEngine
             get { return new Color(0f, 1f, 0f, 1f); }
         }
 
+        public static Color blue
+        {
+            get { return new Color(0f, 0f, 1f, 1f); }
+        }
+
         public static Color cyan
         {
             get { return new Color(0f, 1f, 1f, 1f); }

@@ -91,6 +91,30 @@ namespace UnityEngine
             return min;
         }
 
+        public static float Max(params float[] values)
+        {
+            float max = values.Length > 0 ? values[0] : 0f;
+            foreach (float v in values)
+            {
+                max = v > max ? v : max;
+            }
+            return max;
+        }
+
+        public static float Sign(float f)
+        {
+            return f >= 0f ? 1f : -1f;
+        }
+
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Abs(target - current) <= maxDelta)
+            {
+                return target;
+            }
+            return current + Sign(target - current) * maxDelta;
+        }
+
         public static float Max(float a, float b)
         {
             return a > b ? a : b;

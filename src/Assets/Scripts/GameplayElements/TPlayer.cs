@@ -303,7 +303,7 @@ public class TPlayer : TActionObject
 
                      if (targetPlayer.youtuber.data.Is_professional == 2)
                      {
-                         if (Engine.GetChannelType() == ChannelDAO.ChannelType.Game)
+                         if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                          {
                              Game.instance.GetEngine().npc.PerformAction(player, targetPlayer, FriendData.EFriendActions.Talk, this,
                              friend, PlayerTalkState.ETalkSubject.Game, 1); // Forcing it to talk about video game
@@ -325,7 +325,7 @@ public class TPlayer : TActionObject
                      }
                      else if (Game.instance.GetEngine().eventController != null && action == FriendData.EFriendActions.Talk && !Loader.IsInHouse())
                      {
-                         if (Engine.GetChannelType() == ChannelDAO.ChannelType.Game)
+                         if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                          {
                              float result = UnityEngine.Random.Range(0f, 1f);
                              if (result <= 0.4f)
@@ -834,7 +834,7 @@ public class TPlayer : TActionObject
 
         if (noSpaceVideos && works != null && Loader.IsInHouse())
         {
-            if (works.status == VideoMaker.EState.WaitingNeeds || works.status == VideoMaker.EState.None || works.status == VideoMaker.EState.Error)
+            if (works.status == VideoMaker.EState.WaitingNeeds || works.status == VideoMaker.EState.None || works.status == VideoMaker.EState.Canceled)
                 items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("OA_Discard_video"), 845));
         }
 

@@ -429,7 +429,8 @@ public class Narrativa
         if (Game.instance == null || !Loader.IsInHouse())
             return;
 
-        if (lastPasoSpawned == pasoNum && friendTalk != null)
+        // he is already coming for this paso
+        if (lastPasoSpawned == pasoNum)
             return;
 
         YoutuberController friend = GetYoutuberController();

@@ -773,7 +773,7 @@ public class UIDebugMenu : MonoBehaviour
         friend.Relation = 4;
         friend.Level = (float)DAO.DAOExcel.Collaborator_keys.collaborator_initial_mood_points.Value;
 
-        Engine.Get().collaborators.NewContract(youtuber.GetID(),30);
+        Engine.Get().collaborators.NewContract(youtuber.GetID(),30, 0);
         Engine.Get().collaborators.Init();
 
         CardsDAO.rewardNewCardIfAvailable(Engine.GetSavegame(), Engine.Get().youtuber.mainLevel, 80, "CardColaborator");

@@ -76,7 +76,7 @@ public class UIMissionsBox : MonoBehaviour {
 		selectedGo.SetActive(false);
 	}
 	
-	public void InitLifeObjective(KeyValuePair<string, DAO.Mission_life_data> _obj, UIMissions parent, bool _complete)
+	public void InitLifeObjective(KeyValuePair<string, DAO.Mission_life_data> _obj, UIMissions parent, bool _complete = false)
     {
         type = UIHUDMissions.BoxType.LifeObjective;
         obj = _obj;
@@ -103,7 +103,7 @@ public class UIMissionsBox : MonoBehaviour {
 		collabFilledGo.SetActive(false);
 	}
 
-	public void InitStory(Story _s, UIMissions parent, bool _complete)
+	public void InitStory(Story _s, UIMissions parent, bool _complete = false)
     {
         story = _s;
         controller = parent;
@@ -209,7 +209,7 @@ public class UIMissionsBox : MonoBehaviour {
         }
     }
 
-	public void InitNarrative(Narrativa.EObjetivo o, UIMissions parent, bool _complete)
+	public void InitNarrative(Narrativa.EObjetivo o, UIMissions parent, bool _complete = false)
     {
         narrativa = o;
         controller = parent;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using DAO;
 using System;
-using Loader = GameLoader.Loader;
 
 public class StoryMakeVideoCocina : Story
 {

@@ -14,7 +14,8 @@ public class UIGame : MonoBehaviour
 		Channel,
 		Money,
 		Missions,
-		Bussiness
+		Bussiness,
+		AURIN
 	};
 
    	public GameObject goBoxActions = null;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DAO;
 
 /// <summary>
-/// Composing an original song (music channel). Step one: pick the genre among the owned ones and a name, then
+/// Composing an original song (music channel). Step one: pick one of the music genres and a name, then
 /// the player composes for a while (OA_CreateMusic). When he ends, YoutuberController opens the screen again
 /// with ShowResult: the song is created, rated by the youtuber's skills, owned by him, and shown.
 /// </summary>
@@ -41,7 +41,7 @@ public class UIComposition : UIGenericScreen
     [Header("Close")]
     public Button closeButton;
 
-    private MusicLibraryDAO.MusicSongGenre[] genresOwned;
+    private MusicLibraryDAO.MusicSongGenre[] genres;
     private Music_song composedSong;
 
     void Awake()
@@ -92,15 +92,20 @@ public class UIComposition : UIGenericScreen
         composePanel.SetActive(true);
         resultPanel.SetActive(false);
 
-        genresOwned = MusicLibraryDAO.GetGeneresOwned();
-        genreDropdown.options.Clear();
-        for (int i = 0; i < genresOwned.Length; i++)
+        List<MusicLibraryDAO.MusicSongGenre> list = new List<MusicLibraryDAO.MusicSongGenre>();
+        foreach (Gaming_genre genre in MusicLibraryDAO.Generes)
         {
-            genreDropdown.options.Add(new Dropdown.OptionData(MusicLibraryDAO.getGenreName(genresOwned[i])));
+            list.Add((MusicLibraryDAO.MusicSongGenre)(int)genre.Id);
+        }
+        genres = list.ToArray();
+        genreDropdown.options.Clear();
+        for (int i = 0; i < genres.Length; i++)
+        {
+            genreDropdown.options.Add(new Dropdown.OptionData(MusicLibraryDAO.getGenreName(genres[i])));
         }
         genreDropdown.value = 0;
-        genreDropdown.captionText.text = genresOwned.Length > 0 ? genreDropdown.options[0].text : LocaleManager.getLiteral("none");
-        genreDropdown.interactable = genresOwned.Length > 0;
+        genreDropdown.captionText.text = genres.Length > 0 ? genreDropdown.options[0].text : LocaleManager.getLiteral("none");
+        genreDropdown.interactable = genres.Length > 0;
 
         nameInputField.text = string.Empty;
         OnChangeValues();
@@ -113,17 +118,17 @@ public class UIComposition : UIGenericScreen
 
     public void OnClickGenerateRandomName()
     {
-        if (!composePanel.activeSelf || genresOwned == null || genresOwned.Length == 0)
+        if (!composePanel.activeSelf || genres == null || genres.Length == 0)
         {
             return;
         }
-        nameInputField.text = MusicLibraryDAO.getRandomName((int)genresOwned[genreDropdown.value]);
+        nameInputField.text = MusicLibraryDAO.getRandomName((int)genres[genreDropdown.value]);
         OnChangeValues();
     }
 
     public void OnChangeValues()
     {
-        composeButton.interactable = genresOwned != null && genresOwned.Length > 0 && !string.IsNullOrEmpty(nameInputField.text.Trim());
+        composeButton.interactable = genres != null && genres.Length > 0 && !string.IsNullOrEmpty(nameInputField.text.Trim());
     }
 
     public void OnButtonCompose()
@@ -139,7 +144,7 @@ public class UIComposition : UIGenericScreen
             return;
         }
 
-        CreateMusicInfo info = new CreateMusicInfo(nameInputField.text.Trim(), genresOwned[genreDropdown.value]);
+        CreateMusicInfo info = new CreateMusicInfo(nameInputField.text.Trim(), genres[genreDropdown.value]);
         Engine.Get().youtuber.SetCreateMusicInfo(info);
         player.EnqueueAction(new OrderQueue(EOrderActions.OA_CreateMusic, player));
         SoundManager.playSound("click");

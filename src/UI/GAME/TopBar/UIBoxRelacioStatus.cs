@@ -272,11 +272,11 @@ public class UIBoxRelacioStatus:MonoBehaviour
                 int iconIndex = -1;
                 if (iconsRelacions != null && friendInteracting != null)
                 {
-                    if ((int)friendInteracting.Relation < iconsRelacions.Length || friendInteracting.Relation == (Relations) 8)
+                    if ((int)friendInteracting.Relation < iconsRelacions.Length || friendInteracting.Relation == 8)
                     {
                         iconIndex = (int)friendInteracting.Relation; 
 
-                        if(friendInteracting.Relation == (Relations) 8)
+                        if(friendInteracting.Relation == 8)
                         {
                             iconIndex = 6;
                         }
@@ -304,7 +304,7 @@ public class UIBoxRelacioStatus:MonoBehaviour
 
                         if (previous_friend != friendInteracting.Youtuber)
                         {
-                            if (friendInteracting.Relation == Relations.GoodFriends)
+                            if (friendInteracting.Relation == (long)Relations.GoodFriends)
                             {
                                 iconsRelacions[iconIndex].GetComponent<Image>().sprite = Engine.Get().collaborators.GetMoodSpriteByID(friendInteracting.Youtuber, RealtionImages);
                                 previous_friend = friendInteracting.Youtuber;

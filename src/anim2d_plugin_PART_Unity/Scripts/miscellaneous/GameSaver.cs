@@ -111,7 +111,7 @@ public class GameSaver
 	        
 	        Channels c = new Channels();
 	        c.FillData(o => o.Id_youtuber == 1, null, 1, false);
-	        Courses cr = new Courses();
+	        DAO.Courses cr = new DAO.Courses();
 	        cr.FillData(null, null, 1, false);
 	        
 	        Debug.Log("gameloaded4. Saves: " + items.Count + " Channels: " + c.Count + " Courses: "+cr.Count);

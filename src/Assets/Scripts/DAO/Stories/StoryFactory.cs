@@ -486,8 +486,8 @@ public class StoryFactory
         }
     }
 
-    public Event CreateReferenceEvent(EventDAO.EType type, float day, string friendsString, long refId, bool isgame,
-        long company_id)
+    public Event CreateReferenceEvent(EventDAO.EType type, float day, string friendsString, long refId, bool isgame = false,
+        long company_id = 0)
     {
         Event evento = null;
 

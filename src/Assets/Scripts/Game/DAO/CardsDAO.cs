@@ -50,6 +50,8 @@ public class CardsDAO
 
     public static int cards_unread = 0;
 
+    private const int commission_card_probability = 40;
+
     private static Action_cards allCards = null;
     private static List<Action_card_owned> owneds = null;
 
@@ -253,7 +255,6 @@ public class CardsDAO
         rewardNewCardIfAvailable(id_savegame, level, commission_card_probability, reason + "_" + story);
     }
 
-    private const int commission_card_probability = 40;
 
     public static void checkFullCardsAchievement()
     {

@@ -18,9 +18,7 @@ public class ChannelDAO
         Music = 4,
         Homo = 5,
         Tech = 6,
-        Default = Gaming,
-        GamingChannel = Gaming,
-        Game = Gaming
+        Default = Gaming
     }
 
     public static int num_strikes = 0;

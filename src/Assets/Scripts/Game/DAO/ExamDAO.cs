@@ -74,9 +74,11 @@ public class ExamDAO
         return Mathf.Clamp(Mathf.Round(mark), 0f, max_mark);
     }
 
-    public static bool CanStudy()
+    // Studying counts while the next exam is still ahead.
+    public static bool CanStudy(float day)
     {
-        return GetNext() != null;
+        Exam next = GetNext();
+        return next != null && next.Day > day;
     }
 
     private static Exam LastDone()

@@ -27,7 +27,19 @@ public class FriendData
         Dating,
         Engaged,
         Hater,
-        Married
+        Married,
+        Rival,
+        Rival_Expulsed,
+        Fan,
+        Red,
+        Red_5,
+        Yellow,
+        Yellow_5,
+        Green,
+        Green_to_Pink,
+        Pink,
+        Pink_to_Green,
+        Pink_to_pinkFlag
     }
 
     public enum EFriendContactVia

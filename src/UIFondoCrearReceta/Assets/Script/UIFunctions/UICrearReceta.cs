@@ -194,7 +194,11 @@ public class UICrearReceta : UIGenericScreen
 
 		for (int i = 0; i < order.Count; i++)
 		{
-			Cocina_ingrediente_data data = IngredienteDAO.getById((int)order[i]);
+			Cocina_ingrediente_data data = IngredienteDAO.getById(order[i]);
+			if (data == null)
+			{
+				continue;
+			}
 			int perSlot = (int)Mathf.Max(1, data.Cantidad_por_slot);
 			int remaining = amounts[order[i]];
 			while (remaining > 0)
@@ -216,9 +220,12 @@ public class UICrearReceta : UIGenericScreen
 		item.itemButton.onClick.AddListener(item.OnButtonClick);
 
 		UIDragHandlerCrearReceta handler = item.dragHandler as UIDragHandlerCrearReceta;
-		handler.init();
-		handler.uiReceta = this;
-		handler.foodItemRef = item;
+		if (handler != null)
+		{
+			handler.init();
+			handler.uiReceta = this;
+			handler.foodItemRef = item;
+		}
 
 		UISlotEndDragHandlerCrearReceta pantrySlot = go.GetComponent<UISlotEndDragHandlerCrearReceta>();
 		if (pantrySlot != null)
@@ -366,9 +373,14 @@ public class UICrearReceta : UIGenericScreen
 	void UpdateCreateButton()
 	{
 		bool gastronomiaOk = gastronomias.Count > 0 && IsGastronomiaAvailable();
+		bool space = CocinaRecetaOwnedDAO.FreeRecetasSpace() > 0;
 		int numIngredients = GetSelectedIngredients().Count;
 
-		if (!gastronomiaOk)
+		if (!space)
+		{
+			alertText.text = LocaleManager.getLiteral("cook_shop_no_recipe_space_text");
+		}
+		else if (!gastronomiaOk)
 		{
 			alertText.text = LocaleManager.getLiteral("_course_not_avaible");
 		}
@@ -381,7 +393,7 @@ public class UICrearReceta : UIGenericScreen
 			alertText.text = string.Empty;
 		}
 
-		createButton.interactable = gastronomiaOk && numIngredients >= 2 && !string.IsNullOrEmpty(nameInputField.text.Trim());
+		createButton.interactable = space && gastronomiaOk && numIngredients >= 2 && !string.IsNullOrEmpty(nameInputField.text.Trim());
 	}
 	//-------------------------------------------------------------
 	public void OnButtonCreate()
@@ -409,7 +421,7 @@ public class UICrearReceta : UIGenericScreen
 		// better ingredients and a fuller recipe rate higher
 		receta.Valoracion = Mathf.Clamp(2f + calidad * 2f + (ids.Count - 2), 1f, 10f);
 		receta.Launch_date = Engine.Get().current_day;
-		receta.Trending_current = 50f;
+		receta.Trending_current = Mathf.Clamp(receta.Valoracion * 10f, 0f, 100f);
 		receta.Trending_date_change = Engine.Get().current_day;
 		receta.Save();
 
@@ -423,9 +435,16 @@ public class UICrearReceta : UIGenericScreen
 		FillResultColabData(receta);
 	}
 	//-------------------------------------------------------------
+	/// <summary>
+	/// Shows a new recipe (created here or proposed by a collaborator) and puts it in the recipe book
+	/// </summary>
 	public void FillResultColabData(Cocina_receta receta)
 	{
 		resultReceta = receta;
+		if (CocinaRecetaOwnedDAO.isRecetaOwned((int)receta.Id) == StoreDAO.PuchaseState.NotOwned)
+		{
+			CocinaRecetaOwnedDAO.AddPurchasedReceta((int)receta.Id, StoreDAO.PuchaseState.Purchased);
+		}
 		if (gameObject.activeInHierarchy)
 		{
 			ShowResult();

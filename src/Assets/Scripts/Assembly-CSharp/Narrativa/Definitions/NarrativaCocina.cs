@@ -1,3 +1,4 @@
+using DAO;
 using System.Collections.Generic;
 
 using UnityEngine;

@@ -10,4 +10,6 @@ namespace DAO
         public long Edition;
         public long Effects;
     }
+
+    public class Courses : Rows<Course> { }
 }

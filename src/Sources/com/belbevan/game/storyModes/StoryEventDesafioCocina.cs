@@ -197,11 +197,11 @@ public class StoryEventDesafioCocina : Story
         Company_data cmp = CompanyDAO.GetCompanyByRepresentant(desafioData.Id_organizador);
         if (cmp != null)
         {
-            evt = Engine.Get().storyFactory.CreateReferenceEvent(evt_tpy, evnt_day, "X_X_X", desafioData.Id, true, company: cmp.Id);
+            evt = Engine.Get().storyFactory.CreateReferenceEvent(evt_tpy, evnt_day, "X_X_X", desafioData.Id, true, company_id: cmp.Id);
         }
         else
         {
-            evt = Engine.Get().storyFactory.CreateReferenceEvent(evt_tpy, evnt_day, "X_X_X", desafioData.Id, true, company: 0);
+            evt = Engine.Get().storyFactory.CreateReferenceEvent(evt_tpy, evnt_day, "X_X_X", desafioData.Id, true, company_id: 0);
         }
         evt.Name = LocaleManager.getLiteral("story_chef_invitado_agenda", "youtuber_name", YoutuberDAO.GetYoutuber(desafioData.Id_organizador).Name);
 

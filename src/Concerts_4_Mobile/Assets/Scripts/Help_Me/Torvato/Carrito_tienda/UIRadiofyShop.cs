@@ -28,6 +28,8 @@ public class UIRadiofyShop : UIGenericShop
     public Button upgradeLicenseButton;
     public Text upgradeLicenseButtonText;
 
+    public Text actionButtonText;
+
     private Dictionary<int, Music_song_artist> artists;
     private Dictionary<string, Sprite> radioImages;
     private Radio_station_datas subscribedRadios;
@@ -391,7 +393,7 @@ public class UIRadiofyShop : UIGenericShop
         songItemList.RemoveAt(i);
     }
 
-    public bool isAlreadyInCart(Music_song song, UISongListHolder uiHolder)
+    public bool isAlreadyInCart(Music_song song, UISongListHolder uiHolder = null)
     {
         SongItemCart aux = songItemList.Find(item => item.song.Id == song.Id);
 

@@ -110,7 +110,7 @@ public class PlaceEvent : Place
         {
             if (eventData.Type == (long)EventDAO.EType.FairGaming)
             {
-                if (Engine.GetChannelType() == EChannelType.NORMAL && this is Photocall)
+                if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming && this is Photocall)
                 {
                     int idCompany = 0;
                     if (evento.Is_game > 0)

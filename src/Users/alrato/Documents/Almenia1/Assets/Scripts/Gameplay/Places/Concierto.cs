@@ -1,0 +1,159 @@
+using DAO;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A concert hall. In the player's own concert (Is_game 1) the band plays the mini game (MiniJuego) and the
+/// public cheers as well as it goes; its score is kept in the Concert_data of the event. In someone else's
+/// concert the player is one more of the public.
+/// </summary>
+public class Concierto : PlaceEvent
+{
+    public enum EConcertQuality
+    {
+        None = 0,
+        Bad = 1,
+        Normal = 2,
+        Good = 3,
+    }
+
+    // the concert the player goes to
+    public class MusicBand
+    {
+        public DAO.Event evento;
+        public Concert_data concert;
+        public EventDAO.EType type;
+    }
+
+    public static MusicBand musicBand;
+
+    public float publicMoodChangeTime = 5f;
+
+    EConcertQuality quality = EConcertQuality.Normal;
+    List<ConciertoPublicoSpot> spots = new List<ConciertoPublicoSpot>();
+    List<PlayerStateManager> publico = new List<PlayerStateManager>();
+    MiniJuego miniJuego;
+    bool ended = false;
+    float moodTime = 0;
+
+    public static void SetConcertData(DAO.Event evento, EventDAO.EType type)
+    {
+        musicBand = new MusicBand();
+        musicBand.evento = evento;
+        musicBand.type = type;
+        musicBand.concert = evento != null ? DAOExcel.Concert_data.getByid(evento.Param1) : null;
+    }
+
+    public override IEnumerator cSetup()
+    {
+        yield return StartCoroutine(base.cSetup());
+        ended = false;
+
+        bool myConcert = musicBand != null && musicBand.evento != null && musicBand.evento.Is_game == 1;
+
+        // the public, one in each place
+        spots.Clear();
+        spots.AddRange(FindObjectsOfType<ConciertoPublicoSpot>());
+        publico.Clear();
+        foreach (ConciertoPublicoSpot spot in spots)
+        {
+            Youtuber youtuber = GetRandomYoutuber();
+            if (youtuber == null)
+                break;
+
+            people.Add(youtuber);
+            ConciertoPublicoSpot place = spot;
+            yield return StartCoroutine(Game.instance.SpawnOtherYoutuber(youtuber, null, dresscode, dresscode_color, delegate (PlayerStateManager psm)
+            {
+                psm.chrMoveto.GetAgent().Warp(place.transform.position);
+                psm.transform.rotation = place.transform.rotation;
+                psm.concertPublicSpot = place;
+                psm.currentAction = EPlayerActions.PA_PublicConcert;
+                psm.ChangeState(EPlayerStates.PS_PublicConcert);
+                publico.Add(psm);
+            }));
+        }
+
+        SetQuality(EConcertQuality.Normal);
+
+        if (myConcert)
+        {
+            miniJuego = FindObjectOfType<MiniJuego>();
+            if (miniJuego != null)
+            {
+                int difficulty = musicBand.concert != null ? (int)musicBand.concert.Difficulty : 0;
+                miniJuego.IniciarJuego(difficulty, OnConcertPlayed);
+            }
+        }
+    }
+
+    public override void Update()
+    {
+        base.Update();
+
+        if (ended || Game.instance == null || Game.instance.loading)
+            return;
+
+        if (miniJuego != null && miniJuego.juegoIniciado)
+        {
+            float precision = miniJuego.GetPrecision();
+            SetQuality(precision >= 0.75f ? EConcertQuality.Good : (precision >= 0.4f ? EConcertQuality.Normal : EConcertQuality.Bad));
+        }
+        else if (miniJuego == null)
+        {
+            // someone else's concert: the public goes up and down
+            moodTime += Time.deltaTime;
+            if (moodTime >= publicMoodChangeTime)
+            {
+                moodTime = 0;
+                SetQuality(Random.value < 0.6f ? EConcertQuality.Good : EConcertQuality.Normal);
+            }
+        }
+    }
+
+    void SetQuality(EConcertQuality newQuality)
+    {
+        quality = newQuality;
+        foreach (ConciertoPublicoSpot spot in spots)
+        {
+            spot.concertQuality = quality;
+        }
+    }
+
+    // the band has played the whole song
+    void OnConcertPlayed(float score)
+    {
+        if (musicBand != null && musicBand.concert != null)
+        {
+            musicBand.concert.Score = score;
+            musicBand.concert.Save();
+        }
+
+        if (!ended)
+        {
+            StartCoroutine(cEnd());
+        }
+    }
+
+    public void EndConcert()
+    {
+        if (ended)
+            return;
+
+        ended = true;
+        if (miniJuego != null && miniJuego.juegoIniciado)
+        {
+            miniJuego.Terminar();
+        }
+
+        SetQuality(EConcertQuality.None);
+        foreach (PlayerStateManager psm in publico)
+        {
+            if (psm != null)
+            {
+                psm.currentAction = EPlayerActions.PA_None;
+            }
+        }
+    }
+}
