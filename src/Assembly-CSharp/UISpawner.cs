@@ -215,7 +215,7 @@ public class UISpawner : MonoBehaviour {
     }
 
 
-    public static void RemoveMenu(int i) {
+    public static void RemoveMenu(int i = -1) {
 
         bool wasActive = false ;
 
@@ -379,7 +379,7 @@ public class UISpawner : MonoBehaviour {
         }
     }
 
-    public static void StartGUIExpFX(GameObject Origin, GameObject destination, YoutubersEnums.FXType type, ParticleFX.OnAnimFinish _callback) {
+    public static void StartGUIExpFX(GameObject Origin, GameObject destination, YoutubersEnums.FXType type, ParticleFX.OnAnimFinish _callback = null) {
 
         //Canvas needs to be on if FX is going to start
         static_Canvas.enabled = true;

@@ -40,18 +40,33 @@ public class PlayerHouseCocinaStateAuto : BasePlayerState
         enterAction = manager.currentAction;
 
         OrderQueue order = manager.currentOrderQueue;
-        // The cooking data of his AI; a video order is his automatic video
-        data = order != null && order.order != EOrderActions.OA_CreateVideo ? order.cocinaStatedata : null;
+        data = null;
 
-        if (data != null)
+        // The cooking data of his AI; a video order is his automatic video
+        PlayerHouseCocinaState.StateData cooking = order != null && order.order != EOrderActions.OA_CreateVideo ? order.cocinaStatedata : null;
+
+        if (cooking != null)
         {
             // Cooking by himself at his place of the kitchen
-            if (data.colaboratorStartAction == null)
+            if (cooking.colaboratorStartAction == null)
             {
                 manager.currentAction = EPlayerActions.PA_None;
                 manager.ChangeState(EPlayerStates.PS_Idle);
                 return;
             }
+
+            // He walks to his place first
+            Vector3 offset = cooking.colaboratorStartAction.position - manager.transform.position;
+            offset.y = 0f;
+            if (!order.hasTargetPosition && offset.magnitude > 0.3f)
+            {
+                order.targetPosition = cooking.colaboratorStartAction.position;
+                order.hasTargetPosition = true;
+                manager.ChangeState(EPlayerStates.PS_Walk);
+                return;
+            }
+
+            data = cooking;
             wantedPos = data.colaboratorStartAction.position;
             wantedRot = Quaternion.LookRotation(data.colaboratorStartAction.forward);
             timeToWait = cookTime;

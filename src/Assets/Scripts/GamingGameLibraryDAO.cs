@@ -763,7 +763,7 @@ public class GamingGameLibraryDAO
     }
 
     //metodo que genera un gaming game con todos los parametros aleatorios y las microvideos
-    public static Gaming_game GenerateNewRandomgame(Gaming_platform cons, float current_date, List<Gaming_genre> genres, int savegame, bool is_console_launch, float cons_traction = -1.0f)
+    public static Gaming_game GenerateNewRandomgame(Gaming_platform cons, float current_date, List<Gaming_genre> genres, int savegame, bool is_console_launch = false, float cons_traction = -1.0f)
     {
     	Gaming_game item = new Gaming_game();
     	

@@ -448,7 +448,7 @@ public class UIController : MonoBehaviour
 				}
 			}
 
-            UISpawner.RemoveMenu(-1);
+            UISpawner.RemoveMenu();
 
             if (pop != EPopup.VdeoDetail)
 				lastPopup = null;

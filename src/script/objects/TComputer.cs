@@ -63,7 +63,7 @@ public class TComputer : TGenericConsole
 
 	void Game_eventLoadingCompleted()
 	{
-		UISpawner.RemoveMenu(-1);
+		UISpawner.RemoveMenu();
 	}
 
 	public override CameraWebCamRealtimeRT GetCameraWebcamController()

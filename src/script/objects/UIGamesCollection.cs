@@ -27,7 +27,6 @@ public class UIGamesCollection : UIGenericScreen
     [Header("Video types")]
     public UIPopupItem originalVideoTypeItem;
     public Transform trVideoTypes;
-    public Color colorGoodCombo = Color.green;
     public Color colorBadCombo = Color.red;
     public Color colorNormal = Color.white;
 

@@ -41,7 +41,8 @@ public class UIGameActions : MonoBehaviour
 
 	void Update()
 	{
-		if (Game.instance == null || Game.instance.loading || Engine.Get() == null)
+		if (Game.instance == null || Game.instance.loading || !Game.instance.loaded || Engine.Get() == null
+			|| Game.instance.player == null || Game.instance.player.Length == 0)
 		{
 			return;
 		}

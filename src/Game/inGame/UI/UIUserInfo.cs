@@ -61,13 +61,16 @@ public class UIUserInfo : MonoBehaviour
 
 		YoutuberController youtuber = Engine.Get().youtuber;
 		textName.text = youtuber.name;
-		Game.instance.youtubeGen.GetPhoto(youtuber, (photo, data) =>
+		if (Game.instance.youtubeGen != null)
 		{
-			if (avatar != null)
+			Game.instance.youtubeGen.GetPhoto(youtuber, (photo, data) =>
 			{
-				avatar.sprite = photo;
-			}
-		});
+				if (avatar != null)
+				{
+					avatar.sprite = photo;
+				}
+			});
+		}
 
 		UpdateXP(true);
 		UpdateMoney();

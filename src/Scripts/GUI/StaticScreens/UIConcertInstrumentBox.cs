@@ -18,6 +18,12 @@ public class UIConcertInstrumentBox : MonoBehaviour
 
     void Awake()
     {
+        // el mando selecciona el boton: si esta en el mismo objeto es ese
+        Button own = GetComponent<Button>();
+        if (own != null)
+        {
+            button = own;
+        }
         button.onClick.AddListener(OnClickInstrument);
     }
 

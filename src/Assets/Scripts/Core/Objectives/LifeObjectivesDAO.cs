@@ -420,7 +420,7 @@ public class LifeObjectivesDAO
 
                 if (complete)
                 {
-                    UISpawner.ShowMissionComplete(LocaleManager.getLiteral(rel + "_title"), null, trackReward: true, rewardText: "_mission_completed");
+                    UISpawner.ShowMissionComplete(LocaleManager.getLiteral(rel + "_title"), null, isSuccess: true, localizedTitle: "_mission_completed");
                     EventMessagingManager.TriggerEvent(new EventMissionComplete(rel));
 
                 }
@@ -494,7 +494,7 @@ public class LifeObjectivesDAO
 
                 if (complete)
                 {
-                    UISpawner.ShowMissionComplete(LocaleManager.getLiteral(rel + "_title"), null, trackReward: true, rewardText: "_mission_completed");
+                    UISpawner.ShowMissionComplete(LocaleManager.getLiteral(rel + "_title"), null, isSuccess: true, localizedTitle: "_mission_completed");
                     EventMessagingManager.TriggerEvent(new EventMissionComplete(rel));
 
                 }

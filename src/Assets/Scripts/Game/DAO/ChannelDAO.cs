@@ -515,12 +515,12 @@ public class ChannelDAO
         return videos;
     }
 
-    public static int GetNumberVideosDone(long id_channel, int id_item, VideoMaker.VideoType type)
+    public static int GetNumberVideosDone(long id_channel, long id_item, VideoMaker.VideoType type)
     {
         return ChannelVideos(id_channel).FindAll(v => v.Extra_id == id_item && v.Video_type == (long)type).Count;
     }
 
-    public static int GetNumberVideosDonePerEntity(long id_channel, int id_item)
+    public static int GetNumberVideosDonePerEntity(long id_channel, long id_item)
     {
         return ChannelVideos(id_channel).FindAll(v => v.Extra_id == id_item).Count;
     }

@@ -563,7 +563,7 @@ public class FriendData
 
             Collaborators.Mood moodColab = Engine.Get().collaborators.GetCollaboratorMood((int)fd.Youtuber);
 
-            if (moodColab == Collaborators.Mood.Unhappy || moodColab == Collaborators.Mood.Demotivated)
+            if (moodColab == Collaborators.Mood.Angry || moodColab == Collaborators.Mood.Demotivated)
             {
                 after = EFriendRelation.Hater;
                 fd.Level = 0;

@@ -372,7 +372,7 @@ public class PlayerComputerUseState : BasePlayerState
                         manager.youtuber.JumpState(YoutuberController.YoutuberAction.Recording);
                     }
 
-                    if (manager.youtuber.nextAction == YoutuberController.YoutuberAction.JumpEditing)
+                    if (manager.youtuber.nextAction == YoutuberController.YoutuberAction.Editing)
                     {
                         RefreshTempVideoMaker();
                         if (tempVideoMaker != null && tempVideoMaker.data.Automatic == 0)
@@ -514,7 +514,7 @@ public class PlayerComputerUseState : BasePlayerState
                     }
                 }
 
-                if (manager.youtuber.nextAction == YoutuberController.YoutuberAction.JumpEditing)
+                if (manager.youtuber.nextAction == YoutuberController.YoutuberAction.Editing)
                 {
                     RefreshTempVideoMaker();
                     if (tempVideoMaker != null && tempVideoMaker.data.Automatic == 0)

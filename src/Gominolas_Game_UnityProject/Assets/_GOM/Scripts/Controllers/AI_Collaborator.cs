@@ -191,7 +191,7 @@ public class AI_Colaborator : AI_Base
             else
             {
                 //not energy or not food
-                if (video != null && (video.status == VideoMaker.EState.Title || video.status == VideoMaker.EState.Thinking || video.status == VideoMaker.EState.Editing))
+                if (video != null && (video.status == VideoMaker.EState.None || video.status == VideoMaker.EState.Thinking || video.status == VideoMaker.EState.Editing))
                 {
                     manager.uiBubble.SetOnce(15, 1);//not energy or not food
                 }
@@ -227,7 +227,7 @@ public class AI_Colaborator : AI_Base
         if (video != null && manager.currentOrder == EOrderActions.OA_CreateVideo)
         {
             int playerId = manager.youtuber.GetID();
-            if(video.status==VideoMaker.EState.Title){
+            if(video.status==VideoMaker.EState.None){
                 if(Engine.Get().storyFactory.HasStoryCollab(playerId)){
                     video.NextStep();
                     Engine.Get().OnVideoStateChanged(playerId);
@@ -322,7 +322,7 @@ public class AI_Colaborator : AI_Base
             //si es automatico y lo ha comprado/tiene todo
             if (video.data.Automatic == 1 && boughtAndOwnEverything)
             {
-                if (video.status == VideoMaker.EState.WaitingNeeds || video.status==VideoMaker.EState.Title)
+                if (video.status == VideoMaker.EState.WaitingNeeds || video.status==VideoMaker.EState.None)
                 {
                     video.status = VideoMaker.EState.Thinking;
                     doingMyVideo = true;                    

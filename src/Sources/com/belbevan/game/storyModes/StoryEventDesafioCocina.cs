@@ -370,6 +370,14 @@ public class StoryEventDesafioCocina : Story
         }
     }
 
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         string litteral = "story_chef_invitado_brief";

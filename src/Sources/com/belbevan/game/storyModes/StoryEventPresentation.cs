@@ -338,6 +338,14 @@ public class StoryEventPresentation : Story
         }
     }
 
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         string litteral = "story_presentation1_brief";

@@ -512,11 +512,11 @@ public class UIHUDMissions : MonoBehaviour
 			{
 				if (!narrativaRefresh.assist)
 				{
-					UISpawner.ShowMissionFailed(Engine.Get().narrativa.GetObjectiveTitle(finishedNarrativas[0].data.narrativaObjective), null, playSFX: false, null, "_paso_narrativa_acabado");
+					UISpawner.ShowMissionFailed(Engine.Get().narrativa.GetObjectiveTitle(finishedNarrativas[0].data.narrativaObjective), null, isSuccess: false, null, "_paso_narrativa_acabado");
 				}
 				else
 				{
-					UISpawner.ShowMissionComplete(Engine.Get().narrativa.GetObjectiveTitle(finishedNarrativas[0].data.narrativaObjective), null, playSFX: true, null, "_paso_narrativa_acabado");
+					UISpawner.ShowMissionComplete(Engine.Get().narrativa.GetObjectiveTitle(finishedNarrativas[0].data.narrativaObjective), null, isSuccess: true, null, "_paso_narrativa_acabado");
 				}
 			}
 			base.StartCoroutine(DoChangeNarrativa(finishedNarrativas));

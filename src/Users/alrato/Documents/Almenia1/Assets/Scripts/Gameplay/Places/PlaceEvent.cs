@@ -103,7 +103,7 @@ public class PlaceEvent : Place
         givenDresscodeExp = false;
         initialDelay = 1f;
 
-        DAO.Event evento = Game.instance.GetEngine().youtuber.GetFutureParty();
+        evento = Game.instance.GetEngine().youtuber.GetFutureParty();
 
         //Check if a company sends a N.P.C
         if (evento != null)

@@ -1,0 +1,5 @@
+public enum EModel
+{
+    monoblanco = 1,
+    leg_2 = 2
+}
