@@ -34,14 +34,14 @@ public static class Host
         PlayerLoop.RunFrame();
     }
 
-    // Runs frames until the scene is the active one (and a few more for it to settle), at most limit frames.
+    // Runs frames until the scene is the active one (and two seconds more for it to settle), at most limit frames.
     public static bool RunUntilScene(string scene, int limit)
     {
         for (int i = 0; i < limit; i++)
         {
             if (SceneManager.GetActiveScene().name == scene)
             {
-                PlayerLoop.RunFrames(10);
+                PlayerLoop.RunFrames(60);
                 return true;
             }
             PlayerLoop.RunFrame();

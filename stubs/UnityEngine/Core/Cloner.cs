@@ -163,7 +163,18 @@ namespace UnityEngine
             }
             if (value is UnityEventBase)
             {
-                return Activator.CreateInstance(value.GetType());
+                UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(value.GetType());
+                foreach (UnityEventBase.PersistentCall call in ((UnityEventBase)value).persistentCalls)
+                {
+                    Object target;
+                    copy.persistentCalls.Add(new UnityEventBase.PersistentCall
+                    {
+                        target = map.TryGetValue(call.target, out target) ? target : call.target,
+                        method = call.method,
+                        fixedArguments = call.fixedArguments
+                    });
+                }
+                return copy;
             }
             Array array = value as Array;
             if (array != null)

@@ -280,9 +280,14 @@ namespace UnityEngine
             {
                 return null;
             }
+            ParameterInfo[] parameters = m.GetParameters();
+            if (parameters.Length == 1 && value != null && !parameters[0].ParameterType.IsInstanceOfType(value) && value is IConvertible)
+            {
+                value = Convert.ChangeType(value, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+            }
             try
             {
-                return m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null);
+                return m.Invoke(c, parameters.Length == 1 ? new[] { value } : null);
             }
             catch (TargetInvocationException e)
             {

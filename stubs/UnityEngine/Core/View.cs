@@ -11,6 +11,9 @@
 //     .UIMain.title = /Canvas/Popup/Title an object (or its component of the field's type) by its path
 //     .UIMain.boxPrefab = @Prefabs/UIBox  a prefab or asset under Resources/
 //     .UIMain.slots = [3]                 a list or array of 3 blank elements; items may also be given, split by ';'
+//     .Button.onClick = /Canvas:UIMain.OnButtonNew; /Canvas/Popup:GameObject.SetActive(false)
+//                                         an event's persistent calls: a component's (or GameObject's) method by the
+//                                         object's path, with the event's arguments or a fixed one
 //
 // Each field of a Unity object type that the view leaves unset gets a blank child of its declared type named
 // after the field, as the inspector's references would have been filled; lists and strings start empty.
@@ -268,6 +271,12 @@ namespace UnityEngine
                 throw new InvalidDataException(file + ":" + a.line + ": " + a.component + " has no field " + a.field);
             }
             Type type = member is FieldInfo ? ((FieldInfo)member).FieldType : ((PropertyInfo)member).PropertyType;
+            if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                object current = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target, null);
+                Wire((UnityEngine.Events.UnityEventBase)current, a.value, roots, a.target, file + ":" + a.line);
+                return;
+            }
             object value = Parse(a.value, type, roots, a.target, a.field, file + ":" + a.line);
             if (member is FieldInfo)
             {
@@ -286,6 +295,70 @@ namespace UnityEngine
                     set[component] = done = new HashSet<string>();
                 }
                 done.Add(a.field);
+            }
+        }
+
+        static void Wire(UnityEngine.Events.UnityEventBase e, string text, List<GameObject> roots, GameObject owner, string where)
+        {
+            foreach (string item in text.Split(';'))
+            {
+                string call = item.Trim();
+                int colon = call.IndexOf(':');
+                int dot = call.IndexOf('.', colon + 1);
+                if (colon < 0 || dot < 0)
+                {
+                    throw new InvalidDataException(where + ": expected /path:Component.Method");
+                }
+                GameObject go = FindPath(roots, call.Substring(0, colon));
+                if (go == null)
+                {
+                    throw new InvalidDataException(where + ": no object " + call.Substring(0, colon));
+                }
+                string component = call.Substring(colon + 1, dot - colon - 1);
+                string method = call.Substring(dot + 1);
+                string argument = null;
+                int open = method.IndexOf('(');
+                if (open >= 0)
+                {
+                    argument = method.Substring(open + 1, method.LastIndexOf(')') - open - 1);
+                    method = method.Substring(0, open);
+                }
+                Object target = component == "GameObject" ? (Object)go : null;
+                if (target == null)
+                {
+                    foreach (Component c in go.components)
+                    {
+                        for (Type t = c.GetType(); t != null && target == null; t = t.BaseType)
+                        {
+                            if (t.Name == component)
+                            {
+                                target = c;
+                            }
+                        }
+                    }
+                }
+                if (target == null)
+                {
+                    throw new InvalidDataException(where + ": " + go.name + " has no " + component);
+                }
+                MethodInfo found = null;
+                for (Type t = target.GetType(); t != null && found == null; t = t.BaseType)
+                {
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (m.Name == method && m.GetParameters().Length == (argument == null ? m.GetParameters().Length : 1) && m.GetParameters().Length <= 1)
+                        {
+                            found = m;
+                            break;
+                        }
+                    }
+                }
+                if (found == null)
+                {
+                    throw new InvalidDataException(where + ": " + component + " has no method " + method);
+                }
+                object[] fixedArguments = argument == null ? null : new[] { Parse(argument, found.GetParameters()[0].ParameterType, roots, owner, method, where) };
+                e.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = target, method = found, fixedArguments = fixedArguments });
             }
         }
 

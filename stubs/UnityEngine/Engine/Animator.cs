@@ -236,6 +236,43 @@ namespace UnityEngine
         public Avatar avatar;
         public RuntimeAnimatorController runtimeAnimatorController;
 
+        // The animation events of the states, as a view gives them ("state:Method[:argument]; ..."): sent to the
+        // GameObject the frame after the state is entered, as the clips' events would be.
+        public string events;
+        List<KeyValuePair<string, string>> pendingEvents = new List<KeyValuePair<string, string>>();
+
+        void Enter(string state)
+        {
+            if (string.IsNullOrEmpty(events))
+            {
+                return;
+            }
+            foreach (string entry in events.Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                if (parts.Length > 1 && parts[0].Trim() == state)
+                {
+                    pendingEvents.Add(new KeyValuePair<string, string>(parts[1].Trim(), parts.Length > 2 ? parts[2].Trim() : null));
+                }
+            }
+        }
+
+        void Update()
+        {
+            if (pendingEvents.Count == 0)
+            {
+                return;
+            }
+            KeyValuePair<string, string>[] due = pendingEvents.ToArray();
+            pendingEvents.Clear();
+            foreach (KeyValuePair<string, string> e in due)
+            {
+                float number;
+                object argument = e.Value == null ? null : float.TryParse(e.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) ? (object)number : e.Value;
+                gameObject.SendMessage(e.Key, argument, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
         // A copy made by Instantiate starts afresh, as Unity's does (the state tags given are kept).
         internal override void ResetClone(GameObject copy)
         {
@@ -247,6 +284,7 @@ namespace UnityEngine
             stateTags = new Dictionary<string, string>(stateTags);
             currentStates = new Dictionary<int, string>();
             layerWeights = new Dictionary<int, float>();
+            pendingEvents = new List<KeyValuePair<string, string>>();
         }
 
         public bool isInitialized
@@ -384,6 +422,7 @@ namespace UnityEngine
         {
             triggers.Add(name);
             currentStates[0] = name;
+            Enter(name);
         }
 
         public void SetTrigger(int id)
@@ -423,6 +462,7 @@ namespace UnityEngine
                 return;
             }
             currentStates[layer < 0 ? 0 : layer] = stateName;
+            Enter(stateName);
         }
 
         public void Play(int stateNameHash)

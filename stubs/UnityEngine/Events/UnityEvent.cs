@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEventBase, UnityEvent and UnityEvent<T0..T3> (UnityEngine.Events): listeners added at
-// run time, called in order by Invoke.
+// Stand-in for Unity's UnityEventBase, UnityEvent and UnityEvent<T0..T3> (UnityEngine.Events): the persistent calls
+// that a scene or view wires (kept by Instantiate, untouched by RemoveAllListeners), then the listeners added at run
+// time, called in order by Invoke.
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +9,36 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         readonly List<Delegate> listeners = new List<Delegate>();
+        internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+        // A method of a component (or of a GameObject) called with the event's arguments or with a fixed one.
+        internal sealed class PersistentCall
+        {
+            public Object target;
+            public System.Reflection.MethodInfo method;
+            public object[] fixedArguments;
+        }
+
+        protected void InvokePersistent(params object[] arguments)
+        {
+            foreach (PersistentCall call in persistentCalls.ToArray())
+            {
+                if (call.target)
+                {
+                    int count = call.method.GetParameters().Length;
+                    object[] values = call.fixedArguments ?? (count == 0 ? null : arguments);
+                    try
+                    {
+                        call.method.Invoke(call.target, values);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        PlayerLoop.exceptionCount++;
+                        Debug.LogException(e.InnerException);
+                    }
+                }
+            }
+        }
 
         protected void AddCall(Delegate call)
         {
@@ -52,6 +83,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate call in Calls())
             {
                 ((UnityAction)call)();
@@ -74,6 +106,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (Delegate call in Calls())
             {
                 ((UnityAction<T0>)call)(arg0);
@@ -96,6 +129,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistent(arg0, arg1);
             foreach (Delegate call in Calls())
             {
                 ((UnityAction<T0, T1>)call)(arg0, arg1);
@@ -118,6 +152,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            InvokePersistent(arg0, arg1, arg2);
             foreach (Delegate call in Calls())
             {
                 ((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
@@ -140,6 +175,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
         {
+            InvokePersistent(arg0, arg1, arg2, arg3);
             foreach (Delegate call in Calls())
             {
                 ((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
