@@ -15,7 +15,20 @@ public static class Host
     public const string FirstScene = "splashscreen";
     public const string MainMenu = "main";
 
+    static bool registered;
+
     public static void Start()
+    {
+        if (!registered)
+        {
+            Register();
+            registered = true;
+        }
+        SceneManager.LoadScene(FirstScene);
+        PlayerLoop.RunFrame();
+    }
+
+    static void Register()
     {
         List<string> names = new List<string>();
         foreach (string file in Directory.GetFiles(Path.Combine(Resources.root, "Scenes"), "*.view"))
@@ -30,8 +43,6 @@ public static class Host
             string scene = name;
             SceneManager.RegisterScene(scene, () => View.Instantiate("Scenes/" + scene));
         }
-        SceneManager.LoadScene(FirstScene);
-        PlayerLoop.RunFrame();
     }
 
     // Runs frames until the scene is the active one (and two seconds more for it to settle), at most limit frames.
