@@ -35,8 +35,9 @@ public class StartTests
     }
 
     [Fact]
-    public void ANewGameGoesThroughTheIntroAndTheCharacterCreation()
+    public void ANewGameGoesThroughTheIntroAndTheCharacterCreationToTheFirstHouse()
     {
+        int exceptions = PlayerLoop.exceptionCount;
         Assert.Equal("", Host.Execute("click MainMenu/Main/New"));
         Assert.True(Host.RunUntilScene("characterCreation", 3000));
 
@@ -49,8 +50,20 @@ public class StartTests
         Host.Execute("type CharacterCreation/ChannelName Marc Plays");
         Host.Execute("click CharacterCreation/Create");
 
-        Assert.Equal("Marc", Game.createdYoutuber.name);
-        Assert.Equal("Marc Plays", Game.newChannelName);
-        Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        Host.Execute("frames 600");
+
+        Assert.Equal("Marc", Engine.Get().youtuber.name);
+        Assert.Equal("Marc Plays", ChannelDAO.getChannel().Name);
+        Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.GetChannelType());
+        Assert.NotNull(Game.instance.player[0]);
+        Assert.Equal(100f, Engine.Get().Money);
+        string ui = Host.PrintUI();
+        Assert.Contains("UIController/HUD/UIGame/UserInfo/Money: $100", ui);
+        Assert.Contains("UIController/HUD/UIGame/Rec/Date: Jan 1, 2000", ui);
+        string clock = Host.Find("UIController/HUD/UIGame/Rec/Time").GetComponent<UnityEngine.UI.Text>().text;
+        Host.Execute("frames 600");
+        Assert.NotEqual(clock, Host.Find("UIController/HUD/UIGame/Rec/Time").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

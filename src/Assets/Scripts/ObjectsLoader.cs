@@ -121,6 +121,14 @@ public class ObjectsLoader
             int group = part.GetGroup();
             part.gameObject.SetActive(owned.Exists(o => o.Id_group == group && o.Id_technology == part.id));
         }
+        //each shown PC knows whether it has all its parts now, and its case's lifetime
+        foreach (TComputer computer in computers)
+        {
+            if (computer != null && computer.gameObject.activeSelf)
+            {
+                computer.UpdateIsComplete();
+            }
+        }
     }
 
     static bool IsModel(long id_technology, long model)

@@ -41,6 +41,11 @@ namespace UnityEngine
             return routine == r;
         }
 
+        internal bool WaitsOn(object instruction)
+        {
+            return !done && waitingOn == instruction;
+        }
+
         internal void Stop()
         {
             done = true;
@@ -242,6 +247,15 @@ namespace UnityEngine
             if (completed != null)
             {
                 completed(this);
+            }
+            // As in Unity, a coroutine waiting on the operation goes on as it completes (after a loaded scene's
+            // Awake and OnEnable, before its Start).
+            foreach (Coroutine c in PlayerLoop.coroutines.ToArray())
+            {
+                if (c.WaitsOn(this))
+                {
+                    c.Step();
+                }
             }
         }
     }
