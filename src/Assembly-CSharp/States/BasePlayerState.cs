@@ -128,4 +128,50 @@ public class BasePlayerState
         pm.currentAction = EPlayerActions.PA_None;
         pm.ChangeState(EPlayerStates.PS_Idle);
     }
+
+    /// <summary>
+    /// The player leaves what he is doing for now and goes back to idle: the main player's video waits to be resumed,
+    /// anything else is cancelled.
+    /// </summary>
+    public void PauseOrCancelAction(OrderQueue order)
+    {
+        if (order.order == EOrderActions.OA_CreateVideo && manager.IsMainPlayer)
+        {
+            manager.PauseCurrentAction();
+        }
+        else
+        {
+            manager.CancelCurrentAction();
+        }
+        manager.ChangeState(EPlayerStates.PS_Idle);
+    }
+
+    /// <summary>
+    /// The instrument is played from a free seat of the music zone, when it has none yet.
+    /// </summary>
+    public void TakeMusicSeat(TGenericInstrument instrument)
+    {
+        if (instrument.assignedPlaySeat == null)
+        {
+            ObjectsLoaderMusic_SeatDefinition seat = Engine.Get().objectsLoader.GetFreeMusicSeat(manager, instrument);
+            if (seat != null)
+            {
+                instrument.assignedPlaySeat = seat;
+                instrument.trStart = seat.positionActive;
+                instrument.trDuoPassive = seat.positionPasive;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The seat of the instrument is free for the next one who plays.
+    /// </summary>
+    public void FreeMusicSeat(TGenericInstrument instrument)
+    {
+        if (instrument.assignedPlaySeat != null)
+        {
+            Engine.Get().objectsLoader.ReturnAndSetFreeMusicSeat(manager, instrument.assignedPlaySeat);
+            instrument.assignedPlaySeat = null;
+        }
+    }
 }

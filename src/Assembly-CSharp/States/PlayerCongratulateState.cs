@@ -9,9 +9,23 @@ public class PlayerCongratulateState : BasePlayerState
     //seconds Mom's animation lasts if the animator does not end it before
     public float duration = 3f;
 
-    private PlayerStateManager targetPlayer;
+    //the state Mom and the player share
+    protected EPlayerStates sharedState = EPlayerStates.PS_Congratulate;
 
-    private bool started;
+    //triggers Mom and the player play, and the tag of Mom's animator states
+    protected string momTrigger = "congratulate";
+    protected string playerTrigger = "congratulate_passive";
+    protected string animationTag = "congratulate";
+
+    //Mom puts the scourer away when she arrives
+    protected bool hideEstropajo = true;
+
+    //Mom sends the player back to idle when she leaves the state
+    protected bool releasePlayer = true;
+
+    protected PlayerStateManager targetPlayer;
+
+    protected bool started;
 
     private bool animationSeen;
 
@@ -29,15 +43,15 @@ public class PlayerCongratulateState : BasePlayerState
         animationTime = 0f;
         if (manager.isMom)
         {
-            if (manager.estropajo)
+            if (hideEstropajo && manager.estropajo)
             {
                 manager.estropajo.SetActive(false);
             }
             targetPlayer = Game.instance.player[0];
-            if (targetPlayer.currentStateEnum != EPlayerStates.PS_Congratulate)
+            if (targetPlayer.currentStateEnum != sharedState)
             {
                 targetPlayer.targetPlayer = manager;
-                targetPlayer.ChangeState(EPlayerStates.PS_Congratulate);
+                targetPlayer.ChangeState(sharedState);
             }
             return;
         }
@@ -47,8 +61,8 @@ public class PlayerCongratulateState : BasePlayerState
     public override void OnExitState()
     {
         base.OnExitState();
-        manager.AnimatorResetTrigger(manager.isMom ? "congratulate" : "congratulate_passive");
-        if (manager.isMom && Game.instance.player[0].currentStateEnum == EPlayerStates.PS_Congratulate)
+        manager.AnimatorResetTrigger(manager.isMom ? momTrigger : playerTrigger);
+        if (releasePlayer && manager.isMom && Game.instance.player[0].currentStateEnum == sharedState)
         {
             Game.instance.player[0].ChangeState(EPlayerStates.PS_Idle);
         }
@@ -67,35 +81,25 @@ public class PlayerCongratulateState : BasePlayerState
             manager.ChangeState(EPlayerStates.PS_Idle);
             return;
         }
-        bool facing = LookAtUpdate(targetPlayer.transform.position);
 
         if (!manager.isMom)
         {
-            //the player follows Mom: he answers her animation and leaves when she is gone
-            if (targetPlayer.currentStateEnum != EPlayerStates.PS_Congratulate && targetPlayer.currentStateEnum != EPlayerStates.PS_Walk)
-            {
-                manager.ChangeState(EPlayerStates.PS_Idle);
-                return;
-            }
-            if (!started && facing && targetPlayer.currentStateEnum == EPlayerStates.PS_Congratulate)
-            {
-                started = true;
-                manager.AnimatorSetTrigger("congratulate_passive");
-            }
+            UpdatePlayer();
             return;
         }
 
+        bool facing = LookAtUpdate(targetPlayer.transform.position);
         if (!started)
         {
             if (facing || timeInState > 1f)
             {
                 started = true;
-                manager.AnimatorSetTrigger("congratulate");
+                manager.AnimatorSetTrigger(momTrigger);
             }
             return;
         }
         animationTime += AnimationDeltaTime();
-        if (currentAnimatorStateInfo.IsTag("congratulate"))
+        if (currentAnimatorStateInfo.IsTag(animationTag))
         {
             animationSeen = true;
         }
@@ -103,6 +107,32 @@ public class PlayerCongratulateState : BasePlayerState
         {
             manager.currentAction = EPlayerActions.PA_None;
             manager.ChangeState(EPlayerStates.PS_Idle);
+        }
+    }
+
+    /// <summary>
+    /// The player follows Mom: he answers her animation and leaves when she is gone
+    /// </summary>
+    protected virtual void UpdatePlayer()
+    {
+        bool facing = LookAtUpdate(targetPlayer.transform.position);
+        if (targetPlayer.currentStateEnum != sharedState && targetPlayer.currentStateEnum != EPlayerStates.PS_Walk)
+        {
+            manager.ChangeState(EPlayerStates.PS_Idle);
+            return;
+        }
+        AnswerMom(facing);
+    }
+
+    /// <summary>
+    /// The player plays his part once he faces Mom and she is playing hers
+    /// </summary>
+    protected void AnswerMom(bool facing)
+    {
+        if (!started && facing && targetPlayer.currentStateEnum == sharedState)
+        {
+            started = true;
+            manager.AnimatorSetTrigger(playerTrigger);
         }
     }
 }

@@ -9,7 +9,7 @@ public class PlayerConsolePlayAutoState : BasePlayerState
     // Trigger of the animation played on the device
     protected string playTrigger = "play_console";
 
-    TGenericConsole tObject;
+    protected TActionObject tObject;
     EPlayerActions enterAction;
     bool started;
     bool recorded;
@@ -22,6 +22,54 @@ public class PlayerConsolePlayAutoState : BasePlayerState
 
     }
 
+    /// <summary>
+    /// The device of the order, null when the order has none this state can use
+    /// </summary>
+    protected virtual TActionObject GetTarget(OrderQueue order)
+    {
+        return order.targetObject as TGenericConsole;
+    }
+
+    /// <summary>
+    /// Whoever is using the device or, when nobody is, another device of its group
+    /// </summary>
+    protected virtual PlayerStateManager GetUser(TActionObject target)
+    {
+        PlayerStateManager pm = target.NextUser();
+        if (pm == null)
+        {
+            TObject otherConsole = Game.instance.GetUsedConsoleInGroup(manager, (TGenericConsole)target);
+            if (otherConsole != null)
+            {
+                pm = otherConsole.NextUser();
+            }
+        }
+        return pm;
+    }
+
+    /// <summary>
+    /// Gets the device ready before the collaborator takes it
+    /// </summary>
+    protected virtual void PrepareObject(TActionObject target)
+    {
+    }
+
+    /// <summary>
+    /// The collaborator gives the device back when he leaves the state
+    /// </summary>
+    protected virtual void ReleaseObject()
+    {
+    }
+
+    /// <summary>
+    /// The collaborator starts playing once he faces the device
+    /// </summary>
+    protected virtual void StartPlaying()
+    {
+        Game.instance.SetConsoleOntheTable((TGenericConsole)tObject);
+        manager.AnimatorSetTrigger(playTrigger);
+    }
+
     public override void OnEnterState()
     {
         base.OnEnterState();
@@ -31,7 +79,7 @@ public class PlayerConsolePlayAutoState : BasePlayerState
         tObject = null;
         enterAction = manager.currentAction;
 
-        TGenericConsole target = manager.currentOrderQueue != null ? manager.currentOrderQueue.targetObject as TGenericConsole : null;
+        TActionObject target = manager.currentOrderQueue != null ? GetTarget(manager.currentOrderQueue) : null;
         vm = Engine.Get().GetCurrentWorkingVideo(manager.youtuber.GetID());
         if (target == null || vm == null)
         {
@@ -40,16 +88,8 @@ public class PlayerConsolePlayAutoState : BasePlayerState
             return;
         }
 
-        // Whoever only plays with a device of the group leaves it to the collaborator who records
-        PlayerStateManager pm = target.NextUser();
-        if (pm == null)
-        {
-            TObject otherConsole = Game.instance.GetUsedConsoleInGroup(manager, target);
-            if (otherConsole != null)
-            {
-                pm = otherConsole.NextUser();
-            }
-        }
+        // Whoever only plays with the device leaves it to the collaborator who records
+        PlayerStateManager pm = GetUser(target);
         if (pm != null && pm != manager)
         {
             VideoMaker v = pm.youtuber != null ? Engine.Get().GetCurrentWorkingVideo(pm.youtuber.GetID()) : null;
@@ -58,6 +98,8 @@ public class PlayerConsolePlayAutoState : BasePlayerState
                 ForceEndState(pm);
             }
         }
+
+        PrepareObject(target);
 
         tObject = target;
         manager.currentObject = tObject;
@@ -85,6 +127,8 @@ public class PlayerConsolePlayAutoState : BasePlayerState
         manager.chrMoveto.MakeAgent();
 
         tObject.RemoveFromQueue(manager);
+
+        ReleaseObject();
         tObject = null;
 
         AI_Base _ai = manager.GetComponent<AI_Base>();
@@ -110,7 +154,7 @@ public class PlayerConsolePlayAutoState : BasePlayerState
             return;
         }
 
-        // Someone else is using the console: the collaborator leaves it
+        // Someone else is using the device: the collaborator leaves it
         PlayerStateManager pm = tObject.NextUser();
         if (pm != null && pm != manager)
         {
@@ -121,13 +165,12 @@ public class PlayerConsolePlayAutoState : BasePlayerState
         Vector3 pos = tObject.trStart.position;
         manager.transform.position = Vector3.Lerp(manager.transform.position, pos, Time.deltaTime * 10);
 
-        // Rotates to match the direction of the console
+        // Rotates to match the direction of the device
         Quaternion rot = Quaternion.LookRotation(tObject.trStart.forward);
 
         if (!started && RotateUpdate(rot))
         {
-            Game.instance.SetConsoleOntheTable(tObject);
-            manager.AnimatorSetTrigger(playTrigger);
+            StartPlaying();
             started = true;
         }
 

@@ -63,15 +63,7 @@ public class PlayerConsoleUseState : BasePlayerState
             else if (prev.currentStateEnum.ToString().Contains("Auto"))
             {
                 // A collaborator is recording his own video: the player waits for it
-                if (manager.currentOrderQueue.order == EOrderActions.OA_CreateVideo && manager.IsMainPlayer)
-                {
-                    manager.PauseCurrentAction();
-                }
-                else
-                {
-                    manager.CancelCurrentAction();
-                }
-                manager.ChangeState(EPlayerStates.PS_Idle);
+                PauseOrCancelAction(manager.currentOrderQueue);
                 return;
             }
             else if (!manager.isCollaborator)

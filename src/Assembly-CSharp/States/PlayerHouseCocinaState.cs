@@ -6,7 +6,7 @@ using DAO;
 /// the youtuber's Recording action runs the recording. When the video is cooked with a friend (PlayerHouseCocinaStateDuo)
 /// he calls the friend, who cooks beside him until the youtuber leaves the state.
 /// </summary>
-public class PlayerHouseCocinaState : BasePlayerState
+public class PlayerHouseCocinaState : BasePlayerDuoState
 {
     /// <summary>
     /// What a collaborator cooks by himself (PlayerHouseCocinaStateAuto): the utensil, the ingredient and the place
@@ -20,50 +20,30 @@ public class PlayerHouseCocinaState : BasePlayerState
     }
 
     // Trigger of the cooking animation
-    protected string cookTrigger = "cook";
+    protected string cookTrigger
+    {
+        get { return playTrigger; }
+        set { playTrigger = value; }
+    }
+
     // The state the youtuber (and his friend) are in
-    protected EPlayerStates cookState = EPlayerStates.PS_HouseCocina;
-    // The video is cooked with a friend
-    protected bool withPartner = false;
-    // Distance to the side of the desk where the friend cooks
-    protected float partnerSide = 0.8f;
-
-    TActionObject tObject;
-
-    // The other player: the friend called by the youtuber, or the youtuber the friend joins
-    PlayerStateManager partner;
-    bool isPartner;
-
-    EPlayerActions enterAction;
-    Vector3 wantedPos;
-    Quaternion wantedRot;
-    bool started;
-    bool onceGenericCameraChange;
+    protected EPlayerStates cookState
+    {
+        get { return duoState; }
+        set { duoState = value; }
+    }
 
     public PlayerHouseCocinaState(PlayerStateManager m) : base(m)
     {
-
+        cookTrigger = "cook";
+        cookState = EPlayerStates.PS_HouseCocina;
+        withPartner = false;
+        cancelWithoutOrder = false;
     }
 
-    public override void OnEnterState()
+    // The order's utensil, or the chef desk of the house
+    protected override TActionObject GetTarget(OrderQueue order)
     {
-        base.OnEnterState();
-
-        started = false;
-        onceGenericCameraChange = false;
-        tObject = null;
-        partner = null;
-        isPartner = false;
-        enterAction = manager.currentAction;
-
-        OrderQueue order = manager.currentOrderQueue;
-        if (order == null)
-        {
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
-        }
-
-        // The order's utensil, or the chef desk of the house
         TActionObject target = order.targetObject as TActionObject;
         if (target == null)
         {
@@ -71,162 +51,22 @@ public class PlayerHouseCocinaState : BasePlayerState
         }
         if (target == null || target.trStart == null)
         {
-            manager.CancelCurrentAction();
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
+            return null;
         }
-
-        if (withPartner && order.order != EOrderActions.OA_CreateVideo && order.targetPlayer != null && order.targetPlayer != manager)
-        {
-            // The friend joins the youtuber who records
-            isPartner = true;
-            partner = order.targetPlayer;
-            wantedPos = order.hasTargetPosition ? order.targetPosition : GetPartnerPosition(target);
-        }
-        else
-        {
-            target.AddToUseQueue(manager);
-
-            // Checks if another player is recording at the desk
-            PlayerStateManager prev = target.NextUser();
-            if (prev != null && prev != manager)
-            {
-                if (prev.currentStateEnum.ToString().Contains("Auto") || manager.isCollaborator || manager.isFriend)
-                {
-                    target.RemoveFromQueue(manager);
-                    if (order.order == EOrderActions.OA_CreateVideo && manager.IsMainPlayer)
-                    {
-                        manager.PauseCurrentAction();
-                    }
-                    else
-                    {
-                        manager.CancelCurrentAction();
-                    }
-                    manager.ChangeState(EPlayerStates.PS_Idle);
-                    return;
-                }
-                prev.CancelCurrentAction();
-            }
-
-            wantedPos = target.trStart.position;
-            if (withPartner)
-            {
-                partner = FindPartner();
-                if (partner != null)
-                {
-                    CallPartner(target);
-                }
-            }
-            target.isBeingUsed = true;
-            manager.currentObject = target;
-        }
-
-        tObject = target;
-        manager.targetPlayer = partner;
-
-        wantedPos.y = manager.transform.position.y;
-        wantedRot = Quaternion.LookRotation(target.trStart.forward);
+        return target;
     }
 
-    public override void OnExitState()
+    // A friend leaves the desk to whoever is recording at it
+    protected override bool GivesWayTo(PlayerStateManager prev)
     {
-        base.OnExitState();
-
-        if (tObject == null)
-        {
-            return;
-        }
-
-        manager.AnimatorResetTrigger(cookTrigger);
-
-        if (!isPartner)
-        {
-            if (onceGenericCameraChange)
-            {
-                Game.instance.cameras.SetMainCamera();
-            }
-
-            tObject.isBeingUsed = false;
-            tObject.RemoveFromQueue(manager);
-
-            // The friend stops cooking with him
-            if (partner != null && partner.currentOrderQueue != null && partner.currentOrderQueue.targetPlayer == manager
-                && partner.currentOrderQueue.wantedState == cookState && partner.currentAction == enterAction)
-            {
-                partner.currentAction = EPlayerActions.PA_None;
-            }
-        }
-
-        tObject = null;
-
-        AI_Base _ai = manager.GetComponent<AI_Base>();
-        if (_ai != null)
-        {
-            _ai.forceMove = true;
-        }
+        return base.GivesWayTo(prev) || manager.isFriend;
     }
 
-    public override void OnUpdate()
+    // The utensil of the video picks the cooking animation
+    protected override void StartPlaying()
     {
-        base.OnUpdate();
-
-        if (tObject == null)
-        {
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
-        }
-
-        if (manager.currentAction != enterAction || manager.currentAction == EPlayerActions.PA_None)
-        {
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
-        }
-
-        // The youtuber has finished recording: the friend's part is done
-        if (isPartner && (partner == null || partner.currentStateEnum != cookState))
-        {
-            CompleteOrder();
-            return;
-        }
-
-        if ((manager.transform.position - wantedPos).sqrMagnitude > 0.01f)
-        {
-            manager.transform.position = Vector3.Lerp(manager.transform.position, wantedPos, Time.deltaTime * 10);
-        }
-
-        if (!started)
-        {
-            if (RotateUpdate(wantedRot) || timeInState > 1f)
-            {
-                // The utensil of the video picks the cooking animation
-                manager.AnimatorSetInteger("cook_utensilio", GetUtensilFamily());
-                manager.AnimatorSetTrigger(cookTrigger);
-                started = true;
-            }
-            return;
-        }
-
-        manager.transform.rotation = Quaternion.Lerp(manager.transform.rotation, wantedRot, Time.deltaTime * 10);
-
-        if (isPartner || manager.isFriend || manager.root_animator_player.IsInTransition(0))
-        {
-            return;
-        }
-
-        if (!onceGenericCameraChange && manager.youtuber.action == YoutuberController.YoutuberAction.Recording)
-        {
-            CameraWebCamRealtimeRT webcam = tObject.GetCameraWebcamController();
-            if (webcam != null && webcam.GetComponent<Camera>() != null)
-            {
-                onceGenericCameraChange = true;
-                Game.instance.cameras.SetCamera(webcam.GetComponent<Camera>());
-            }
-        }
-
-        if (manager.youtuber.nextAction == YoutuberController.YoutuberAction.Recording)
-        {
-            manager.youtuber.JumpState(YoutuberController.YoutuberAction.Recording);
-        }
+        manager.AnimatorSetInteger("cook_utensilio", GetUtensilFamily());
+        base.StartPlaying();
     }
 
     /// <summary>
@@ -241,51 +81,5 @@ public class PlayerHouseCocinaState : BasePlayerState
             return (int)vm.utensilio1.Id_family;
         }
         return 0;
-    }
-
-    Vector3 GetPartnerPosition(TActionObject desk)
-    {
-        return desk.trStart.position + desk.trStart.right * partnerSide;
-    }
-
-    /// <summary>
-    /// The friend the video is cooked with, when he is in the scene
-    /// </summary>
-    PlayerStateManager FindPartner()
-    {
-        VideoMaker vm = Engine.Get().GetCurrentWorkingVideo(manager.youtuberID);
-        if (vm == null || vm.collaborator == null)
-        {
-            return null;
-        }
-        PlayerStateManager pm = Game.instance.GetPlayerInSceneWithId(vm.collaborator.GetID());
-        if (pm == null || pm == manager || !pm.gameObject.activeInHierarchy)
-        {
-            return null;
-        }
-        return pm;
-    }
-
-    /// <summary>
-    /// Sends the friend to cook beside the youtuber, unless he is already coming or busy with an order of his own
-    /// </summary>
-    void CallPartner(TActionObject desk)
-    {
-        if (partner.currentOrderQueue != null && partner.currentOrderQueue.targetPlayer == manager
-            && partner.currentOrderQueue.wantedState == cookState && partner.currentAction != EPlayerActions.PA_None)
-        {
-            return;
-        }
-        if (partner.currentOrder != EOrderActions.OA_None || partner.currentAction == EPlayerActions.PA_ExitHouse)
-        {
-            return;
-        }
-
-        OrderQueue partnerOrder = new OrderQueue(EOrderActions.OA_None, manager, desk, GetPartnerPosition(desk));
-        partnerOrder.wantedState = cookState;
-        partner.currentOrderQueue = partnerOrder;
-        partner.currentAction = enterAction;
-        partner.targetPlayer = manager;
-        partner.ChangeState(EPlayerStates.PS_Idle);
     }
 }

@@ -1,9 +1,5 @@
-using UnityEngine;
-
-public class PlayerHugState : BasePlayerInteractionState
+public class PlayerHugState : PlayerKissState
 {
-    private bool once;
-
     public PlayerHugState(PlayerStateManager m) : base(m)
     {
         associatedState = EPlayerStates.PS_Hug;
@@ -14,47 +10,8 @@ public class PlayerHugState : BasePlayerInteractionState
         trigger_no_active = "hug_no_active";
         trigger_no_passive = "hug_no_passive";
         animationTag = "hug";
-    }
-
-    public override void OnEnterState()
-    {
-        base.OnEnterState();
-        once = false;
-        if (!manager.isFriend && !manager.isMom && !manager.isXaxa && success)
-        {
-            Game.instance.GetEngine().eventController.AddRelationAction(FriendData.EFriendActions.Hug);
-        }
-    }
-
-    public override void OnUpdate()
-    {
-        base.OnUpdate();
-        if (!once && animationStarted)
-        {
-            AnimatorStateInfo currentAnimatorStateInfo = manager.root_animator_player.GetCurrentAnimatorStateInfo(0);
-            if ((currentAnimatorStateInfo.IsTag(animationTag) && currentAnimatorStateInfo.normalizedTime > 0.7f) || animationTime >= interactionTime * 0.7f)
-            {
-                once = true;
-                if (GetSuccess())
-                {
-                    if (manager.IsMainPlayer)
-                    {
-                        manager.uiBubble.SetOnce(2, 4f);
-                    }
-                    else
-                    {
-                        manager.uiBubble.SetOnce(17, 4f);
-                    }
-                }
-                else if (manager.IsMainPlayer)
-                {
-                    manager.uiBubble.SetOnce(8, 3f);
-                }
-                else
-                {
-                    manager.uiBubble.SetOnce(16, 3f);
-                }
-            }
-        }
+        successBubble = 2;
+        successBubbleOther = 17;
+        showHearts = false;
     }
 }

@@ -2,6 +2,13 @@ using UnityEngine;
 
 public class PlayerKissState : BasePlayerInteractionState
 {
+    //bubbles the main player and the other player show when the interaction succeeds
+    protected int successBubble = 20;
+    protected int successBubbleOther = 2;
+
+    //the hearts effect plays when the interaction succeeds
+    protected bool showHearts = true;
+
     private bool once;
 
     public PlayerKissState(PlayerStateManager m) : base(m)
@@ -22,7 +29,7 @@ public class PlayerKissState : BasePlayerInteractionState
         once = false;
         if (!manager.isFriend && !manager.isMom && !manager.isXaxa && success)
         {
-            Game.instance.GetEngine().eventController.AddRelationAction(FriendData.EFriendActions.Kiss);
+            Game.instance.GetEngine().eventController.AddRelationAction(associateFriendAction);
         }
     }
 
@@ -39,13 +46,13 @@ public class PlayerKissState : BasePlayerInteractionState
                 {
                     if (manager.IsMainPlayer)
                     {
-                        manager.uiBubble.SetOnce(20, 4f);
+                        manager.uiBubble.SetOnce(successBubble, 4f);
                     }
                     else
                     {
-                        manager.uiBubble.SetOnce(2, 4f);
+                        manager.uiBubble.SetOnce(successBubbleOther, 4f);
                     }
-                    if (manager.fxcorazoncitos != null)
+                    if (showHearts && manager.fxcorazoncitos != null)
                     {
                         manager.fxcorazoncitos.gameObject.SetActive(true);
                     }

@@ -10,14 +10,42 @@ public class PlayerPlayConventionState : BasePlayerState
     public float minPlayTime = 10f;
     public float maxPlayTime = 20f;
 
+    // Animator bool and trigger of the game played standing
+    protected string playBool = "play_convention";
+    protected string playTrigger = "play_convention_in";
+
     TActionObject tObject;
     EPlayerActions enterAction;
-    float playTime;
+    float timeToPlay;
     bool started;
 
     public PlayerPlayConventionState(PlayerStateManager m) : base(m)
     {
 
+    }
+
+    /// <summary>
+    /// Seconds the player plays this time
+    /// </summary>
+    protected virtual float GetPlayTime()
+    {
+        return Random.Range(minPlayTime, maxPlayTime);
+    }
+
+    /// <summary>
+    /// The player drops his action when somebody else is playing the game
+    /// </summary>
+    protected virtual void DropAction()
+    {
+        manager.currentAction = EPlayerActions.PA_None;
+    }
+
+    /// <summary>
+    /// Whether the player still has the action he came to play with
+    /// </summary>
+    protected virtual bool IsStillPlaying()
+    {
+        return enterAction == EPlayerActions.PA_None || manager.currentAction == enterAction;
     }
 
     public override void OnEnterState()
@@ -26,16 +54,16 @@ public class PlayerPlayConventionState : BasePlayerState
 
         started = false;
         enterAction = manager.currentAction;
-        playTime = Random.Range(minPlayTime, maxPlayTime);
+        timeToPlay = GetPlayTime();
 
         tObject = manager.currentOrderQueue != null ? manager.currentOrderQueue.targetObject as TActionObject : null;
         if (tObject != null)
         {
             if (tObject.isBeingUsed)
             {
-                // The stand is taken
+                // The game is taken
                 tObject = null;
-                manager.currentAction = EPlayerActions.PA_None;
+                DropAction();
                 manager.ChangeState(EPlayerStates.PS_Idle);
                 return;
             }
@@ -53,8 +81,8 @@ public class PlayerPlayConventionState : BasePlayerState
     {
         base.OnExitState();
 
-        manager.AnimatorSetBool("play_convention", false);
-        manager.AnimatorResetTrigger("play_convention_in");
+        manager.AnimatorSetBool(playBool, false);
+        manager.AnimatorResetTrigger(playTrigger);
 
         if (tObject != null)
         {
@@ -67,7 +95,7 @@ public class PlayerPlayConventionState : BasePlayerState
     {
         base.OnUpdate();
 
-        if (enterAction != EPlayerActions.PA_None && manager.currentAction != enterAction)
+        if (!IsStillPlaying())
         {
             manager.ChangeState(EPlayerStates.PS_Idle);
             return;
@@ -83,13 +111,13 @@ public class PlayerPlayConventionState : BasePlayerState
             if (ready)
             {
                 started = true;
-                manager.AnimatorSetBool("play_convention", true);
-                manager.AnimatorSetTrigger("play_convention_in");
+                manager.AnimatorSetBool(playBool, true);
+                manager.AnimatorSetTrigger(playTrigger);
             }
             return;
         }
 
-        if (timeInState >= playTime)
+        if (timeInState >= timeToPlay)
         {
             CompleteOrder();
         }

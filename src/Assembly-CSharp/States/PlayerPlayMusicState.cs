@@ -37,16 +37,7 @@ public class PlayerPlayMusicState : BasePlayerState
         }
 
         // The player plays from a seat of the music zone
-        if (target.assignedPlaySeat == null)
-        {
-            ObjectsLoaderMusic_SeatDefinition seat = Engine.Get().objectsLoader.GetFreeMusicSeat(manager, target);
-            if (seat != null)
-            {
-                target.assignedPlaySeat = seat;
-                target.trStart = seat.positionActive;
-                target.trDuoPassive = seat.positionPasive;
-            }
-        }
+        TakeMusicSeat(target);
 
         target.AddToUseQueue(manager);
 
@@ -62,35 +53,13 @@ public class PlayerPlayMusicState : BasePlayerState
         }
         if (prev != null && prev != manager)
         {
-            bool leave;
-            if (manager.isFriend || manager.isCollaborator)
-            {
-                leave = true;
-            }
-            else if (prev.currentStateEnum.ToString().Contains("Auto"))
-            {
-                leave = true;
-            }
-            else
-            {
-                leave = false;
-                prev.CancelCurrentAction();
-            }
-
-            if (leave)
+            if (manager.isFriend || manager.isCollaborator || prev.currentStateEnum.ToString().Contains("Auto"))
             {
                 target.RemoveFromQueue(manager);
-                if (manager.currentOrderQueue.order == EOrderActions.OA_CreateVideo && manager.IsMainPlayer)
-                {
-                    manager.PauseCurrentAction();
-                }
-                else
-                {
-                    manager.CancelCurrentAction();
-                }
-                manager.ChangeState(EPlayerStates.PS_Idle);
+                PauseOrCancelAction(manager.currentOrderQueue);
                 return;
             }
+            prev.CancelCurrentAction();
         }
 
         tObject = target;
@@ -118,11 +87,7 @@ public class PlayerPlayMusicState : BasePlayerState
         tObject.RemoveFromQueue(manager);
 
         // The seat is free for the next one who plays
-        if (tObject.assignedPlaySeat != null)
-        {
-            Engine.Get().objectsLoader.ReturnAndSetFreeMusicSeat(manager, tObject.assignedPlaySeat);
-            tObject.assignedPlaySeat = null;
-        }
+        FreeMusicSeat(tObject);
 
         tObject = null;
 

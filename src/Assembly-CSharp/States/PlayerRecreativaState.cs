@@ -1,91 +1,29 @@
-using UnityEngine;
-
 /// <summary>
 /// The player plays a game of an arcade machine: he stands at it, plays for the time of a game and goes back to idle.
 /// </summary>
-public class PlayerRecreativaState : BasePlayerState
+public class PlayerRecreativaState : PlayerPlayConventionState
 {
     // Seconds a game lasts
     public float playTime = 15f;
 
-    TActionObject tObject;
-    bool started;
-
     public PlayerRecreativaState(PlayerStateManager m) : base(m)
     {
-
+        playBool = "recreativa";
+        playTrigger = "recreativa_in";
     }
 
-    public override void OnEnterState()
+    protected override float GetPlayTime()
     {
-        base.OnEnterState();
-
-        started = false;
-        tObject = manager.currentOrderQueue != null ? manager.currentOrderQueue.targetObject as TActionObject : null;
-        if (tObject != null && tObject.isBeingUsed)
-        {
-            // Somebody else is playing it
-            tObject = null;
-            manager.CancelCurrentAction();
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
-        }
-
-        if (tObject != null)
-        {
-            tObject.isBeingUsed = true;
-            manager.currentObject = tObject;
-        }
-
-        if (manager.chrMoveto.GetAgent().isOnNavMesh)
-        {
-            manager.chrMoveto.GetAgent().isStopped = true;
-        }
+        return playTime;
     }
 
-    public override void OnExitState()
+    protected override void DropAction()
     {
-        base.OnExitState();
-
-        manager.AnimatorSetBool("recreativa", false);
-        manager.AnimatorResetTrigger("recreativa_in");
-
-        if (tObject != null)
-        {
-            tObject.isBeingUsed = false;
-            tObject = null;
-        }
+        manager.CancelCurrentAction();
     }
 
-    public override void OnUpdate()
+    protected override bool IsStillPlaying()
     {
-        base.OnUpdate();
-
-        if (manager.currentAction != EPlayerActions.PA_Recreativa)
-        {
-            manager.ChangeState(EPlayerStates.PS_Idle);
-            return;
-        }
-
-        if (!started)
-        {
-            bool ready = true;
-            if (tObject != null && tObject.trStart != null)
-            {
-                ready = RotateUpdate(Quaternion.LookRotation(tObject.trStart.forward)) || timeInState > 1f;
-            }
-            if (ready)
-            {
-                started = true;
-                manager.AnimatorSetBool("recreativa", true);
-                manager.AnimatorSetTrigger("recreativa_in");
-            }
-            return;
-        }
-
-        if (timeInState >= playTime)
-        {
-            CompleteOrder();
-        }
+        return manager.currentAction == EPlayerActions.PA_Recreativa;
     }
 }

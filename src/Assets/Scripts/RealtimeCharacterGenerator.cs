@@ -6,7 +6,7 @@ using UnityEngine;
 /// his avatar stands in a studio out of sight, with a camera that renders him into a texture. Each render has an
 /// id; its character can play an animation, and releasing the id removes it.
 /// </summary>
-public class RealtimeCharacterGenerator : MonoBehaviour
+public class RealtimeCharacterGenerator : SingletonBehaviour<RealtimeCharacterGenerator>
 {
     public delegate void OnComplete(RenderTexture rt, int id);
 
@@ -35,41 +35,8 @@ public class RealtimeCharacterGenerator : MonoBehaviour
         public RenderTexture texture;
     }
 
-    static RealtimeCharacterGenerator _instance;
-    public static RealtimeCharacterGenerator Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<RealtimeCharacterGenerator>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject("RealtimeCharacterGenerator").AddComponent<RealtimeCharacterGenerator>();
-                }
-            }
-            return _instance;
-        }
-    }
-
     Dictionary<int, Render> renders = new Dictionary<int, Render>();
     int nextId = 1;
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
-    }
 
     public void GetRT(YoutuberController controller, OnComplete callback)
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIInfoHouse : UIGenericScreen
+public class UIInfoHouse : UIClosableScreen
 {
     // Nos acabamos de mudar: al cargar la casa nueva se hace la entrada por la puerta
     public static bool changeHouse = false;
@@ -36,32 +36,6 @@ public class UIInfoHouse : UIGenericScreen
     {
         moveButton.onClick.AddListener(OnButtonMove);
         closeButton.onClick.AddListener(ButtonClose);
-    }
-
-    public override void OnDisable()
-    {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In();
-
-        FillData();
-
-        if (callback != null)
-            callback();
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        base.Out();
-
-        if (callback != null)
-            callback();
     }
 
     protected override void FillData()
@@ -140,7 +114,7 @@ public class UIInfoHouse : UIGenericScreen
             });
     }
 
-    public void ButtonClose()
+    public override void ButtonClose()
     {
         if (GamepadGUIController.instance != null && GamepadGUIController.instance.InItem(gameObject))
             return;

@@ -10,11 +10,7 @@ public class TMobile : TGenericConsole
     [Header("Mobile")]
     public GameObject goMobile;
 
-    Transform originalParent;
-    Vector3 originalPosition;
-    Quaternion originalRotation;
-    Vector3 originalScale;
-    bool inHand;
+    HandHeld held;
     List<EOrderActions> actions;
 
     public override void Start()
@@ -73,22 +69,7 @@ public class TMobile : TGenericConsole
     /// </summary>
     public void SetToPlayer(PlayerStateManager player)
     {
-        BipedBones bones = player.GetComponentInChildren<BipedBones>();
-        if (bones == null || goMobile == null)
-        {
-            return;
-        }
-        if (!inHand)
-        {
-            originalParent = goMobile.transform.parent;
-            originalPosition = goMobile.transform.localPosition;
-            originalRotation = goMobile.transform.localRotation;
-            originalScale = goMobile.transform.localScale;
-            inHand = true;
-        }
-        goMobile.transform.SetParent(bones.handBoneR, false);
-        goMobile.transform.localPosition = Vector3.zero;
-        goMobile.transform.localRotation = Quaternion.identity;
+        held.Take(goMobile, player, true);
     }
 
     /// <summary>
@@ -96,14 +77,6 @@ public class TMobile : TGenericConsole
     /// </summary>
     public void LeaveMobile()
     {
-        if (!inHand || goMobile == null)
-        {
-            return;
-        }
-        goMobile.transform.SetParent(originalParent, false);
-        goMobile.transform.localPosition = originalPosition;
-        goMobile.transform.localRotation = originalRotation;
-        goMobile.transform.localScale = originalScale;
-        inHand = false;
+        held.Leave(goMobile);
     }
 }

@@ -10,11 +10,7 @@ public class TShelvesBooks : TActionObject
     [Header("Shelves books")]
     public GameObject book;
 
-    Transform bookParent;
-    Vector3 bookPosition;
-    Quaternion bookRotation;
-    Vector3 bookScale;
-    bool bookInHand;
+    HandHeld bookHeld;
 
     const int ACTION_STUDY_OUT = 0;
     const int ACTION_STUDY_HOME = 1;
@@ -119,22 +115,7 @@ public class TShelvesBooks : TActionObject
     /// </summary>
     public void SetBookToPlayer(PlayerStateManager player)
     {
-        BipedBones bones = player.GetComponentInChildren<BipedBones>();
-        if (bones == null || book == null)
-        {
-            return;
-        }
-        if (!bookInHand)
-        {
-            bookParent = book.transform.parent;
-            bookPosition = book.transform.localPosition;
-            bookRotation = book.transform.localRotation;
-            bookScale = book.transform.localScale;
-            bookInHand = true;
-        }
-        book.transform.SetParent(bones.handBoneL, false);
-        book.transform.localPosition = Vector3.zero;
-        book.transform.localRotation = Quaternion.identity;
+        bookHeld.Take(book, player, false);
     }
 
     /// <summary>
@@ -142,14 +123,6 @@ public class TShelvesBooks : TActionObject
     /// </summary>
     public void RestoreBook()
     {
-        if (!bookInHand || book == null)
-        {
-            return;
-        }
-        book.transform.SetParent(bookParent, false);
-        book.transform.localPosition = bookPosition;
-        book.transform.localRotation = bookRotation;
-        book.transform.localScale = bookScale;
-        bookInHand = false;
+        bookHeld.Leave(book);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DAO;
 
-public class UICookingCollection : UIGenericScreen
+public class UICookingCollection : UIVideoCollection
 {
     // Hablando con un amigo se quedo en cocinar juntos: el video es un cocinando con el
     public static bool MultiplayerVideoPending = false;
@@ -15,7 +15,6 @@ public class UICookingCollection : UIGenericScreen
     public UIPopupItem originalRecetaItem;
     public Transform trRecetas;
     public Text noRecetasText;
-    public Button shopButton;
 
     [Header("Selected receta")]
     public GameObject selectedRecetaGo;
@@ -30,71 +29,35 @@ public class UICookingCollection : UIGenericScreen
     public Text noUtensiliosText;
     public Image utensilioImage;
 
-    [Header("Video types")]
-    public UIPopupItem originalVideoTypeItem;
-    public Transform trVideoTypes;
-    public Color colorGoodCombo = Color.green;
-    public Color colorBadCombo = Color.red;
-    public Color colorNormal = Color.white;
-
-    [Header("Partner")]
-    public GameObject partnerGo;
-    public Text partnerName;
-    public Image partnerAvatar;
-
-    [Header("Buttons")]
-    public Button recordButton;
-    public Button closeButton;
-
     private List<Cocina_receta> recetas = new List<Cocina_receta>();
     private List<Cocina_utensilio_data> utensilios = new List<Cocina_utensilio_data>();
     private List<UIPopupItem> recetaItems = new List<UIPopupItem>();
     private List<UIPopupItem> utensilioItems = new List<UIPopupItem>();
-    private List<UIPopupItem> typeItems = new List<UIPopupItem>();
-    private List<VideoMaker.VideoType> types = new List<VideoMaker.VideoType>();
 
     private Cocina_receta selectedReceta;
     private Cocina_utensilio_data selectedUtensilio;
-    private VideoMaker.VideoType selectedType = VideoMaker.VideoType.AllVideoTypes;
 
-    private PlayerStateManager player;
-    private YoutuberController partner;
-    private bool filling;
+    protected override bool MultiplayerPending
+    {
+        get { return MultiplayerVideoPending; }
+        set { MultiplayerVideoPending = value; }
+    }
 
-    void Awake()
+    protected override UIWebShopScreen.StoreType ShopStore
+    {
+        get { return UIWebShopScreen.StoreType.Ingredients; }
+    }
+
+    protected override Text VideosDoneText
+    {
+        get { return recetaVideosDone; }
+    }
+
+    protected override void Awake()
     {
         originalRecetaItem.gameObject.SetActive(false);
         originalUtensilioItem.gameObject.SetActive(false);
-        originalVideoTypeItem.gameObject.SetActive(false);
-        recordButton.onClick.AddListener(OnButtonRecord);
-        closeButton.onClick.AddListener(ButtonClose);
-        shopButton.onClick.AddListener(OnButtonShop);
-    }
-
-    public override void OnDisable()
-    {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In();
-
-        FillData();
-
-        if (callback != null)
-            callback();
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        base.Out();
-
-        if (callback != null)
-            callback();
+        base.Awake();
     }
 
     protected override void FillData()
@@ -102,39 +65,14 @@ public class UICookingCollection : UIGenericScreen
         if (Game.instance.loading)
             return;
 
-        player = GetPlayer();
-        partner = GetPartner();
-
-        partnerGo.SetActive(partner != null);
-        if (partner != null)
-        {
-            partnerName.text = partner.name;
-            Game.instance.youtubeGen.GetPhoto(partner, (photo, data) =>
-            {
-                if (partnerAvatar != null)
-                {
-                    partnerAvatar.sprite = photo;
-                }
-            });
-        }
+        FillPartner();
 
         ClearItems(recetaItems);
         recetas = CocinaLibraryDAO.GetOwnedRecetas();
         for (int i = 0; i < recetas.Count; i++)
         {
-            Cocina_receta receta = recetas[i];
-            int index = i;
-            string name = CocinaLibraryDAO.GetRecetaName(receta.Id);
-            UIPopupItem item = CreateItem(originalRecetaItem, trRecetas, name, index);
-            item.label.text = name;
-            item.toggle.onValueChanged.AddListener((isOn) =>
-            {
-                if (!filling)
-                {
-                    SelectReceta(index);
-                }
-            });
-            recetaItems.Add(item);
+            string name = CocinaLibraryDAO.GetRecetaName(recetas[i].Id);
+            AddItem(recetaItems, originalRecetaItem, trRecetas, name, name, i, SelectReceta);
         }
         noRecetasText.gameObject.SetActive(recetas.Count == 0);
 
@@ -142,19 +80,8 @@ public class UICookingCollection : UIGenericScreen
         utensilios = UtensilioDAO.GetPhysicalOwnedUtensilios().FindAll(u => u.Id_family != FamilyNotForVideos);
         for (int i = 0; i < utensilios.Count; i++)
         {
-            Cocina_utensilio_data utensilio = utensilios[i];
-            int index = i;
-            string name = UtensilioDAO.GetUtensilioName(utensilio.Id);
-            UIPopupItem item = CreateItem(originalUtensilioItem, trUtensilios, name, index);
-            item.label.text = name;
-            item.toggle.onValueChanged.AddListener((isOn) =>
-            {
-                if (!filling)
-                {
-                    SelectUtensilio(index);
-                }
-            });
-            utensilioItems.Add(item);
+            string name = UtensilioDAO.GetUtensilioName(utensilios[i].Id);
+            AddItem(utensilioItems, originalUtensilioItem, trUtensilios, name, name, i, SelectUtensilio);
         }
         noUtensiliosText.gameObject.SetActive(utensilios.Count == 0);
 
@@ -164,74 +91,14 @@ public class UICookingCollection : UIGenericScreen
         selectedUtensilio = null;
         SelectReceta(recetas.Count > 0 ? 0 : -1);
 
-        if (GamepadGUIController.instance != null)
-        {
-            GamepadGUIController.instance.ResetPanel();
-            if (recetaItems.Count > 0)
-            {
-                GamepadGUIController.instance.SetFirstItem(recetaItems[0].toggle);
-            }
-        }
-    }
-
-    PlayerStateManager GetPlayer()
-    {
-        if (MultiplayerVideoPending)
-        {
-            return Game.instance.player[0];
-        }
-        PlayerStateManager selected = Game.instance.GetSelectedPlayerStateManager();
-        return selected != null ? selected : Game.instance.player[0];
-    }
-
-    YoutuberController GetPartner()
-    {
-        if (!MultiplayerVideoPending || player == null)
-        {
-            return null;
-        }
-        int partnerId = Game.instance.player[0].id_youtuber_collection;
-        if (partnerId <= 0 || partnerId == player.youtuber.GetID())
-        {
-            return null;
-        }
-        return YoutuberDAO.GetYoutuberController(partnerId);
-    }
-
-    UIPopupItem CreateItem(UIPopupItem original, Transform parent, string itemName, int index)
-    {
-        GameObject go = Instantiate(original.gameObject, Vector3.zero, Quaternion.identity);
-        go.transform.SetParent(parent, false);
-        go.name = itemName;
-        go.SetActive(true);
-        UIPopupItem item = go.GetComponent<UIPopupItem>();
-        item.index = index;
-        item.toggle.isOn = false;
-        return item;
-    }
-
-    void ClearItems(List<UIPopupItem> items)
-    {
-        foreach (UIPopupItem item in items)
-        {
-            if (item != null)
-            {
-                Destroy(item.gameObject);
-            }
-        }
-        items.Clear();
+        ResetGamepad(recetaItems.Count > 0 ? recetaItems[0] : null);
     }
 
     void SelectReceta(int index)
     {
         selectedReceta = index >= 0 && index < recetas.Count ? recetas[index] : null;
 
-        filling = true;
-        for (int i = 0; i < recetaItems.Count; i++)
-        {
-            recetaItems[i].toggle.isOn = i == index;
-        }
-        filling = false;
+        CheckItem(recetaItems, index);
 
         selectedRecetaGo.SetActive(selectedReceta != null);
         if (selectedReceta != null)
@@ -273,12 +140,7 @@ public class UICookingCollection : UIGenericScreen
     {
         selectedUtensilio = index >= 0 && index < utensilios.Count ? utensilios[index] : null;
 
-        filling = true;
-        for (int i = 0; i < utensilioItems.Count; i++)
-        {
-            utensilioItems[i].toggle.isOn = i == index;
-        }
-        filling = false;
+        CheckItem(utensilioItems, index);
 
         utensilioImage.gameObject.SetActive(selectedUtensilio != null);
         if (selectedUtensilio != null)
@@ -289,7 +151,7 @@ public class UICookingCollection : UIGenericScreen
         FillVideoTypes();
     }
 
-    List<VideoMaker.VideoType> GetAvailableTypes()
+    protected override List<VideoMaker.VideoType> GetAvailableTypes()
     {
         List<VideoMaker.VideoType> list = new List<VideoMaker.VideoType>();
         TalentTree talents = Engine.Get().talentController.talentTree;
@@ -331,7 +193,7 @@ public class UICookingCollection : UIGenericScreen
         return list;
     }
 
-    long GetVideoItemId(VideoMaker.VideoType type)
+    protected override long GetVideoItemId(VideoMaker.VideoType type)
     {
         if (type == VideoMaker.VideoType.RepasandoTecnica)
         {
@@ -340,72 +202,15 @@ public class UICookingCollection : UIGenericScreen
         return selectedReceta != null ? selectedReceta.Id : 0;
     }
 
-    void FillVideoTypes()
+    // lo aprendido de los comentarios dice si la combinacion gusta
+    protected override int GetTypeAdecuation(VideoMaker.VideoType type, int done)
     {
-        ClearItems(typeItems);
-        types = GetAvailableTypes();
-
-        long channelId = ChannelDAO.getChannel().Id;
-        for (int i = 0; i < types.Count; i++)
-        {
-            VideoMaker.VideoType type = types[i];
-            UIPopupItem item = CreateItem(originalVideoTypeItem, trVideoTypes, type.ToString(), i);
-            int done = ChannelDAO.GetNumberVideosDone(channelId, (int)GetVideoItemId(type), type);
-            item.label.text = VideoMaker.GetVideoTypeName(type) + " (" + done + ")";
-
-            // lo aprendido de los comentarios dice si la combinacion gusta
-            int adecuation = VideoMaker.GetVideoTypeDAO(type) != null ? VideoMakerCocina.getVideoComboAdequation(type, GetVideoItemId(type)) : 0;
-            item.label.color = adecuation > 0 ? colorGoodCombo : (adecuation < 0 ? colorBadCombo : colorNormal);
-
-            item.toggle.onValueChanged.AddListener((isOn) =>
-            {
-                if (!filling)
-                {
-                    SelectType(type);
-                }
-            });
-            typeItems.Add(item);
-        }
-
-        if (!types.Contains(selectedType))
-        {
-            selectedType = types.Count > 0 ? types[0] : VideoMaker.VideoType.AllVideoTypes;
-        }
-        SelectType(selectedType);
+        return VideoMaker.GetVideoTypeDAO(type) != null ? VideoMakerCocina.getVideoComboAdequation(type, GetVideoItemId(type)) : 0;
     }
 
-    void SelectType(VideoMaker.VideoType type)
+    // El video con la receta, los utensilios y el tipo elegidos
+    protected override VideoMaker CreateVideo(YoutuberController maker)
     {
-        selectedType = type;
-
-        filling = true;
-        for (int i = 0; i < typeItems.Count; i++)
-        {
-            typeItems[i].toggle.isOn = types[i] == type;
-        }
-        filling = false;
-
-        bool valid = types.Contains(type);
-        recetaVideosDone.text = valid ? ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, (int)GetVideoItemId(type), type).ToString() : string.Empty;
-        recordButton.interactable = valid && player != null;
-    }
-
-    // Crea el video con la receta, los utensilios y el tipo elegidos y manda al youtuber a pensarlo
-    public void OnButtonRecord()
-    {
-        if (!recordButton.interactable || player == null)
-        {
-            return;
-        }
-
-        YoutuberController maker = player.youtuber;
-        VideoMaker current = Engine.Get().GetCurrentWorkingVideo(maker.GetID());
-        if (current != null && !VideoMaker.CanCreateNewVideo(current.status))
-        {
-            UIController.instance.ShowAlertPopup(LocaleManager.getLiteral("_video_in_progress"), null);
-            return;
-        }
-
         Cocina_receta receta = selectedType == VideoMaker.VideoType.RepasandoTecnica ? null : selectedReceta;
 
         // el utensilio de uso 1 va primero; el otro lo pone el mejor de otro uso que tengamos
@@ -423,64 +228,6 @@ public class UICookingCollection : UIGenericScreen
             utensilio2 = selectedUtensilio;
         }
 
-        TComputer computer = GetComputer();
-
-        VideoMakerCocina video = new VideoMakerCocina(selectedType, (int)ChannelDAO.getChannel().Id, maker.GetID(), receta, utensilio1, utensilio2);
-        if (partner != null)
-        {
-            video.collaborator = partner;
-            video.data.Id_interviewed = partner.GetID();
-        }
-        if (computer != null)
-        {
-            UIController.instance.pc_group_selected = computer.GetGroup();
-            video.data.Id_group_pc = computer.GetGroup();
-        }
-        Engine.Get().videoMaker.Add(video);
-        video.NextStep();
-
-        OrderQueue order = new OrderQueue(EOrderActions.OA_CreateVideo, player, computer);
-        order.playerIsActive = true;
-        if (!player.EnqueueAction(order))
-        {
-            Engine.Get().CancelCurrentWorkingVideo(maker.GetID());
-            return;
-        }
-
-        MultiplayerVideoPending = false;
-        Out();
-    }
-
-    TComputer GetComputer()
-    {
-        int group = UIController.instance.pc_group_selected;
-        TComputer computer = Game.instance.tObjects.Find(o => o is TComputer && o.GetGroup() == group) as TComputer;
-        if (computer == null || !Game.instance.IsComputerFree(computer, player))
-        {
-            computer = Game.instance.GetRealFreeComputer(player);
-        }
-        return computer;
-    }
-
-    public void OnButtonShop()
-    {
-        if (Engine.Get().tutorial.istutorialActive)
-            return;
-
-        Out();
-        UIWebShopScreen.directOpenStore = UIWebShopScreen.StoreType.Ingredients;
-        Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_Shop, Game.instance.player[0]));
-    }
-
-    public void ButtonClose()
-    {
-        if (GamepadGUIController.instance != null && GamepadGUIController.instance.InItem(gameObject))
-            return;
-
-        if (Engine.Get().tutorial.istutorialActive)
-            return;
-
-        MultiplayerVideoPending = false;
-        Out();
+        return new VideoMakerCocina(selectedType, (int)ChannelDAO.getChannel().Id, maker.GetID(), receta, utensilio1, utensilio2);
     }
 }

@@ -7,7 +7,7 @@ using DAO;
 /// of the song (or recipe). With the title band, the texture is 28 pixels taller at the top for the title the
 /// screens crop off. A cover is made once and kept.
 /// </summary>
-public class CaratulaGenerator : MonoBehaviour
+public class CaratulaGenerator : SingletonBehaviour<CaratulaGenerator>
 {
     public delegate void OnGetCaratulaCompleted(Texture tex, object data);
 
@@ -15,40 +15,7 @@ public class CaratulaGenerator : MonoBehaviour
 
     public int caratulaSize = 128;
 
-    static CaratulaGenerator _instance;
-    public static CaratulaGenerator Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<CaratulaGenerator>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject("CaratulaGenerator").AddComponent<CaratulaGenerator>();
-                }
-            }
-            return _instance;
-        }
-    }
-
     Dictionary<string, Texture2D> caratulas = new Dictionary<string, Texture2D>();
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
-    }
 
     public void GetCaratulaForSong(Music_song song, object data, OnGetCaratulaCompleted callback, bool withTitle = false)
     {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// the bigger the channel. Buying one pays its price and sets the video's promotion through setPromoPercent;
 /// a video is promoted once.
 /// </summary>
-public class UIPromocionar : UIGenericScreen
+public class UIPromocionar : UIClosableScreen
 {
     public static VideoMaker promoted_video;
 
@@ -46,36 +46,6 @@ public class UIPromocionar : UIGenericScreen
             buttons[i].onClick.AddListener(() => OnButtonPromote(type));
         }
         buttonClose.onClick.AddListener(ButtonClose);
-    }
-
-    public override void OnDisable()
-    {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In(null);
-        FillData();
-
-        if (callback != null)
-        {
-            callback();
-        }
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        InputEventManager.OnCancel -= ButtonClose;
-        base.Out(null);
-
-        if (callback != null)
-        {
-            callback();
-        }
     }
 
     protected override void FillData()
@@ -125,7 +95,7 @@ public class UIPromocionar : UIGenericScreen
         Out();
     }
 
-    public void ButtonClose()
+    public override void ButtonClose()
     {
         if (this == null || !gameObject.activeInHierarchy)
         {

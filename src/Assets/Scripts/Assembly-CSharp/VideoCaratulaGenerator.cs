@@ -7,7 +7,7 @@ using DAO;
 /// beside the photo of the youtuber, over a band in the colour of the video type. A thumbnail is made once and
 /// kept.
 /// </summary>
-public class VideoCaratulaGenerator : MonoBehaviour
+public class VideoCaratulaGenerator : SingletonBehaviour<VideoCaratulaGenerator>
 {
     public delegate void OnGetCaratulaCompleted(Texture tex, object data);
 
@@ -17,40 +17,7 @@ public class VideoCaratulaGenerator : MonoBehaviour
     //height of the band of the video type
     public int typeBand = 16;
 
-    static VideoCaratulaGenerator _instance;
-    public static VideoCaratulaGenerator Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<VideoCaratulaGenerator>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject("VideoCaratulaGenerator").AddComponent<VideoCaratulaGenerator>();
-                }
-            }
-            return _instance;
-        }
-    }
-
     Dictionary<string, Texture2D> caratulas = new Dictionary<string, Texture2D>();
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
-    }
 
     /// <summary>
     /// The thumbnail of a video of the channels.

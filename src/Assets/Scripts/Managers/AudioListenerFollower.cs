@@ -2,53 +2,21 @@ using UnityEngine;
 
 // The one AudioListener of the game: it follows the camera that shows the game, so sounds are heard from where
 // the player looks. The listeners that scenes bring with their cameras are removed (CleanOtherListeners).
-public class AudioListenerFollower : MonoBehaviour
+public class AudioListenerFollower : PersistentSingleton<AudioListenerFollower>
 {
-    private static AudioListenerFollower _instance;
-
     private AudioListener listener;
 
     public static AudioListenerFollower instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<AudioListenerFollower>();
-            }
-            if (_instance == null)
-            {
-                GameObject go = new GameObject("AudioListenerFollower");
-                _instance = go.AddComponent<AudioListenerFollower>();
-            }
-            return _instance;
-        }
+        get { return FindOrCreate(); }
     }
 
-    private void Awake()
+    protected override void OnAwake()
     {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
-            return;
-        }
-        _instance = this;
-        if (transform.parent == null)
-        {
-            DontDestroyOnLoad(gameObject);
-        }
         listener = GetComponent<AudioListener>();
         if (listener == null)
         {
             listener = gameObject.AddComponent<AudioListener>();
-        }
-    }
-
-    private void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
         }
     }
 

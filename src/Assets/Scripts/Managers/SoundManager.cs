@@ -5,12 +5,10 @@ using UnityEngine;
 // The game's sound effects and background music. Effects are clips under Resources/Sounds, the music under
 // Resources/Music; volumes follow GameSettings. The static calls use the persistent instance (created on first use
 // when no scene holds one).
-public class SoundManager : MonoBehaviour
+public class SoundManager : PersistentSingleton<SoundManager>
 {
     public const string SoundsPath = "Sounds/";
     public const string MusicPath = "Music/";
-
-    private static SoundManager _instance;
 
     public AudioSource musicSource;
     public AudioSource effectsSource;
@@ -21,29 +19,11 @@ public class SoundManager : MonoBehaviour
 
     public static SoundManager instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                GameObject go = new GameObject("SoundManager");
-                _instance = go.AddComponent<SoundManager>();
-            }
-            return _instance;
-        }
+        get { return Create(); }
     }
 
-    private void Awake()
+    protected override void OnAwake()
     {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
-            return;
-        }
-        _instance = this;
-        if (transform.parent == null)
-        {
-            DontDestroyOnLoad(gameObject);
-        }
         if (musicSource == null)
         {
             musicSource = gameObject.AddComponent<AudioSource>();
@@ -57,14 +37,6 @@ public class SoundManager : MonoBehaviour
         effectsSource.loop = false;
         effectsSource.playOnAwake = false;
         currentMusic = defaultMusic;
-    }
-
-    private void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
     }
 
     private void Update()

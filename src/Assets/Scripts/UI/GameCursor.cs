@@ -5,7 +5,7 @@ using UnityEngine.UI;
 // The game's own mouse cursor: an image that follows the mouse (the system cursor is kept hidden by
 // InputEventManager), whose shape tells the action under it. Shapes are sprites under Resources/GUI/Cursors
 // named after the cursor type, unless the view gives them in cursorSprites (in CursorType order).
-public class GameCursor : MonoBehaviour
+public class GameCursor : PersistentSingleton<GameCursor>
 {
     public enum CursorType
     {
@@ -21,8 +21,6 @@ public class GameCursor : MonoBehaviour
 
     public const string CursorsPath = "GUI/Cursors/cursor_";
 
-    private static GameCursor _instance;
-
     public Image cursorImage;
     public Sprite[] cursorSprites;
     public Vector2 hotspot = Vector2.zero;
@@ -32,33 +30,11 @@ public class GameCursor : MonoBehaviour
 
     public static GameCursor instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<GameCursor>();
-            }
-            if (_instance == null)
-            {
-                GameObject go = new GameObject("GameCursor");
-                _instance = go.AddComponent<GameCursor>();
-            }
-            return _instance;
-        }
+        get { return FindOrCreate(); }
     }
 
-    private void Awake()
+    protected override void OnAwake()
     {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
-            return;
-        }
-        _instance = this;
-        if (transform.parent == null)
-        {
-            DontDestroyOnLoad(gameObject);
-        }
         if (cursorSprites == null || cursorSprites.Length < Enum.GetValues(typeof(CursorType)).Length)
         {
             Array values = Enum.GetValues(typeof(CursorType));
@@ -72,14 +48,6 @@ public class GameCursor : MonoBehaviour
             cursorSprites = sprites;
         }
         Apply();
-    }
-
-    private void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
     }
 
     private void LateUpdate()

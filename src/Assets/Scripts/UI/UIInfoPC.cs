@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIInfoPC : UIGenericScreen
+public class UIInfoPC : UIClosableScreen
 {
     [HideInInspector]
     public int groupPC;
@@ -56,32 +56,6 @@ public class UIInfoPC : UIGenericScreen
         nextStationButton.onClick.AddListener(OnButtonNextStation);
         upgradeButton.onClick.AddListener(OnButtonUpgrade);
         closeButton.onClick.AddListener(ButtonClose);
-    }
-
-    public override void OnDisable()
-    {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In();
-
-        FillData();
-
-        if (callback != null)
-            callback();
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        base.Out();
-
-        if (callback != null)
-            callback();
     }
 
     protected override void FillData()
@@ -200,7 +174,7 @@ public class UIInfoPC : UIGenericScreen
         player.EnqueueAction(new OrderQueue(EOrderActions.OA_Shop, player, computer));
     }
 
-    public void ButtonClose()
+    public override void ButtonClose()
     {
         if (GamepadGUIController.instance != null && GamepadGUIController.instance.InItem(gameObject))
             return;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// its title, who made it, the score of each attribute against its target and the stars. Publish marks it to be
 /// published at once (UIGameBoxVideosControl then starts the rendering); discard throws it away.
 /// </summary>
-public class UIVideoResult : UIGenericScreen
+public class UIVideoResult : UIClosableScreen
 {
     public static VideoMaker videoMaker;
 
@@ -35,36 +35,6 @@ public class UIVideoResult : UIGenericScreen
         buttonPublish.onClick.AddListener(OnButtonPublish);
         buttonDiscard.onClick.AddListener(OnButtonDiscard);
         buttonClose.onClick.AddListener(ButtonClose);
-    }
-
-    public override void OnDisable()
-    {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In(null);
-        FillData();
-
-        if (callback != null)
-        {
-            callback();
-        }
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        InputEventManager.OnCancel -= ButtonClose;
-        base.Out(null);
-
-        if (callback != null)
-        {
-            callback();
-        }
     }
 
     protected override void FillData()
@@ -140,7 +110,7 @@ public class UIVideoResult : UIGenericScreen
         Out();
     }
 
-    public void ButtonClose()
+    public override void ButtonClose()
     {
         if (this == null || !gameObject.activeInHierarchy)
         {

@@ -9,7 +9,7 @@ using DAO;
 /// which the VideoMaker scores. Publish hands the edit score to the VideoMaker and moves the video on; close
 /// leaves the video in editing, to be continued at the PC.
 /// </summary>
-public class UIVideoEditor : UIGenericScreen
+public class UIVideoEditor : UIClosableScreen
 {
     [Header("Editor")]
     public VideoEditManager videoManager;
@@ -46,36 +46,11 @@ public class UIVideoEditor : UIGenericScreen
         closeButton.onClick.AddListener(ButtonClose);
     }
 
-    public override void OnDisable()
+    protected override void FillData()
     {
-        base.OnDisable();
-        InputEventManager.OnCancel -= ButtonClose;
-    }
-
-    public override void In(delegate_InFinished callback = null)
-    {
-        base.In(null);
         if (videoMaker == null || videoMaker != Engine.Get().currentWorkingVideoMaker)
         {
             CustomFillData();
-        }
-
-        if (callback != null)
-        {
-            callback();
-        }
-
-        InputEventManager.OnCancel += ButtonClose;
-    }
-
-    public override void Out(delegate_OutFinished callback = null)
-    {
-        InputEventManager.OnCancel -= ButtonClose;
-        base.Out(null);
-
-        if (callback != null)
-        {
-            callback();
         }
     }
 
@@ -333,7 +308,7 @@ public class UIVideoEditor : UIGenericScreen
         Engine.Get().OnVideoComplete(id_youtuber);
     }
 
-    public void ButtonClose()
+    public override void ButtonClose()
     {
         if (this == null || !gameObject.activeInHierarchy)
         {

@@ -12,12 +12,7 @@ public class CocinaRecetaOwnedDAO
 
     public static StoreDAO.PuchaseState isRecetaOwned(int id)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            return StoreDAO.PuchaseState.NotOwned;
-        }
-        return (StoreDAO.PuchaseState)int.Parse(data.Value_field);
+        return PlayerDataDAO.GetPurchaseState(KeyOwned + id);
     }
 
     public static void AddPurchasedReceta(int id, StoreDAO.PuchaseState state)
@@ -27,15 +22,7 @@ public class CocinaRecetaOwnedDAO
 
     public static void SetRecetaOwnedState(int id, StoreDAO.PuchaseState state)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            data = new Player_data();
-            data.Id_savegame = Engine.GetSavegame();
-            data.Key_field = KeyOwned + id;
-        }
-        data.Value_field = ((int)state).ToString();
-        data.Save();
+        PlayerDataDAO.SetPurchaseState(KeyOwned + id, state);
     }
 
     public static int FreeRecetasSpace()
@@ -60,13 +47,5 @@ public class CocinaRecetaOwnedDAO
             ids.Add(long.Parse(data.Key_field.Substring(KeyOwned.Length)));
         }
         return ids;
-    }
-
-    static Player_data GetOwnedData(int id)
-    {
-        string key = KeyOwned + id;
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == key, null, 1);
-        return rows.Count > 0 ? rows[0] : null;
     }
 }

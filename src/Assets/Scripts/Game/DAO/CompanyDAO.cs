@@ -282,15 +282,7 @@ public class CompanyDAO
         company.Present_collected = 1;
         company.Save();
 
-        string key = present_key + id_company;
-        long savegame = Engine.GetSavegame();
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == savegame && o.Key_field == key, null, 1);
-        Player_data collected = rows.Count > 0 ? rows[0] : new Player_data();
-        collected.Id_savegame = savegame;
-        collected.Key_field = key;
-        collected.Value_field = ((int)Engine.Get().current_day).ToString();
-        collected.Save();
+        PlayerDataDAO.Set(present_key + id_company, ((int)Engine.Get().current_day).ToString());
     }
 
     public static IEnumerator Update(float current_day, int day, long id_savegame, float factor)

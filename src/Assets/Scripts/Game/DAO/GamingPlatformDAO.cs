@@ -114,14 +114,14 @@ public class GamingPlatformDAO
     public static void PurchaseConsole(int id, int group)
     {
         setPlatformOwnedState(id, StoreDAO.PuchaseState.Delivering);
-        SetPlayerData(KeyGroup + id, group.ToString());
+        PlayerDataDAO.Set(KeyGroup + id, group.ToString());
     }
 
     //Compra de una consola que ya esta en casa (el PC)
     public static void PurchaseConsoleImmeadiate(int id, int group)
     {
         setPlatformOwnedState(id, StoreDAO.PuchaseState.Purchased);
-        SetPlayerData(KeyGroup + id, group.ToString());
+        PlayerDataDAO.Set(KeyGroup + id, group.ToString());
     }
 
     //La consola entregada queda instalada en su grupo
@@ -132,13 +132,13 @@ public class GamingPlatformDAO
             return;
         }
         setPlatformOwnedState(id, StoreDAO.PuchaseState.Purchased);
-        SetPlayerData(KeyGroup + id, group.ToString());
+        PlayerDataDAO.Set(KeyGroup + id, group.ToString());
     }
 
     //La plataforma que queda sobre la mesa del grupo
     public static void SetActive(GamingPlatform platform, int group)
     {
-        SetPlayerData(KeyActive + group, ((int)platform).ToString());
+        PlayerDataDAO.Set(KeyActive + group, ((int)platform).ToString());
     }
 
     public static Gaming_platforms GetAllPlatformsNotOwned()
@@ -189,16 +189,5 @@ public class GamingPlatformDAO
             return o.Retire_date <= day && o.Platform_type == (long)Gaming_platform.TypeofPlatform.Console;
         });
         return list;
-    }
-
-    static void SetPlayerData(string key, string value)
-    {
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == key, null, 1);
-        Player_data data = rows.Count > 0 ? rows[0] : new Player_data();
-        data.Id_savegame = Engine.GetSavegame();
-        data.Key_field = key;
-        data.Value_field = value;
-        data.Save();
     }
 }

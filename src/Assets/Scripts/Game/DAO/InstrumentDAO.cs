@@ -139,12 +139,7 @@ public class InstrumentDAO
 
     public static StoreDAO.PuchaseState IsInstrumentOwnedState(int id)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            return StoreDAO.PuchaseState.NotOwned;
-        }
-        return (StoreDAO.PuchaseState)int.Parse(data.Value_field);
+        return PlayerDataDAO.GetPurchaseState(KeyOwned + id);
     }
 
     public static bool IsInstrumentOwned(int id)
@@ -154,15 +149,7 @@ public class InstrumentDAO
 
     public static void SetInstrumentOwnedState(int id, StoreDAO.PuchaseState state)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            data = new Player_data();
-            data.Id_savegame = Engine.GetSavegame();
-            data.Key_field = KeyOwned + id;
-        }
-        data.Value_field = ((int)state).ToString();
-        data.Save();
+        PlayerDataDAO.SetPurchaseState(KeyOwned + id, state);
     }
 
     //Comprado en la tienda: llega por mensajero
@@ -244,13 +231,5 @@ public class InstrumentDAO
         tactic.Id = family * TacticsPerFamily + tacticNum;
         tactic.Tecnica_num = tacticNum;
         tactic.Save();
-    }
-
-    static Player_data GetOwnedData(int id)
-    {
-        string key = KeyOwned + id;
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == key, null, 1);
-        return rows.Count > 0 ? rows[0] : null;
     }
 }

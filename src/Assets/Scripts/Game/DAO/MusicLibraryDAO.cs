@@ -322,21 +322,13 @@ public class MusicLibraryDAO
 
     public static int getRoyaltyLevel()
     {
-        Player_data data = GetRoyaltyLevelData();
+        Player_data data = PlayerDataDAO.Get(KeyRoyaltyLevel);
         return data != null ? int.Parse(data.Value_field) : 1;
     }
 
     public static void setRoyaltyLevel(int level)
     {
-        Player_data data = GetRoyaltyLevelData();
-        if (data == null)
-        {
-            data = new Player_data();
-            data.Id_savegame = Engine.GetSavegame();
-            data.Key_field = KeyRoyaltyLevel;
-        }
-        data.Value_field = level.ToString();
-        data.Save();
+        PlayerDataDAO.Set(KeyRoyaltyLevel, level.ToString());
     }
 
     //Los precios de las canciones dependen de sus estrellas y del nivel de licencia
@@ -357,12 +349,5 @@ public class MusicLibraryDAO
         Music_songs list = new Music_songs();
         list.FillData(delegate (Music_song o) { return o.Launch_date <= current_date && o.Retire_date > current_date && o.Composed == 0; });
         return list;
-    }
-
-    static Player_data GetRoyaltyLevelData()
-    {
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == KeyRoyaltyLevel, null, 1);
-        return rows.Count > 0 ? rows[0] : null;
     }
 }

@@ -36,7 +36,7 @@ public class MusicSongsOwnedDAO
         {
             return StoreDAO.PuchaseState.NotOwned;
         }
-        Player_data state = GetStateData(id);
+        Player_data state = PlayerDataDAO.Get(KeyState + id);
         return state != null ? (StoreDAO.PuchaseState)int.Parse(state.Value_field) : StoreDAO.PuchaseState.Purchased;
     }
 
@@ -59,15 +59,7 @@ public class MusicSongsOwnedDAO
 
     public static void setSongOwnedState(int id, StoreDAO.PuchaseState state)
     {
-        Player_data data = GetStateData(id);
-        if (data == null)
-        {
-            data = new Player_data();
-            data.Id_savegame = Engine.GetSavegame();
-            data.Key_field = KeyState + id;
-        }
-        data.Value_field = ((int)state).ToString();
-        data.Save();
+        PlayerDataDAO.SetPurchaseState(KeyState + id, state);
     }
 
     //La licencia de la cancion vuelve a empezar
@@ -93,13 +85,5 @@ public class MusicSongsOwnedDAO
             owned.Remaining_views = royalty != null ? royalty.Views : 0;
             owned.Save();
         }
-    }
-
-    static Player_data GetStateData(long id)
-    {
-        string key = KeyState + id;
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == key, null, 1);
-        return rows.Count > 0 ? rows[0] : null;
     }
 }

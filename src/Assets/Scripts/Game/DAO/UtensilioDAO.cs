@@ -165,25 +165,12 @@ public class UtensilioDAO
 
     public static StoreDAO.PuchaseState IsUtensilioOwnedState(int id)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            return StoreDAO.PuchaseState.NotOwned;
-        }
-        return (StoreDAO.PuchaseState)int.Parse(data.Value_field);
+        return PlayerDataDAO.GetPurchaseState(KeyOwned + id);
     }
 
     public static void SetUtensilioOwnedState(int id, StoreDAO.PuchaseState state)
     {
-        Player_data data = GetOwnedData(id);
-        if (data == null)
-        {
-            data = new Player_data();
-            data.Id_savegame = Engine.GetSavegame();
-            data.Key_field = KeyOwned + id;
-        }
-        data.Value_field = ((int)state).ToString();
-        data.Save();
+        PlayerDataDAO.SetPurchaseState(KeyOwned + id, state);
     }
 
     //Comprado en la tienda: llega por mensajero
@@ -227,13 +214,5 @@ public class UtensilioDAO
         Cocina_utensilio_datas list = new Cocina_utensilio_datas();
         list.FillData(null, (x, y) => x.Id.CompareTo(y.Id));
         return list;
-    }
-
-    static Player_data GetOwnedData(int id)
-    {
-        string key = KeyOwned + id;
-        Rows<Player_data> rows = new Rows<Player_data>();
-        rows.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Key_field == key, null, 1);
-        return rows.Count > 0 ? rows[0] : null;
     }
 }

@@ -1,12 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// A youtuber who drops in unexpectedly: he comes in, goes up to the player and waits there for a while (the
 /// player can talk to him) and then leaves.
 /// </summary>
-public class AI_Dummy : AI_Base
+public class AI_Dummy : AI_Guest
 {
     //how long he stays, in days of the game
     const float kMinStay = 0.05f;
@@ -46,39 +45,10 @@ public class AI_Dummy : AI_Base
                 }
                 else if (manager.currentStateEnum == EPlayerStates.PS_Idle && manager.currentAction == EPlayerActions.PA_None)
                 {
-                    GoNearPlayer();
+                    GoNearPlayer(kNearDistance);
                 }
             }
             yield return null;
         }
-    }
-
-    void GoNearPlayer()
-    {
-        PlayerStateManager player = Game.instance.player != null && Game.instance.player.Length > 0 ? Game.instance.player[0] : null;
-        if (player == null || !player.gameObject.activeInHierarchy)
-        {
-            return;
-        }
-        Vector3 toPlayer = player.transform.position - manager.transform.position;
-        toPlayer.y = 0f;
-        if (toPlayer.magnitude <= kNearDistance)
-        {
-            return;
-        }
-        Vector3 dest = player.transform.position - toPlayer.normalized * (kNearDistance * 0.8f);
-        OrderQueue walk = new OrderQueue(EOrderActions.OA_None, manager, floor, dest);
-        walk.wantedState = EPlayerStates.PS_Idle;
-        manager.currentOrderQueue = walk;
-        manager.currentAction = EPlayerActions.PA_Goto;
-    }
-
-    void GoExit()
-    {
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, Game.instance.tObjects.Find(o => o is TDoor));
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
     }
 }

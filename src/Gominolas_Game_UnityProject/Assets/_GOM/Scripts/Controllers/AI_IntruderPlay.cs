@@ -1,13 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// A friend the player invited home: he comes in and spends his visit playing a free console of the house (or,
 /// with none, wandering around and having a drink); when his time is over (or exitNow) he leaves.
 /// </summary>
-public class AI_IntruderPlay : AI_Base
+public class AI_IntruderPlay : AI_Guest
 {
     //how long he stays, in days of the game
     const float kMinStay = 0.1f;
@@ -96,19 +95,6 @@ public class AI_IntruderPlay : AI_Base
         {
             return;
         }
-        Vector3 dest = (places[Random.Range(0, places.Count)] as TActionObject).trStart.position;
-        OrderQueue walk = new OrderQueue(EOrderActions.OA_None, manager, floor, dest);
-        walk.wantedState = EPlayerStates.PS_Idle;
-        manager.currentOrderQueue = walk;
-        manager.currentAction = EPlayerActions.PA_Goto;
-    }
-
-    void GoExit()
-    {
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, Game.instance.tObjects.Find(o => o is TDoor));
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
+        WalkTo((places[Random.Range(0, places.Count)] as TActionObject).trStart.position);
     }
 }

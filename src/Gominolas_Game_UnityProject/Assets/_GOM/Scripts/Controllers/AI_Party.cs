@@ -1,13 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// A guest of a party at the player's house: now and then he dances on the dance floor, has a drink or talks to
 /// another guest, until the party ends (exitNow) and he leaves.
 /// </summary>
-public class AI_Party : AI_Base
+public class AI_Party : AI_Guest
 {
     //time between two things he does, in days of the game
     const float kMinTimeAction = 0.005f;
@@ -71,13 +70,7 @@ public class AI_Party : AI_Base
                 f.currentStateEnum == EPlayerStates.PS_Idle && f.currentAction == EPlayerActions.PA_None && !f.isMom);
             if (guests.Count > 0)
             {
-                PlayerStateManager other = guests[Random.Range(0, guests.Count)];
-                OrderQueue talk = new OrderQueue(EOrderActions.OA_Talk, other, null, true, PlayerTalkState.ETalkSubject.Party, PlayerTalkState.ParseKindOfTalk(PlayerTalkState.EKindOfTalk.Appropiate));
-                talk.wantedState = EPlayerStates.PS_Talk;
-                manager.currentOrderQueue = talk;
-                manager.talkSubject = talk.talkSubject;
-                manager.talkAdequation = talk.talkAdequation;
-                manager.currentAction = EPlayerActions.PA_Talk_Interaction;
+                TalkTo(guests[Random.Range(0, guests.Count)], PlayerTalkState.ETalkSubject.Party);
             }
         }
         else
@@ -92,14 +85,5 @@ public class AI_Party : AI_Base
         queue.wantedState = state;
         manager.currentOrderQueue = queue;
         manager.currentAction = EPlayerActions.PA_DanceFloor;
-    }
-
-    void GoExit()
-    {
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, Game.instance.tObjects.Find(o => o is TDoor));
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
     }
 }

@@ -1,14 +1,13 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// A youtuber who comes to talk to the player: he follows him with the alert sign until the player talks to him
 /// (StartTalk), they talk, and the callback of whoever sent him (a story, the narrative) runs. He leaves when that
 /// one cancels the talk (CancelTalk); sent by nobody (not narrativa, no callback) he leaves after the talk.
 /// </summary>
-public class AI_Talk : AI_Base
+public class AI_Talk : AI_Guest
 {
     //the narrative sent him: it ends the talk itself
     public bool isNarrativa = true;
@@ -146,8 +145,8 @@ public class AI_Talk : AI_Base
 
     void FollowPlayer()
     {
-        PlayerStateManager player = Game.instance.player != null && Game.instance.player.Length > 0 ? Game.instance.player[0] : null;
-        if (player == null || !player.gameObject.activeInHierarchy)
+        PlayerStateManager player = GetActivePlayer();
+        if (player == null)
         {
             return;
         }
@@ -159,20 +158,10 @@ public class AI_Talk : AI_Base
         {
             return;
         }
-        Vector3 toPlayer = player.transform.position - manager.transform.position;
-        toPlayer.y = 0f;
-        if (toPlayer.magnitude <= kFollowDistance)
-        {
-            return;
-        }
-        Vector3 dest = player.transform.position - toPlayer.normalized * (kFollowDistance * 0.8f);
-        OrderQueue order = new OrderQueue(EOrderActions.OA_None, manager, floor, dest);
-        order.wantedState = EPlayerStates.PS_Idle;
-        manager.currentOrderQueue = order;
-        manager.currentAction = EPlayerActions.PA_Goto;
+        GoNear(player, kFollowDistance);
     }
 
-    void GoExit()
+    protected override void GoExit()
     {
         manager.HideAlertSign();
         TObject door = Game.instance.tObjects != null ? Game.instance.tObjects.Find(o => o is TDoor) : null;
@@ -181,10 +170,6 @@ public class AI_Talk : AI_Base
             manager.currentAction = EPlayerActions.PA_None;
             return;
         }
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, door);
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
+        ExitThrough(door);
     }
 }

@@ -1,11 +1,10 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// The technician the player pays to repair a computer: he comes in, repairs it at its repair point and leaves.
 /// </summary>
-public class AI_Technician : AI_Base
+public class AI_Technician : AI_Guest
 {
     TComputer computer;
     bool _once = false;
@@ -64,14 +63,5 @@ public class AI_Technician : AI_Base
             }
             yield return null;
         }
-    }
-
-    void GoExit()
-    {
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, Game.instance.tObjects.Find(o => o is TDoor));
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
     }
 }

@@ -1,13 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// Xaxa, the dog of the house: he trots from one place of the house to another and rests a while at each, until
 /// he is sent out (exitNow).
 /// </summary>
-public class AI_Xaxa : AI_Base
+public class AI_Xaxa : AI_Guest
 {
     //rest at each place, in days of the game
     const float kMinRest = 0.01f;
@@ -58,13 +57,10 @@ public class AI_Xaxa : AI_Base
         }
         Vector3 dest = (places[Random.Range(0, places.Count)] as TActionObject).trStart.position;
         dest += new Vector3(Random.Range(-0.5f, 0.5f), 0f, Random.Range(-0.5f, 0.5f));
-        OrderQueue walk = new OrderQueue(EOrderActions.OA_None, manager, floor, dest);
-        walk.wantedState = EPlayerStates.PS_Idle;
-        manager.currentOrderQueue = walk;
-        manager.currentAction = EPlayerActions.PA_Goto;
+        WalkTo(dest);
     }
 
-    void GoExit()
+    protected override void GoExit()
     {
         TObject door = Game.instance.tObjects.Find(o => o is TDoor);
         if (door == null)
@@ -72,10 +68,6 @@ public class AI_Xaxa : AI_Base
             manager.currentAction = EPlayerActions.PA_None;
             return;
         }
-        OrderQueue newOrder = new OrderQueue(EOrderActions.OA_None, manager, door);
-        newOrder.wantedState = EPlayerStates.PS_ExitHouse;
-        manager.currentOrderQueue = newOrder;
-        manager.currentAction = EPlayerActions.PA_ExitHouse;
-        manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
+        ExitThrough(door);
     }
 }

@@ -1,13 +1,11 @@
 using DAO;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The act of a presentation, after the photocall: the audience sits and the product is presented on stage.
 /// What is presented is set before going (Game, from the event's Param1): a game, a console or a technology item.
 /// </summary>
-public class Actes : PlaceEvent
+public class Actes : CrowdPlaceEvent
 {
     public static int consoleToPresent = -1;
     public static int indexGameToPresentInGames = -1;
@@ -19,19 +17,7 @@ public class Actes : PlaceEvent
         UIController.instance.uiGame.EnableHUD(true);
 
         // the audience
-        List<PlayerSpawn> spawnsAvailable = Game.instance.spawns != null ? Game.instance.spawns.FindAll(s => !s.isMainPlayer) : new List<PlayerSpawn>();
-        for (int i = 0; i < totalOpenPositions - 1 && spawnsAvailable.Count > 0; ++i)
-        {
-            PlayerSpawn seat = spawnsAvailable[Random.Range(0, spawnsAvailable.Count)];
-            spawnsAvailable.Remove(seat);
-
-            Youtuber youtuber = GetRandomYoutuber(ref currentnumProfessionals, ref currentnumNoProfessionals, totalProfessionals, totalNoProfessionals);
-            if (youtuber == null)
-                continue;
-
-            yield return StartCoroutine(Game.instance.SpawnOtherYoutuber(youtuber, seat, dresscode, dresscode_color));
-            people.Add(youtuber);
-        }
+        yield return cSpawnCrowd(GetFreeSpawns());
 
         string presented = GetPresentedName();
         if (!string.IsNullOrEmpty(presented))

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The cinema: the player and the friends he invited sit to watch the film among the rest of the audience.
 /// </summary>
-public class Cine : PlaceEvent
+public class Cine : CrowdPlaceEvent
 {
     // other people in the room besides the player's friends
     protected virtual bool WithAudience
@@ -19,7 +19,7 @@ public class Cine : PlaceEvent
         yield return StartCoroutine(base.cSetup());
         UIController.instance.uiGame.EnableHUD(true);
 
-        List<PlayerSpawn> spawnsAvailable = Game.instance.spawns != null ? Game.instance.spawns.FindAll(s => !s.isMainPlayer) : new List<PlayerSpawn>();
+        List<PlayerSpawn> spawnsAvailable = GetFreeSpawns();
 
         // the friends who came with the player, in the seats next to him
         YoutuberController player = Game.instance.GetEngine().youtuber;
@@ -41,17 +41,6 @@ public class Cine : PlaceEvent
         if (!WithAudience)
             yield break;
 
-        for (int i = 0; i < totalOpenPositions - 1 && spawnsAvailable.Count > 0; ++i)
-        {
-            PlayerSpawn seat = spawnsAvailable[Random.Range(0, spawnsAvailable.Count)];
-            spawnsAvailable.Remove(seat);
-
-            Youtuber youtuber = GetRandomYoutuber(ref currentnumProfessionals, ref currentnumNoProfessionals, totalProfessionals, totalNoProfessionals);
-            if (youtuber == null)
-                continue;
-
-            yield return StartCoroutine(Game.instance.SpawnOtherYoutuber(youtuber, seat, dresscode, dresscode_color));
-            people.Add(youtuber);
-        }
+        yield return cSpawnCrowd(spawnsAvailable);
     }
 }
