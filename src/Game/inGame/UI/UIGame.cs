@@ -613,6 +613,36 @@ public class UIGame : MonoBehaviour
         }
 	}	
 
+	// The HUD's option buttons (the box and the bar): the screen of each option
+	public void OnButtonHUDOption(int option)
+	{
+		HideBoxOptions(option);
+		switch ((HUDOptions)option)
+		{
+			case HUDOptions.Profile:
+				UIController.instance.ShowStats(Engine.Get().youtuber, UIController.EPopup.Stats, fromMenuHud);
+				break;
+			case HUDOptions.Talents:
+				UIController.instance.ShowScreen(UIController.EPopup.Talents);
+				break;
+			case HUDOptions.Cards:
+				UIController.instance.ShowScreen(UIController.EPopup.CardsAlbum);
+				break;
+			case HUDOptions.Channel:
+				UIController.instance.ShowScreen(UIController.EPopup.Channel);
+				break;
+			case HUDOptions.Money:
+				UIController.instance.ShowScreen(UIController.EPopup.WeeklyExpenses);
+				break;
+			case HUDOptions.Missions:
+				UIController.instance.ShowScreen(UIController.EPopup.MissionPopup);
+				break;
+			case HUDOptions.Bussiness:
+				UIController.instance.ShowScreen(UIController.EPopup.EncargosNetwork);
+				break;
+		}
+	}
+
 	public void UpdateBoxOptionsAlerts()
 	{
 
