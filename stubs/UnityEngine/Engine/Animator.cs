@@ -241,8 +241,14 @@ namespace UnityEngine
         public string events;
         List<KeyValuePair<string, string>> pendingEvents = new List<KeyValuePair<string, string>>();
 
+        // The controller's transitions that leave a state once it has played, as a view gives them ("gosleep>sleep;
+        // ..."): the frame after the state is entered the animator moves on to the next one.
+        public string transitions;
+        string leaving;
+
         void Enter(string state)
         {
+            leaving = state;
             if (string.IsNullOrEmpty(events))
             {
                 return;
@@ -259,6 +265,20 @@ namespace UnityEngine
 
         void Update()
         {
+            string from = leaving;
+            leaving = null;
+            if (from != null && !string.IsNullOrEmpty(transitions) && GetCurrentStateName(0) == from)
+            {
+                foreach (string entry in transitions.Split(';'))
+                {
+                    string[] parts = entry.Split('>');
+                    if (parts.Length > 1 && parts[0].Trim() == from)
+                    {
+                        Play(parts[1].Trim(), 0);
+                        break;
+                    }
+                }
+            }
             if (pendingEvents.Count == 0)
             {
                 return;
@@ -285,6 +305,7 @@ namespace UnityEngine
             currentStates = new Dictionary<int, string>();
             layerWeights = new Dictionary<int, float>();
             pendingEvents = new List<KeyValuePair<string, string>>();
+            leaving = null;
         }
 
         public bool isInitialized
