@@ -175,6 +175,13 @@ public class BasePlayerInteractionState : BasePlayerState
             animationSeen = true;
         }
 
+        //the result shows half way through, while the relation box is still up
+        if (isActivePlayer && !resultApplied && ((animationSeen && stateInfo.normalizedTime > 0.5f) || animationTime >= interactionTime * 0.5f))
+        {
+            resultApplied = true;
+            ApplyResult();
+        }
+
         if ((animationSeen && IsAnimationFinished()) || animationTime >= interactionTime)
         {
             if (isActivePlayer && !resultApplied)

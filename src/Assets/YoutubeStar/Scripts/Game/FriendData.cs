@@ -119,9 +119,9 @@ public class FriendData
         oFriend.Id_savegame = Engine.GetSavegame();
         oFriend.Affinity = UnityEngine.Random.Range(10, 50);
         oFriend.Orders_failed = 0;
+        FriendsALL.Add(oFriend);
         oFriend.Save();
 
-        FriendsALL.Add(oFriend);
         return oFriend;
     }
 
