@@ -8,6 +8,7 @@ using Xunit;
 public class ProfileTests : IDisposable
 {
     const string Profile = "UIController/Screens/UIMyInfo(Clone)/";
+    const string Talents = "UIController/Screens/UITalents(Clone)/";
 
     // The store forgets what a test marked bought
     public void Dispose()
@@ -74,5 +75,42 @@ public class ProfileTests : IDisposable
         Transform hover = Host.Find(Profile + "Cooking/Skills/Bind").transform.Find("Hover");
         Assert.Equal("Pots", hover.Find("hovertext0").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Mixers", hover.Find("hovertext1").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    // J28
+    [Fact]
+    public void TheTalentsScreenShowsTheChannelsTalentsAndSpendsATalentPoint()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        Assert.Contains("UIController/HUD/UIGame/OptionsBar/Talents [Button, disabled]", Play.Ui());
+        YoutuberController me = Engine.Get().youtuber;
+        while (me.mainLevel < 3)
+        {
+            me.data.Main_exp += 100;
+            me.UpdateMainLevel();
+        }
+        UIController.instance.uiGame.UpdateBoxOptionsAlerts();
+        Assert.Equal(1, me.talentPoints);
+
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Talents", "frames 30");
+        Assert.Equal("Gaming talents", Play.Text(Talents + "Title"));
+        Assert.Equal("Publishers' friend", Play.Text(Talents + "ActivesGaming/AmigoDeLasEditoras/Name"));
+        Assert.Equal("Level 5", Play.Text(Talents + "ActivesGaming/PrimerasImpresiones/Level"));
+        Assert.Contains(Talents + "ActivesGaming/PrimerasImpresiones/Learn [Button, disabled]", Play.Ui());
+        Assert.Null(Host.Find(Talents + "ActivesMusic"));
+        Assert.Null(Host.Find(Talents + "PassivesGaming"));
+
+        Play.Do("click " + Talents + "ActivesGaming/AmigoDeLasEditoras/Learn");
+        Assert.Equal("1 / 1", Play.Text(Talents + "ActivesGaming/AmigoDeLasEditoras/Rank"));
+        Assert.True(Engine.Get().talentController.talentTree.getProgress(TalentTree.TalentType.AmigoDeLasEditoras));
+        Assert.Equal(0, me.talentPoints);
+        Assert.Equal(0, me.data.Talent_points);
+        Assert.Contains(Talents + "ActivesGaming/AmistadesMarket/Learn [Button, disabled]", Play.Ui());
+
+        Play.Do("click " + Talents + "Tabs/Passives");
+        Assert.Null(Host.Find(Talents + "ActivesGaming"));
+        Assert.Equal("Bargain hunter", Play.Text(Talents + "PassivesGaming/OffPrice/Name"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
