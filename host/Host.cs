@@ -43,6 +43,8 @@ public static class Host
             string scene = name;
             SceneManager.RegisterScene(scene, () => View.Instantiate("Scenes/" + scene));
         }
+        // The game's own virtual buttons of its Input Manager, beside Unity's defaults: Esc is Start (the pause menu)
+        Input.MapButton("Start", KeyCode.Escape, KeyCode.JoystickButton7);
     }
 
     // Runs frames until the scene is the active one (and two seconds more for it to settle), at most limit frames.

@@ -187,10 +187,15 @@ namespace UnityEngine
                 {
                     DestroyNow(child.gameObject);
                 }
+                // the transform goes last, as in Unity: OnDisable and OnDestroy still find the object's place
                 foreach (Component c in go.components.ToArray())
                 {
-                    DestroyComponent(c);
+                    if (!(c is Transform))
+                    {
+                        DestroyComponent(c);
+                    }
                 }
+                DestroyComponent(go.transform);
                 Transform t = go.transform;
                 if (t.parentTransform != null)
                 {

@@ -151,6 +151,10 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
 		{
 			string text = File.ReadAllText(path);
 			int newline = text.IndexOf('\n');
+			if (newline < 0 || text.Substring(0, newline).Split('\t').Length < 5)
+			{
+				throw new InvalidDataException("not a saved game");
+			}
 			DAO.Database.Read(text.Substring(newline + 1));
 			lastSlotWasSQLite = false;
 			lastSlotPathLoaded = path;
