@@ -335,6 +335,7 @@ public class UIRec : MonoBehaviour
 		// Click atenuation
 		if (clickedStartThisFrame)
 			return;
+		isPaused = false;
 
 		if (buttonPause)
 		{

@@ -31,6 +31,10 @@ using Sony.NP;
 
             startingtimeScale = Time.timeScale;
             Time.timeScale = 0;
+            if (StopsTime && Engine.Get() != null && !Engine.Get().game_paused)
+            {
+                Engine.Get().pause();
+            }
 
 
             base.In();
