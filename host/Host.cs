@@ -97,12 +97,22 @@ public static class Host
                 }
                 PlayerLoop.RunFrame();
                 return "";
+            case "slide":
+                string[] slide = argument.Split(' ');
+                GameObject slider = Find(string.Join(" ", slide, 0, slide.Length - 1));
+                if (slider == null || slider.GetComponent<Slider>() == null || !slider.GetComponent<Slider>().IsInteractable())
+                {
+                    return "no slider at " + string.Join(" ", slide, 0, slide.Length - 1) + "\n";
+                }
+                slider.GetComponent<Slider>().value = float.Parse(slide[slide.Length - 1], CultureInfo.InvariantCulture);
+                PlayerLoop.RunFrame();
+                return "";
             case "ui":
                 return PrintUI();
             case "scene":
                 return SceneManager.GetActiveScene().name + "\n";
             default:
-                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, ui, scene)\n";
+                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, slide PATH VALUE, ui, scene)\n";
         }
     }
 

@@ -7,7 +7,7 @@ public class PauseTests
     const string Pause = "UIController/Screens/UIOptions(Clone)";
 
     // J06: the HUD's pause button opens the menu and time stops; Controls shows the panel of the input in use and Esc
-    // closes it; Resume goes on; Esc opens and closes the menu too.
+    // closes it; its Options apply and keep a volume (J05); Resume goes on; Esc opens and closes the menu too.
     [Fact]
     public void ThePauseMenuStopsTimeShowsTheControlsAndResumes()
     {
@@ -29,7 +29,13 @@ public class PauseTests
         Assert.Null(Host.Find(Pause + "/Controls"));
         Assert.True(UIController.instance.IsPauseActive());
 
+        Play.Do("click " + Pause + "/Main/Options", "frames 5", "slide " + Pause + "/Options/General/Music 0.3");
+        Assert.Equal(0.3f, SoundManager.instance.musicSource.volume);
+        Play.Do("click " + Pause + "/Options/Back", "frames 5");
+        Assert.Null(Host.Find(Pause + "/Options"));
+
         Play.Do("click " + Pause + "/Main/Continue", "frames 300");
+        Assert.Equal(0.3f, PlayerPrefs.GetFloat("AUDIO_MUSIC"));
         Assert.False(UIController.instance.IsPauseActive());
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Engine.Get().current_day > day);

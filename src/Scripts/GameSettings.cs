@@ -15,6 +15,9 @@ public static class GameSettings
 
 	public static bool playerprefs_pending_changes;
 
+	// The speed of the pad's cursor box at cursor speed 1
+	private const float CursorPadSpeed = 50f;
+
 	public static void LoadSavedSettings()
 	{
 		f_audioGeneral = PlayerPrefs.GetFloat("AUDIO_GENERAL", f_audioGeneral);
@@ -33,6 +36,7 @@ public static class GameSettings
 	public static void ApplyGameSettings()
 	{
 		AudioListener.volume = f_audioGeneral;
+		UIBoxCursorPad.vel = CursorPadSpeed * f_cursorvel;
 		playerprefs_pending_changes = true;
 	}
 
