@@ -17,16 +17,6 @@ public class NeedsTests
         Assert.True(done());
     }
 
-    // The first time each need runs low in the first house, its tutorial (sleep, eat) starts; a player steps past it.
-    static void PastTheTutorial()
-    {
-        for (int i = 0; i < 10 && Engine.Get().tutorial.istutorialActive; i++)
-        {
-            Engine.Get().tutorial.SkipTutorial();
-            Play.Do("frames 10");
-        }
-    }
-
     static UIStatInfo Bar(string name)
     {
         return Host.Find(UserInfo + "/" + name).GetComponent<UIStatInfo>();
@@ -52,7 +42,7 @@ public class NeedsTests
         RunUntil(() => youtuber.energy < 20f);
         Assert.True(Bar("Energy").imageRed.enabled);
         Assert.False(Bar("Hunger").imageRed.enabled);
-        PastTheTutorial();
+        Play.PastTheTutorial();
         RunUntil(() => player.currentOrder == EOrderActions.OA_Rest);
         Assert.True(youtuber.energy < 19f);
         Assert.True(player.currentOrderQueue.targetObject is TBed);
@@ -67,7 +57,7 @@ public class NeedsTests
 
         RunUntil(() => youtuber.hunger < 20f);
         Assert.True(Bar("Hunger").imageRed.enabled);
-        PastTheTutorial();
+        Play.PastTheTutorial();
         RunUntil(() => player.currentOrder == EOrderActions.OA_Eat);
         Assert.True(player.currentOrderQueue.targetObject is TDoor);
         RunUntil(() => youtuber.hunger > 95f, 3000);

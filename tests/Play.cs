@@ -34,6 +34,17 @@ public static class Play
         }
     }
 
+    // A tutorial that starts in the house (the sleep or eat one when a need runs low, a new house's, a screen's) is
+    // stepped around as the new game's is
+    public static void PastTheTutorial()
+    {
+        for (int i = 0; i < 10 && Engine.Get().tutorial.istutorialActive; i++)
+        {
+            Engine.Get().tutorial.SkipTutorial();
+            Do("frames 10");
+        }
+    }
+
     // Runs the host's commands one after another; what they print comes back
     public static string Do(params string[] commands)
     {

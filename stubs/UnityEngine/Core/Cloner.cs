@@ -196,6 +196,16 @@ namespace UnityEngine
                 }
                 return list;
             }
+            if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Assembly != typeof(Cloner).Assembly && type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                // a serializable struct of the game's: its references are pointed at the clones too
+                object copy = memberwiseClone.Invoke(value, null);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    f.SetValue(copy, MapValue(f.GetValue(copy), f.FieldType, map));
+                }
+                return copy;
+            }
             return value;
         }
     }

@@ -425,7 +425,7 @@ namespace UnityEngine
                     int count = int.Parse(text.Substring(1, text.Length - 2));
                     for (int i = 0; i < count; i++)
                     {
-                        items.Add(Blank(element, owner, field + i));
+                        items.Add(BlankFields(Blank(element, owner, field + i), owner, field + i));
                     }
                 }
                 else
@@ -518,6 +518,24 @@ namespace UnityEngine
                 list.Add(item);
             }
             return list;
+        }
+
+        // An element of a serializable struct or class gets a blank child for each of its Unity-object fields, as the
+        // inspector's references would have been filled
+        static object BlankFields(object item, GameObject owner, string name)
+        {
+            if (item == null || item is Object || item is string || item.GetType().IsPrimitive || !item.GetType().IsDefined(typeof(SerializableAttribute), false))
+            {
+                return item;
+            }
+            foreach (FieldInfo f in item.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (Serialized(f) && typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(item) == null)
+                {
+                    f.SetValue(item, Blank(f.FieldType, owner, name + "." + f.Name));
+                }
+            }
+            return item;
         }
 
         static object Blank(Type type, GameObject owner, string name)

@@ -42,7 +42,7 @@ public class UIWeeklyExpenses : UIGenericScreen
 
         int currentHouseIndex = Game.instance.GetEngine().current_house;
 
-        houseName.text = LocaleManager.getLiteral("_title_casa_" + currentHouseIndex);
+        houseName.text = LocaleManager.getLiteral("_title_casa_" + (currentHouseIndex + 1));
         housePrice.text = LocaleManager.formatMoney(HouseData.alquiler[currentHouseIndex], 0);
 
         if (currentHouseIndex < spriteHomes.Length)
