@@ -51,9 +51,14 @@ public class ExpensesTests
         Assert.Equal(0L, Engine.Get().savegameData.Unpayed);
         Assert.Equal("$450", Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
 
-        // A popup that the month brought (a friend's proposal) is answered before the notification takes clicks
+        // A popup that the month brought (a friend's proposal; the story's rival, as its close button does) is answered
+        // before the notification takes clicks
         for (int i = 0; i < 5 && UIController.instance.IsTherePopupVisible(); i++)
         {
+            if (UIController.instance.popRival.isVisible)
+            {
+                UIController.instance.popRival.OnButtonClose();
+            }
             Play.Do("click UIController/Popups/PopupBi/OK", "frames 30");
         }
         string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Expenses paid"));
