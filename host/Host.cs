@@ -119,20 +119,43 @@ public static class Host
         return "";
     }
 
-    // An active object by its path of names from a root of the scene (or of what was kept across scenes).
+    // An active object by its path of names from a root of the scene (or of what was kept across scenes). Where
+    // siblings share a name, the second and later are name#2, name#3 ..., as the ui command prints them.
     public static GameObject Find(string path)
     {
-        string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+        string[] parts = path.Trim('/').Split('/');
         foreach (GameObject root in Roots())
         {
             if (root.name != parts[0])
             {
                 continue;
             }
-            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+            Transform t = root.transform;
+            for (int i = 1; i < parts.Length && t != null; i++)
+            {
+                t = Child(t, parts[i]);
+            }
             if (t != null && t.gameObject.activeInHierarchy)
             {
                 return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        int n = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+        {
+            name = name.Substring(0, hash);
+        }
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            if (parent.GetChild(i).name == name && --n == 0)
+            {
+                return parent.GetChild(i);
             }
         }
         return null;
@@ -184,10 +207,14 @@ public static class Host
             }
             text.Append('\n');
         }
+        Dictionary<string, int> seen = new Dictionary<string, int>();
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            Print(child, path + "/" + child.name, text);
+            int count;
+            seen.TryGetValue(child.name, out count);
+            seen[child.name] = ++count;
+            Print(child, path + "/" + child.name + (count > 1 ? "#" + count : ""), text);
         }
     }
 

@@ -29,4 +29,90 @@ public class HouseTests
         Assert.Equal(EOrderActions.OA_None, player.currentOrder);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // J16: the fridge of a house of his own opens the food screen; eating a food takes one from the fridge and
+    // raises hunger and energy
+    [Fact]
+    public void EatingFromTheFridgeTakesTheFoodAndRaisesHungerAndEnergy()
+    {
+        Play.NewGame();
+        MoveToHouse(1);
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        youtuber.hunger = 30f;
+        youtuber.energy = 50f;
+        FoodDAO.AddPurchaseFood(FoodDAO.GetFood(FoodData.TYPE.PIZZA), 2);
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
+        string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
+        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
+        Assert.Equal("unlimited", Play.Text(food + "/Num"));
+        Assert.Equal("_food_pizza", Play.Text(food + "#2/Title"));
+        Assert.Equal("2/10", Play.Text(food + "#2/Num"));
+        Assert.Equal("+45", Play.Text(food + "#2/AddHungerText"));
+        Play.Do("click " + food + "#2/Eat", "frames 200");
+
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.InRange(youtuber.hunger, 73f, 76f);
+        Assert.InRange(youtuber.energy, 53f, 56f);
+        Assert.Equal(1, FoodDAO.getNumOwned((int)FoodData.TYPE.PIZZA));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J16: with no food of the shop's left, the fridge's screen lists only the water, which never runs out
+    [Fact]
+    public void AnEmptyFridgeOffersOnlyWater()
+    {
+        Play.NewGame();
+        MoveToHouse(1);
+        foreach (DAO.Food_owned owned in FoodDAO.GetOwneds())
+        {
+            owned.Quantity = 0;
+            owned.Save();
+        }
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
+
+        string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
+        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
+        Assert.Null(Host.Find(food + "#2"));
+        Play.Do("click UIController/Screens/UIFood(Clone)/Close", "frames 30");
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J16: in Mom's house the fridge is hers: the player eats his fill there, with no food screen and nothing taken
+    [Fact]
+    public void InMomsHouseThePlayerEatsHisFillWithoutTheFoodScreen()
+    {
+        Play.NewGame();
+        YoutuberController youtuber = Engine.Get().youtuber;
+        youtuber.hunger = 30f;
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 150");
+
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.True(youtuber.hunger > 99f);
+        Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
+    // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
+    static void MoveToHouse(int house)
+    {
+        Engine.Get().narrativa.ChangeYoutuberHouse(house);
+        Assert.True(Host.RunUntilScene("habitacio_marc_house" + house, 5000));
+        for (int i = 0; i < 20; i++)
+        {
+            if (UIController.instance.popRival.gameObject.activeSelf)
+            {
+                UIController.instance.popRival.OnButtonClose();
+            }
+            if (Engine.Get().tutorial.istutorialActive)
+            {
+                Engine.Get().tutorial.SkipTutorial();
+            }
+            Play.Do("frames 30");
+        }
+    }
 }
