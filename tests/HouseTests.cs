@@ -97,6 +97,64 @@ public class HouseTests
         Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
     }
 
+    // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
+    // back paid, tired and hungry
+    [Fact]
+    public void AJobTakenAtTheDoorSendsThePlayerOutAndHeComesBackPaidTiredAndHungry()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        float day = Engine.Get().current_day;
+
+        Play.Do("click Room/Door");
+        Assert.Equal("OA_Job", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 10");
+        string job = "UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)";
+        Assert.Equal("_job_repartidor_pizzas", Play.Text(job + "/Name"));
+        Assert.Equal("_job_cajero_supermercado", Play.Text(job + "#3/Name"));
+        Assert.Null(Host.Find(job + "#4"));
+        Assert.Equal("_job_camarero", Play.Text(job + "#2/Name"));
+        Assert.Equal("$60", Play.Text(job + "#2/Reward"));
+        Assert.Equal("6 hours", Play.Text(job + "#2/Time"));
+        Play.Do("click " + job + "#2/Accept", "frames 60");
+
+        Assert.Null(Host.Find("UIController/Screens/UIWork(Clone)"));
+        Assert.False(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(YoutuberController.YoutuberAction.DoingJob, youtuber.action);
+        // the wait's screen (TimeWait) comes with the clock's branch (J09)
+        if (Resources.Load<GameObject>("New_GUI/UITime/UITime") == null)
+        {
+            return;
+        }
+        Play.Do("frames 400");
+
+        Assert.True(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(160f, Engine.Get().Money);
+        Assert.InRange(Engine.Get().current_day - day, 0.25f, 0.5f);
+        Assert.True(youtuber.energy < 75f);
+        Assert.True(youtuber.hunger < 85f);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J21: a job that takes more energy than the player has left can't be taken
+    [Fact]
+    public void AJobTooTiringForThePlayerCantBeTaken()
+    {
+        Play.NewGame();
+        Engine.Get().youtuber.energy = 25f;
+
+        Play.Do("click Room/Door", "click UIController/Extra/CircularMenu/Items/Item0", "frames 10");
+
+        string ui = Play.Ui();
+        Assert.Contains("UIWork(Clone)/Jobs/Job(Clone)/Accept [Button]", ui);
+        Assert.Contains("UIWork(Clone)/Jobs/Job(Clone)#2/Accept [Button, disabled]", ui);
+        Play.Do("click UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)#2/Accept", "frames 30");
+        Assert.True(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
     static void MoveToHouse(int house)
     {
