@@ -97,6 +97,64 @@ public class HouseTests
         Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
     }
 
+    // J17: the mirror opens the wardrobe; the outfit chosen is worn at once and saved on Accept
+    [Fact]
+    public void TheOutfitChosenInTheWardrobeIsWornAndSavedOnAccept()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        long worn = youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth;
+        string bought = OpenTheWardrobeWithANewTop(youtuber);
+
+        Assert.Equal("NAME_TORSO", Play.Text(Closet + "/SectionTitle"));
+        Assert.Contains(Closet + "/Scroll/Content/Cloth_" + worn + "/Button [Button, disabled]", Play.Ui());
+        Play.Do("click " + Closet + "/Scroll/Content/Cloth_" + bought + "/Button", "frames 10");
+        Assert.Equal(long.Parse(bought), youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth);
+        Play.Do("click " + Closet + "/Accept", "frames 30");
+
+        Assert.Null(Host.Find(Closet));
+        Assert.Equal(long.Parse(bought), SavedTop(youtuber));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J17: closing the wardrobe puts the old outfit back on, and nothing is saved
+    [Fact]
+    public void ClosingTheWardrobePutsTheOldOutfitBackOn()
+    {
+        Play.NewGame();
+        YoutuberController youtuber = Engine.Get().youtuber;
+        long worn = youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth;
+        string bought = OpenTheWardrobeWithANewTop(youtuber);
+
+        Play.Do("click " + Closet + "/Scroll/Content/Cloth_" + bought + "/Button", "frames 10", "click " + Closet + "/Close", "frames 30");
+
+        Assert.Null(Host.Find(Closet));
+        Assert.Equal(worn, youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth);
+        Assert.Equal(worn, SavedTop(youtuber));
+    }
+
+    const string Closet = "UIController/Screens/UICloset(Clone)";
+
+    // The player owns one more top (as the shop or a delivery would give it), and opens the wardrobe at its tops
+    static string OpenTheWardrobeWithANewTop(YoutuberController youtuber)
+    {
+        string bought = youtuber.avatar.sex == AvatarData.ESex.Male ? "2001" : "2003";
+        ClothDAO.AddPurchaseCloth(int.Parse(bought));
+        Play.Do("click Room/Closet");
+        Assert.Equal("mirror", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 60");
+        Assert.Equal("NAME_HAT", Play.Text(Closet + "/SectionTitle"));
+        Play.Do("click " + Closet + "/Sections/Torso", "frames 10");
+        return bought;
+    }
+
+    static long SavedTop(YoutuberController youtuber)
+    {
+        return AvataDataDAO.GetAvatarPieces((int)youtuber.data.Id).Find(p => p.Enum_type == (int)CustomizerDAO.ClothType.torso).Id_cloth;
+    }
+
     // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
     // back paid, tired and hungry
     [Fact]
