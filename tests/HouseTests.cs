@@ -29,4 +29,206 @@ public class HouseTests
         Assert.Equal(EOrderActions.OA_None, player.currentOrder);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // J16: the fridge of a house of his own opens the food screen; eating a food takes one from the fridge and
+    // raises hunger and energy
+    [Fact]
+    public void EatingFromTheFridgeTakesTheFoodAndRaisesHungerAndEnergy()
+    {
+        Play.NewGame();
+        MoveToHouse(1);
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        youtuber.hunger = 30f;
+        youtuber.energy = 50f;
+        FoodDAO.AddPurchaseFood(FoodDAO.GetFood(FoodData.TYPE.PIZZA), 2);
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
+        string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
+        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
+        Assert.Equal("unlimited", Play.Text(food + "/Num"));
+        Assert.Equal("_food_pizza", Play.Text(food + "#2/Title"));
+        Assert.Equal("2/10", Play.Text(food + "#2/Num"));
+        Assert.Equal("+45", Play.Text(food + "#2/AddHungerText"));
+        Play.Do("click " + food + "#2/Eat", "frames 200");
+
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.InRange(youtuber.hunger, 73f, 76f);
+        Assert.InRange(youtuber.energy, 53f, 56f);
+        Assert.Equal(1, FoodDAO.getNumOwned((int)FoodData.TYPE.PIZZA));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J16: with no food of the shop's left, the fridge's screen lists only the water, which never runs out
+    [Fact]
+    public void AnEmptyFridgeOffersOnlyWater()
+    {
+        Play.NewGame();
+        MoveToHouse(1);
+        foreach (DAO.Food_owned owned in FoodDAO.GetOwneds())
+        {
+            owned.Quantity = 0;
+            owned.Save();
+        }
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
+
+        string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
+        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
+        Assert.Null(Host.Find(food + "#2"));
+        Play.Do("click UIController/Screens/UIFood(Clone)/Close", "frames 30");
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J16: in Mom's house the fridge is hers: the player eats his fill there, with no food screen and nothing taken
+    [Fact]
+    public void InMomsHouseThePlayerEatsHisFillWithoutTheFoodScreen()
+    {
+        Play.NewGame();
+        YoutuberController youtuber = Engine.Get().youtuber;
+        youtuber.hunger = 30f;
+
+        Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 150");
+
+        Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
+        Assert.True(youtuber.hunger > 99f);
+        Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
+    // J17: the mirror opens the wardrobe; the outfit chosen is worn at once and saved on Accept
+    [Fact]
+    public void TheOutfitChosenInTheWardrobeIsWornAndSavedOnAccept()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        long worn = youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth;
+        string bought = OpenTheWardrobeWithANewTop(youtuber);
+
+        Assert.Equal("NAME_TORSO", Play.Text(Closet + "/SectionTitle"));
+        Assert.Contains(Closet + "/Scroll/Content/Cloth_" + worn + "/Button [Button, disabled]", Play.Ui());
+        Play.Do("click " + Closet + "/Scroll/Content/Cloth_" + bought + "/Button", "frames 10");
+        Assert.Equal(long.Parse(bought), youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth);
+        Play.Do("click " + Closet + "/Accept", "frames 30");
+
+        Assert.Null(Host.Find(Closet));
+        Assert.Equal(long.Parse(bought), SavedTop(youtuber));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J17: closing the wardrobe puts the old outfit back on, and nothing is saved
+    [Fact]
+    public void ClosingTheWardrobePutsTheOldOutfitBackOn()
+    {
+        Play.NewGame();
+        YoutuberController youtuber = Engine.Get().youtuber;
+        long worn = youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth;
+        string bought = OpenTheWardrobeWithANewTop(youtuber);
+
+        Play.Do("click " + Closet + "/Scroll/Content/Cloth_" + bought + "/Button", "frames 10", "click " + Closet + "/Close", "frames 30");
+
+        Assert.Null(Host.Find(Closet));
+        Assert.Equal(worn, youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth);
+        Assert.Equal(worn, SavedTop(youtuber));
+    }
+
+    const string Closet = "UIController/Screens/UICloset(Clone)";
+
+    // The player owns one more top (as the shop or a delivery would give it), and opens the wardrobe at its tops
+    static string OpenTheWardrobeWithANewTop(YoutuberController youtuber)
+    {
+        string bought = youtuber.avatar.sex == AvatarData.ESex.Male ? "2001" : "2003";
+        ClothDAO.AddPurchaseCloth(int.Parse(bought));
+        Play.Do("click Room/Closet");
+        Assert.Equal("mirror", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 60");
+        Assert.Equal("NAME_HAT", Play.Text(Closet + "/SectionTitle"));
+        Play.Do("click " + Closet + "/Sections/Torso", "frames 10");
+        return bought;
+    }
+
+    static long SavedTop(YoutuberController youtuber)
+    {
+        return AvataDataDAO.GetAvatarPieces((int)youtuber.data.Id).Find(p => p.Enum_type == (int)CustomizerDAO.ClothType.torso).Id_cloth;
+    }
+
+    // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
+    // back paid, tired and hungry
+    [Fact]
+    public void AJobTakenAtTheDoorSendsThePlayerOutAndHeComesBackPaidTiredAndHungry()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        float day = Engine.Get().current_day;
+
+        Play.Do("click Room/Door");
+        Assert.Equal("OA_Job", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 10");
+        string job = "UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)";
+        Assert.Equal("_job_repartidor_pizzas", Play.Text(job + "/Name"));
+        Assert.Equal("_job_cajero_supermercado", Play.Text(job + "#3/Name"));
+        Assert.Null(Host.Find(job + "#4"));
+        Assert.Equal("_job_camarero", Play.Text(job + "#2/Name"));
+        Assert.Equal("$60", Play.Text(job + "#2/Reward"));
+        Assert.Equal("6 hours", Play.Text(job + "#2/Time"));
+        Play.Do("click " + job + "#2/Accept", "frames 60");
+
+        Assert.Null(Host.Find("UIController/Screens/UIWork(Clone)"));
+        Assert.False(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(YoutuberController.YoutuberAction.DoingJob, youtuber.action);
+        // the wait's screen (TimeWait) comes with the clock's branch (J09)
+        if (Resources.Load<GameObject>("New_GUI/UITime/UITime") == null)
+        {
+            return;
+        }
+        Play.Do("frames 400");
+
+        Assert.True(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(160f, Engine.Get().Money);
+        Assert.InRange(Engine.Get().current_day - day, 0.25f, 0.5f);
+        Assert.True(youtuber.energy < 75f);
+        Assert.True(youtuber.hunger < 85f);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J21: a job that takes more energy than the player has left can't be taken
+    [Fact]
+    public void AJobTooTiringForThePlayerCantBeTaken()
+    {
+        Play.NewGame();
+        Engine.Get().youtuber.energy = 25f;
+
+        Play.Do("click Room/Door", "click UIController/Extra/CircularMenu/Items/Item0", "frames 10");
+
+        string ui = Play.Ui();
+        Assert.Contains("UIWork(Clone)/Jobs/Job(Clone)/Accept [Button]", ui);
+        Assert.Contains("UIWork(Clone)/Jobs/Job(Clone)#2/Accept [Button, disabled]", ui);
+        Play.Do("click UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)#2/Accept", "frames 30");
+        Assert.True(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
+    // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
+    static void MoveToHouse(int house)
+    {
+        Engine.Get().narrativa.ChangeYoutuberHouse(house);
+        Assert.True(Host.RunUntilScene("habitacio_marc_house" + house, 5000));
+        for (int i = 0; i < 20; i++)
+        {
+            if (UIController.instance.popRival.gameObject.activeSelf)
+            {
+                UIController.instance.popRival.OnButtonClose();
+            }
+            if (Engine.Get().tutorial.istutorialActive)
+            {
+                Engine.Get().tutorial.SkipTutorial();
+            }
+            Play.Do("frames 30");
+        }
+    }
 }
