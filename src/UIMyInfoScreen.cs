@@ -505,7 +505,7 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
             goContratoVacaciones.SetActive(false);
             goContrato.SetActive(false);
             goNoContrato.SetActive(false);
-            if (Engine.Get().current_house < 2)
+            if (Engine.Get().current_house < (int)House.HouseType.CASA2)
             {
                 goNoContrato.SetActive(true);
                 textContractAlert.text = LocaleManager.getLiteral("_no_contratar_colaboradores");

@@ -9,13 +9,38 @@ public class PeopleTests
     const string Menu = "UIController/Extra/CircularMenu/Items/";
     const string Box = "UIController/Extra/RelationBox/Content/";
 
-    // A friend comes home as the phone's invite brings him (UIMobileFriendBoxInfo.OnButtonInvitePressed's call)
-    static PlayerStateManager Invite(DAO.Friend_data friend)
+    // A friend comes home as the phone's invite brings him (UIMobileFriendBoxInfo.OnButtonInvitePressed's call),
+    // once the one who came before has gone
+    public static PlayerStateManager Invite(DAO.Friend_data friend)
     {
-        DAO.Youtuber youtuber = YoutuberDAO.GetYoutuber(friend.Youtuber);
-        Game.instance.StartCoroutine(Game.instance.SpawnPlayer(youtuber, typeof(AI_IntruderPlay), -1, -1));
-        Play.Do("frames 200");
+        PlayerStateManager visitor = Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
+        for (int i = 0; i < 100 && visitor != null && visitor.currentAction == EPlayerActions.PA_ExitHouse; i++)
+        {
+            Play.Do("frames 30");
+            visitor = Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
+        }
+        if (visitor == null)
+        {
+            DAO.Youtuber youtuber = YoutuberDAO.GetYoutuber(friend.Youtuber);
+            Game.instance.StartCoroutine(Game.instance.SpawnPlayer(youtuber, typeof(AI_IntruderPlay), -1, -1));
+            Play.Do("frames 200");
+        }
         return Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
+    }
+
+    // Clicks the visitor and the item of his menu with that label; false if the menu has no such item
+    public static bool Choose(DAO.Friend_data friend, string label)
+    {
+        Invite(friend);
+        Play.Do("click Youtuber_" + FriendData.GetName(friend));
+        Dictionary<string, string> items = MenuItems();
+        if (!items.ContainsKey(label))
+        {
+            Play.Do("click UIController/Extra/CircularMenu/Close");
+            return false;
+        }
+        Play.Do("click " + items[label], "frames 180");
+        return true;
     }
 
     // The circular menu's items: label to path
@@ -102,5 +127,66 @@ public class PeopleTests
         Assert.Equal((long)FriendData.EFriendRelation.Friend, friend.Relation);
         Assert.Equal(10f, friend.Level);
         Assert.Equal("10%", Play.Text(Box + "Percent"));
+    }
+
+    // J25
+    [Fact]
+    public void FlirtGiftDateGoingSteadyAndBreakingUpMoveTheRelation()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
+        friend.Level = 75;
+
+        Assert.True(Choose(friend, "Give a gift"));
+        Assert.Equal(98f, Engine.Get().Money);
+        Assert.Equal(85f, friend.Level);
+        Assert.False(Choose(friend, "Ask for a date"));
+        Assert.True(Choose(friend, "Flirt"));
+        Assert.Equal(95f, friend.Level);
+        Assert.Equal((long)FriendData.EFriendRelation.Friend, friend.Relation);
+
+        Assert.True(Choose(friend, "Ask for a date"));
+        Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
+        Assert.Equal(20f, friend.Level);
+        Assert.True(Choose(friend, "Flirt"));
+        Assert.Equal(40f, friend.Level);
+
+        friend.Level = 192;
+        Assert.True(Choose(friend, "Ask to go steady"));
+        Assert.Equal((long)FriendData.EFriendRelation.Dating, friend.Relation);
+        Assert.Equal(40f, friend.Level);
+        Assert.False(Choose(friend, "Propose"));
+
+        Assert.True(Choose(friend, "Break up"));
+        Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J25: a refused date leaves the relation; a gift needs its money; a proposal (from the second house on) gets
+    // engaged and sets the wedding
+    [Fact]
+    public void ARefusedDateLeavesTheRelationAGiftNeedsMoneyAndAProposalSetsTheWedding()
+    {
+        Play.NewGame();
+        DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
+        friend.Level = 91;
+        Assert.True(Choose(friend, "Ask for a date"));
+        Assert.Equal((long)FriendData.EFriendRelation.Friend, friend.Relation);
+        Assert.Equal(91f, friend.Level);
+
+        Engine.Get().SpendMoney(99);
+        Play.Do("click Youtuber_" + FriendData.GetName(friend));
+        Assert.Contains(MenuItems()["Give a gift"] + " [Button, disabled]", Play.Ui());
+        Play.Do("click UIController/Extra/CircularMenu/Close");
+
+        CollaboratorTests.MoveToTheSecondHouse();
+        friend.Relation = (long)FriendData.EFriendRelation.Dating;
+        friend.Level = 400;
+        Assert.True(Choose(friend, "Propose"));
+        Assert.Equal((long)FriendData.EFriendRelation.Engaged, friend.Relation);
+        DAO.Event wedding = Engine.Get().events.Find(e => e.Friends_ids == friend.Youtuber + "_x");
+        Assert.NotNull(wedding);
+        Assert.Equal(Mathf.FloorToInt(Engine.Get().current_day) + 10, wedding.Day);
     }
 }

@@ -265,8 +265,9 @@ public class BasePlayerInteractionState : BasePlayerState
     }
 
     /// <summary>
-    /// The interaction has been played: the relation level rises on success and falls on failure.
-    /// Asking (date, relation, engage, collaboration) and breaking change the relation in their own states.
+    /// The interaction has been played: the relation level rises on success; a failed talk lowers it, any other
+    /// failure leaves it. Asking (date, relation, engage, collaboration) and breaking change the relation in their
+    /// own states.
     /// </summary>
     protected virtual void ApplyResult()
     {
@@ -282,10 +283,6 @@ public class BasePlayerInteractionState : BasePlayerState
             case FriendData.EFriendActions.AskColaboration:
             case FriendData.EFriendActions.StopRelation:
             case FriendData.EFriendActions.StopColaboration:
-                if (!success)
-                {
-                    FriendData.DecrementRelationLevel(friend, levelDecrease);
-                }
                 return;
         }
         if (success)
@@ -299,7 +296,7 @@ public class BasePlayerInteractionState : BasePlayerState
                 }
             }
         }
-        else
+        else if (associateFriendAction == FriendData.EFriendActions.Talk)
         {
             FriendData.DecrementRelationLevel(friend, levelDecrease);
         }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimatorOverrideController,
 // StateMachineBehaviour and Avatar, with the members the game calls: the Animator keeps its parameters and the
-// state last played, and plays nothing; the state it reports has always finished playing.
+// state last played, and plays nothing; the state it reports has always finished playing. A view may give the
+// states' tags (.Animator.tags = state:tag; ...) where the real controller would.
 using System;
 using System.Collections.Generic;
 
@@ -273,6 +274,26 @@ namespace UnityEngine
             }
         }
 
+        // The tags of the states, as a view gives them ("state:tag; ..."), where the real controller would give them.
+        public string tags;
+
+        string ViewTag(string state)
+        {
+            if (string.IsNullOrEmpty(tags))
+            {
+                return null;
+            }
+            foreach (string entry in tags.Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                if (parts.Length == 2 && parts[0].Trim() == state)
+                {
+                    return parts[1].Trim();
+                }
+            }
+            return null;
+        }
+
         // A copy made by Instantiate starts afresh, as Unity's does (the state tags given are kept).
         internal override void ResetClone(GameObject copy)
         {
@@ -520,7 +541,7 @@ namespace UnityEngine
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.stateName = GetCurrentStateName(layerIndex);
             string tag;
-            info.stateTag = stateTags.TryGetValue(AnimatorStateInfo.ShortName(info.stateName), out tag) ? tag : null;
+            info.stateTag = stateTags.TryGetValue(AnimatorStateInfo.ShortName(info.stateName), out tag) ? tag : ViewTag(AnimatorStateInfo.ShortName(info.stateName));
             info.stateSpeed = speed;
             info.stateTime = 1f;
             return info;
