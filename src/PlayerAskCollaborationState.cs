@@ -16,7 +16,7 @@ public class PlayerAskCollaborationState : BasePlayerInteractionState
     {
         base.OnUpdate();
         DAO.Friend_data currentFriendInteraction = Engine.Get().youtuber.currentFriendInteraction;
-        if (this.success && currentFriendInteraction != null && currentFriendInteraction.Relation == 2L)
+        if (this.success && this.manager.IsMainPlayer && currentFriendInteraction != null && currentFriendInteraction.Relation == 2L)
         {
             YoutuberController youtuberController = YoutuberDAO.GetYoutuberController(currentFriendInteraction.Youtuber);
             FriendData.IncreaseRelation(currentFriendInteraction, false);

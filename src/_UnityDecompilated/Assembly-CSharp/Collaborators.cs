@@ -234,6 +234,7 @@ public class Collaborators
 		{
 			contract.Active = 0L;
 			contract.End_date = Engine.Get().current_day;
+			contract.Save();
 		}
 		contract = new Collaborator_contract
 		{
@@ -328,6 +329,7 @@ public class Collaborators
 			}
 			contract.Active = 0L;
 			contract.End_date = Engine.Get().current_day;
+			contract.Save();
 			string str = "_manage_collab_desc_end_of_contract_happy_m";
 			if (collaboratorMood == Collaborators.Mood.Happy)
 			{
@@ -363,6 +365,7 @@ public class Collaborators
 			FriendData.DecreaseRelation(byYoutuber);
 			collaborator_contracts[i].Active = 0L;
 			collaborator_contracts[i].End_date = Engine.Get().current_day;
+			collaborator_contracts[i].Save();
 		}
 		collaborator_contracts = new Collaborator_contracts();
 		collaborator_contracts.FillData((Collaborator_contract c) => c.Active == 1L && c.End_date <= current_day + 15f, null, -1, false);
@@ -536,6 +539,7 @@ public class Collaborators
 		Collaborator_contract contract = this.GetContract(yc.GetID());
 		contract.Is_on_vacation = 1L;
 		contract.End_vacation = (float)Mathf.FloorToInt(Engine.Get().current_day + DAOExcel.Collaborator_keys.collaborator_hollidays_days.Value);
+		contract.Save();
 		PlayerStateManager playerFromId = Game.instance.GetPlayerFromId(yc.GetID(), true);
 		OrderQueue orderQueue = new OrderQueue(EOrderActions.OA_None, playerFromId, Game.instance.tObjects.Find((TObject o) => o is TDoor));
 		orderQueue.wantedState = EPlayerStates.PS_ExitHouse;
@@ -549,6 +553,7 @@ public class Collaborators
 		Collaborator_contract contract = this.GetContract(yc.GetID());
 		contract.Is_on_vacation = 0L;
 		contract.End_vacation = 0f;
+		contract.Save();
 		yc.SetMaxStats();
 		Friend_data byYoutuber = FriendData.GetByYoutuber(yc.GetID());
 		FriendData.IncreaseLevel(byYoutuber, DAOExcel.Collaborator_keys.collaborator_mood_points_hollidays.Value, false);
