@@ -95,12 +95,14 @@ public static class Host
                 }
                 PlayerLoop.RunFrame();
                 return "";
+            case "drag":
+                return Drag(argument);
             case "ui":
                 return PrintUI();
             case "scene":
                 return SceneManager.GetActiveScene().name + "\n";
             default:
-                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, ui, scene)\n";
+                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, drag FROM TO, ui, scene)\n";
         }
     }
 
@@ -114,6 +116,24 @@ public static class Host
         if (!PointerInput.Click(target))
         {
             return "nothing took the click at " + path + "\n";
+        }
+        PlayerLoop.RunFrame();
+        return "";
+    }
+
+    // A drag with the mouse from one element onto another (the first path has no spaces).
+    static string Drag(string argument)
+    {
+        string[] paths = argument.Split(new[] { ' ' }, 2);
+        GameObject from = Find(paths[0]);
+        GameObject to = paths.Length > 1 ? Find(paths[1]) : null;
+        if (from == null || to == null)
+        {
+            return "nothing at " + (from == null ? paths[0] : (paths.Length > 1 ? paths[1] : "")) + "\n";
+        }
+        if (!PointerInput.DragAndDrop(from, to))
+        {
+            return "nothing took the drop at " + paths[1] + "\n";
         }
         PlayerLoop.RunFrame();
         return "";

@@ -2155,7 +2155,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
             OrderQueue o = new OrderQueue(EOrderActions.OA_CreateVideo, this, _id_youtuber_video);
             currentOrderQueue = o;
         }
-        if (vid.status == VideoMaker.EState.Pending)
+        if (vid.status == VideoMaker.EState.Thinking)
         {
             return PlayerCreateVideoHelper.GoThink(this);
         }

@@ -1180,7 +1180,7 @@ public class UIController : MonoBehaviour
 			camera.transform.rotation = camMain.rotation;
 			Game.instance.cameras.SetCamera(camera);
 			Game.instance.cameras.MoveCameraTo(camera,computer.endCameraCreativityTransform.position, computer.endCameraCreativityTransform.rotation.eulerAngles, 2,delegate () {
-				if(Engine.GetChannelType () == ChannelDAO.ChannelType.Homo) {
+				if(Engine.GetChannelType () == ChannelDAO.ChannelType.Gaming) {
 					ShowScreen (EPopup.Creativity);
 				}
 				else if( Engine.GetChannelType () == ChannelDAO.ChannelType.Music){

@@ -241,6 +241,10 @@ namespace UnityEngine
         public string events;
         List<KeyValuePair<string, string>> pendingEvents = new List<KeyValuePair<string, string>>();
 
+        // The states the triggers lead to, as a view gives them ("trigger:state; ..."); a trigger it doesn't name
+        // leads to the state of the same name.
+        public string transitions;
+
         void Enter(string state)
         {
             if (string.IsNullOrEmpty(events))
@@ -421,8 +425,17 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            currentStates[0] = name;
-            Enter(name);
+            string state = name;
+            foreach (string entry in (transitions ?? "").Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                if (parts.Length == 2 && parts[0].Trim() == name)
+                {
+                    state = parts[1].Trim();
+                }
+            }
+            currentStates[0] = state;
+            Enter(state);
         }
 
         public void SetTrigger(int id)

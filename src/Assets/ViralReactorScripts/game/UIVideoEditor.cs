@@ -297,6 +297,10 @@ public class UIVideoEditor : UIClosableScreen
         int id_youtuber = (int)video.data.Id_youtuber;
         video.setEditionScore(videoManager.GetClips(), videoManager.GetEffects());
         video.NextStep();
+        if (video.status == VideoMaker.EState.Pending)
+        {
+            video.readyToPublish();
+        }
         Engine.Get().OnVideoStateChanged(id_youtuber);
         SoundManager.playSound("click");
 

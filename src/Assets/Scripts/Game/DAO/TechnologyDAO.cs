@@ -221,11 +221,11 @@ public class TechnologyDAO
         return owned.Count > 0 ? owned[0] : null;
     }
 
-    // the render power of a station's PC
+    // the render power of a station's PC (its first special feature, as the camera's resolutions are the camera's)
     public static long GetPCGroupOwned(long group)
     {
         Technology_item pc = GetItemTypeOwned((int)group, TechonolgyItem.TYPE.CASE);
-        return pc != null ? pc.Model_level + 1 : 0;
+        return pc != null ? pc.Special_feature_1 : 0;
     }
 
     // the working stations with a PC
