@@ -242,8 +242,9 @@ namespace UnityEngine
         public string events;
         List<KeyValuePair<string, string>> pendingEvents = new List<KeyValuePair<string, string>>();
 
-        // The controller's transitions that leave a state once it has played, as a view gives them ("gosleep>sleep;
-        // ..."): the frame after the state is entered the animator moves on to the next one.
+        // The controller's transitions, as a view gives them: a state left once it has played ("gosleep>sleep"): the
+        // frame after the state is entered the animator moves on to the next one; and the state a trigger leads to
+        // ("trigger:state"); a trigger it doesn't name leads to the state of the same name.
         public string transitions;
         string leaving;
 
@@ -463,8 +464,17 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            currentStates[0] = name;
-            Enter(name);
+            string state = name;
+            foreach (string entry in (transitions ?? "").Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                if (parts.Length == 2 && parts[0].Trim() == name)
+                {
+                    state = parts[1].Trim();
+                }
+            }
+            currentStates[0] = state;
+            Enter(state);
         }
 
         public void SetTrigger(int id)
