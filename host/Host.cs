@@ -99,6 +99,8 @@ public static class Host
                 return PrintUI();
             case "scene":
                 return SceneManager.GetActiveScene().name + "\n";
+            case "drag":
+                return Drag(argument);
             default:
                 return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, ui, scene)\n";
         }
@@ -117,6 +119,26 @@ public static class Host
         }
         PlayerLoop.RunFrame();
         return "";
+    }
+
+    // A drag with the pointer from one element onto another: begin drag, drag, drop on the target, end drag
+    static string Drag(string argument)
+    {
+        string[] paths = argument.Split(new[] { ' ' }, 2);
+        GameObject from = Find(paths[0]);
+        if (from == null)
+        {
+            return "nothing at " + paths[0] + "\n";
+        }
+        string toPath = paths.Length > 1 ? paths[1] : "";
+        GameObject to = Find(toPath);
+        if (to == null)
+        {
+            return "nothing at " + toPath + "\n";
+        }
+        bool dropped = PointerInput.DragAndDrop(from, to);
+        PlayerLoop.RunFrame();
+        return dropped ? "" : "nothing took the drop at " + toPath + "\n";
     }
 
     // An active object by its path of names from a root of the scene (or of what was kept across scenes).

@@ -11,6 +11,8 @@ using Xunit;
 public class CookingTests : IDisposable
 {
     const string Book = "UIController/Screens/UIRecetario(Clone)";
+    const string Pantry = "UIController/Screens/UIDespensa(Clone)";
+    const string Creation = "UIController/Screens/UICrearReceta(Clone)/Create";
 
     public CookingTests()
     {
@@ -55,6 +57,78 @@ public class CookingTests : IDisposable
 
         Play.Do("click " + Book + "/Close", "frames 30");
         Assert.Null(Host.Find(Book));
+        Assert.False(Engine.Get().game_paused);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    static int Owned(long ingredient)
+    {
+        return IngredienteDAO.getOwnedIngredients().FindAll(o => o.Id_ingrediente == ingredient).Count;
+    }
+
+    // J56: the pantry lists the ingredients with their amounts and weights; one dragged onto the bin is recycled
+    [Fact]
+    public void ThePantryListsTheIngredientsAndRecyclesOne()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/ChefDesk");
+        Assert.Equal("Pantry", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
+
+        Assert.Equal("Minced meat", Play.Text(Pantry + "/Ingredients/Item(Clone)/Name"));
+        Assert.Equal("6/6", Play.Text(Pantry + "/Ingredients/Item(Clone)/Quantity"));
+        Image[] weight = Host.Find(Pantry + "/Ingredients/Item(Clone)").GetComponent<UIStoreOfFoodItem>().weightImages;
+        Assert.Equal(2, Array.FindAll(weight, w => w.color == (Color)new Color32(0, 99, 116, 255)).Length);
+        Assert.Contains(Pantry + "/Ingredients/Item(Clone)/Name: Lettuce", Play.Ui());
+        Assert.Contains(Pantry + "/Ingredients/Item(Clone)/Quantity: 8/8", Play.Ui());
+
+        Assert.Equal("", Play.Do("drag " + Pantry + "/Ingredients/Item(Clone)/Icon " + Pantry + "/Recycle", "frames 40"));
+        Assert.Equal("Recycle these ingredients?", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("click UIController/Popups/GlobalAlert/Accept", "frames 5");
+
+        Assert.Equal(0, Owned(1));
+        Assert.Equal(8, Owned(3));
+        Assert.Equal("Lettuce", Play.Text(Pantry + "/Ingredients/Item(Clone)/Name"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J56: ingredients dragged from the pantry into the recipe's slots, one refused for being too heavy, make a new
+    // recipe that goes into the recipe book and takes its ingredients from the pantry
+    [Fact]
+    public void ARecipeIsMadeFromDraggedIngredientsAndRefusesOneTooHeavy()
+    {
+        // a pantry slot of mangoes (weight 3), as the shop's delivery leaves it
+        IngredienteDAO.PurchaseIngredient(4, 4);
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Recipes");
+        Assert.Equal("Create a recipe", Play.Text("UIController/Extra/CircularMenu/Items/Item1/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item1", "frames 30");
+        Assert.Equal("Mango", Play.Text(Creation + "/Pantry/Ingredient2/Name"));
+        Assert.Equal("A recipe needs at least two ingredients", Play.Text(Creation + "/Alert"));
+
+        Play.Do("drag " + Creation + "/Pantry/Ingredient2/Icon " + Creation + "/Slots/Slot0",
+                "drag " + Creation + "/Pantry/Ingredient2/Icon " + Creation + "/Slots/Slot1");
+        Assert.Equal("6/8", Play.Text(Creation + "/Weight"));
+        Image[] mangoWeight = Host.Find(Creation + "/Pantry/Ingredient2").GetComponent<UIStoreOfFoodItem>().weightImages;
+        Assert.Equal((Color)new Color32(210, 0, 0, 255), mangoWeight[0].color);
+
+        Play.Do("drag " + Creation + "/Pantry/Ingredient2/Icon " + Creation + "/Slots/Slot2");
+        Assert.Equal("6/8", Play.Text(Creation + "/Weight"));
+        Assert.Equal("2/4", Play.Text(Creation + "/Pantry/Ingredient2/Quantity"));
+        Assert.False(Host.Find(Creation + "/Slots/Slot2").GetComponent<UISlotEndDragHandlerCrearReceta>().tengoItem);
+
+        Play.Do("drag " + Creation + "/Pantry/Ingredient0/Icon " + Creation + "/Slots/Slot2");
+        Assert.Equal("8/8", Play.Text(Creation + "/Weight"));
+        Assert.Contains(Creation + "/CreateRecipe [Button, disabled]", Play.Ui());
+        Play.Do("type " + Creation + "/RecipeName Mango burger", "click " + Creation + "/CreateRecipe", "frames 5");
+
+        Assert.Equal("Mango burger", Play.Text("UIController/Screens/UICrearReceta(Clone)/Result/Recipe/Name"));
+        Cocina_receta recipe = CocinaLibraryDAO.GetUserRecetas().Find(r => r.Name == "Mango burger");
+        Assert.Equal(new long[] { 4, 4, 1, 0 }, new[] { recipe.Id_ingrediente1, recipe.Id_ingrediente2, recipe.Id_ingrediente3, recipe.Id_ingrediente4 });
+        Assert.Equal((long)CocinaLibraryDAO.Gastronomia.Carnivoros, recipe.Id_gastronomia);
+        Assert.Equal(2, Owned(4));
+        Assert.Equal(5, Owned(1));
+        Play.Do("click UIController/Screens/UICrearReceta(Clone)/Result/Accept", "frames 30");
         Assert.False(Engine.Get().game_paused);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }

@@ -213,6 +213,7 @@ public class UICrearReceta : UIGenericScreen
 	void AddFoodItem(Cocina_ingrediente_owned owned, int amount)
 	{
 		GameObject go = (GameObject)Instantiate(ingredientItem.gameObject, Vector3.zero, Quaternion.identity);
+		go.name = "Ingredient" + foodItems.Count;
 		go.transform.SetParent(ingredientSetParent.transform, false);
 
 		UIStoreOfFoodItem item = go.GetComponent<UIStoreOfFoodItem>();
