@@ -13,6 +13,7 @@ public class CookingTests : IDisposable
     const string Book = "UIController/Screens/UIRecetario(Clone)";
     const string Pantry = "UIController/Screens/UIDespensa(Clone)";
     const string Creation = "UIController/Screens/UICrearReceta(Clone)/Create";
+    const string Challenge = "UIController/Screens/UIDesafioCocina(Clone)";
 
     public CookingTests()
     {
@@ -131,5 +132,66 @@ public class CookingTests : IDisposable
         Play.Do("click UIController/Screens/UICrearReceta(Clone)/Result/Accept", "frames 30");
         Assert.False(Engine.Get().game_paused);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J55: a cooking challenge organised at the door (restaurant, date, dish, water, recording and cook) is paid and
+    // saved as an event with its challenge data and its agenda rows
+    [Fact]
+    public void ACookingChallengeIsOrganisedPaidAndSavedWithItsAgendaRows()
+    {
+        // savings, as work pays them
+        Engine.Get().AddMoney(500);
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Door");
+        Assert.Equal("Cooking challenge", Play.Text("UIController/Extra/CircularMenu/Items/Item2/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item2", "frames 30");
+        Assert.Equal("The Corner Diner", Play.Text(Challenge + "/Step1/Restaurant/Title"));
+        Assert.Equal("$150", Play.Text(Challenge + "/Step1/Restaurant/Price"));
+        Assert.Contains(Challenge + "/Step1/Dishes/Dish2 [Button, disabled]", Play.Ui());
+        Assert.Contains(Challenge + "/Step1/Next [Button, disabled]", Play.Ui());
+
+        Play.Do("click " + Challenge + "/Step1/Date", "click " + Challenge + "/Step1/Date/Dropdown List/Item 2: In 6 days");
+        Assert.Equal("MEAT LOVERS' DAY", Play.Text(Challenge + "/Step1/Topic/Text"));
+        Play.Do("click " + Challenge + "/Step1/Dishes/Dish1", "click " + Challenge + "/Step1/DishBox1/Hamburguesa");
+        Assert.Equal("Burger", Play.Text(Challenge + "/Step1/Dishes/Dish1/Name"));
+        Assert.Equal("Easy", Play.Text(Challenge + "/Step1/Patience/Difficulty"));
+        Play.Do("click " + Challenge + "/Step1/Water", "click " + Challenge + "/Step1/WaterBox/Water", "click " + Challenge + "/Step1/Record");
+        Assert.Equal("Medium", Play.Text(Challenge + "/Step1/Patience/Difficulty"));
+        Assert.Equal("Record a video ($200)", Play.Text(Challenge + "/Step1/Record/Text"));
+
+        Play.Do("click " + Challenge + "/Step1/Next");
+        Assert.Equal("Burger", Play.Text(Challenge + "/Step2/Cook1/DishName"));
+        Assert.Equal("Marc", Play.Text(Challenge + "/Step2/Cook1/Cook/Name"));
+        Play.Do("click " + Challenge + "/Step2/Create", "frames 30");
+
+        Assert.Null(Host.Find(Challenge));
+        Assert.Equal(250f, Engine.Get().Money);
+        Event challenge = EventDAO.GetEventByDay(6);
+        Assert.Equal(29, challenge.Id_event);
+        Assert.Equal(1, challenge.Payed);
+        Cocina_desafio_data data = DesafioDAO.GetDesafioData(challenge);
+        Assert.Equal(Engine.Get().youtuber.GetID() + "_x_x", data.Jugadores);
+        Assert.Equal("0_x_x", data.Platos);
+        Assert.Equal(new long[] { 1, 1, 1, -2 }, new[] { data.Grabar_video, data.Dificultad, data.Tema_del_dia, data.Paciencia_tipo });
+        Agendas agenda = new Agendas();
+        agenda.FillData(a => a.Id_savegame == Engine.GetSavegame() && (a.Type == (long)YoutubersEnums.AgendaDAORowType.evento || a.Extra_data == "Noconcierto"));
+        Assert.Contains(agenda, a => a.Day == 6 && a.Literal == "Cooking challenge at The Corner Diner" && a.Extra_data == challenge.Id.ToString());
+        Assert.Contains(agenda, a => a.Literal == "You can organise a new cooking challenge" && a.Day > 14 && a.Day < 15);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // Without the money for the restaurant the challenge is refused: an alert, no event, the money untouched
+    [Fact]
+    public void AChallengeThePlayerCantPayForIsRefused()
+    {
+        Play.Do("click Room/Door", "click UIController/Extra/CircularMenu/Items/Item2", "frames 30");
+        Play.Do("click " + Challenge + "/Step1/Date", "click " + Challenge + "/Step1/Date/Dropdown List/Item 1: In 5 days",
+                "click " + Challenge + "/Step1/Dishes/Dish1", "click " + Challenge + "/Step1/DishBox1/Pastel",
+                "click " + Challenge + "/Step1/Next", "click " + Challenge + "/Step2/Create", "frames 30");
+
+        Assert.Equal("You don't have enough money to book the restaurant", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Null(Host.Find(Challenge));
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Null(EventDAO.GetEventByDay(5));
     }
 }

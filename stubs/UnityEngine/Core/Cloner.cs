@@ -171,7 +171,7 @@ namespace UnityEngine
                     {
                         target = map.TryGetValue(call.target, out target) ? target : call.target,
                         method = call.method,
-                        fixedArguments = call.fixedArguments
+                        fixedArguments = call.fixedArguments == null ? null : Array.ConvertAll(call.fixedArguments, a => MapValue(a, null, map))
                     });
                 }
                 return copy;
