@@ -24,6 +24,7 @@ public static class Host
             Register();
             registered = true;
         }
+        Time.timeScale = 1f;
         SceneManager.LoadScene(FirstScene);
         PlayerLoop.RunFrame();
     }
