@@ -97,6 +97,18 @@ public static class Host
                 }
                 PlayerLoop.RunFrame();
                 return "";
+            case "hover":
+                if (argument.Length == 0)
+                {
+                    PointerInput.Leave();
+                    Input.SetMousePosition(Screen.width / 2f, Screen.height / 2f);
+                }
+                else if (Find(argument) == null || !PointerInput.Hover(Find(argument)))
+                {
+                    return "nothing at " + argument + "\n";
+                }
+                PlayerLoop.RunFrame();
+                return "";
             case "slide":
                 string[] slide = argument.Split(' ');
                 GameObject slider = Find(string.Join(" ", slide, 0, slide.Length - 1));
@@ -112,7 +124,7 @@ public static class Host
             case "scene":
                 return SceneManager.GetActiveScene().name + "\n";
             default:
-                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, slide PATH VALUE, ui, scene)\n";
+                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, hover PATH, slide PATH VALUE, ui, scene)\n";
         }
     }
 
