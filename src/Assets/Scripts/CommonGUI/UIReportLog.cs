@@ -257,7 +257,7 @@ public class UIReportLog : MonoBehaviour {
             }
         }
 
-        WWW w = new WWW("http://www.reports.example/levelupload.php", form);
+        WWW w = new WWW(PlayerPrefs.GetString("ReportsUrl", "http://127.0.0.1:8642/levelupload.php"), form);
         yield return w;
 
         if (w.error != null)
