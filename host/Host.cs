@@ -97,6 +97,10 @@ public static class Host
                 }
                 PlayerLoop.RunFrame();
                 return "";
+            case "ui":
+                return PrintUI();
+            case "scene":
+                return SceneManager.GetActiveScene().name + "\n";
             case "hover":
                 if (argument.Length == 0)
                 {
@@ -110,21 +114,17 @@ public static class Host
                 PlayerLoop.RunFrame();
                 return "";
             case "slide":
-                string[] slide = argument.Split(' ');
-                GameObject slider = Find(string.Join(" ", slide, 0, slide.Length - 1));
+                int space = argument.LastIndexOf(' ');
+                GameObject slider = space > 0 ? Find(argument.Substring(0, space)) : null;
                 if (slider == null || slider.GetComponent<Slider>() == null || !slider.GetComponent<Slider>().IsInteractable())
                 {
-                    return "no slider at " + string.Join(" ", slide, 0, slide.Length - 1) + "\n";
+                    return "no slider at " + argument + "\n";
                 }
-                slider.GetComponent<Slider>().value = float.Parse(slide[slide.Length - 1], CultureInfo.InvariantCulture);
+                slider.GetComponent<Slider>().value = float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture);
                 PlayerLoop.RunFrame();
                 return "";
-            case "ui":
-                return PrintUI();
-            case "scene":
-                return SceneManager.GetActiveScene().name + "\n";
             default:
-                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, hover PATH, slide PATH VALUE, ui, scene)\n";
+                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, ui, scene)\n";
         }
     }
 
