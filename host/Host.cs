@@ -98,24 +98,36 @@ public static class Host
                 }
                 PlayerLoop.RunFrame();
                 return "";
-            case "slide":
-                string[] slide = argument.Split(' ');
-                GameObject slider = Find(string.Join(" ", slide, 0, slide.Length - 1));
-                if (slider == null || slider.GetComponent<Slider>() == null || !slider.GetComponent<Slider>().IsInteractable())
-                {
-                    return "no slider at " + string.Join(" ", slide, 0, slide.Length - 1) + "\n";
-                }
-                slider.GetComponent<Slider>().value = float.Parse(slide[slide.Length - 1], CultureInfo.InvariantCulture);
-                PlayerLoop.RunFrame();
-                return "";
             case "drag":
                 return Drag(argument);
             case "ui":
                 return PrintUI();
             case "scene":
                 return SceneManager.GetActiveScene().name + "\n";
+            case "hover":
+                if (argument.Length == 0)
+                {
+                    PointerInput.Leave();
+                    Input.SetMousePosition(Screen.width / 2f, Screen.height / 2f);
+                }
+                else if (Find(argument) == null || !PointerInput.Hover(Find(argument)))
+                {
+                    return "nothing at " + argument + "\n";
+                }
+                PlayerLoop.RunFrame();
+                return "";
+            case "slide":
+                int space = argument.LastIndexOf(' ');
+                GameObject slider = space > 0 ? Find(argument.Substring(0, space)) : null;
+                if (slider == null || slider.GetComponent<Slider>() == null || !slider.GetComponent<Slider>().IsInteractable())
+                {
+                    return "no slider at " + argument + "\n";
+                }
+                slider.GetComponent<Slider>().value = float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture);
+                PlayerLoop.RunFrame();
+                return "";
             default:
-                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, slide PATH VALUE, drag FROM TO, ui, scene)\n";
+                return "unknown command: " + words[0] + " (frames N, click PATH, key KEY, button NAME, type PATH TEXT, slide PATH VALUE, drag FROM TO, hover [PATH], ui, scene)\n";
         }
     }
 
