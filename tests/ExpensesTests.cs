@@ -41,26 +41,17 @@ public class ExpensesTests
         Play.PastTheTutorial();
 
         Play.Do("key Alpha2");
-        for (int i = 0; i < 100 && Engine.Get().last_month < 2; i++)
+        for (int i = 0; i < 2000 && Engine.Get().last_month < 2; i++)
         {
-            Play.Do("frames 400");
+            Play.Do("frames 30");
         }
-        Play.Do("frames 60");
+        Play.Do("frames 30");
         Assert.Equal("Feb 1, 2000", Play.Text("UIController/HUD/UIGame/Rec/Date"));
         Assert.Equal(450f, Engine.Get().Money);
         Assert.Equal(0L, Engine.Get().savegameData.Unpayed);
         Assert.Equal("$450", Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
 
-        // A popup that the month brought (a friend's proposal; the story's rival, as its close button does) is answered
-        // before the notification takes clicks
-        for (int i = 0; i < 5 && UIController.instance.IsTherePopupVisible(); i++)
-        {
-            if (UIController.instance.popRival.isVisible)
-            {
-                UIController.instance.popRival.OnButtonClose();
-            }
-            Play.Do("click UIController/Popups/PopupBi/OK", "frames 30");
-        }
+        Play.AnswerPopups();
         string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Expenses paid"));
         Assert.NotNull(title);
         Play.Do("click " + title.Substring(0, title.IndexOf("/Title: ")) + "/Button", "frames 10");

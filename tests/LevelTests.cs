@@ -33,12 +33,8 @@ public class LevelTests
         string title = Array.Find(ui.Split('\n'), line => line.EndsWith("/Title: Level up!"));
         Assert.NotNull(title);
 
-        // The old me's tips on the new levels (the rival's popups) come first, answered as their close button does
-        for (int i = 0; i < 3 && UIController.instance.popRival.isVisible; i++)
-        {
-            UIController.instance.popRival.OnButtonClose();
-            Play.Do("frames 30");
-        }
+        // The old me's tips on the new levels (the rival's popups) come first
+        Play.AnswerPopups();
         Play.Do("click " + title.Substring(0, title.IndexOf("/Title: ")) + "/Button", "frames 30");
 
         UIGenericPopupLevelup popup = UIController.instance.popLevelup;

@@ -45,6 +45,25 @@ public static class Play
         }
     }
 
+    // Popups that came meanwhile (a friend's proposal, the old me's tips as the rival's popup) are answered with OK, as
+    // a player does before he goes on
+    public static void AnswerPopups()
+    {
+        for (int i = 0; i < 10 && UIController.instance.IsTherePopupVisible(); i++)
+        {
+            Do("frames 30");
+            if (UIController.instance.popRival.isVisible)
+            {
+                UIController.instance.popRival.OnButtonClose();
+            }
+            else if (UIController.instance.popBi.isVisible)
+            {
+                Do("click UIController/Popups/PopupBi/OK");
+            }
+            Do("frames 30");
+        }
+    }
+
     // Runs the host's commands one after another; what they print comes back
     public static string Do(params string[] commands)
     {

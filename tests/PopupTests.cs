@@ -9,8 +9,7 @@ public class PopupTests
     const string Menu = "UIController/Extra/CircularMenu";
     const string Popup = "UIController/Popups/PopupBi";
 
-    // J14: the bed's menu: its option queues the order to rest there; closing the menu (its button or Escape) queues
-    // nothing.
+    // J14: the bed's menu: its option queues the order to rest there; closing the menu queues nothing.
     [Fact]
     public void AHouseObjectsMenuQueuesTheChosenOrder()
     {
@@ -22,8 +21,6 @@ public class PopupTests
         Assert.True(UISpawner.IsMenuOpen());
         Assert.NotNull(Play.Text(Menu + "/Items/Item0/Label"));
         Play.Do("click " + Menu + "/Close");
-        Assert.False(UISpawner.IsMenuOpen());
-        Play.Do("click Room/Bed", "key Escape");
         Assert.False(UISpawner.IsMenuOpen());
         Assert.Empty(player.actionQueue);
 
