@@ -32,7 +32,9 @@ public class MiniJuego : MonoBehaviour
     public float duracion = 60f;
     public float tiempoEntreBolas = 1.2f;
     public float margen = 0.3f;
-    public float puntosPorBola = 100f;
+
+    // a whole concert scores from 0 to 1000 (ConcertDAO), shared among its balls
+    const float puntuacionMaxima = 1000f;
 
     public List<Bola> bolas = new List<Bola>();
     public bool juegoIniciado = false;
@@ -44,6 +46,7 @@ public class MiniJuego : MonoBehaviour
 
     float tiempo = 0;
     int totalBolas = 0;
+    float puntosPorBola = 0;
     OnJuegoTerminado callback;
 
     void Awake()
@@ -85,6 +88,7 @@ public class MiniJuego : MonoBehaviour
             bolas.Add(bola);
         }
         totalBolas = bolas.Count;
+        puntosPorBola = totalBolas > 0 ? puntuacionMaxima / totalBolas : 0;
 
         juegoIniciado = true;
         ActualizarUI();

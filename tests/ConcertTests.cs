@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using DAO;
+using UnityEngine;
+using Xunit;
+
+// J59: a concert organised at the door of a music channel, and played in the concert hall. The channel is bought by
+// the test's own call, as the billing stand-in never sells it, and forgotten again when the test ends.
+public class ConcertTests : IDisposable
+{
+    const string Organiser = "UIController/Screens/UIConcert(Clone)";
+
+    public ConcertTests()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+    }
+
+    public void Dispose()
+    {
+        ((HashSet<string>)typeof(Purchaser).GetField("bought", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Purchaser.instance)).Clear();
+    }
+
+    // The organiser's first step: the small hall, the style and song the youtuber owns, two weeks, $15 a ticket
+    static void ChooseHallAndSong()
+    {
+        string style = MusicLibraryDAO.getGenreName(MusicLibraryDAO.GetGeneresOwned()[0]);
+        string song = MusicLibraryDAO.GetOwnedSongs(0, -1, (int)MusicLibraryDAO.GetGeneresOwned()[0])[0].Name;
+        Play.Do("click Room/Door", "click UIController/Extra/CircularMenu/Items/Item2", "frames 30",
+                "click " + Organiser + "/Step1/Genre", "click " + Organiser + "/Step1/Genre/Dropdown List/Item 1: " + style,
+                "click " + Organiser + "/Step1/Song", "click " + Organiser + "/Step1/Song/Dropdown List/Item 1: " + song,
+                "click " + Organiser + "/Step1/Date", "click " + Organiser + "/Step1/Date/Dropdown List/Item 2: In 2 weeks",
+                "click " + Organiser + "/Step1/Price", "click " + Organiser + "/Step1/Price/Dropdown List/Item 3: $15");
+    }
+
+    // The second and third steps: the youtuber sings with his microphone, and the concert gets its name
+    static void ChooseMusiciansAndName()
+    {
+        Play.Do("click " + Organiser + "/Step1/Next",
+                "click " + Organiser + "/Step2/Musician1/Instrument",
+                "click " + Organiser + "/Step2/Musician1/Instruments/List/" + InstrumentDAO.Instrument.Micro1,
+                "click " + Organiser + "/Step2/Next",
+                "type " + Organiser + "/Step3/Name Live in the garage",
+                "click " + Organiser + "/Step3/Create", "frames 30");
+    }
+
+    // J59: organising a concert (hall, style and song, date, ticket price, musician and instrument, name) pays the hall
+    // and saves the event, its concert and its agenda rows
+    [Fact]
+    public void AConcertIsOrganisedPaidAndSaved()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Door");
+        Assert.Equal("Concert", Play.Text("UIController/Extra/CircularMenu/Items/Item2/Label"));
+        ChooseHallAndSong();
+        Assert.Equal("Small hall", Play.Text(Organiser + "/Step1/Hall/Title"));
+        Assert.Equal("$100", Play.Text(Organiser + "/Step1/Hall/Rent"));
+        Assert.Equal("150", Play.Text(Organiser + "/Step1/Hall/Capacity"));
+        Assert.Contains(Organiser + "/Step1/Types/Type2 [Toggle, disabled]", Play.Ui());
+        Assert.Equal("In 2 weeks", Play.Text(Organiser + "/Step1/Date/Label"));
+        Assert.Contains(Organiser + "/Step1/Next [Button]", Play.Ui());
+
+        Play.Do("click " + Organiser + "/Step1/Next");
+        Assert.Equal("Marc", Play.Text(Organiser + "/Step2/Musician1/Musician/Name"));
+        Assert.Contains(Organiser + "/Step2/Next [Button, disabled]", Play.Ui());
+        ChooseMusiciansAndName();
+
+        Assert.Null(Host.Find(Organiser));
+        Assert.Equal(0f, Engine.Get().Money);
+        Event concert = EventDAO.GetEventByDay(14);
+        Assert.Equal("Live in the garage", concert.Name);
+        Assert.Equal(26, concert.Id_event);
+        Assert.Equal(15f, concert.Cost);
+        Concert_data data = ConcertDAO.GetConcertData(concert);
+        Assert.Equal(MusicLibraryDAO.GetOwnedSongs(0, -1, (int)MusicLibraryDAO.GetGeneresOwned()[0])[0].Id, data.Song);
+        Assert.Equal(Engine.Get().youtuber.GetID() + "_x_x_x_x", data.Players);
+        Assert.Equal((int)InstrumentDAO.Instrument.Micro1 + "_x_x_x_x", data.Instruments);
+        Agendas agenda = new Agendas();
+        agenda.FillData(a => a.Id_savegame == Engine.GetSavegame() && (a.Literal == "Live in the garage" || a.Extra_data == "Noconcierto"));
+        Assert.Contains(agenda, a => a.Day == 14 && a.Extra_data == concert.Id.ToString());
+        Assert.Contains(agenda, a => a.Literal == "You can organise a new concert");
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // Without the money for the hall the concert is refused: an alert, no event, the money untouched
+    [Fact]
+    public void AConcertThePlayerCantPayForIsRefused()
+    {
+        Engine.Get().SpendMoney(50);
+        ChooseHallAndSong();
+        ChooseMusiciansAndName();
+
+        Assert.Equal("You don't have enough money to rent the hall", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Null(Host.Find(Organiser));
+        Assert.Equal(50f, Engine.Get().Money);
+        Assert.Null(EventDAO.GetEventByDay(14));
+    }
+
+    // J59: in the concert hall the band plays the concert's song: each press in time with its ball scores, a press out
+    // of time misses; the public cheers as well as it goes; the score is kept in the concert
+    [Fact]
+    public void PlayingTheConcertScoresEachPressAndMovesTheCrowd()
+    {
+        ChooseHallAndSong();
+        ChooseMusiciansAndName();
+        // on the day, the youtuber leaves by the door for his concert (as Events.letsParty sends him, once dressed)
+        Event concert = EventDAO.GetEventByDay(14);
+        PlayerStateManager player = Game.instance.player[0];
+        Engine.Get().youtuber.SetFutureParty(concert);
+        player.EnqueueAction(new OrderQueue(EOrderActions.OA_GoParty, player, Game.instance.tObjects.Find(o => o is TDoor), YoutuberController.YoutuberAction.EventParty));
+        for (int i = 0; i < 100 && (MiniJuego.instance == null || !MiniJuego.instance.juegoIniciado); i++)
+        {
+            Play.Do("frames 30");
+        }
+        Assert.Equal("Sala_Conciertos_00\n", Play.Do("scene"));
+        int exceptions = PlayerLoop.exceptionCount;
+        MiniJuego game = MiniJuego.instance;
+        FieldInfo songTime = typeof(MiniJuego).GetField("tiempo", BindingFlags.NonPublic | BindingFlags.Instance);
+        string[] buttons = { "", "Right", "Left", "Up", "Down", "Fire" };
+        List<PlayerStateManager> crowd = new List<PlayerStateManager>(UnityEngine.Object.FindObjectsOfType<PlayerStateManager>()).FindAll(p => p.currentState is PlayerConcertPublicState);
+        Assert.NotEmpty(crowd);
+
+        // a press before its ball comes is a miss that leaves the ball
+        int balls = game.bolas.Count;
+        Play.Do("click MiniGame/" + buttons[game.bolas[0].direccion]);
+        Assert.Equal(1, game.fallos);
+        Assert.Equal(balls, game.bolas.Count);
+
+        // Plays the short balls as they come, each pressed in time on its own button or on another, until the whole
+        // public cheers as asked; false if the song ended first
+        float score = 0;
+        bool PlayUntil(bool inTune, Concierto.EConcertQuality cheer)
+        {
+            while (game.juegoIniciado && !crowd.TrueForAll(p => p.root_animator_player.GetInteger("ConcertLike") == (int)cheer))
+            {
+                MiniJuego.Bola ball = game.bolas.Count > 0 ? game.bolas[0] : null;
+                if (ball == null || ball.EsLarga || Math.Abs((float)songTime.GetValue(game) - ball.tiempo) >= 0.05f)
+                {
+                    Play.Do("frames 1");
+                    continue;
+                }
+                int hits = game.aciertos;
+                Play.Do("click MiniGame/" + buttons[inTune ? ball.direccion : ball.direccion % 5 + 1]);
+                Assert.Equal(inTune ? hits + 1 : hits, game.aciertos);
+                Assert.True(inTune ? game.puntuacion > score : game.puntuacion == score);
+                score = game.puntuacion;
+            }
+            return game.juegoIniciado;
+        }
+
+        Assert.True(PlayUntil(true, Concierto.EConcertQuality.Good));
+        Assert.True(PlayUntil(false, Concierto.EConcertQuality.Bad));
+        for (int i = 0; i < 40 && game.juegoIniciado; i++)
+        {
+            Play.Do("frames 60");
+        }
+        Assert.False(game.juegoIniciado);
+        Concert_data data = ConcertDAO.GetConcertData(concert);
+        Assert.Equal(score, data.Score);
+        Assert.True(data.Score > 0f);
+        Assert.True(ConcertDAO.getConcertMark(data) <= ConcertDAO.ConcertMark.Malo);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
