@@ -62,4 +62,16 @@ public class RestaurantOrderTests
         Assert.False(oneFault.Matches(Cooked(3, false, 1, 2), order));
         Assert.False(oneFault.Matches(Cooked(4, false, 1), order));
     }
+
+    [Fact]
+    public void ADrinkForADishIsAWrongMainAndAnOvercookedMainWithWrongToppingsIsWrongInBoth()
+    {
+        OrderData dish = Ordered(3, 1, 2);
+        CookedOrderData drink = new CookedOrderData { Drink = true, Main = 3, Toppings = new List<int> { 1, 2 } };
+
+        Assert.True(new WrongMain().Matches(drink, dish));
+        Assert.False(new WrongToppings().Matches(drink, dish));
+        Assert.True(new WrongMainAndToppings().Matches(Cooked(3, true, 1), dish));
+        Assert.False(new WrongMainAndToppings().Matches(Cooked(3, false, 1), dish));
+    }
 }
