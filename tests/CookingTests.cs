@@ -80,8 +80,8 @@ public class CookingTests : IDisposable
         Assert.Equal("6/6", Play.Text(Pantry + "/Ingredients/Item(Clone)/Quantity"));
         Image[] weight = Host.Find(Pantry + "/Ingredients/Item(Clone)").GetComponent<UIStoreOfFoodItem>().weightImages;
         Assert.Equal(2, Array.FindAll(weight, w => w.color == (Color)new Color32(0, 99, 116, 255)).Length);
-        Assert.Contains(Pantry + "/Ingredients/Item(Clone)/Name: Lettuce", Play.Ui());
-        Assert.Contains(Pantry + "/Ingredients/Item(Clone)/Quantity: 8/8", Play.Ui());
+        Assert.Contains(Pantry + "/Ingredients/Item(Clone)#2/Name: Lettuce", Play.Ui());
+        Assert.Contains(Pantry + "/Ingredients/Item(Clone)#2/Quantity: 8/8", Play.Ui());
 
         Assert.Equal("", Play.Do("drag " + Pantry + "/Ingredients/Item(Clone)/Icon " + Pantry + "/Recycle", "frames 40"));
         Assert.Equal("Recycle these ingredients?", Play.Text("UIController/Popups/GlobalAlert/Title"));
