@@ -155,6 +155,149 @@ public class HouseTests
         return AvataDataDAO.GetAvatarPieces((int)youtuber.data.Id).Find(p => p.Enum_type == (int)CustomizerDAO.ClothType.torso).Id_cloth;
     }
 
+    // J18: the PC's menu offers the shop, the PC's info, the upgrades and a new video; the upgrades sit the player at
+    // the PC and ask the monitor for the web shop (the shop screen itself is J40's)
+    [Fact]
+    public void ThePCsMenuSitsThePlayerAtThePCWithTheShopOnTheMonitor()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        TMonitor monitor = GameObject.Find("Room/Computer/Monitor").GetComponent<TMonitor>();
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("PC 1", Play.Text(Menu + "CenterLabel"));
+        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("_info", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("Upgrade", Play.Text(Menu + "Items/Item2/Label"));
+        Assert.Equal("create_video_gaming", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60");
+
+        Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+        Assert.Equal(EOrderActions.OA_Shop, player.currentOrder);
+        Assert.True(UIController.instance.openStore);
+        Assert.True(monitor.ui.activeSelf);
+        Assert.Equal(monitor.worldCam, Game.instance.cameras.ActiveCamera);
+    }
+
+    // J18: a worn PC smokes, signs itself broken and says so; its info shows the lifetime left; the technician
+    // repairs it for its price
+    [Fact]
+    public void AWornPCSmokesAndTheTechnicianRepairsItForItsPrice()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("pc_basico", Play.Text(InfoPc + "/Parts/Case"));
+        Assert.Equal("monitor_basico", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal("100%", Play.Text(InfoPc + "/Stats/Lifetime"));
+        Play.Do("click " + InfoPc + "/Close", "frames 10");
+
+        WearOut(pc, 15f);
+        Assert.True(pc.smoke3.isPlaying);
+        Assert.True(pc.GetComponentInChildren<TComputer_AlertSign>().animatorBroken.gameObject.activeInHierarchy);
+        Assert.Contains("Computers that need a repair: 1.", Play.Ui());
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("15%", Play.Text(InfoPc + "/Stats/Lifetime"));
+        Play.Do("click " + InfoPc + "/Close", "frames 10", "click Room/Computer");
+        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item3", "frames 400");
+
+        Assert.Equal(60f, Engine.Get().Money);
+        Assert.Equal(90f, pc.GetRemainingLifetime());
+        Assert.Equal(1f, pc.GetNumReparations());
+        Assert.False(pc.IsShowingSmoke());
+        Assert.Null(Game.instance.friends.Find(f => f != null && f.isTechnician));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J18: with the three PC courses the player repairs it himself, for nothing
+    [Fact]
+    public void WithThePCCoursesThePlayerRepairsItHimselfForNothing()
+    {
+        Play.NewGame();
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        Engine.Get().AddMoney(1000f);
+        foreach (Courses.CourseType course in new[] { Courses.CourseType.TechPc_bas, Courses.CourseType.TechPc_med, Courses.CourseType.TechPc_adv })
+        {
+            Assert.True(Engine.Get().courses.BuyCourse(course));
+            DAO.Course_state state = Engine.Get().courses.GetActualCourseState(Engine.Get().youtuber.GetID());
+            state.Done = 1;
+            state.Save();
+        }
+        float money = Engine.Get().Money;
+        WearOut(pc, 15f);
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("repair", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item3", "frames 300");
+
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.Equal(90f, pc.GetRemainingLifetime());
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J18: a PC repaired before can be replaced by a new one for its price; without the money to repair, repairing
+    // can't be chosen
+    [Fact]
+    public void ARepairedPCIsReplacedForItsPriceAndNoRepairWithoutMoney()
+    {
+        Play.NewGame();
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        pc.Repair();
+        WearOut(pc, 15f);
+        Engine.Get().SpendMoney(70f);
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("replace ($300)", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Contains(Menu + "Items/Item3 [Button, disabled]", Play.Ui());
+        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item4/Label"));
+        Assert.Contains(Menu + "Items/Item4 [Button, disabled]", Play.Ui());
+        Play.Do("click " + Menu + "Close");
+        Engine.Get().AddMoney(370f);
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item3", "frames 30");
+
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal(100f, pc.GetRemainingLifetime());
+        Assert.Equal(0f, pc.GetNumReparations());
+        Assert.False(pc.IsShowingSmoke());
+    }
+
+    // J18: a chat with a friend (from the phone) sits the player at the PC until the relation goes up
+    [Fact]
+    public void AChatWithAFriendHappensAtThePC()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        DAO.Friend_data friend = FriendData.GetAll().Find(f => f.Relation == (long)FriendData.EFriendRelation.Unknown);
+
+        Engine.Get().npc.PerformAction(player, null, FriendData.EFriendActions.Chat, null, friend);
+        Play.Do("frames 60");
+        Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+        Assert.Equal(YoutuberController.YoutuberAction.ChatingFriend, Engine.Get().youtuber.action);
+        Play.Do("frames 500");
+
+        Assert.Equal(EPlayerStates.PS_Idle, player.currentStateEnum);
+        Assert.Equal((long)FriendData.EFriendRelation.Someone, friend.Relation);
+    }
+
+    const string Menu = "UIController/Extra/CircularMenu/";
+    const string InfoPc = "UIController/Screens/UIInfoPc(Clone)";
+
+    // Videos made on it wear the PC down to the lifetime left; the short tutorial on repairs is passed
+    static void WearOut(TComputer pc, float lifetime)
+    {
+        pc.SetRemainingLifetime(lifetime);
+        for (int i = 0; i < 5; i++)
+        {
+            Play.Do("frames 20");
+            if (Engine.Get().tutorial.istutorialActive)
+            {
+                Engine.Get().tutorial.SkipTutorial();
+            }
+        }
+    }
+
     // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
     // back paid, tired and hungry
     [Fact]

@@ -113,8 +113,8 @@ namespace UnityEngine
     }
 
     // The state an Animator reports: the one last played (by Play, CrossFade or a trigger), always finished.
-    // IsTag(tag) holds when the tag was given to the state with Animator.SetStateTag, or else when the tag is one of
-    // the words of the state's short name ("anim_stand_idle" has the tags "anim", "stand" and "idle").
+    // IsTag(tag) holds when the tag was given to the state with Animator.SetStateTag, or else when the tag is one or
+    // more running words of the state's short name ("anim_sit_idle" has the tags "anim", "sit", "idle", "sit_idle" ...).
     public struct AnimatorStateInfo
     {
         internal string stateName;
@@ -149,14 +149,8 @@ namespace UnityEngine
             {
                 return string.Equals(tag, stateTag, StringComparison.OrdinalIgnoreCase);
             }
-            foreach (string word in ShortName(stateName).Split('_', ' ', '-'))
-            {
-                if (string.Equals(word, tag, StringComparison.OrdinalIgnoreCase))
-                {
-                    return true;
-                }
-            }
-            return string.Equals(ShortName(stateName), tag, StringComparison.OrdinalIgnoreCase);
+            string words = "_" + ShortName(stateName).Replace(' ', '_').Replace('-', '_') + "_";
+            return words.IndexOf("_" + tag.Replace(' ', '_').Replace('-', '_') + "_", StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         public float normalizedTime
