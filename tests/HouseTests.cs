@@ -298,6 +298,96 @@ public class HouseTests
         }
     }
 
+    // J19: a PC part bought comes in a box on its delivery day; opening it puts the part in the PC
+    [Fact]
+    public void ABoughtPCPartComesInABoxThatOpensIntoThePC()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().AddMoney(300f);
+        Engine.Get().PurchaseTech(DAO.DAOExcel.Technology_item.getByid(41), 0);
+        Assert.Null(Host.Find("Box/anim_box"));
+
+        WaitForTheBox();
+        Assert.NotNull(Host.Find("Box/anim_box"));
+        Assert.Contains("monitor_fullhd delivered", Play.Ui());
+        Play.Do("click Box/Gift");
+        Assert.Equal("OA_BoxOpen", Play.Text(Menu + "Items/Item0/Label"));
+        Play.Do("click " + Menu + "Items/Item0", "frames 60");
+        Assert.Equal(EPlayerStates.PS_BoxOpen, Game.instance.player[0].currentStateEnum);
+        Assert.NotNull(Host.Find("Box/Item"));
+        Play.Do("frames 100");
+
+        Assert.Null(Host.Find("Box/anim_box"));
+        Assert.Equal(41, TechnologyDAO.GetItemTypeOwned(0, TechonolgyItem.TYPE.MONITOR).Id);
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("monitor_fullhd", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J19: a console, an instrument, a kitchen utensil and a decoration become the player's when their box is opened
+    [Fact]
+    public void EachKindOfDeliveryIsThePlayersOnceItsBoxIsOpened()
+    {
+        Play.NewGame();
+        Engine engine = Engine.Get();
+        engine.AddMoney(2000f);
+
+        engine.purchaseConsole(GamingPlatformDAO.GamingPlatform.ConsoleB1G2, 0);
+        Assert.NotEqual(StoreDAO.PuchaseState.Purchased, GamingPlatformDAO.isGamingPlatformOwned(3));
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, GamingPlatformDAO.isGamingPlatformOwned(3));
+
+        engine.purchaseInstrument(DAO.DAOExcel.Instrument_data.getByid(2));
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, InstrumentDAO.IsInstrumentOwnedState(2));
+
+        engine.purchaseUtensilio(DAO.DAOExcel.Cocina_utensilio_data.getByid(3), 50f);
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, UtensilioDAO.IsUtensilioOwnedState(3));
+
+        engine.PurchaseDecoration(DAO.DAOExcel.Decoration_item.getByid(2));
+        OpenTheBox();
+        Assert.Equal((long)StoreDAO.PuchaseState.Purchased, DecorationDAO.GetOwned().Find(d => d.Id_decoration == 2).Purchasestate);
+        Assert.Empty(DeliveryDataDAO.GetNotDelivered());
+    }
+
+    // J19: the box of a game offers an unboxing video once the talent is learned, and choosing it starts the video
+    [Fact]
+    public void TheBoxOfAGameStartsAnUnboxingVideo()
+    {
+        Play.NewGame();
+        Assert.True(Engine.Get().talentController.rankUp((int)TalentTree.TalentType.Unboxing, true));
+        DAO.Gaming_game game = GamingGameLibraryDAO.GetActiveNotOwnedGamesForOwnedConsoles()[0];
+        Engine.Get().CompanyGamePresent(game);
+
+        WaitForTheBox();
+        Play.Do("click Box/Gift");
+        Assert.Equal("video_type_game_unboxing", Play.Text(Menu + "Items/Item1/Label"));
+        Play.Do("click " + Menu + "Items/Item1", "frames 10");
+
+        VideoMaker video = Engine.Get().GetMyYoutuberWorkingVideo();
+        Assert.Equal(VideoMaker.VideoType.Game_Unboxing, video.videoType);
+        Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);
+    }
+
+    static void WaitForTheBox()
+    {
+        for (int i = 0; i < 40 && !Engine.Get().deliverySystem.isShowing; i++)
+        {
+            Play.Do("frames 30");
+        }
+        Assert.True(Engine.Get().deliverySystem.isShowing);
+    }
+
+    static void OpenTheBox()
+    {
+        WaitForTheBox();
+        Play.Do("click Box/Gift", "click " + Menu + "Items/Item0", "frames 200");
+        Assert.False(Engine.Get().deliverySystem.isShowing);
+    }
+
     // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
     // back paid, tired and hungry
     [Fact]

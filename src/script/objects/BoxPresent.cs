@@ -157,11 +157,33 @@ public class BoxPresent : MonoBehaviour
     {
         ended = true;
         appeared = false;
+        Complete(Engine.Get());
         Engine.Get().deliverySystem.FinishDelivery();
         Hide();
         if (player.currentAction == EPlayerActions.PA_BoxOpen)
         {
             player.currentAction = EPlayerActions.PA_None;
+        }
+    }
+
+    // The item is the player's now: the engine completes its purchase by its kind
+    void Complete(Engine engine)
+    {
+        DeliverySystem.Item item = engine.deliverySystem.currentItem;
+        if (item == null)
+        {
+            return;
+        }
+        switch (item.type)
+        {
+            case DeliverySystem.Item.TYPE.CONSOLE: engine.CompleteConsole(); break;
+            case DeliverySystem.Item.TYPE.GAME: engine.CompleteGame(); break;
+            case DeliverySystem.Item.TYPE.SONG: engine.CompleteSong(); break;
+            case DeliverySystem.Item.TYPE.RECETA: engine.CompleteReceta(); break;
+            case DeliverySystem.Item.TYPE.INSTRUMENT: engine.CompleteInstrument(); break;
+            case DeliverySystem.Item.TYPE.UTENSILIO: engine.CompleteUtensilio(); break;
+            case DeliverySystem.Item.TYPE.DECORATION: engine.CompleteDeco(item.referenceDataDeco, null); break;
+            case DeliverySystem.Item.TYPE.TECH: engine.CompleteTech(item.referenceDataTechGroup, null); break;
         }
     }
 
