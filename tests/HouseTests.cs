@@ -388,6 +388,49 @@ public class HouseTests
         Assert.False(Engine.Get().deliverySystem.isShowing);
     }
 
+    // J20: in the third house the second PC zone has a ghost PC; clicked and confirmed, it becomes a basic PC for its
+    // price
+    [Fact]
+    public void TheGhostPCOfTheThirdHouseBecomesABasicPCForItsPrice()
+    {
+        Play.NewGame();
+        MoveToHouse(2);
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().AddMoney(300f);
+        TComputer pc = GameObject.Find("Room/Computer2").GetComponent<TComputer>();
+        Assert.False(pc.IsComplete());
+
+        Play.Do("click Room/GhostPC");
+        Assert.Equal("PC 2", Play.Text(Menu + "CenterLabel"));
+        Assert.Equal("basic_pc ($300)", Play.Text(Menu + "Items/Item0/Label"));
+        Play.Do("click " + Menu + "Items/Item0", "frames 30");
+
+        Assert.Null(Host.Find("Room/GhostPC"));
+        Assert.True(pc.IsComplete());
+        Assert.NotNull(Host.Find("Room/Computer2/Monitor"));
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal(2, TechnologyDAO.GetNumIdGroups());
+        Play.Do("click Room/Computer2");
+        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J20: without the price of the basic PC the ghost can't be bought
+    [Fact]
+    public void TheGhostPCCantBeBoughtWithoutItsPrice()
+    {
+        Play.NewGame();
+        MoveToHouse(2);
+
+        Play.Do("click Room/GhostPC");
+        Assert.Contains(Menu + "Items/Item0 [Button, disabled]", Play.Ui());
+        Play.Do("click " + Menu + "Items/Item0", "frames 30");
+
+        Assert.NotNull(Host.Find("Room/GhostPC"));
+        Assert.False(GameObject.Find("Room/Computer2").GetComponent<TComputer>().IsComplete());
+        Assert.Equal(100f, Engine.Get().Money);
+    }
+
     // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
     // back paid, tired and hungry
     [Fact]
