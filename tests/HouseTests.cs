@@ -489,6 +489,156 @@ public class HouseTests
         Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
     }
 
+    // J22: a course bought is studied at the shelf, its progress shows over the player, and it ends with the result
+    // screen that hands over its skills
+    [Fact]
+    public void ACourseStudiedAtTheShelfEndsWithItsResult()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        Engine.Get().AddMoney(100f);
+        Assert.True(Engine.Get().courses.BuyCourse(Courses.CourseType.Guion));
+        Assert.Equal(50f, Engine.Get().Money);
+
+        Play.Do("click Room/Shelves");
+        Assert.Equal("OA_Course", Play.Text(Menu + "Items/Item2/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60", "click UIController/HUD/UIGame/Rec/Speed", "frames 300");
+        Assert.Equal(YoutuberController.YoutuberAction.Coursing, youtuber.action);
+        Assert.Equal("course_guion", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
+        Assert.Matches("^[1-9][0-9]?%$", Play.Text("UIController/Extra/CourseStatus/Canvas/Progress"));
+        for (int i = 0; i < 40 && Host.Find(CourseResult) == null; i++)
+        {
+            Play.Do("frames 100");
+        }
+
+        Assert.Equal("course_guion", Play.Text(CourseResult + "/Course"));
+        Assert.Equal("+5", Play.Text(CourseResult + "/Skills/Script"));
+        Assert.Null(Host.Find(CourseResult + "/Skills/Audio"));
+        float script = youtuber.scripting;
+        Play.Do("click " + CourseResult + "/Accept", "frames 30");
+        Assert.Equal(script + 5, youtuber.scripting);
+        Assert.True(Engine.Get().courses.HasCourse(Courses.CourseType.Guion, youtuber.GetID()));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J22: on the exam's day the door takes the player to it; he comes back with its mark, and Mom praises a good one
+    // and gives him money
+    [Fact]
+    public void TheExamGivesItsMarkAndMomPraisesAGoodOne()
+    {
+        Play.NewGame();
+        DAO.Exam exam = ExamDAO.GetNext();
+        exam.Times_study_month = 7;
+        exam.Day = Engine.Get().current_day + 0.05f;
+        Play.Do("frames 100");
+
+        Play.Do("click Room/Door");
+        Assert.Equal("OA_GoExam", Play.Text(Menu + "Items/Item2/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60");
+        Assert.False(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(YoutuberController.YoutuberAction.Exam, Engine.Get().youtuber.action);
+        // the wait's screen (TimeWait) comes with the clock's branch (J09)
+        if (Resources.Load<GameObject>("New_GUI/UITime/UITime") == null)
+        {
+            return;
+        }
+        for (int i = 0; i < 20 && Host.Find("UIController/Popups/PopupMark") == null; i++)
+        {
+            Play.Do("frames 30");
+        }
+
+        string mark = Play.Text("UIController/Popups/PopupMark/labelMarkNum");
+        Assert.InRange(int.Parse(mark), 6, 8);
+        Play.Do("frames 30", "click UIController/Popups/PopupMark/OK", "frames 200");
+        Assert.Null(Host.Find("UIController/Popups/PopupMark"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal("_exam_consec_mark_" + mark, Play.Text("UIController/Popups/PopupBi/textDes"));
+        Assert.Equal(int.Parse(mark) <= 7 ? 125f : 150f, Engine.Get().Money);
+    }
+
+    // J22: a missed exam is a 0; Mom scolds and takes the monitor away, and brings it back when the punishment ends
+    [Fact]
+    public void AfterAMissedExamMomTakesTheMonitorAwayAndBringsItBack()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        ExamDAO.GetNext().Day = Engine.Get().current_day - 1.1f;
+        for (int i = 0; i < 100 && Host.Find("UIController/Popups/PopupMark") == null; i++)
+        {
+            Play.Do("frames 1");
+        }
+
+        Assert.Equal("Failed", Play.Text("UIController/Popups/PopupMark/labelMarktext"));
+        Assert.Equal("0", Play.Text("UIController/Popups/PopupMark/labelMarkNum"));
+        bool scolded = false;
+        for (int i = 0; i < 300 && !scolded; i++)
+        {
+            Play.Do("frames 1");
+            scolded = Game.instance.momReference != null && Game.instance.momReference.currentStateEnum == EPlayerStates.PS_Bronca;
+        }
+        Assert.True(scolded);
+        Play.Do("frames 300", "click UIController/Popups/PopupMark/OK", "frames 10");
+
+        Assert.Null(Host.Find("UIController/Popups/PopupMark"));
+        Assert.Null(Game.instance.momReference);
+        Assert.Null(Host.Find("Room/Computer/Monitor"));
+        Assert.NotNull(TechnologyDAO.GetTechHasMom());
+        Assert.True(CastigDAO.GetIsCastigActive(CastigDAO.idCastigMonitorActive));
+        Play.Do("click UIController/HUD/UIGame/Rec/Speed");
+        for (int i = 0; i < 80 && Host.Find("Room/Computer/Monitor") == null; i++)
+        {
+            Play.Do("frames 50");
+        }
+
+        Assert.NotNull(Host.Find("Room/Computer/Monitor"));
+        Assert.Null(TechnologyDAO.GetTechHasMom());
+        Assert.False(CastigDAO.GetIsCastigActive(CastigDAO.idCastigMonitorActive));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J22: Mom's weekly visit scolds a player who studied little
+    [Fact]
+    public void MomScoldsAPlayerWhoStudiedLittleThatWeek()
+    {
+        Play.NewGame();
+        AI_Mom.numHoursStudy = 2f;
+        Engine.Get().unexpectedIntruders.MakeMomAppearence(AI_Mom.WhatToDo.MONITORING);
+        Play.Do("frames 20");
+
+        Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.momReference.currentStateEnum);
+        Play.Do("frames 100");
+        Assert.Equal("des_mom_monitoring_bad_", Play.Text("UIController/Popups/PopupBi/textDes").TrimEnd('0', '1', '2'));
+        Play.Do("frames 100");
+        Assert.Null(Game.instance.momReference);
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J22: Mom comes in to clean the house with her scourer, then leaves
+    [Fact]
+    public void MomCleansTheHouseAndLeaves()
+    {
+        Play.NewGame();
+        Game.instance.AppearMomClean();
+        bool cleaned = false;
+        for (int i = 0; i < 600 && !cleaned; i++)
+        {
+            Play.Do("frames 1");
+            PlayerStateManager mom = Game.instance.momReference;
+            cleaned = mom != null && mom.currentStateEnum == EPlayerStates.PS_Clean && mom.currentObject is TCleanable && mom.estropajo.activeSelf;
+        }
+        Assert.True(cleaned);
+        for (int i = 0; i < 100 && Game.instance.momReference != null; i++)
+        {
+            Play.Do("frames 50");
+        }
+        Assert.Null(Game.instance.momReference);
+    }
+
+    const string CourseResult = "UIController/Screens/UIResultadoCurso(Clone)";
+
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
     static void MoveToHouse(int house)
     {

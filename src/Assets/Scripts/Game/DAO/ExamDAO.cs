@@ -158,6 +158,12 @@ public class ExamDAO
             }
         }
 
+        // on the exam's day the player can go to it by the door
+        if (Game.instance != null && Game.instance.player != null && Game.instance.player.Length > 0 && Game.instance.player[0] != null)
+        {
+            Game.instance.player[0].canGoToExam = next != null && current_day >= Mathf.Floor(next.Day);
+        }
+
         Exam done = LastDone();
         if (done != null && done.Mom_appeared_after == 0 && momAtHome)
         {
