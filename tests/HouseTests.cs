@@ -639,6 +639,59 @@ public class HouseTests
 
     const string CourseResult = "UIController/Screens/UIResultadoCurso(Clone)";
 
+    // J23: recording a game of the tablet, the phone or the handheld console, the player goes to the device, plays
+    // its animation and records (the recording's cards game is J29's)
+    [Theory]
+    [InlineData("Tablet", 8, EPlayerStates.PS_UseTablet)]
+    [InlineData("Phone", 1, EPlayerStates.PS_UseMobile)]
+    [InlineData("Handheld", 10, EPlayerStates.PS_UsePortable)]
+    public void RecordingAGameOfADeviceHappensAtTheDevice(string device, int platform, EPlayerStates state)
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        GamingPlatformDAO.PurchaseConsoleImmeadiate(platform, 0);
+        Engine.Get().objectsLoader.ReUpdateConsoles();
+        DAO.Gaming_games games = new DAO.Gaming_games();
+        games.FillData(g => g.Id_platform == platform && g.Id_savegame == Engine.GetSavegame());
+        VideoMaker video = new VideoMakerGaming(VideoMaker.VideoType.Gameplay, (int)ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming).Id, Engine.Get().youtuber.GetID(), games[0]);
+        Engine.Get().videoMaker.Add(video);
+        video.NextStep();
+        video.NextStep();
+
+        Engine.Get().OnVideoStateChanged(Engine.Get().youtuber.GetID());
+        Play.Do("frames 200");
+
+        Assert.Equal(state, player.currentStateEnum);
+        Assert.True(Vector3.Distance(GameObject.Find("Room/" + device).transform.position, player.transform.position) < 0.2f);
+        Assert.True(GameObject.Find("Room/" + device).GetComponent<TObject>().isBeingUsed);
+        Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+    }
+
+    // J23: sent to his guitar to record, the player plays it and records; no video step sends him there yet, so the
+    // order is set as the video's helper sets the others
+    [Fact]
+    public void RecordingWithTheGuitarHappensAtTheGuitar()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        InstrumentDAO.SetInstrumentOwnedState((int)InstrumentDAO.Instrument.GuitarAcoustic1, StoreDAO.PuchaseState.Purchased);
+        TGenericInstrument guitar = GameObject.Find("Room").transform.Find("Guitar").GetComponent<TGenericInstrument>();
+        Engine.Get().objectsLoader.ReUpdateInstrument(guitar);
+        player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Recording);
+        OrderQueue order = new OrderQueue(EOrderActions.OA_CreateVideo, player, guitar);
+        order.wantedState = EPlayerStates.PS_GuitarUse;
+        player.currentOrderQueue = order;
+        player.currentOrder = EOrderActions.OA_CreateVideo;
+        player.currentAction = EPlayerActions.PA_UseGuitar;
+
+        Play.Do("frames 200");
+
+        Assert.Equal(EPlayerStates.PS_GuitarUse, player.currentStateEnum);
+        Assert.True(guitar.isBeingUsed);
+        Assert.Equal("play_guitar", player.root_animator_player.GetCurrentStateName(0));
+        Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+    }
+
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
     static void MoveToHouse(int house)
     {

@@ -153,6 +153,10 @@ public static class PlayerCreateVideoHelper
         {
             device = Game.instance.GetCloser(player, typeof(TGenericConsole), o =>
                 !(o is TComputer) && o.gameObject.activeInHierarchy && (long)(o as TGenericConsole).platform == platform.Id) as TGenericConsole;
+            if (device == null)
+            {
+                device = Game.instance.GetCloser(player, typeof(TMobile), o => o.gameObject.activeInHierarchy && (long)(o as TGenericConsole).platform == platform.Id) as TGenericConsole;
+            }
         }
 
         if (device == null)
