@@ -155,6 +155,282 @@ public class HouseTests
         return AvataDataDAO.GetAvatarPieces((int)youtuber.data.Id).Find(p => p.Enum_type == (int)CustomizerDAO.ClothType.torso).Id_cloth;
     }
 
+    // J18: the PC's menu offers the shop, the PC's info, the upgrades and a new video; the upgrades sit the player at
+    // the PC and ask the monitor for the web shop (the shop screen itself is J40's)
+    [Fact]
+    public void ThePCsMenuSitsThePlayerAtThePCWithTheShopOnTheMonitor()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        TMonitor monitor = GameObject.Find("Room/Computer/Monitor").GetComponent<TMonitor>();
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("PC 1", Play.Text(Menu + "CenterLabel"));
+        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("_info", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("Upgrade", Play.Text(Menu + "Items/Item2/Label"));
+        Assert.Equal("create_video_gaming", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60");
+
+        Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+        Assert.Equal(EOrderActions.OA_Shop, player.currentOrder);
+        Assert.True(UIController.instance.openStore);
+        Assert.True(monitor.ui.activeSelf);
+        Assert.Equal(monitor.worldCam, Game.instance.cameras.ActiveCamera);
+    }
+
+    // J18: a worn PC smokes, signs itself broken and says so; its info shows the lifetime left; the technician
+    // repairs it for its price
+    [Fact]
+    public void AWornPCSmokesAndTheTechnicianRepairsItForItsPrice()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("pc_basico", Play.Text(InfoPc + "/Parts/Case"));
+        Assert.Equal("monitor_basico", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal("100%", Play.Text(InfoPc + "/Stats/Lifetime"));
+        Play.Do("click " + InfoPc + "/Close", "frames 10");
+
+        WearOut(pc, 15f);
+        Assert.True(pc.smoke3.isPlaying);
+        Assert.True(pc.GetComponentInChildren<TComputer_AlertSign>().animatorBroken.gameObject.activeInHierarchy);
+        Assert.Contains("Computers that need a repair: 1.", Play.Ui());
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("15%", Play.Text(InfoPc + "/Stats/Lifetime"));
+        Play.Do("click " + InfoPc + "/Close", "frames 10", "click Room/Computer");
+        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item3", "frames 400");
+
+        Assert.Equal(60f, Engine.Get().Money);
+        Assert.Equal(90f, pc.GetRemainingLifetime());
+        Assert.Equal(1f, pc.GetNumReparations());
+        Assert.False(pc.IsShowingSmoke());
+        Assert.Null(Game.instance.friends.Find(f => f != null && f.isTechnician));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J18: with the three PC courses the player repairs it himself, for nothing
+    [Fact]
+    public void WithThePCCoursesThePlayerRepairsItHimselfForNothing()
+    {
+        Play.NewGame();
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        Engine.Get().AddMoney(1000f);
+        foreach (Courses.CourseType course in new[] { Courses.CourseType.TechPc_bas, Courses.CourseType.TechPc_med, Courses.CourseType.TechPc_adv })
+        {
+            Assert.True(Engine.Get().courses.BuyCourse(course));
+            DAO.Course_state state = Engine.Get().courses.GetActualCourseState(Engine.Get().youtuber.GetID());
+            state.Done = 1;
+            state.Save();
+        }
+        float money = Engine.Get().Money;
+        WearOut(pc, 15f);
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("repair", Play.Text(Menu + "Items/Item3/Label"));
+        Play.Do("click " + Menu + "Items/Item3", "frames 300");
+
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.Equal(90f, pc.GetRemainingLifetime());
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J18: a PC repaired before can be replaced by a new one for its price; without the money to repair, repairing
+    // can't be chosen
+    [Fact]
+    public void ARepairedPCIsReplacedForItsPriceAndNoRepairWithoutMoney()
+    {
+        Play.NewGame();
+        TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
+        pc.Repair();
+        WearOut(pc, 15f);
+        Engine.Get().SpendMoney(70f);
+
+        Play.Do("click Room/Computer");
+        Assert.Equal("replace ($300)", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Contains(Menu + "Items/Item3 [Button, disabled]", Play.Ui());
+        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item4/Label"));
+        Assert.Contains(Menu + "Items/Item4 [Button, disabled]", Play.Ui());
+        Play.Do("click " + Menu + "Close");
+        Engine.Get().AddMoney(370f);
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item3", "frames 30");
+
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal(100f, pc.GetRemainingLifetime());
+        Assert.Equal(0f, pc.GetNumReparations());
+        Assert.False(pc.IsShowingSmoke());
+    }
+
+    // J18: a chat with a friend (from the phone) sits the player at the PC until the relation goes up
+    [Fact]
+    public void AChatWithAFriendHappensAtThePC()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        DAO.Friend_data friend = FriendData.GetAll().Find(f => f.Relation == (long)FriendData.EFriendRelation.Unknown);
+
+        Engine.Get().npc.PerformAction(player, null, FriendData.EFriendActions.Chat, null, friend);
+        Play.Do("frames 60");
+        Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+        Assert.Equal(YoutuberController.YoutuberAction.ChatingFriend, Engine.Get().youtuber.action);
+        Play.Do("frames 500");
+
+        Assert.Equal(EPlayerStates.PS_Idle, player.currentStateEnum);
+        Assert.Equal((long)FriendData.EFriendRelation.Someone, friend.Relation);
+    }
+
+    const string Menu = "UIController/Extra/CircularMenu/";
+    const string InfoPc = "UIController/Screens/UIInfoPc(Clone)";
+
+    // Videos made on it wear the PC down to the lifetime left; the short tutorial on repairs is passed
+    static void WearOut(TComputer pc, float lifetime)
+    {
+        pc.SetRemainingLifetime(lifetime);
+        for (int i = 0; i < 5; i++)
+        {
+            Play.Do("frames 20");
+            if (Engine.Get().tutorial.istutorialActive)
+            {
+                Engine.Get().tutorial.SkipTutorial();
+            }
+        }
+    }
+
+    // J19: a PC part bought comes in a box on its delivery day; opening it puts the part in the PC
+    [Fact]
+    public void ABoughtPCPartComesInABoxThatOpensIntoThePC()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().AddMoney(300f);
+        Engine.Get().PurchaseTech(DAO.DAOExcel.Technology_item.getByid(41), 0);
+        Assert.Null(Host.Find("Box/anim_box"));
+
+        WaitForTheBox();
+        Assert.NotNull(Host.Find("Box/anim_box"));
+        Assert.Contains("monitor_fullhd delivered", Play.Ui());
+        Play.Do("click Box/Gift");
+        Assert.Equal("OA_BoxOpen", Play.Text(Menu + "Items/Item0/Label"));
+        Play.Do("click " + Menu + "Items/Item0", "frames 60");
+        Assert.Equal(EPlayerStates.PS_BoxOpen, Game.instance.player[0].currentStateEnum);
+        Assert.NotNull(Host.Find("Box/Item"));
+        Play.Do("frames 100");
+
+        Assert.Null(Host.Find("Box/anim_box"));
+        Assert.Equal(41, TechnologyDAO.GetItemTypeOwned(0, TechonolgyItem.TYPE.MONITOR).Id);
+        Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal("monitor_fullhd", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J19: a console, an instrument, a kitchen utensil and a decoration become the player's when their box is opened
+    [Fact]
+    public void EachKindOfDeliveryIsThePlayersOnceItsBoxIsOpened()
+    {
+        Play.NewGame();
+        Engine engine = Engine.Get();
+        engine.AddMoney(2000f);
+
+        engine.purchaseConsole(GamingPlatformDAO.GamingPlatform.ConsoleB1G2, 0);
+        Assert.NotEqual(StoreDAO.PuchaseState.Purchased, GamingPlatformDAO.isGamingPlatformOwned(3));
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, GamingPlatformDAO.isGamingPlatformOwned(3));
+
+        engine.purchaseInstrument(DAO.DAOExcel.Instrument_data.getByid(2));
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, InstrumentDAO.IsInstrumentOwnedState(2));
+
+        engine.purchaseUtensilio(DAO.DAOExcel.Cocina_utensilio_data.getByid(3), 50f);
+        OpenTheBox();
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, UtensilioDAO.IsUtensilioOwnedState(3));
+
+        engine.PurchaseDecoration(DAO.DAOExcel.Decoration_item.getByid(2));
+        OpenTheBox();
+        Assert.Equal((long)StoreDAO.PuchaseState.Purchased, DecorationDAO.GetOwned().Find(d => d.Id_decoration == 2).Purchasestate);
+        Assert.Empty(DeliveryDataDAO.GetNotDelivered());
+    }
+
+    // J19: the box of a game offers an unboxing video once the talent is learned, and choosing it starts the video
+    [Fact]
+    public void TheBoxOfAGameStartsAnUnboxingVideo()
+    {
+        Play.NewGame();
+        Assert.True(Engine.Get().talentController.rankUp((int)TalentTree.TalentType.Unboxing, true));
+        DAO.Gaming_game game = GamingGameLibraryDAO.GetActiveNotOwnedGamesForOwnedConsoles()[0];
+        Engine.Get().CompanyGamePresent(game);
+
+        WaitForTheBox();
+        Play.Do("click Box/Gift");
+        Assert.Equal("video_type_game_unboxing", Play.Text(Menu + "Items/Item1/Label"));
+        Play.Do("click " + Menu + "Items/Item1", "frames 10");
+
+        VideoMaker video = Engine.Get().GetMyYoutuberWorkingVideo();
+        Assert.Equal(VideoMaker.VideoType.Game_Unboxing, video.videoType);
+        Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);
+    }
+
+    static void WaitForTheBox()
+    {
+        for (int i = 0; i < 40 && !Engine.Get().deliverySystem.isShowing; i++)
+        {
+            Play.Do("frames 30");
+        }
+        Assert.True(Engine.Get().deliverySystem.isShowing);
+    }
+
+    static void OpenTheBox()
+    {
+        WaitForTheBox();
+        Play.Do("click Box/Gift", "click " + Menu + "Items/Item0", "frames 200");
+        Assert.False(Engine.Get().deliverySystem.isShowing);
+    }
+
+    // J20: in the third house the second PC zone has a ghost PC; clicked and confirmed, it becomes a basic PC for its
+    // price
+    [Fact]
+    public void TheGhostPCOfTheThirdHouseBecomesABasicPCForItsPrice()
+    {
+        Play.NewGame();
+        MoveToHouse(2);
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().AddMoney(300f);
+        TComputer pc = GameObject.Find("Room/Computer2").GetComponent<TComputer>();
+        Assert.False(pc.IsComplete());
+
+        Play.Do("click Room/GhostPC");
+        Assert.Equal("PC 2", Play.Text(Menu + "CenterLabel"));
+        Assert.Equal("basic_pc ($300)", Play.Text(Menu + "Items/Item0/Label"));
+        Play.Do("click " + Menu + "Items/Item0", "frames 30");
+
+        Assert.Null(Host.Find("Room/GhostPC"));
+        Assert.True(pc.IsComplete());
+        Assert.NotNull(Host.Find("Room/Computer2/Monitor"));
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal(2, TechnologyDAO.GetNumIdGroups());
+        Play.Do("click Room/Computer2");
+        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J20: without the price of the basic PC the ghost can't be bought
+    [Fact]
+    public void TheGhostPCCantBeBoughtWithoutItsPrice()
+    {
+        Play.NewGame();
+        MoveToHouse(2);
+
+        Play.Do("click Room/GhostPC");
+        Assert.Contains(Menu + "Items/Item0 [Button, disabled]", Play.Ui());
+        Play.Do("click " + Menu + "Items/Item0", "frames 30");
+
+        Assert.NotNull(Host.Find("Room/GhostPC"));
+        Assert.False(GameObject.Find("Room/Computer2").GetComponent<TComputer>().IsComplete());
+        Assert.Equal(100f, Engine.Get().Money);
+    }
+
     // J21: the door offers the day's three jobs; the one taken sends the player out, time passes, and he comes
     // back paid, tired and hungry
     [Fact]
@@ -211,6 +487,209 @@ public class HouseTests
         Play.Do("click UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)#2/Accept", "frames 30");
         Assert.True(Game.instance.player[0].gameObject.activeSelf);
         Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
+    // J22: a course bought is studied at the shelf, its progress shows over the player, and it ends with the result
+    // screen that hands over its skills
+    [Fact]
+    public void ACourseStudiedAtTheShelfEndsWithItsResult()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController youtuber = Engine.Get().youtuber;
+        Engine.Get().AddMoney(100f);
+        Assert.True(Engine.Get().courses.BuyCourse(Courses.CourseType.Guion));
+        Assert.Equal(50f, Engine.Get().Money);
+
+        Play.Do("click Room/Shelves");
+        Assert.Equal("OA_Course", Play.Text(Menu + "Items/Item2/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60", "click UIController/HUD/UIGame/Rec/Speed", "frames 300");
+        Assert.Equal(YoutuberController.YoutuberAction.Coursing, youtuber.action);
+        Assert.Equal("course_guion", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
+        Assert.Matches("^[1-9][0-9]?%$", Play.Text("UIController/Extra/CourseStatus/Canvas/Progress"));
+        for (int i = 0; i < 40 && Host.Find(CourseResult) == null; i++)
+        {
+            Play.Do("frames 100");
+        }
+
+        Assert.Equal("course_guion", Play.Text(CourseResult + "/Course"));
+        Assert.Equal("+5", Play.Text(CourseResult + "/Skills/Script"));
+        Assert.Null(Host.Find(CourseResult + "/Skills/Audio"));
+        float script = youtuber.scripting;
+        Play.Do("click " + CourseResult + "/Accept", "frames 30");
+        Assert.Equal(script + 5, youtuber.scripting);
+        Assert.True(Engine.Get().courses.HasCourse(Courses.CourseType.Guion, youtuber.GetID()));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J22: on the exam's day the door takes the player to it; he comes back with its mark, and Mom praises a good one
+    // and gives him money
+    [Fact]
+    public void TheExamGivesItsMarkAndMomPraisesAGoodOne()
+    {
+        Play.NewGame();
+        DAO.Exam exam = ExamDAO.GetNext();
+        exam.Times_study_month = 7;
+        exam.Day = Engine.Get().current_day + 0.05f;
+        Play.Do("frames 100");
+
+        Play.Do("click Room/Door");
+        Assert.Equal("OA_GoExam", Play.Text(Menu + "Items/Item2/Label"));
+        Play.Do("click " + Menu + "Items/Item2", "frames 60");
+        Assert.False(Game.instance.player[0].gameObject.activeSelf);
+        Assert.Equal(YoutuberController.YoutuberAction.Exam, Engine.Get().youtuber.action);
+        // the wait's screen (TimeWait) comes with the clock's branch (J09)
+        if (Resources.Load<GameObject>("New_GUI/UITime/UITime") == null)
+        {
+            return;
+        }
+        for (int i = 0; i < 20 && Host.Find("UIController/Popups/PopupMark") == null; i++)
+        {
+            Play.Do("frames 30");
+        }
+
+        string mark = Play.Text("UIController/Popups/PopupMark/labelMarkNum");
+        Assert.InRange(int.Parse(mark), 6, 8);
+        Play.Do("frames 30", "click UIController/Popups/PopupMark/OK", "frames 200");
+        Assert.Null(Host.Find("UIController/Popups/PopupMark"));
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+        Assert.Equal("_exam_consec_mark_" + mark, Play.Text("UIController/Popups/PopupBi/textDes"));
+        Assert.Equal(int.Parse(mark) <= 7 ? 125f : 150f, Engine.Get().Money);
+    }
+
+    // J22: a missed exam is a 0; Mom scolds and takes the monitor away, and brings it back when the punishment ends
+    [Fact]
+    public void AfterAMissedExamMomTakesTheMonitorAwayAndBringsItBack()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        ExamDAO.GetNext().Day = Engine.Get().current_day - 1.1f;
+        for (int i = 0; i < 100 && Host.Find("UIController/Popups/PopupMark") == null; i++)
+        {
+            Play.Do("frames 1");
+        }
+
+        Assert.Equal("Failed", Play.Text("UIController/Popups/PopupMark/labelMarktext"));
+        Assert.Equal("0", Play.Text("UIController/Popups/PopupMark/labelMarkNum"));
+        bool scolded = false;
+        for (int i = 0; i < 300 && !scolded; i++)
+        {
+            Play.Do("frames 1");
+            scolded = Game.instance.momReference != null && Game.instance.momReference.currentStateEnum == EPlayerStates.PS_Bronca;
+        }
+        Assert.True(scolded);
+        Play.Do("frames 300", "click UIController/Popups/PopupMark/OK", "frames 10");
+
+        Assert.Null(Host.Find("UIController/Popups/PopupMark"));
+        Assert.Null(Game.instance.momReference);
+        Assert.Null(Host.Find("Room/Computer/Monitor"));
+        Assert.NotNull(TechnologyDAO.GetTechHasMom());
+        Assert.True(CastigDAO.GetIsCastigActive(CastigDAO.idCastigMonitorActive));
+        Play.Do("click UIController/HUD/UIGame/Rec/Speed");
+        for (int i = 0; i < 80 && Host.Find("Room/Computer/Monitor") == null; i++)
+        {
+            Play.Do("frames 50");
+        }
+
+        Assert.NotNull(Host.Find("Room/Computer/Monitor"));
+        Assert.Null(TechnologyDAO.GetTechHasMom());
+        Assert.False(CastigDAO.GetIsCastigActive(CastigDAO.idCastigMonitorActive));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J22: Mom's weekly visit scolds a player who studied little
+    [Fact]
+    public void MomScoldsAPlayerWhoStudiedLittleThatWeek()
+    {
+        Play.NewGame();
+        AI_Mom.numHoursStudy = 2f;
+        Engine.Get().unexpectedIntruders.MakeMomAppearence(AI_Mom.WhatToDo.MONITORING);
+        Play.Do("frames 20");
+
+        Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.player[0].currentStateEnum);
+        Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.momReference.currentStateEnum);
+        Play.Do("frames 100");
+        Assert.Equal("des_mom_monitoring_bad_", Play.Text("UIController/Popups/PopupBi/textDes").TrimEnd('0', '1', '2'));
+        Play.Do("frames 100");
+        Assert.Null(Game.instance.momReference);
+        Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+    }
+
+    // J22: Mom comes in to clean the house with her scourer, then leaves
+    [Fact]
+    public void MomCleansTheHouseAndLeaves()
+    {
+        Play.NewGame();
+        Game.instance.AppearMomClean();
+        bool cleaned = false;
+        for (int i = 0; i < 600 && !cleaned; i++)
+        {
+            Play.Do("frames 1");
+            PlayerStateManager mom = Game.instance.momReference;
+            cleaned = mom != null && mom.currentStateEnum == EPlayerStates.PS_Clean && mom.currentObject is TCleanable && mom.estropajo.activeSelf;
+        }
+        Assert.True(cleaned);
+        for (int i = 0; i < 100 && Game.instance.momReference != null; i++)
+        {
+            Play.Do("frames 50");
+        }
+        Assert.Null(Game.instance.momReference);
+    }
+
+    const string CourseResult = "UIController/Screens/UIResultadoCurso(Clone)";
+
+    // J23: recording a game of the tablet, the phone or the handheld console, the player goes to the device, plays
+    // its animation and records (the recording's cards game is J29's)
+    [Theory]
+    [InlineData("Tablet", 8, EPlayerStates.PS_UseTablet)]
+    [InlineData("Phone", 1, EPlayerStates.PS_UseMobile)]
+    [InlineData("Handheld", 10, EPlayerStates.PS_UsePortable)]
+    public void RecordingAGameOfADeviceHappensAtTheDevice(string device, int platform, EPlayerStates state)
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        GamingPlatformDAO.PurchaseConsoleImmeadiate(platform, 0);
+        Engine.Get().objectsLoader.ReUpdateConsoles();
+        DAO.Gaming_games games = new DAO.Gaming_games();
+        games.FillData(g => g.Id_platform == platform && g.Id_savegame == Engine.GetSavegame());
+        VideoMaker video = new VideoMakerGaming(VideoMaker.VideoType.Gameplay, (int)ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming).Id, Engine.Get().youtuber.GetID(), games[0]);
+        Engine.Get().videoMaker.Add(video);
+        video.NextStep();
+        video.NextStep();
+
+        Engine.Get().OnVideoStateChanged(Engine.Get().youtuber.GetID());
+        Play.Do("frames 200");
+
+        Assert.Equal(state, player.currentStateEnum);
+        Assert.True(Vector3.Distance(GameObject.Find("Room/" + device).transform.position, player.transform.position) < 0.2f);
+        Assert.True(GameObject.Find("Room/" + device).GetComponent<TObject>().isBeingUsed);
+        Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+    }
+
+    // J23: sent to his guitar to record, the player plays it and records; no video step sends him there yet, so the
+    // order is set as the video's helper sets the others
+    [Fact]
+    public void RecordingWithTheGuitarHappensAtTheGuitar()
+    {
+        Play.NewGame();
+        PlayerStateManager player = Game.instance.player[0];
+        InstrumentDAO.SetInstrumentOwnedState((int)InstrumentDAO.Instrument.GuitarAcoustic1, StoreDAO.PuchaseState.Purchased);
+        TGenericInstrument guitar = GameObject.Find("Room").transform.Find("Guitar").GetComponent<TGenericInstrument>();
+        Engine.Get().objectsLoader.ReUpdateInstrument(guitar);
+        player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Recording);
+        OrderQueue order = new OrderQueue(EOrderActions.OA_CreateVideo, player, guitar);
+        order.wantedState = EPlayerStates.PS_GuitarUse;
+        player.currentOrderQueue = order;
+        player.currentOrder = EOrderActions.OA_CreateVideo;
+        player.currentAction = EPlayerActions.PA_UseGuitar;
+
+        Play.Do("frames 200");
+
+        Assert.Equal(EPlayerStates.PS_GuitarUse, player.currentStateEnum);
+        Assert.True(guitar.isBeingUsed);
+        Assert.Equal("play_guitar", player.root_animator_player.GetCurrentStateName(0));
+        Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
     }
 
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
