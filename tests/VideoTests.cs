@@ -77,6 +77,29 @@ public class VideoTests
         return Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
     }
 
+    // The popups that come up meanwhile (a friend's invitation, a level-up) are put away, the tutorial's read
+    static void ClosePopups()
+    {
+        UIController ui = UIController.instance;
+        ui.HideAllPopups();
+        ui.popRival.OutSilent();
+        ui.popMiniHistorias.OutSilent();
+        ui.queuePopups.Clear();
+        for (int i = 0; i < 5 && Host.Find("UIController/Tutorial/UITutorial/Popup/OK") != null; i++)
+        {
+            Play.Do("click UIController/Tutorial/UITutorial/Popup/OK", "frames 30");
+        }
+        Play.Do("frames 2");
+    }
+
+    // The menu of the video's box on the HUD, and its item of a label
+    static void BoxMenu(string label)
+    {
+        ClosePopups();
+        Play.Do("click " + Box + "/Button", "frames 5");
+        Play.Do("click " + MenuItem(label), "frames 30");
+    }
+
     static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
     {
         for (int i = 0; i < limit && video.status != status; i += 10)
@@ -186,6 +209,75 @@ public class VideoTests
         Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
         Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
         Assert.Null(Host.Find(Box));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J31: the published video's promotion and the moderation of its comments from its box; its details at the end
+    [Fact]
+    public void AVideoIsPromotedItsCommentsModeratedAndItsDetailsShown()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker video = RecordAndEdit("Commented");
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Published);
+        // moderating comments comes with level 17 (TalentTree), promotions before: the experience as the game gives it
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(18));
+        Play.Do("frames 100");
+
+        BoxMenu("Promote");
+        Assert.Equal("$50", Play.Text("UIController/Screens/UIPromocionar(Clone)/Social/Price"));
+        Assert.False(Interactable("UIController/Screens/UIPromocionar(Clone)/Ads"));
+        float money = Engine.Get().Money;
+        Play.Do("click UIController/Screens/UIPromocionar(Clone)/Social", "frames 30");
+        Assert.Equal(money - 50, Engine.Get().Money);
+        Assert.Equal(50, video.data.Money_spent);
+        Assert.NotEqual(1f, video.data.Promo_factor);
+        Assert.False(video.isPromobable);
+
+        DAO.Channel channel = ChannelDAO.getChannel();
+        float publication = channel.PublicationDesire;
+        DAO.Video_comments comments = VideoComments.GetVideoComments(video.data.Id);
+        BoxMenu("View comments");
+        Assert.Equal("ui_ResponseComents", Play.Text("UIController/Extra/uiBoxComments(Clone)/nameText"));
+        for (int i = 0; i < 3000 && video.data.Reply_comments == 0; i += 10)
+        {
+            Play.Do("frames 10");
+        }
+        Assert.Equal(1, video.data.Reply_comments);
+        Assert.Equal(publication + MoralSystemDAO.GetMoralAction(MoralSystemDAO.Type.publication, MoralSystemDAO.Action.response, 0).Add, ChannelDAO.getChannel().PublicationDesire);
+        foreach (DAO.Video_comment comment in comments)
+        {
+            if (comment.Extra_info != VideoComments.CommentExtraInfoType.None.ToString())
+            {
+                VideoComments.CommentExtraInfoType type = (VideoComments.CommentExtraInfoType)Enum.Parse(typeof(VideoComments.CommentExtraInfoType), comment.Extra_info);
+                Assert.True(ChannelDAO.existsHint((int)type, (int)comment.Karma, UICommentBox.CommentHintType.Video));
+            }
+        }
+
+        RunUntil(video, VideoMaker.EState.Ended);
+        Play.Do("frames 2");
+        BoxMenu("View result");
+        const string Details = "UIController/Screens/UIVideoDetails(Clone)";
+        Assert.Equal("Commented", Play.Text(Details + "/Title"));
+        Assert.Equal(LocaleManager.formatNumberShort(video.data.Views, 0), Play.Text(Details + "/Results/Views"));
+        Assert.Equal("$50", Play.Text(Details + "/Results/Spent"));
+        Assert.Equal("video_type_gameplay", Play.Text(Details + "/Results/Param1/Name"));
+        Play.Do("click " + Details + "/TabComments");
+        Assert.Equal(YoutuberDAO.GetYoutuberController((int)comments[0].Id_user).name, Play.Text(Details + "/Comments/List/Comment1/Name"));
+        Assert.Equal(LocaleManager.getLiteral(comments[0].Comment, new Dictionary<string, string> { { "param1", comments[0].Param1 }, { "param2", comments[0].Param2 }, { "param3", comments[0].Param3 } }), Play.Text(Details + "/Comments/List/Comment1/Text"));
+        string firstComment = Play.Text(Details + "/Comments/List/Comment1/Text");
+        Play.Do("click " + Details + "/Close", "frames 30");
+        Assert.Null(Host.Find(Details));
+
+        // the comments as they come in, the popup UIController.ShowVideoComments queues (no first-commit file calls it)
+        ClosePopups();
+        UIController.instance.ShowVideoComments(video.data);
+        Play.Do("frames 400");
+        Assert.Equal("Commented", Play.Text("UIController/Screens/UIComentarios(Clone)/Title"));
+        Assert.Equal(firstComment, Play.Text("UIController/Screens/UIComentarios(Clone)/Comments/Comment1/Text"));
+        Play.Do("click UIController/Screens/UIComentarios(Clone)/Close", "frames 30");
+        Assert.Null(Host.Find("UIController/Screens/UIComentarios(Clone)"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

@@ -1781,7 +1781,8 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                     currentOrderQueue.wantedState = EPlayerStates.PS_ComputerUse;
                     currentAction = EPlayerActions.PA_ResponseComents;
 
-                    DAO.Video video = DAO.DAOExcel.Video.getByid(newActionQueue.id_youtuber_video);
+                    VideoMaker videoInProgress = Engine.Get().GetVideoInProgressByID(newActionQueue.id_youtuber_video);
+                    DAO.Video video = videoInProgress != null ? videoInProgress.data : DAO.DAOExcel.Video.getByid(newActionQueue.id_youtuber_video);
                     if (video != null)
                     {
                         UISpawner.ShowCommentsBox(video, youtuberID);
