@@ -186,6 +186,11 @@ public class UIStrikeResolvePopup : MonoBehaviour
 		Network_user networkChannel = NetworkDAO.GetNetworkChannel(video.Id_channel);
 		if (networkChannel != null)
 		{
+			VideoMaker videoInProgressByID = Game.instance.GetEngine().GetVideoInProgressByID(video.Id);
+			if (videoInProgressByID != null)
+			{
+				video = videoInProgressByID.data;
+			}
 			Network network = NetworkDAO.GetNetwork(networkChannel.Id_network);
 			if (MathFuncs.CheckProbability((int)network.Strike_protection))
 			{

@@ -48,30 +48,31 @@ public class VideoTests
                 "click " + Creativity + "/PopupName/Start", "frames 300");
     }
 
-    // The cards game: the first card that can be paid, turn after turn, until it ends
-    static void PlayCards()
+    // The cards game: the first card that can be paid (a copyrighted one first, if asked), turn after turn
+    static void PlayCards(bool copyright = false)
     {
         for (int turn = 0; turn < 10 && Host.Find(Cards) != null; turn++)
         {
-            for (int i = 0; i < 4; i++)
+            int pick = -1;
+            for (int i = 3; i >= 0; i--)
             {
-                if (Interactable(Cards + "/Cards/Card" + i))
+                if (Interactable(Cards + "/Cards/Card" + i) && (pick < 0 || (copyright && Host.Find(Cards + "/Cards/Card" + i + "/Copyright") != null)))
                 {
-                    Play.Do("click " + Cards + "/Cards/Card" + i, "frames 60");
-                    break;
+                    pick = i;
                 }
             }
+            Play.Do("click " + Cards + "/Cards/Card" + pick, "frames 60");
         }
         Play.Do("frames 200");
     }
 
     // A gaming video from the PC's menu to the editor, with its clips and the first effect on the timeline
-    static VideoMaker RecordAndEdit(string title)
+    static VideoMaker RecordAndEdit(string title, bool copyright = false)
     {
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem("create_video_gaming"), "frames 100", "click " + Games + "/Record", "frames 500");
         SetUp(title);
-        PlayCards();
+        PlayCards(copyright);
         Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",
                 "drag " + Editor + "/EffectsBin/Effect1 " + Editor + "/Timeline");
         return Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
@@ -279,5 +280,104 @@ public class VideoTests
         Play.Do("click UIController/Screens/UIComentarios(Clone)/Close", "frames 30");
         Assert.Null(Host.Find("UIController/Screens/UIComentarios(Clone)"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // A published video with a copyrighted clip that the copyright holders struck (the roll comes at the end of the
+    // upload, and only for channels of some size: strike_probability_min_subs)
+    static VideoMaker StruckVideo()
+    {
+        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 300000);
+        for (int attempt = 0; attempt < 8; attempt++)
+        {
+            VideoMaker video = RecordAndEdit("Copyrighted " + attempt, true);
+            Play.Do("click " + Editor + "/Publish");
+            RunUntil(video, VideoMaker.EState.Comments);
+            if (video.data.Strike > 0)
+            {
+                return video;
+            }
+        }
+        return null;
+    }
+
+    // J32: a copyrighted video gets a strike, which shows on its box and in the channel's strike rows; paying the
+    // fine resolves it
+    [Fact]
+    public void ACopyrightStrikeShowsAndPayingTheFineResolvesIt()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker video = StruckVideo();
+        Play.Do("frames 2");
+        Assert.True(video.data.Copyright > 0);
+        Assert.Equal(1, ChannelDAO.num_strikes);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+
+        float money = Engine.Get().Money;
+        int fine = NetworkDAO.CalcularMulta(video.data);
+        Assert.Equal(4 * video.data.Copyright * Engine.Get().youtuber.mainLevel, fine);
+        BoxMenu("Solve");
+        const string Popup = "UIController/Popups/PopupStrike";
+        Assert.Equal(video.data.Title, Play.Text(Popup + "/Title"));
+        Assert.Equal("price: " + LocaleManager.formatMoney(fine, 0), Play.Text(Popup + "/Fine"));
+        Assert.False(Interactable(Popup + "/Network"));
+        Play.Do("click " + Popup + "/Pay", "frames 5");
+
+        Assert.Null(Host.Find(Popup));
+        Assert.Equal(money - fine, Engine.Get().Money);
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Equal(0, ChannelDAO.num_strikes);
+        Assert.Empty(ChannelDAO.GetStrikedVideos(video.data.Id_channel));
+        Play.Do("frames 30");
+        Assert.Null(Host.Find(Box + "/Strike"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J32: a struck video can be deleted while it is fresh, and its strike goes with it
+    [Fact]
+    public void AFreshStruckVideoCanBeDeleted()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = StruckVideo();
+        BoxMenu("Solve");
+        Play.Do("click UIController/Popups/PopupStrike/Delete", "frames 5");
+        Assert.DoesNotContain(video, Engine.Get().videoMaker);
+        Assert.Null(DAO.DAOExcel.Video.getByid(video.data.Id));
+        Assert.Equal(0, ChannelDAO.num_strikes);
+        Assert.Null(UIController.instance.uiGame.uiBoxVideos.FindBoxVideo(video.data.Id));
+    }
+
+    // J32: while a strike stands, the channel's videos earn nothing
+    [Fact]
+    public void AStandingStrikeLeavesTheVideosWithoutMoney()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.ShowCPMScreen();
+        VideoMaker video = StruckVideo();
+        float money = Engine.Get().Money;
+        RunUntil(video, VideoMaker.EState.Finish);
+        Assert.Equal(0, video.data.Money);
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+    }
+
+    // J32: the network's protection clears a strike (at its chance: this run's roll succeeds)
+    [Fact]
+    public void TheNetworksProtectionClearsAStrike()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = StruckVideo();
+        // the channel joins the biggest network (its protection is 50%), as the channel screen's networks do (J35)
+        NetworkDAO.JoinNetwork(Engine.Get().youtuber.GetID(), video.data.Id_channel, 4);
+        BoxMenu("Solve");
+        Assert.True(Interactable("UIController/Popups/PopupStrike/Network"));
+        Play.Do("click UIController/Popups/PopupStrike/Network", "frames 5");
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Null(Host.Find("UIController/Popups/PopupStrike"));
+        Assert.Empty(ChannelDAO.GetStrikedVideos(video.data.Id_channel));
+        Play.Do("frames 300");
+        Assert.Null(Host.Find(Box + "/Strike"));
+        Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.data.Id).Strike_fixed);
     }
 }
