@@ -139,7 +139,8 @@ public static class Host
         return "";
     }
 
-    // An active object by its path of names from a root of the scene (or of what was kept across scenes).
+    // An active object by its path of names from a root of the scene (or of what was kept across scenes); of the
+    // children of one name, Name[n] is the one after n others of that name, as the ui command prints them.
     public static GameObject Find(string path)
     {
         string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
@@ -149,13 +150,41 @@ public static class Host
             {
                 continue;
             }
-            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+            Transform t = parts.Length > 1 ? Find(root.transform, parts[1]) : root.transform;
             if (t != null && t.gameObject.activeInHierarchy)
             {
                 return t.gameObject;
             }
         }
         return null;
+    }
+
+    static Transform Find(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string name = part;
+            int index = 0;
+            int open = part.LastIndexOf('[');
+            if (part.EndsWith("]") && open > 0 && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+            {
+                name = part.Substring(0, open);
+            }
+            Transform next = null;
+            for (int i = 0; i < t.childCount && next == null; i++)
+            {
+                if (t.GetChild(i).name == name && index-- == 0)
+                {
+                    next = t.GetChild(i);
+                }
+            }
+            if (next == null)
+            {
+                return null;
+            }
+            t = next;
+        }
+        return t;
     }
 
     static IEnumerable<GameObject> Roots()
@@ -207,7 +236,12 @@ public static class Host
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            Print(child, path + "/" + child.name, text);
+            int same = 0;
+            for (int j = 0; j < i; j++)
+            {
+                same += t.GetChild(j).name == child.name ? 1 : 0;
+            }
+            Print(child, path + "/" + child.name + (same > 0 ? "[" + same + "]" : ""), text);
         }
     }
 

@@ -380,4 +380,61 @@ public class VideoTests
         Assert.Null(Host.Find(Box + "/Strike"));
         Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.data.Id).Strike_fixed);
     }
+
+    // J33: the album shows the deck and its counts and buys a card with personality points; a new card as a reward is
+    // picked from three
+    [Fact]
+    public void TheAlbumBuysACardAndANewCardIsPickedFromThree()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        const string Album = "UIController/Screens/UIAlbum(Clone)";
+        const string Humor = Album + "/Sections/Section(Clone)";
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
+        ClosePopups();
+        Assert.Equal("8<size=28>/20</size>", Play.Text(Album + "/Count"));
+        Assert.Equal("num_cards_section <size=24>2</size>/5", Play.Text(Humor + "/CartasSeccion/Title"));
+        Assert.Equal("_card_name_3", Play.Text(Humor + "/Card(Clone)[2]/Name"));
+        Assert.Equal("card_back_bloq", Play.Text(Humor + "/Card(Clone)[2]/LevelRequired"));
+        Play.Do("click " + Album + "/Close", "frames 30");
+
+        // level 3 and personality points, as experience and missions give them
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(4));
+        Engine.Get().AddPersonalityPoint(30);
+        Play.Do("frames 100");
+        ClosePopups();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
+        ClosePopups();
+        Assert.Equal("30", Play.Text(Album + "/PersonalityPoints"));
+        Assert.Equal("20", Play.Text(Humor + "/Card(Clone)[2]/Price"));
+        Play.Do("click " + Humor + "/Card(Clone)[2]", "frames 30", "click UIController/Popups/GlobalAlert/Accept", "frames 100");
+        Assert.Equal(10, Engine.Get().Personality_Points);
+        Assert.Equal("10", Play.Text(Album + "/PersonalityPoints"));
+        Assert.NotNull(CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == 3)));
+        Assert.Equal("9<size=28>/20</size>", Play.Text(Album + "/Count"));
+        Play.Do("click " + Album + "/Close", "frames 30");
+
+        // at level 6, a reward of a new card, as a delivery of decoration gives it (DeliverySystem)
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(7));
+        Play.Do("frames 100");
+        ClosePopups();
+        CardsDAO.rewardNewCardIfAvailable(Engine.GetSavegame(), Engine.Get().youtuber.mainLevel, 100, "CardDecoration");
+        Play.Do("frames 100");
+        const string NewCard = "UIController/Screens/UINewCard(Clone)";
+        List<string> offered = new List<string>();
+        for (int i = 1; i <= 3; i++)
+        {
+            offered.Add(Play.Text(NewCard + "/Cards/Card" + i + "/Name"));
+        }
+        offered.Sort();
+        Assert.Equal(new List<string> { "_card_name_12", "_card_name_6", "_card_name_9" }, offered);
+        string picked = Play.Text(NewCard + "/Cards/Card2/Name");
+        Play.Do("click " + NewCard + "/Cards/Card2", "frames 5");
+        Assert.Null(Host.Find(NewCard + "/Cards/Card1"));
+        foreach (long id in new long[] { 6, 9, 12 })
+        {
+            Assert.Equal("_card_name_" + id == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == id)) != null);
+        }
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
 }
