@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // J29 to J33: a video made at the PC and published, its life on the HUD, its details and comments, strikes, cards.
-public class VideoTests
+public class VideoTests : IDisposable
 {
     const string Menu = "UIController/Extra/CircularMenu/Items/";
     const string Games = "UIController/Screens/UIGameCollection(Clone)";
@@ -13,10 +13,19 @@ public class VideoTests
     const string Cards = "UIController/Screens/UIVideoCardsGame(Clone)";
     const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
     const string Box = "UIController/HUD/UIGame/Videos/Content/Box(Clone)";
+    const string Songs = "UIController/Screens/UIMusicCollection(Clone)";
+    const string CreativityMusic = "UIController/Screens/UICreativityMusic(Clone)";
+    const string Recipes = "UIController/Screens/UICookingCollection(Clone)";
 
     public VideoTests()
     {
         UnityEngine.Random.InitState(12);
+    }
+
+    // The channels a test bought stay bought for no other test: the store starts afresh
+    public void Dispose()
+    {
+        typeof(Purchaser).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
     }
 
     // The PC's menu item of a label
@@ -39,7 +48,7 @@ public class VideoTests
     }
 
     // From the collection screen: the set-up of the video with the first resolution and microphone, and its title
-    static void SetUp(string title)
+    static void SetUp(string title, string Creativity = Creativity)
     {
         Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: _video_resolution_1",
                 "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: _mic_filter_1",
@@ -66,12 +75,13 @@ public class VideoTests
         Play.Do("frames 200");
     }
 
-    // A gaming video from the PC's menu to the editor, with its clips and the first effect on the timeline
-    static VideoMaker RecordAndEdit(string title, bool copyright = false)
+    // A video (gaming, unless told) from the PC's menu to the editor, with its clips and the first effect on the
+    // timeline
+    static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "create_video_gaming", string collection = Games, string creativity = Creativity)
     {
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_gaming"), "frames 100", "click " + Games + "/Record", "frames 500");
-        SetUp(title);
+        Play.Do("click " + MenuItem(item), "frames 100", "click " + collection + "/Record", "frames 500");
+        SetUp(title, creativity);
         PlayCards(copyright);
         Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",
                 "drag " + Editor + "/EffectsBin/Effect1 " + Editor + "/Timeline");
@@ -435,6 +445,94 @@ public class VideoTests
         {
             Assert.Equal("_card_name_" + id == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == id)) != null);
         }
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J29 and J30 on the music channel (bought, as only a test may mark it): a cover of the owned song with the owned
+    // instrument, published and rewarded
+    [Fact]
+    public void AMusicVideoOfTheOwnedSongIsMadeAndRewarded()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Computer", "frames 30");
+        Play.Do("click " + MenuItem("create_video_music"), "frames 100");
+        Assert.Equal("Super Legends", Play.Text(Songs + "/Selected/Name"));
+        Assert.Equal("10,000", Play.Text(Songs + "/Selected/ViewsLeft"));
+        Assert.NotNull(Host.Find(Songs + "/Instruments/Micro1"));
+        Assert.Equal("video_type_cover (0)", Play.Text(Songs + "/Types/Cover/Label"));
+        Play.Do("click " + Songs + "/Close", "frames 30");
+
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "create_video_music", Songs, CreativityMusic);
+        Assert.Equal(VideoMaker.VideoType.Cover, video.videoType);
+        Assert.Equal("Super Legends", video.song.Name);
+        Assert.Equal((long)InstrumentDAO.Instrument.Micro1, video.instrument.Id);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Finish);
+        DAO.Channel channel = ChannelDAO.getChannel();
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(video.data.Views, channel.Views);
+        Assert.Equal(video.data.Subscribers, channel.Subscribers);
+        Assert.Equal(10000 - video.data.Views, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J32 on the music channel: a cover that goes past its song's licence gets a strike; paying the fine renews the
+    // licence
+    [Fact]
+    public void ACoverPastItsSongsLicenceIsStruckAndPayingRenewsTheLicence()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+        // the licence nearly used up, as earlier covers of the song leave it
+        DAO.Music_song_owned owned = MusicSongsOwnedDAO.GetSongsOwned()[0];
+        owned.Remaining_views = 10;
+        owned.Save();
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("Past the licence", false, "create_video_music", Songs, CreativityMusic);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Ended);
+        Play.Do("frames 2");
+        Assert.Equal(1, video.data.Strike);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+        Assert.Equal(0, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+
+        float money = Engine.Get().Money;
+        int fine = NetworkDAO.CalcularMulta(video.data);
+        BoxMenu("Solve");
+        Assert.Equal("_resolve_striker_description_music", Play.Text("UIController/Popups/PopupStrike/Info"));
+        Play.Do("click UIController/Popups/PopupStrike/Pay", "frames 5");
+        Assert.Equal(money - fine, Engine.Get().Money);
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Equal(10000, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+    }
+
+    // J29 and J30 on the cooking channel (bought, as only a test may mark it): a cooking tip of the owned recipe with
+    // the owned utensils, published and rewarded
+    [Fact]
+    public void ACookingVideoOfTheOwnedRecipeIsMadeAndRewarded()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableCooking);
+        Play.NewGame("Cooking");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Computer", "frames 30");
+        Play.Do("click " + MenuItem("create_video_cocina"), "frames 100");
+        Assert.Equal("Hamburguesa casera", Play.Text(Recipes + "/Selected/Name"));
+        Assert.NotNull(Host.Find(Recipes + "/Utensils/cook_utensilio_name_pan1"));
+        Assert.Equal("cook_video_type_01 (0)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
+        Play.Do("click " + Recipes + "/Close", "frames 30");
+
+        VideoMakerCocina video = (VideoMakerCocina)RecordAndEdit("My tip", false, "create_video_cocina", Recipes);
+        Assert.Equal(VideoMaker.VideoType.ConsejoCulinario, video.videoType);
+        Assert.Equal("Hamburguesa casera", video.receta.Name);
+        Assert.NotNull(video.utensilio1);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Finish);
+        DAO.Channel channel = ChannelDAO.getChannel();
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(video.data.Views, channel.Views);
+        Assert.Equal(video.data.Subscribers, channel.Subscribers);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
