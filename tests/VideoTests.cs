@@ -177,6 +177,17 @@ public class VideoTests : IDisposable
         Assert.Equal(VideoMaker.getAbsoluteScore(video.data), video.data.Absolute_score, 3);
         Assert.True(video.data.Interest > 0);
         Assert.Null(Host.Find(Editor));
+
+        // the result screen, which the PC's video item opens for a finished video still waiting to be published (an
+        // automatic one): this one is on its way, so it can't be published or discarded from there
+        UIController.instance.ShowVideoResult(video);
+        Play.Do("frames 30");
+        const string Result = "UIController/Screens/UIResultadoVideo(Clone)";
+        Assert.Equal("My first video", Play.Text(Result + "/Title"));
+        Assert.Equal("Marc", Play.Text(Result + "/Youtuber"));
+        Assert.Equal(LocaleManager.formatNumber(video.data.Score_script, 0) + "/" + LocaleManager.formatNumber(video.getMaxPointsAttribute(video.getMaxPoints(), VideoMaker.VideoAttribute.Script)), Play.Text(Result + "/Script"));
+        Assert.False(Interactable(Result + "/Publish"));
+        Play.Do("click " + Result + "/Close", "frames 30");
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -446,6 +457,43 @@ public class VideoTests : IDisposable
             Assert.Equal("_card_name_" + id == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == id)) != null);
         }
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J29's rule of the editor: the clips and effects on the timeline are paid with the PC's render points, less the
+    // resolution's cost; what they can't pay stays in the bin
+    [Fact]
+    public void TheEditorTakesOnlyWhatTheRenderPointsPay()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = RecordAndEdit("Effects");
+        Assert.Equal(10 - video.GetResolutionCost(1), video.data.Render_points);
+        for (int id = 5; id >= 2; id--)
+        {
+            Play.Do("drag " + Editor + "/EffectsBin/Effect" + id + " " + Editor + "/Timeline");
+        }
+        DAO.Rows<DAO.Video_editor_effects> effects = new DAO.Rows<DAO.Video_editor_effects>();
+        effects.FillData(null, null);
+        long used = 0;
+        foreach (ClipData clip in video.clips)
+        {
+            used += clip.cost;
+        }
+        foreach (DAO.Video_editor_effects effect in effects)
+        {
+            used += Host.Find(Editor + "/Timeline/Effects/Effect" + effect.Id) != null ? effect.Render_points : 0;
+        }
+        long resting = video.data.Render_points - used;
+        Assert.True(resting >= 0);
+        Assert.Contains(effects, e => e.Id > 1 && Host.Find(Editor + "/EffectsBin/Effect" + e.Id) != null);
+        Assert.Equal(resting + "/" + video.data.Render_points, Play.Text(Editor + "/RenderPoints"));
+        foreach (DAO.Video_editor_effects effect in effects)
+        {
+            if (Host.Find(Editor + "/EffectsBin/Effect" + effect.Id) != null)
+            {
+                Assert.True(effect.Render_points > resting);
+                Assert.NotNull(Host.Find(Editor + "/EffectsBin/Effect" + effect.Id + "/Disabled"));
+            }
+        }
     }
 
     // J29 and J30 on the music channel (bought, as only a test may mark it): a cover of the owned song with the owned
