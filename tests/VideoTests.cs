@@ -201,9 +201,12 @@ public class VideoTests : IDisposable
         Engine.Get().narrativa.ShowCPMScreen();
         float money = Engine.Get().Money;
         VideoMaker video = RecordAndEdit("Rewarded");
+        float content = ChannelDAO.getChannel().ContentDesire;
         Play.Do("click " + Editor + "/Publish", "frames 2");
 
         Assert.Equal("_video_state_rendering", Play.Text(Box + "/Rendering"));
+        // a new video is what the audience wants: the moral system's content desire rises with its interest
+        Assert.Equal(content + MoralSystemDAO.GetMoralAction(MoralSystemDAO.Type.content, MoralSystemDAO.Action.video, 0).Add * video.data.Trending_video_type / 100f, ChannelDAO.getChannel().ContentDesire, 3);
         RunUntil(video, VideoMaker.EState.Uploading);
         Play.Do("frames 2");
         Assert.Equal("_video_state_uploading", Play.Text(Box + "/Uploading"));
