@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // J29 to J33: a video made at the PC and published, its life on the HUD, its details and comments, strikes, cards.
-public class VideoTests
+public class VideoTests : IDisposable
 {
     const string Menu = "UIController/Extra/CircularMenu/Items/";
     const string Games = "UIController/Screens/UIGameCollection(Clone)";
@@ -13,10 +13,19 @@ public class VideoTests
     const string Cards = "UIController/Screens/UIVideoCardsGame(Clone)";
     const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
     const string Box = "UIController/HUD/UIGame/Videos/Content/Box(Clone)";
+    const string Songs = "UIController/Screens/UIMusicCollection(Clone)";
+    const string CreativityMusic = "UIController/Screens/UICreativityMusic(Clone)";
+    const string Recipes = "UIController/Screens/UICookingCollection(Clone)";
 
     public VideoTests()
     {
         UnityEngine.Random.InitState(12);
+    }
+
+    // The channels a test bought stay bought for no other test: the store starts afresh
+    public void Dispose()
+    {
+        typeof(Purchaser).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
     }
 
     // The PC's menu item of a label
@@ -39,7 +48,7 @@ public class VideoTests
     }
 
     // From the collection screen: the set-up of the video with the first resolution and microphone, and its title
-    static void SetUp(string title)
+    static void SetUp(string title, string Creativity = Creativity)
     {
         Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: _video_resolution_1",
                 "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: _mic_filter_1",
@@ -48,33 +57,58 @@ public class VideoTests
                 "click " + Creativity + "/PopupName/Start", "frames 300");
     }
 
-    // The cards game: the first card that can be paid, turn after turn, until it ends
-    static void PlayCards()
+    // The cards game: the first card that can be paid (a copyrighted one first, if asked), turn after turn
+    static void PlayCards(bool copyright = false)
     {
         for (int turn = 0; turn < 10 && Host.Find(Cards) != null; turn++)
         {
-            for (int i = 0; i < 4; i++)
+            int pick = -1;
+            for (int i = 3; i >= 0; i--)
             {
-                if (Interactable(Cards + "/Cards/Card" + i))
+                if (Interactable(Cards + "/Cards/Card" + i) && (pick < 0 || (copyright && Host.Find(Cards + "/Cards/Card" + i + "/Copyright") != null)))
                 {
-                    Play.Do("click " + Cards + "/Cards/Card" + i, "frames 60");
-                    break;
+                    pick = i;
                 }
             }
+            Play.Do("click " + Cards + "/Cards/Card" + pick, "frames 60");
         }
         Play.Do("frames 200");
     }
 
-    // A gaming video from the PC's menu to the editor, with its clips and the first effect on the timeline
-    static VideoMaker RecordAndEdit(string title)
+    // A video (gaming, unless told) from the PC's menu to the editor, with its clips and the first effect on the
+    // timeline
+    static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "create_video_gaming", string collection = Games, string creativity = Creativity)
     {
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_gaming"), "frames 100", "click " + Games + "/Record", "frames 500");
-        SetUp(title);
-        PlayCards();
+        Play.Do("click " + MenuItem(item), "frames 100", "click " + collection + "/Record", "frames 500");
+        SetUp(title, creativity);
+        PlayCards(copyright);
         Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",
                 "drag " + Editor + "/EffectsBin/Effect1 " + Editor + "/Timeline");
         return Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
+    }
+
+    // The popups that come up meanwhile (a friend's invitation, a level-up) are put away, the tutorial's read
+    static void ClosePopups()
+    {
+        UIController ui = UIController.instance;
+        ui.HideAllPopups();
+        ui.popRival.OutSilent();
+        ui.popMiniHistorias.OutSilent();
+        ui.queuePopups.Clear();
+        for (int i = 0; i < 5 && Host.Find("UIController/Tutorial/UITutorial/Popup/OK") != null; i++)
+        {
+            Play.Do("click UIController/Tutorial/UITutorial/Popup/OK", "frames 30");
+        }
+        Play.Do("frames 2");
+    }
+
+    // The menu of the video's box on the HUD, and its item of a label
+    static void BoxMenu(string label)
+    {
+        ClosePopups();
+        Play.Do("click " + Box + "/Button", "frames 5");
+        Play.Do("click " + MenuItem(label), "frames 30");
     }
 
     static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
@@ -143,6 +177,17 @@ public class VideoTests
         Assert.Equal(VideoMaker.getAbsoluteScore(video.data), video.data.Absolute_score, 3);
         Assert.True(video.data.Interest > 0);
         Assert.Null(Host.Find(Editor));
+
+        // the result screen, which the PC's video item opens for a finished video still waiting to be published (an
+        // automatic one): this one is on its way, so it can't be published or discarded from there
+        UIController.instance.ShowVideoResult(video);
+        Play.Do("frames 30");
+        const string Result = "UIController/Screens/UIResultadoVideo(Clone)";
+        Assert.Equal("My first video", Play.Text(Result + "/Title"));
+        Assert.Equal("Marc", Play.Text(Result + "/Youtuber"));
+        Assert.Equal(LocaleManager.formatNumber(video.data.Score_script, 0) + "/" + LocaleManager.formatNumber(video.getMaxPointsAttribute(video.getMaxPoints(), VideoMaker.VideoAttribute.Script)), Play.Text(Result + "/Script"));
+        Assert.False(Interactable(Result + "/Publish"));
+        Play.Do("click " + Result + "/Close", "frames 30");
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -156,9 +201,12 @@ public class VideoTests
         Engine.Get().narrativa.ShowCPMScreen();
         float money = Engine.Get().Money;
         VideoMaker video = RecordAndEdit("Rewarded");
+        float content = ChannelDAO.getChannel().ContentDesire;
         Play.Do("click " + Editor + "/Publish", "frames 2");
 
         Assert.Equal("_video_state_rendering", Play.Text(Box + "/Rendering"));
+        // a new video is what the audience wants: the moral system's content desire rises with its interest
+        Assert.Equal(content + MoralSystemDAO.GetMoralAction(MoralSystemDAO.Type.content, MoralSystemDAO.Action.video, 0).Add * video.data.Trending_video_type / 100f, ChannelDAO.getChannel().ContentDesire, 3);
         RunUntil(video, VideoMaker.EState.Uploading);
         Play.Do("frames 2");
         Assert.Equal("_video_state_uploading", Play.Text(Box + "/Uploading"));
@@ -186,6 +234,356 @@ public class VideoTests
         Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
         Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
         Assert.Null(Host.Find(Box));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J31: the published video's promotion and the moderation of its comments from its box; its details at the end
+    [Fact]
+    public void AVideoIsPromotedItsCommentsModeratedAndItsDetailsShown()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker video = RecordAndEdit("Commented");
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Published);
+        // moderating comments comes with level 17 (TalentTree), promotions before: the experience as the game gives it
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(18));
+        Play.Do("frames 100");
+
+        BoxMenu("Promote");
+        Assert.Equal("$50", Play.Text("UIController/Screens/UIPromocionar(Clone)/Social/Price"));
+        Assert.False(Interactable("UIController/Screens/UIPromocionar(Clone)/Ads"));
+        float money = Engine.Get().Money;
+        Play.Do("click UIController/Screens/UIPromocionar(Clone)/Social", "frames 30");
+        Assert.Equal(money - 50, Engine.Get().Money);
+        Assert.Equal(50, video.data.Money_spent);
+        Assert.NotEqual(1f, video.data.Promo_factor);
+        Assert.False(video.isPromobable);
+
+        DAO.Channel channel = ChannelDAO.getChannel();
+        float publication = channel.PublicationDesire;
+        DAO.Video_comments comments = VideoComments.GetVideoComments(video.data.Id);
+        BoxMenu("View comments");
+        Assert.Equal("ui_ResponseComents", Play.Text("UIController/Extra/uiBoxComments(Clone)/nameText"));
+        for (int i = 0; i < 3000 && video.data.Reply_comments == 0; i += 10)
+        {
+            Play.Do("frames 10");
+        }
+        Assert.Equal(1, video.data.Reply_comments);
+        Assert.Equal(publication + MoralSystemDAO.GetMoralAction(MoralSystemDAO.Type.publication, MoralSystemDAO.Action.response, 0).Add, ChannelDAO.getChannel().PublicationDesire);
+        foreach (DAO.Video_comment comment in comments)
+        {
+            if (comment.Extra_info != VideoComments.CommentExtraInfoType.None.ToString())
+            {
+                VideoComments.CommentExtraInfoType type = (VideoComments.CommentExtraInfoType)Enum.Parse(typeof(VideoComments.CommentExtraInfoType), comment.Extra_info);
+                Assert.True(ChannelDAO.existsHint((int)type, (int)comment.Karma, UICommentBox.CommentHintType.Video));
+            }
+        }
+
+        RunUntil(video, VideoMaker.EState.Ended);
+        Play.Do("frames 2");
+        BoxMenu("View result");
+        const string Details = "UIController/Screens/UIVideoDetails(Clone)";
+        Assert.Equal("Commented", Play.Text(Details + "/Title"));
+        Assert.Equal(LocaleManager.formatNumberShort(video.data.Views, 0), Play.Text(Details + "/Results/Views"));
+        Assert.Equal("$50", Play.Text(Details + "/Results/Spent"));
+        Assert.Equal("video_type_gameplay", Play.Text(Details + "/Results/Param1/Name"));
+        Play.Do("click " + Details + "/TabComments");
+        Assert.Equal(YoutuberDAO.GetYoutuberController((int)comments[0].Id_user).name, Play.Text(Details + "/Comments/List/Comment1/Name"));
+        Assert.Equal(LocaleManager.getLiteral(comments[0].Comment, new Dictionary<string, string> { { "param1", comments[0].Param1 }, { "param2", comments[0].Param2 }, { "param3", comments[0].Param3 } }), Play.Text(Details + "/Comments/List/Comment1/Text"));
+        string firstComment = Play.Text(Details + "/Comments/List/Comment1/Text");
+        Play.Do("click " + Details + "/Close", "frames 30");
+        Assert.Null(Host.Find(Details));
+
+        // the comments as they come in, the popup UIController.ShowVideoComments queues (no first-commit file calls it)
+        ClosePopups();
+        UIController.instance.ShowVideoComments(video.data);
+        Play.Do("frames 400");
+        Assert.Equal("Commented", Play.Text("UIController/Screens/UIComentarios(Clone)/Title"));
+        Assert.Equal(firstComment, Play.Text("UIController/Screens/UIComentarios(Clone)/Comments/Comment1/Text"));
+        Play.Do("click UIController/Screens/UIComentarios(Clone)/Close", "frames 30");
+        Assert.Null(Host.Find("UIController/Screens/UIComentarios(Clone)"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // A published video with a copyrighted clip that the copyright holders struck (the roll comes at the end of the
+    // upload, and only for channels of some size: strike_probability_min_subs)
+    static VideoMaker StruckVideo()
+    {
+        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 300000);
+        for (int attempt = 0; attempt < 8; attempt++)
+        {
+            VideoMaker video = RecordAndEdit("Copyrighted " + attempt, true);
+            Play.Do("click " + Editor + "/Publish");
+            RunUntil(video, VideoMaker.EState.Comments);
+            if (video.data.Strike > 0)
+            {
+                return video;
+            }
+        }
+        return null;
+    }
+
+    // J32: a copyrighted video gets a strike, which shows on its box and in the channel's strike rows; paying the
+    // fine resolves it
+    [Fact]
+    public void ACopyrightStrikeShowsAndPayingTheFineResolvesIt()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker video = StruckVideo();
+        Play.Do("frames 2");
+        Assert.True(video.data.Copyright > 0);
+        Assert.Equal(1, ChannelDAO.num_strikes);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+
+        float money = Engine.Get().Money;
+        int fine = NetworkDAO.CalcularMulta(video.data);
+        Assert.Equal(4 * video.data.Copyright * Engine.Get().youtuber.mainLevel, fine);
+        BoxMenu("Solve");
+        const string Popup = "UIController/Popups/PopupStrike";
+        Assert.Equal(video.data.Title, Play.Text(Popup + "/Title"));
+        Assert.Equal("price: " + LocaleManager.formatMoney(fine, 0), Play.Text(Popup + "/Fine"));
+        Assert.False(Interactable(Popup + "/Network"));
+        Play.Do("click " + Popup + "/Pay", "frames 5");
+
+        Assert.Null(Host.Find(Popup));
+        Assert.Equal(money - fine, Engine.Get().Money);
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Equal(0, ChannelDAO.num_strikes);
+        Assert.Empty(ChannelDAO.GetStrikedVideos(video.data.Id_channel));
+        Play.Do("frames 30");
+        Assert.Null(Host.Find(Box + "/Strike"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J32: a struck video can be deleted while it is fresh, and its strike goes with it
+    [Fact]
+    public void AFreshStruckVideoCanBeDeleted()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = StruckVideo();
+        BoxMenu("Solve");
+        Play.Do("click UIController/Popups/PopupStrike/Delete", "frames 5");
+        Assert.DoesNotContain(video, Engine.Get().videoMaker);
+        Assert.Null(DAO.DAOExcel.Video.getByid(video.data.Id));
+        Assert.Equal(0, ChannelDAO.num_strikes);
+        Assert.Null(UIController.instance.uiGame.uiBoxVideos.FindBoxVideo(video.data.Id));
+    }
+
+    // J32: while a strike stands, the channel's videos earn nothing
+    [Fact]
+    public void AStandingStrikeLeavesTheVideosWithoutMoney()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.ShowCPMScreen();
+        VideoMaker video = StruckVideo();
+        float money = Engine.Get().Money;
+        RunUntil(video, VideoMaker.EState.Finish);
+        Assert.Equal(0, video.data.Money);
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+    }
+
+    // J32: the network's protection clears a strike (at its chance: this run's roll succeeds)
+    [Fact]
+    public void TheNetworksProtectionClearsAStrike()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = StruckVideo();
+        // the channel joins the biggest network (its protection is 50%), as the channel screen's networks do (J35)
+        NetworkDAO.JoinNetwork(Engine.Get().youtuber.GetID(), video.data.Id_channel, 4);
+        BoxMenu("Solve");
+        Assert.True(Interactable("UIController/Popups/PopupStrike/Network"));
+        Play.Do("click UIController/Popups/PopupStrike/Network", "frames 5");
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Null(Host.Find("UIController/Popups/PopupStrike"));
+        Assert.Empty(ChannelDAO.GetStrikedVideos(video.data.Id_channel));
+        Play.Do("frames 300");
+        Assert.Null(Host.Find(Box + "/Strike"));
+        Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.data.Id).Strike_fixed);
+    }
+
+    // J33: the album shows the deck and its counts and buys a card with personality points; a new card as a reward is
+    // picked from three
+    [Fact]
+    public void TheAlbumBuysACardAndANewCardIsPickedFromThree()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        const string Album = "UIController/Screens/UIAlbum(Clone)";
+        const string Humor = Album + "/Sections/Section(Clone)";
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
+        ClosePopups();
+        Assert.Equal("8<size=28>/20</size>", Play.Text(Album + "/Count"));
+        Assert.Equal("num_cards_section <size=24>2</size>/5", Play.Text(Humor + "/CartasSeccion/Title"));
+        Assert.Equal("_card_name_3", Play.Text(Humor + "/Card(Clone)[2]/Name"));
+        Assert.Equal("card_back_bloq", Play.Text(Humor + "/Card(Clone)[2]/LevelRequired"));
+        Play.Do("click " + Album + "/Close", "frames 30");
+
+        // level 3 and personality points, as experience and missions give them
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(4));
+        Engine.Get().AddPersonalityPoint(30);
+        Play.Do("frames 100");
+        ClosePopups();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
+        ClosePopups();
+        Assert.Equal("30", Play.Text(Album + "/PersonalityPoints"));
+        Assert.Equal("20", Play.Text(Humor + "/Card(Clone)[2]/Price"));
+        Play.Do("click " + Humor + "/Card(Clone)[2]", "frames 30", "click UIController/Popups/GlobalAlert/Accept", "frames 100");
+        Assert.Equal(10, Engine.Get().Personality_Points);
+        Assert.Equal("10", Play.Text(Album + "/PersonalityPoints"));
+        Assert.NotNull(CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == 3)));
+        Assert.Equal("9<size=28>/20</size>", Play.Text(Album + "/Count"));
+        Play.Do("click " + Album + "/Close", "frames 30");
+
+        // at level 6, a reward of a new card, as a delivery of decoration gives it (DeliverySystem)
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(7));
+        Play.Do("frames 100");
+        ClosePopups();
+        CardsDAO.rewardNewCardIfAvailable(Engine.GetSavegame(), Engine.Get().youtuber.mainLevel, 100, "CardDecoration");
+        Play.Do("frames 100");
+        const string NewCard = "UIController/Screens/UINewCard(Clone)";
+        List<string> offered = new List<string>();
+        for (int i = 1; i <= 3; i++)
+        {
+            offered.Add(Play.Text(NewCard + "/Cards/Card" + i + "/Name"));
+        }
+        offered.Sort();
+        Assert.Equal(new List<string> { "_card_name_12", "_card_name_6", "_card_name_9" }, offered);
+        string picked = Play.Text(NewCard + "/Cards/Card2/Name");
+        Play.Do("click " + NewCard + "/Cards/Card2", "frames 5");
+        Assert.Null(Host.Find(NewCard + "/Cards/Card1"));
+        foreach (long id in new long[] { 6, 9, 12 })
+        {
+            Assert.Equal("_card_name_" + id == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == id)) != null);
+        }
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J29's rule of the editor: the clips and effects on the timeline are paid with the PC's render points, less the
+    // resolution's cost; what they can't pay stays in the bin
+    [Fact]
+    public void TheEditorTakesOnlyWhatTheRenderPointsPay()
+    {
+        Play.NewGame("Gaming");
+        VideoMaker video = RecordAndEdit("Effects");
+        Assert.Equal(10 - video.GetResolutionCost(1), video.data.Render_points);
+        for (int id = 5; id >= 2; id--)
+        {
+            Play.Do("drag " + Editor + "/EffectsBin/Effect" + id + " " + Editor + "/Timeline");
+        }
+        DAO.Rows<DAO.Video_editor_effects> effects = new DAO.Rows<DAO.Video_editor_effects>();
+        effects.FillData(null, null);
+        long used = 0;
+        foreach (ClipData clip in video.clips)
+        {
+            used += clip.cost;
+        }
+        foreach (DAO.Video_editor_effects effect in effects)
+        {
+            used += Host.Find(Editor + "/Timeline/Effects/Effect" + effect.Id) != null ? effect.Render_points : 0;
+        }
+        long resting = video.data.Render_points - used;
+        Assert.True(resting >= 0);
+        Assert.Contains(effects, e => e.Id > 1 && Host.Find(Editor + "/EffectsBin/Effect" + e.Id) != null);
+        Assert.Equal(resting + "/" + video.data.Render_points, Play.Text(Editor + "/RenderPoints"));
+        foreach (DAO.Video_editor_effects effect in effects)
+        {
+            if (Host.Find(Editor + "/EffectsBin/Effect" + effect.Id) != null)
+            {
+                Assert.True(effect.Render_points > resting);
+                Assert.NotNull(Host.Find(Editor + "/EffectsBin/Effect" + effect.Id + "/Disabled"));
+            }
+        }
+    }
+
+    // J29 and J30 on the music channel (bought, as only a test may mark it): a cover of the owned song with the owned
+    // instrument, published and rewarded
+    [Fact]
+    public void AMusicVideoOfTheOwnedSongIsMadeAndRewarded()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Computer", "frames 30");
+        Play.Do("click " + MenuItem("create_video_music"), "frames 100");
+        Assert.Equal("Super Legends", Play.Text(Songs + "/Selected/Name"));
+        Assert.Equal("10,000", Play.Text(Songs + "/Selected/ViewsLeft"));
+        Assert.NotNull(Host.Find(Songs + "/Instruments/Micro1"));
+        Assert.Equal("video_type_cover (0)", Play.Text(Songs + "/Types/Cover/Label"));
+        Play.Do("click " + Songs + "/Close", "frames 30");
+
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "create_video_music", Songs, CreativityMusic);
+        Assert.Equal(VideoMaker.VideoType.Cover, video.videoType);
+        Assert.Equal("Super Legends", video.song.Name);
+        Assert.Equal((long)InstrumentDAO.Instrument.Micro1, video.instrument.Id);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Finish);
+        DAO.Channel channel = ChannelDAO.getChannel();
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(video.data.Views, channel.Views);
+        Assert.Equal(video.data.Subscribers, channel.Subscribers);
+        Assert.Equal(10000 - video.data.Views, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J32 on the music channel: a cover that goes past its song's licence gets a strike; paying the fine renews the
+    // licence
+    [Fact]
+    public void ACoverPastItsSongsLicenceIsStruckAndPayingRenewsTheLicence()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+        // the licence nearly used up, as earlier covers of the song leave it
+        DAO.Music_song_owned owned = MusicSongsOwnedDAO.GetSongsOwned()[0];
+        owned.Remaining_views = 10;
+        owned.Save();
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("Past the licence", false, "create_video_music", Songs, CreativityMusic);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Ended);
+        Play.Do("frames 2");
+        Assert.Equal(1, video.data.Strike);
+        Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
+        Assert.Equal(0, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+
+        float money = Engine.Get().Money;
+        int fine = NetworkDAO.CalcularMulta(video.data);
+        BoxMenu("Solve");
+        Assert.Equal("_resolve_striker_description_music", Play.Text("UIController/Popups/PopupStrike/Info"));
+        Play.Do("click UIController/Popups/PopupStrike/Pay", "frames 5");
+        Assert.Equal(money - fine, Engine.Get().Money);
+        Assert.Equal(3, video.data.Strike_fixed);
+        Assert.Equal(10000, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+    }
+
+    // J29 and J30 on the cooking channel (bought, as only a test may mark it): a cooking tip of the owned recipe with
+    // the owned utensils, published and rewarded
+    [Fact]
+    public void ACookingVideoOfTheOwnedRecipeIsMadeAndRewarded()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableCooking);
+        Play.NewGame("Cooking");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click Room/Computer", "frames 30");
+        Play.Do("click " + MenuItem("create_video_cocina"), "frames 100");
+        Assert.Equal("Hamburguesa casera", Play.Text(Recipes + "/Selected/Name"));
+        Assert.NotNull(Host.Find(Recipes + "/Utensils/cook_utensilio_name_pan1"));
+        Assert.Equal("cook_video_type_01 (0)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
+        Play.Do("click " + Recipes + "/Close", "frames 30");
+
+        VideoMakerCocina video = (VideoMakerCocina)RecordAndEdit("My tip", false, "create_video_cocina", Recipes);
+        Assert.Equal(VideoMaker.VideoType.ConsejoCulinario, video.videoType);
+        Assert.Equal("Hamburguesa casera", video.receta.Name);
+        Assert.NotNull(video.utensilio1);
+        Play.Do("click " + Editor + "/Publish");
+        RunUntil(video, VideoMaker.EState.Finish);
+        DAO.Channel channel = ChannelDAO.getChannel();
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(video.data.Views, channel.Views);
+        Assert.Equal(video.data.Subscribers, channel.Subscribers);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
