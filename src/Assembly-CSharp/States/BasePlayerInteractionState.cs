@@ -194,6 +194,19 @@ public class BasePlayerInteractionState : BasePlayerState
     }
 
     /// <summary>
+    /// The interaction is over. An order the passive player was given meanwhile (his AI sends him home) goes on.
+    /// </summary>
+    public override void CompleteOrder()
+    {
+        if (!isActivePlayer && manager.currentAction != associatedAction)
+        {
+            manager.ChangeState(EPlayerStates.PS_Idle);
+            return;
+        }
+        base.CompleteOrder();
+    }
+
+    /// <summary>
     /// The trigger the player plays: yes or no, active or passive (an empty "no" trigger plays the "yes" one).
     /// </summary>
     public string GetTrigger()

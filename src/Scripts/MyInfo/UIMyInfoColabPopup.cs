@@ -269,7 +269,7 @@ public class UIMyInfoColabPopup : MonoBehaviour
             else
             {
                 Game.instance.GetEngine().collaborators.NewContract(youtuber.GetID(), duration, salary);
-                FriendData.IncreaseRelation(FriendData.GetByYoutuber(youtuber.GetID()));
+                FriendData.IncreaseRelation(FriendData.GetByYoutuber(youtuber.GetID()), false);
             }
 
             //Tutorial

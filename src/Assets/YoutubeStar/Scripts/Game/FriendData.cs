@@ -577,7 +577,6 @@ public class FriendData
             }
 
             Engine.Get().storyFactory.RemoveCollaboratorFromStories((int)fd.Youtuber);
-            Engine.Get().collaborators.Init();
         }
         else
         {
