@@ -73,6 +73,18 @@ public class CollaboratorTests
         PlayerStateManager collaborator = Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
         Assert.True(collaborator.isCollaborator);
 
+        // J27: the profile's team: the collaborator chosen after the player shows his relation, mood and contract
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30");
+        Transform team = Host.Find(Profile + "Team/Content").transform;
+        Assert.Equal(name, team.GetChild(2).Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+        UnityEngine.EventSystems.PointerInput.Click(team.GetChild(2).gameObject);
+        Play.Do("frames 10");
+        Assert.Equal("Collaborator", Play.Text(Profile + "Profile/Relation/Type"));
+        Assert.Equal("Happy", Play.Text(Profile + "Profile/RelationCollaborator/MoodText"));
+        Assert.Equal("$150 per week", Play.Text(Profile + "Profile/Contract/Salary"));
+        Assert.Null(Host.Find(Profile + "Profile/Balance"));
+        Play.Do("click " + Profile + "Close", "frames 30");
+
         Assert.True(Until(() => collaborator.currentStateEnum == EPlayerStates.PS_ComputerUse, 1200));
 
         // hungry, he goes out to eat and comes back

@@ -129,6 +129,30 @@ public class PeopleTests
         Assert.Equal("10%", Play.Text(Box + "Percent"));
     }
 
+    // J24: the story's friend who comes to talk (AI_Talk): his menu has only the talk, which runs the story's part
+    [Fact]
+    public void TheStorysFriendComesToTalkAndTheTalkRunsTheStory()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController amigo = Narrativa.GetYoutuberController();
+        bool told = false;
+        Engine.Get().narrativa.StartFriendComeHome(99, () => told = true);
+        Play.Do("frames 200");
+        PlayerStateManager visitor = Game.instance.GetPlayerInSceneWithId(amigo.GetID());
+        Assert.NotNull(visitor.GetComponent<AI_Talk>());
+        DAO.Friend_data friend = FriendData.GetByYoutuber(amigo.GetID());
+        float level = friend.Level;
+
+        Play.Do("click Youtuber_" + amigo.name);
+        Assert.Equal(new[] { "Talk" }, MenuItems().Keys);
+        Play.Do("click " + MenuItems()["Talk"], "frames 240");
+        Assert.True(told);
+        Assert.True(friend.Level > level);
+        Assert.NotNull(Game.instance.GetPlayerInSceneWithId(amigo.GetID()));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J25
     [Fact]
     public void FlirtGiftDateGoingSteadyAndBreakingUpMoveTheRelation()

@@ -228,6 +228,9 @@ namespace UnityEngine
             {
                 Call(c, "OnDestroy", null);
             }
+            // what its own OnDisable or OnDestroy (or another's) enabled again while it went is not live either
+            live.Remove(c);
+            c.enabledState = false;
             c.destroyed = true;
         }
 
