@@ -285,6 +285,28 @@ public class CollaboratorTests
         Assert.False(PeopleTests.Choose(Candidate(), "Offer a contract"));
     }
 
+    // J26 ground: moving to the second house waits for the story and needs its price
+    [Fact]
+    public void TheMoveWaitsForTheStoryAndNeedsItsPrice()
+    {
+        Play.NewGame();
+        const string House = "UIController/Screens/UIInfoHouse(Clone)/";
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30", "click " + Profile + "Profile/Inventory/House", "frames 30");
+        Assert.Equal("Mom's house", Play.Text(House + "Current/Name"));
+        Assert.Equal("Shared flat", Play.Text(House + "Next/Name"));
+        Assert.Equal("$500", Play.Text(House + "Next/Price"));
+        Assert.Equal("You can't move yet", Play.Text(House + "Next/Locked"));
+        Assert.Contains(House + "Move [Button, disabled]", Play.Ui());
+        Play.Do("click " + House + "Close", "frames 30");
+
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_Cambiar);
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30", "click " + Profile + "Profile/Inventory/House", "frames 30");
+        Assert.Null(Host.Find(House + "Next/Locked"));
+        Assert.Contains(House + "Move [Button, disabled]", Play.Ui());
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal(0, Engine.Get().current_house);
+    }
+
     // Runs frames until the condition holds, at most limit of them
     public static bool Until(System.Func<bool> condition, int limit)
     {
