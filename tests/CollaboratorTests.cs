@@ -11,7 +11,7 @@ public class CollaboratorTests
 
     // The story lets the player move (its step Casa1_Cambiar) and he has the money: from the profile's inventory the
     // house screen moves him to the second house, whose tutorial is stepped around as Play.NewGame does
-    public static void MoveToTheSecondHouse()
+    internal static void MoveToTheSecondHouse()
     {
         Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_Cambiar);
         Engine.Get().AddMoney(500);
@@ -20,7 +20,15 @@ public class CollaboratorTests
             "click UIController/Screens/UIInfoHouse(Clone)/Move", "frames 40",
             "click UIController/Popups/GlobalAlert/Accept");
         Assert.True(Host.RunUntilScene("habitacio_marc_house1", 3000));
-        Play.Do("frames 300", "click UIController/Popups/PopupRival/Content/Close", "frames 30");
+        // the story's welcome (and what else waits in the popups' queue) is read and closed
+        const string Rival = "UIController/Popups/PopupRival/Content/";
+        Assert.True(Until(() => Host.Find(Rival + "Close") != null, 1200));
+        for (int i = 0; i < 5 && !Engine.Get().narrativa.IsPasoCompleted((int)NarrativaGaming.EPaso.Casa2_Inicio); i++)
+        {
+            Until(() => Host.Find(Rival + "Close") != null, 300);
+            Play.Do("frames 30", "click " + Rival + "Close", "frames 30");
+        }
+        Assert.True(Engine.Get().narrativa.IsPasoCompleted((int)NarrativaGaming.EPaso.Casa2_Inicio));
         for (int i = 0; i < 10 && Engine.Get().tutorial.istutorialActive; i++)
         {
             Engine.Get().tutorial.SkipTutorial();
@@ -29,7 +37,7 @@ public class CollaboratorTests
     }
 
     // A friend who can be hired: a friend of the player's level with no channel of another kind
-    public static DAO.Friend_data Candidate()
+    internal static DAO.Friend_data Candidate()
     {
         foreach (DAO.Friend_data friend in FriendData.GetAll())
         {
@@ -49,6 +57,7 @@ public class CollaboratorTests
     [Fact]
     public void AFriendHiredInTheSecondHouseWorksAndLeavesToEat()
     {
+        Random.InitState(261);
         Play.NewGame();
         MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
@@ -106,7 +115,7 @@ public class CollaboratorTests
 
     // A candidate hired as the contract popup does it when he is not at home (UIMyInfoColabPopup.OnButtonNuevoRenovar):
     // he comes to work
-    public static PlayerStateManager Hire()
+    internal static PlayerStateManager Hire()
     {
         DAO.Friend_data friend = Candidate();
         YoutuberController youtuber = YoutuberDAO.GetYoutuberController(friend.Youtuber);
@@ -140,6 +149,7 @@ public class CollaboratorTests
     [Fact]
     public void TheContractIsRenewedTheCollaboratorTakesAHolidayAndIsFiredForAFee()
     {
+        Random.InitState(262);
         Play.NewGame();
         MoveToTheSecondHouse();
         PlayerStateManager collaborator = Hire();
@@ -201,6 +211,7 @@ public class CollaboratorTests
     [Fact]
     public void ACollaboratorRecordsAndEditsHisOwnVideo()
     {
+        Random.InitState(263);
         Play.NewGame();
         MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
@@ -226,6 +237,7 @@ public class CollaboratorTests
     [Fact]
     public void TheMoodFallsEachDayAndTheWeeksLikedVideosRaiseIt()
     {
+        Random.InitState(264);
         Play.NewGame();
         MoveToTheSecondHouse();
         PlayerStateManager collaborator = Hire();
@@ -267,6 +279,7 @@ public class CollaboratorTests
     [Fact]
     public void AHigherLevelYoutuberRefusesAndAFullHouseOffersNoContract()
     {
+        Random.InitState(265);
         Play.NewGame();
         MoveToTheSecondHouse();
         DAO.Friend_data senior = Candidate();
@@ -289,6 +302,7 @@ public class CollaboratorTests
     [Fact]
     public void TheMoveWaitsForTheStoryAndNeedsItsPrice()
     {
+        Random.InitState(266);
         Play.NewGame();
         const string House = "UIController/Screens/UIInfoHouse(Clone)/";
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30", "click " + Profile + "Profile/Inventory/House", "frames 30");
@@ -308,7 +322,7 @@ public class CollaboratorTests
     }
 
     // Runs frames until the condition holds, at most limit of them
-    public static bool Until(System.Func<bool> condition, int limit)
+    internal static bool Until(System.Func<bool> condition, int limit)
     {
         for (int i = 0; i < limit; i++)
         {

@@ -11,7 +11,7 @@ public class PeopleTests
 
     // A friend comes home as the phone's invite brings him (UIMobileFriendBoxInfo.OnButtonInvitePressed's call),
     // once the one who came before has gone
-    public static PlayerStateManager Invite(DAO.Friend_data friend)
+    internal static PlayerStateManager Invite(DAO.Friend_data friend)
     {
         PlayerStateManager visitor = Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
         for (int i = 0; i < 100 && visitor != null && visitor.currentAction == EPlayerActions.PA_ExitHouse; i++)
@@ -29,7 +29,7 @@ public class PeopleTests
     }
 
     // Clicks the visitor and the item of his menu with that label; false if the menu has no such item
-    public static bool Choose(DAO.Friend_data friend, string label)
+    internal static bool Choose(DAO.Friend_data friend, string label)
     {
         Invite(friend);
         Play.Do("click Youtuber_" + FriendData.GetName(friend));
@@ -72,8 +72,8 @@ public class PeopleTests
     [Fact]
     public void AFriendOffersWhatTheRelationAllowsAndASuitableTalkFillsTheBar()
     {
+        Random.InitState(241);
         Play.NewGame();
-        Random.InitState(24);
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         friend.Level = 30;
@@ -106,8 +106,8 @@ public class PeopleTests
     [Fact]
     public void AnUnsuitableTalkLowersTheBarAndAFullBarMakesAnAcquaintanceAFriend()
     {
+        Random.InitState(242);
         Play.NewGame();
-        Random.InitState(7);
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Someone)[0];
         YoutuberDAO.GetYoutuber(friend.Youtuber).Is_professional = 0;
         friend.Level = 20;
@@ -133,6 +133,7 @@ public class PeopleTests
     [Fact]
     public void TheStorysFriendComesToTalkAndTheTalkRunsTheStory()
     {
+        Random.InitState(243);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         YoutuberController amigo = Narrativa.GetYoutuberController();
@@ -157,6 +158,7 @@ public class PeopleTests
     [Fact]
     public void FlirtGiftDateGoingSteadyAndBreakingUpMoveTheRelation()
     {
+        Random.InitState(244);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
@@ -192,6 +194,7 @@ public class PeopleTests
     [Fact]
     public void ARefusedDateLeavesTheRelationAGiftNeedsMoneyAndAProposalSetsTheWedding()
     {
+        Random.InitState(245);
         Play.NewGame();
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         friend.Level = 91;
@@ -200,6 +203,7 @@ public class PeopleTests
         Assert.Equal(91f, friend.Level);
 
         Engine.Get().SpendMoney(99);
+        Invite(friend);
         Play.Do("click Youtuber_" + FriendData.GetName(friend));
         Assert.Contains(MenuItems()["Give a gift"] + " [Button, disabled]", Play.Ui());
         Play.Do("click UIController/Extra/CircularMenu/Close");
