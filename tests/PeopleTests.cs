@@ -11,7 +11,7 @@ public class PeopleTests
 
     // A friend comes home as the phone's invite brings him (UIMobileFriendBoxInfo.OnButtonInvitePressed's call),
     // once the one who came before has gone
-    public static PlayerStateManager Invite(DAO.Friend_data friend)
+    internal static PlayerStateManager Invite(DAO.Friend_data friend)
     {
         PlayerStateManager visitor = Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber);
         for (int i = 0; i < 100 && visitor != null && visitor.currentAction == EPlayerActions.PA_ExitHouse; i++)
@@ -29,7 +29,7 @@ public class PeopleTests
     }
 
     // Clicks the visitor and the item of his menu with that label; false if the menu has no such item
-    public static bool Choose(DAO.Friend_data friend, string label)
+    internal static bool Choose(DAO.Friend_data friend, string label)
     {
         Invite(friend);
         Play.Do("click Youtuber_" + FriendData.GetName(friend));
@@ -72,8 +72,8 @@ public class PeopleTests
     [Fact]
     public void AFriendOffersWhatTheRelationAllowsAndASuitableTalkFillsTheBar()
     {
+        Random.InitState(241);
         Play.NewGame();
-        Random.InitState(24);
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         friend.Level = 30;
@@ -106,8 +106,8 @@ public class PeopleTests
     [Fact]
     public void AnUnsuitableTalkLowersTheBarAndAFullBarMakesAnAcquaintanceAFriend()
     {
+        Random.InitState(242);
         Play.NewGame();
-        Random.InitState(7);
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Someone)[0];
         YoutuberDAO.GetYoutuber(friend.Youtuber).Is_professional = 0;
         friend.Level = 20;
@@ -129,10 +129,36 @@ public class PeopleTests
         Assert.Equal("10%", Play.Text(Box + "Percent"));
     }
 
+    // J24: the story's friend who comes to talk (AI_Talk): his menu has only the talk, which runs the story's part
+    [Fact]
+    public void TheStorysFriendComesToTalkAndTheTalkRunsTheStory()
+    {
+        Random.InitState(243);
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController amigo = Narrativa.GetYoutuberController();
+        bool told = false;
+        Engine.Get().narrativa.StartFriendComeHome(99, () => told = true);
+        Play.Do("frames 200");
+        PlayerStateManager visitor = Game.instance.GetPlayerInSceneWithId(amigo.GetID());
+        Assert.NotNull(visitor.GetComponent<AI_Talk>());
+        DAO.Friend_data friend = FriendData.GetByYoutuber(amigo.GetID());
+        float level = friend.Level;
+
+        Play.Do("click Youtuber_" + amigo.name);
+        Assert.Equal(new[] { "Talk" }, MenuItems().Keys);
+        Play.Do("click " + MenuItems()["Talk"], "frames 240");
+        Assert.True(told);
+        Assert.True(friend.Level > level);
+        Assert.NotNull(Game.instance.GetPlayerInSceneWithId(amigo.GetID()));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J25
     [Fact]
     public void FlirtGiftDateGoingSteadyAndBreakingUpMoveTheRelation()
     {
+        Random.InitState(244);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
@@ -168,6 +194,7 @@ public class PeopleTests
     [Fact]
     public void ARefusedDateLeavesTheRelationAGiftNeedsMoneyAndAProposalSetsTheWedding()
     {
+        Random.InitState(245);
         Play.NewGame();
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         friend.Level = 91;
@@ -176,6 +203,7 @@ public class PeopleTests
         Assert.Equal(91f, friend.Level);
 
         Engine.Get().SpendMoney(99);
+        Invite(friend);
         Play.Do("click Youtuber_" + FriendData.GetName(friend));
         Assert.Contains(MenuItems()["Give a gift"] + " [Button, disabled]", Play.Ui());
         Play.Do("click UIController/Extra/CircularMenu/Close");
