@@ -60,7 +60,7 @@ namespace UnityEngine
             get
             {
                 Transform t = transform;
-                while (t != null)
+                while (!ReferenceEquals(t, null))
                 {
                     if (!t.gameObject.active)
                     {
