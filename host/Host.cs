@@ -129,13 +129,42 @@ public static class Host
             {
                 continue;
             }
-            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+            Transform t = parts.Length > 1 ? Child(root.transform, parts[1]) : root.transform;
             if (t != null && t.gameObject.activeInHierarchy)
             {
                 return t.gameObject;
             }
         }
         return null;
+    }
+
+    // A child by its path of names; a name may end in [n] for the n-th (from 0) of the children of that name.
+    static Transform Child(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string name = part;
+            int index = 0;
+            int open = part.LastIndexOf('[');
+            if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+            {
+                name = part.Substring(0, open);
+            }
+            Transform found = null;
+            for (int i = 0; i < t.childCount && found == null; i++)
+            {
+                if (t.GetChild(i).name == name && index-- == 0)
+                {
+                    found = t.GetChild(i);
+                }
+            }
+            if (found == null)
+            {
+                return null;
+            }
+            t = found;
+        }
+        return t;
     }
 
     static IEnumerable<GameObject> Roots()

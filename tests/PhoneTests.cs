@@ -51,4 +51,64 @@ public class PhoneTests
         Assert.True(ChannelDAO.getChannel().PublicationDesire > publication);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // The info of the n-th friend of the phone's friends list (the new game's first two are acquaintances, the
+    // next two friends)
+    static YoutuberController OpenFriend(int n)
+    {
+        Play.Do("frames 100", "click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Friends", "frames 30",
+            "click " + Phone + "FriendsScreen/List/Content/UIMobileFriendBox(Clone)[" + n + "]/Info", "frames 10");
+        return YoutuberDAO.GetYoutuberController(Engine.Get().socialNetworkDAO.friendList[n].youtuber.GetID());
+    }
+
+    // J38: a friend's profile on the phone shows the relation and skills; invited home, the friend comes.
+    [Fact]
+    public void AFriendsProfileShowsRelationAndSkillsAndInvitedHomeTheFriendComes()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        YoutuberController friend = OpenFriend(2);
+
+        Assert.Equal(friend.name, Play.Text(Phone + "FriendsScreen/Info/Name"));
+        Assert.Equal("Friend", Play.Text(Phone + "FriendsScreen/Info/Relation"));
+        Assert.Equal(((int)friend.acting).ToString(), Play.Text(Phone + "FriendsScreen/Info/Skills/Acting/Label"));
+        Assert.NotNull(Host.Find(Phone + "FriendsScreen/Info/Chat"));
+
+        Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 30");
+        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/textTitle"));
+        Play.Do("frames 300");
+        Assert.Contains(Game.instance.friends, p => p.youtuberID == friend.GetID());
+        Assert.NotNull(Host.Find("Youtuber_" + friend.name));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J38: chatting sends the player to the PC to chat with the friend.
+    [Fact]
+    public void ChattingWithAFriendSendsThePlayerToChatAtThePC()
+    {
+        Play.NewGame();
+        YoutuberController friend = OpenFriend(0);
+        Play.Do("click " + Phone + "FriendsScreen/Info/Chat", "frames 100");
+
+        Assert.Null(Host.Find(Phone + "FriendsScreen"));
+        PlayerStateManager player = Game.instance.player[0];
+        Assert.Equal(EOrderActions.OA_ChatWithFriend, player.currentOrder);
+        Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+        Assert.Equal(friend.GetID(), Engine.Get().youtuber.GetFriendChat().Youtuber);
+    }
+
+    // J38: an acquaintance turns the invitation down with a popup, and does not come.
+    [Fact]
+    public void AnAcquaintanceRefusesTheInvitationWithAPopup()
+    {
+        Play.NewGame();
+        YoutuberController someone = OpenFriend(0);
+        Assert.Equal("Someone", Play.Text(Phone + "FriendsScreen/Info/Relation"));
+
+        Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 300");
+        Assert.Equal(someone.name, Play.Text("UIController/Popups/PopupBi/textTitle"));
+        Assert.Equal("_text_rechazo_mejorar_relacion", Play.Text("UIController/Popups/PopupBi/textDes"));
+        Assert.Empty(Game.instance.friends);
+        Assert.Null(Host.Find("Youtuber_" + someone.name));
+    }
 }
