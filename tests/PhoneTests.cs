@@ -111,4 +111,73 @@ public class PhoneTests
         Assert.Empty(Game.instance.friends);
         Assert.Null(Host.Find("Youtuber_" + someone.name));
     }
+
+    // J39: the agenda lists the cinema and disco nights; paying one and inviting a friend to it are saved, and its
+    // reminder comes two days before even with an unpaid event listed earlier.
+    [Fact]
+    public void TheAgendaPaysAnEventInvitesAFriendAndRemindsOfIt()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 100", "click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 3500", "click " + Phone + "Apps/Agenda", "frames 30");
+        string list = Phone + "AgendaScreen/List/Content/UIMobileAgendaBoxList(Clone)";
+        Assert.NotNull(Host.Find(list + "[1]"));
+
+        // the second entry, the later one
+        Play.Do("click " + list + "[1]", "frames 10");
+        DAO.Event evento = Engine.Get().events.GetEvent(int.Parse(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day)[1].Extra_data));
+        Assert.Equal(LocaleManager.getLiteral(evento.Name), Play.Text(Phone + "AgendaScreen/Info/Message"));
+        Play.Do("click " + Phone + "AgendaScreen/Info/Details/Pay", "frames 10");
+        Assert.Equal(100f - evento.Cost, Engine.Get().Money);
+        Assert.Equal(1, DAOExcel.Event.getByid(evento.Id).Payed);
+
+        Play.Do("click " + Phone + "AgendaScreen/Info/Details/Friends/Friend1", "frames 30");
+        Play.Do("click " + Phone + "EventFriends/List/UIMobileFriendBox(Clone)[0]/Invite", "frames 10");
+        string invited = DAOExcel.Event.getByid(evento.Id).Friends_ids.Split('_')[0];
+        Assert.Contains((long)int.Parse(invited), FriendData.FindEqualOrBetterThan((FriendData.EFriendRelation)DAOExcel.Event_data.getByid(evento.Id_event).Min_relation).ConvertAll(f => f.Youtuber));
+
+        Play.Do("click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5");
+        Assert.Null(Host.Find(Phone + "Back"));
+        string reminder = "UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)/Description";
+        for (int i = 0; i < 250 && Play.Text(reminder) == null; i++)
+        {
+            Play.Do("frames 100");
+        }
+        Assert.StartsWith(LocaleManager.getLiteral(evento.Name), Play.Text(reminder));
+        Assert.True(evento.Day - Engine.Get().current_day <= AgendaDAO.daysAdvise);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J39: the agenda promotes the player's own concert (music channel) for its price.
+    [Fact]
+    public void TheAgendaPromotesTheConcertThePlayerOrganised()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            // the concert organised on the concert screen, as it saves it
+            DAO.Event concert = new DAO.Event();
+            concert.Id_savegame = Engine.GetSavegame();
+            concert.Id_event = 26;
+            concert.Day = (int)Engine.Get().current_day + 7;
+            concert.Name = "Garage live";
+            concert.Cost = 10;
+            concert.Payed = 1;
+            concert.Is_game = 1;
+            concert.Friends_ids = "10_x_x";
+            concert.Param1 = ConcertDAO.OrganizeConcert(concert, 1, 1, 1, false);
+            concert.Save();
+            Engine.Get().agendaDAO.InsertNewRow(concert.Day, (int)Engine.Get().current_day, concert.Name, YoutubersEnums.AgendaDAORowType.evento, concert.Id.ToString());
+
+            Play.Do("frames 100", "click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Agenda", "frames 30",
+                "click " + Phone + "AgendaScreen/List/Content/UIMobileAgendaBoxList(Clone)[0]", "frames 10");
+            Assert.Equal("Garage live", Play.Text(Phone + "AgendaScreen/Info/Message"));
+            Assert.Equal("Promote: $50", Play.Text(Phone + "AgendaScreen/Info/Concert/Promote/Text"));
+
+            Play.Do("click " + Phone + "AgendaScreen/Info/Concert/Promote", "frames 10");
+            Assert.Equal(50f, Engine.Get().Money);
+            Assert.Equal(1, ConcertDAO.GetConcertById(concert.Param1).Marketing_type);
+            Assert.Contains(Phone + "AgendaScreen/Info/Concert/Promote [Button, disabled]", Play.Ui());
+        }
+    }
 }

@@ -154,7 +154,7 @@ public class AgendaDAO
                     try
                     {
                         DAO.Event eventReference = DAOExcel.Event.getByid(long.Parse(currRow.Extra_data));
-                        if (eventReference.Payed == 0) break;
+                        if (eventReference.Payed == 0) continue;
                         Event_data dataEv = DAOExcel.Event_data.getByid(eventReference.Id_event);
                         Sprite illu = null;
 

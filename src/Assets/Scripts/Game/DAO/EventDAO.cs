@@ -169,7 +169,7 @@ public class EventDAO
         evento.Assisted = 0;
         evento.Read = 0;
         evento.Tweeted = 0;
-        evento.Friends_ids = string.Empty;
+        evento.Friends_ids = "X_X_X";
         evento.Dresscode = data.Dresscode;
         evento.Dresscode_color = data.Dresscode_color;
         evento.Save();
