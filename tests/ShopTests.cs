@@ -19,3 +19,64 @@ public sealed class Premium : IDisposable
         ((HashSet<string>)typeof(Purchaser).GetField("bought", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Purchaser.instance)).Clear();
     }
 }
+
+// J40 to J42: the PC's web shop and its stores, Radiofy (music channel) and the in-app purchase screen.
+public class ShopTests
+{
+    const string Shop = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
+
+    // The player sits at the PC for the shop (the PC's menu); once seated, the PC's state puts the shop on the
+    // monitor, as here
+    static void OpenShop()
+    {
+        Play.Do("frames 100", "click Room/Computer", "frames 10", "click UIController/Extra/CircularMenu/Items/Item0", "frames 60");
+        Assert.Equal(EOrderActions.OA_Shop, Game.instance.player[0].currentOrder);
+        Assert.True(UIController.instance.openStore);
+        ((TMonitor)Game.instance.tObjects.Find(o => o is TMonitor)).ActivateUI(TMonitor.UIType.Shop);
+        Play.Do("frames 30");
+    }
+
+    // J40: the shop opens the stores of the gaming channel, finds items, refuses a purchase beyond the money and buys
+    // with it, the item then on its way home.
+    [Fact]
+    public void TheWebShopOpensTheChannelsStoresSearchesAndBuysWithTheGameMoney()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        OpenShop();
+        string ui = Play.Ui();
+        foreach (string name in new[] { "Games", "Decoration", "Technology", "Clothing", "Consoles" })
+        {
+            Assert.Contains(Shop + "Main/" + name + "/Open [Button]", ui);
+        }
+        Assert.DoesNotContain(Shop + "Main/Music/Open", ui);
+        Assert.DoesNotContain(Shop + "Main/Ingredients/Open", ui);
+
+        Play.Do("click " + Shop + "Main/Games/Open", "frames 5");
+        Assert.NotNull(Host.Find(Shop + "UIAmazon(Clone)/Items"));
+        Play.Do("click " + Shop + "Home", "frames 5", "type " + Shop + "Search _shop_name_Consoles", "frames 5");
+        Assert.NotNull(Host.Find(Shop + "UIAllConsoles(Clone)/Items"));
+
+        Play.Do("click " + Shop + "Home", "frames 5", "click " + Shop + "Main/Technology/Open", "frames 5");
+        string store = Shop + "UINewejj(Clone)/";
+        Play.Do("type " + store + "Search movil", "frames 5");
+        Assert.Equal(4, Host.Find(store + "Items").transform.childCount - 1);
+        Assert.Null(Host.Find(store + "Items/croma"));
+
+        Play.Do("click " + store + "Items/movil_blackberry", "frames 5");
+        Assert.Equal("$250", Play.Text(store + "Total"));
+        Play.Do("click " + store + "Buy", "frames 10");
+        Assert.Equal(100f, Engine.Get().Money);
+        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/title"));
+
+        Play.Do("click " + store + "Items/movil_blackberry", "click " + store + "Items/movil_nokia", "frames 5", "click " + store + "Buy", "frames 10");
+        Assert.Equal(70f, Engine.Get().Money);
+        Assert.Equal("0", Play.Text(store + "Cart"));
+        long nokia = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Nokia).Id;
+        DAO.Technology_owneds owned = new DAO.Technology_owneds();
+        owned.FillData(t => t.Id_savegame == Engine.GetSavegame() && t.Id_technology == nokia);
+        Assert.Single(owned);
+        Assert.Contains(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day), a => a.Extra_data == "tech_" + nokia);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
