@@ -38,7 +38,8 @@ public class ChannelTests
         PublishVideo("First steps");
         int exceptions = PlayerLoop.exceptionCount;
 
-        Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20");
+        // the screen opens on the tab last seen
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Info", "frames 10");
 
         Assert.Equal("0", Play.Text(Screen + "Info/subs"));
         Assert.Equal("$0", Play.Text(Screen + "Info/money"));
@@ -63,5 +64,86 @@ public class ChannelTests
         Play.Do("click " + Screen + "Close", "frames 10");
         Assert.Null(Host.Find(Screen + "Info"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // The fourth house, where the networks open, and a channel with subscribers and money, through the game's own
+    // calls (the move of the story, a video's reward, the money added)
+    static void FourthHouseWithSubscribers(long subscribers, int money)
+    {
+        Engine.Get().narrativa.ChangeYoutuberHouse(3);
+        Assert.True(Host.RunUntilScene("habitacio_marc_house3", 3000));
+        Play.Do("frames 300");
+        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), subscribers);
+        Engine.Get().AddMoney(money);
+    }
+
+    static DAO.Network_users Memberships()
+    {
+        DAO.Network_users users = new DAO.Network_users();
+        users.FillData(u => u.Id_savegame == Engine.GetSavegame() && u.Id_channel == ChannelDAO.getChannel().Id);
+        return users;
+    }
+
+    // J35: joining a network saves the membership and shows its monthly goals; leaving it charges its fee.
+    [Fact]
+    public void JoiningANetworkShowsItsGoalsAndLeavingItChargesTheFee()
+    {
+        Play.NewGame();
+        FourthHouseWithSubscribers(6000, 2000);
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Network", "frames 60");
+        Assert.Equal(5, Host.Find(Screen + "Network/List/Networks").transform.childCount);
+
+        string gamma = Screen + "Network/List/Networks/UIBoxNetwork(Clone)[1]/";
+        Assert.Equal("Gamma Media", Play.Text(gamma + "title"));
+        Play.Do("click " + gamma + "ButtonFalta1", "frames 30");
+        Assert.Single(Memberships());
+        Assert.Equal(2, Memberships()[0].Id_network);
+        Assert.Equal("Gamma Media", Play.Text(Screen + "Network/title"));
+        Assert.Equal("0 / 20K", Play.Text(Screen + "Network/cond_views_num"));
+        Assert.Equal("0 / 1", Play.Text(Screen + "Network/cond_events_num"));
+        Assert.Equal("Marc Plays", Play.Text(Screen + "Network/Panel/Members/UIBoxMember(Clone)/channelName"));
+
+        Play.Do("click " + Screen + "Network/Abandon", "frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 30");
+        Assert.Equal(1100f, Engine.Get().Money);
+        Assert.Equal(1, Memberships()[0].Banned);
+        Assert.StartsWith("_button_banned", Play.Text(gamma + "banned_text"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J35: the networks wait for the fourth house; a network asks for its subscribers; a member who misses the
+    // monthly goals is banned at the turn of the second month.
+    [Fact]
+    public void NetworksOpenInTheFourthHouseForEnoughSubscribersAndBanWhoMissesTheGoals()
+    {
+        Play.NewGame();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Info", "frames 10");
+        Assert.Equal("_networks_hasta_casa4", Play.Text(Screen + "Info/no_network_message"));
+        Play.Do("click " + Screen + "Tabs/Network", "frames 30");
+        Assert.NotNull(Host.Find(Screen + "Network/panelNoNetworksUnlocked"));
+        Assert.Null(Host.Find(Screen + "Network/List"));
+        Play.Do("click " + Screen + "Close", "frames 10");
+
+        FourthHouseWithSubscribers(2000, 5000);
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Network", "frames 60");
+        Play.Do("click " + Screen + "Network/List/Networks/UIBoxNetwork(Clone)[1]/ButtonFalta1", "frames 30");
+        Assert.Empty(Memberships());
+        Play.Do("click " + Screen + "Network/List/Networks/UIBoxNetwork(Clone)[0]/ButtonFalta0", "frames 30", "click " + Screen + "Close", "frames 30");
+        Assert.Single(Memberships());
+
+        // the clock is put on to the eve of each month's turn, the popups of the while answered
+        foreach (float monthTurn in new[] { 31f, 60f })
+        {
+            Engine.Get().current_day = monthTurn - 0.05f;
+            for (int i = 0; i < 20 && Engine.Get().current_day < monthTurn + 0.1f; i++)
+            {
+                Play.Do("frames 100");
+                if (Host.Find("UIController/Popups/PopupBi/buttonOk") != null)
+                {
+                    Play.Do("frames 30", "click UIController/Popups/PopupBi/buttonOk");
+                }
+            }
+        }
+        Assert.Equal(1, Memberships()[0].Banned);
     }
 }

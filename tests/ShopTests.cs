@@ -67,7 +67,9 @@ public class ShopTests
         Assert.Equal("$250", Play.Text(store + "Total"));
         Play.Do("click " + store + "Buy", "frames 10");
         Assert.Equal(100f, Engine.Get().Money);
-        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/title"));
+        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
+        Assert.Null(Host.Find("UIController/Popups/GlobalAlert"));
 
         Play.Do("click " + store + "Items/movil_blackberry", "click " + store + "Items/movil_nokia", "frames 5", "click " + store + "Buy", "frames 10");
         Assert.Equal(70f, Engine.Get().Money);
