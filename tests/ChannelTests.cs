@@ -146,4 +146,43 @@ public class ChannelTests
         }
         Assert.Equal(1, Memberships()[0].Banned);
     }
+
+    // J36: the companies tab shows the known companies' rank and affinity; a company at the third rank sends its
+    // present (a game on its way home), one below it none, and the unknown ones can't be chosen.
+    [Fact]
+    public void TheCompaniesTabShowsRankAndAffinityAndCollectsThePresent()
+    {
+        Play.NewGame();
+        // the companies met at events, as the event's place does it
+        CompanyDAO.UnlockCompany(3);
+        CompanyDAO.UnlockCompany(6);
+        for (int i = 0; i < 10; i++)
+        {
+            CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.AssistToEvent, 3);
+        }
+        CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.AssistToEvent, 6);
+        int exceptions = PlayerLoop.exceptionCount;
+
+        Play.Do("frames 100", "click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Companies", "frames 30");
+        string list = Screen + "Companies/List/UICompanyItem(Clone)";
+        Assert.Contains(list + " [Button, disabled]", Play.Ui());
+        Assert.Equal("unknown", Play.Text(list + "[0]/companyRank"));
+        Assert.Equal("rank: 3", Play.Text(list + "[2]/companyRank"));
+        Assert.Equal("rank: 0", Play.Text(list + "[5]/companyRank"));
+
+        Play.Do("click " + list + "[5]", "frames 10");
+        Assert.Equal("10/149", Play.Text(Screen + "Companies/Profile/NextRank"));
+        Assert.Contains(Screen + "Companies/Profile/Collect [Button, disabled]", Play.Ui());
+
+        Play.Do("click " + list + "[2]", "frames 10");
+        Assert.Equal("100/149", Play.Text(Screen + "Companies/Profile/NextRank"));
+        Assert.Equal(100f / 149f, Host.Find(Screen + "Companies/Profile/Affinity").GetComponent<UnityEngine.UI.Slider>().value, 3);
+        Play.Do("click " + Screen + "Companies/Profile/Collect", "frames 10");
+        Assert.Equal(1, CompanyDAO.getUnlockedCompanyById(3).Present_collected);
+        Assert.Contains(Screen + "Companies/Profile/Collect [Button, disabled]", Play.Ui());
+        DAO.Agenda present = Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day).Find(a => a.Literal == "agenda_present_delivery");
+        Assert.NotNull(present);
+        Assert.Equal(StoreDAO.PuchaseState.Delivering, GamingGamesOwnedDAO.isGameOwned(long.Parse(present.Extra_data.Substring(5))));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
 }
