@@ -81,4 +81,41 @@ public class ShopTests
         Assert.Contains(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day), a => a.Extra_data == "tech_" + nokia);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // J42: the main menu's in-app purchase box offers the music and cooking channels as not bought; buying goes to the
+    // billing stand-in and fails, the channel stays locked, and a music save made while it was bought can't be
+    // continued.
+    [Fact]
+    public void TheInAppPurchasesStayNotBoughtAndThePremiumSaveLocked()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            // the pause menu's save
+            GameSaver.SaveGame(null);
+            Play.Do("frames 60");
+        }
+        Assert.True(SaveGameDataManager.Instance.ExistsAnySlot());
+        Host.Start();
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        string ui = Play.Ui();
+        Assert.Contains("MainMenu/Main/Continue [Button, disabled]", ui);
+        Assert.Contains("MainMenu/Main/IAPs/Music [Button]", ui);
+        Assert.Contains("MainMenu/Main/IAPs/Cooking [Button]", ui);
+        Assert.Equal("", Play.Text("MainMenu/Main/IAPs/Music/Price"));
+
+        int requests = Purchaser.instance.requests.Count;
+        Play.Do("click MainMenu/Main/IAPs/Music", "frames 10", "click MainMenu/Main/IAPs/Cooking", "frames 10");
+        Assert.Equal(new[] { Purchaser.kProductIDNonConsumableMusic, Purchaser.kProductIDNonConsumableCooking }, Purchaser.instance.requests.GetRange(requests, 2));
+        Assert.False(Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Music));
+        Assert.False(Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Cocina));
+        Assert.NotNull(Host.Find("MainMenu/Main/IAPs/Music"));
+        Assert.Contains("MainMenu/Main/Continue [Button, disabled]", Play.Ui());
+
+        Play.Do("click MainMenu/Main/New");
+        Assert.True(Host.RunUntilScene("characterCreation", 3000));
+        Play.Do("click CharacterCreation/Music");
+        Assert.StartsWith("This channel is locked", Play.Text("CharacterCreation/Message"));
+    }
 }
