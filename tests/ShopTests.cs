@@ -118,4 +118,61 @@ public class ShopTests
         Play.Do("click CharacterCreation/Music");
         Assert.StartsWith("This channel is locked", Play.Text("CharacterCreation/Message"));
     }
+
+    // J41: Radiofy (music channel): subscribing to a station fills a slot; a station's song is heard, then bought (a
+    // delivery and its agenda row follow); the licence upgrade is refused without its price and raises the royalty
+    // level with it.
+    [Fact]
+    public void RadiofySubscribesAStationPreviewsAndBuysASongAndUpgradesTheLicence()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            OpenShop();
+            Play.Do("click " + Shop + "Main/Music/Open", "frames 30");
+            string radiofy = Shop + "UIRadiofy(Clone)/";
+            string slots = radiofy + "Radios/UIRadioPrefab(Clone)";
+            Assert.Contains(slots + "/Empty/BackgroundEmpty [Button, disabled]", Play.Ui());
+
+            Play.Do("click " + slots + "[0]/Empty/BackgroundEmpty", "frames 10");
+            DAO.Radio_station_data station = RadioDAO.getActiveNotSubscribedRadios(Engine.Get().current_day)[0];
+            Play.Do("click " + radiofy + "Subscribe/Window/List/UIRadioSubscribeHolder(Clone)[0]/Subscribe", "frames 10");
+            Assert.Single(RadioDAO.getSubscribedRadios());
+            Assert.Equal(station.Id, RadioDAO.getSubscribedRadios()[0].Id);
+            Assert.Equal(station.Name, Play.Text(slots + "[0]/Full/Title"));
+            Assert.Contains(slots + "/Empty/BackgroundEmpty [Button]", Play.Ui());
+
+            Play.Do("click " + slots + "[0]/Full/Open", "frames 10");
+            // a song other than the one the station is playing
+            string songs = radiofy + "Info/Window/Songs/";
+            DAO.Music_song song = RadioDAO.getSongsFromRadio((int)station.Id).Find(x => x.Price <= 100 &&
+                MusicSongsOwnedDAO.IsSongOwned(x.Id) == StoreDAO.PuchaseState.NotOwned && Host.Find(songs + x.Name + "/Playing") == null);
+            string holder = songs + song.Name + "/";
+            Play.Do("click " + holder + "Add", "frames 10");
+            Assert.Equal(song.Name, Play.Text(radiofy + "Viewer/Holder/Song"));
+            Assert.NotNull(Host.Find(holder + "Playing"));
+            Assert.Equal(100f, Engine.Get().Money);
+
+            Play.Do("click " + holder + "Add", "frames 10");
+            Assert.Equal(100f - song.Price, Engine.Get().Money);
+            Assert.Equal("purchased", Play.Text(holder + "Add/Text"));
+            Assert.Equal(StoreDAO.PuchaseState.Delivering, MusicSongsOwnedDAO.IsSongOwned(song.Id));
+            Assert.Contains(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day), a => a.Extra_data == "song_" + song.Id);
+
+            Play.Do("click " + radiofy + "Licence/Upgrade", "frames 10");
+            Assert.Equal("silver", Play.Text(radiofy + "Licence/Panel/Name"));
+            Play.Do("click " + radiofy + "Licence/Panel/Buy", "frames 10");
+            Assert.Equal(1, MusicLibraryDAO.getRoyaltyLevel());
+            Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
+            Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
+
+            // the earnings of the channel's videos
+            Engine.Get().AddMoney(1000);
+            float money = Engine.Get().Money;
+            Play.Do("click " + radiofy + "Licence/Panel/Buy", "frames 10");
+            Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
+            Assert.Equal(money - 500f, Engine.Get().Money);
+            Assert.StartsWith("licence_copyright <color=#00B7FF>silver", Play.Text(radiofy + "Licence/Description"));
+        }
+    }
 }

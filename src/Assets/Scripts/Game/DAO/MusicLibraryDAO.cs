@@ -95,6 +95,7 @@ public class MusicLibraryDAO
             active.Sort((x, y) => x.Price.CompareTo(y.Price));
             MusicSongsOwnedDAO.AddPurchasedSong((int)active[0].Id, StoreDAO.PuchaseState.Purchased);
         }
+        UpdateRadios(eng.current_day);
 
         if (InstrumentDAO.GetAllOwnedInstruments().Count == 0)
         {
@@ -132,6 +133,25 @@ public class MusicLibraryDAO
             GenerateNewRandomSong(current_date, Generes);
         }
         yield return null;
+
+        UpdateRadios(current_date);
+        yield return null;
+    }
+
+    //Las emisoras de Radiofy: quitan las canciones retiradas y ponen las que les tocan de sus generos
+    static void UpdateRadios(float current_date)
+    {
+        RadioDAO.removeRetiredSongsFromRadios(current_date);
+        foreach (Radio_station_data radio in RadioDAO.GetActiveRadios(current_date))
+        {
+            Music_songs candidates = RadioDAO.getActiveSongsNotInRadio(radio, current_date, RadioDAO.getRadioGenres(radio));
+            for (int n = RadioDAO.hasToAddSongs(radio, current_date); n > 0 && candidates.Count > 0; n--)
+            {
+                int i = MathFuncs.RandomRange(0, candidates.Count);
+                RadioDAO.setRadioSong(radio.Id, candidates[i].Id, current_date);
+                candidates.RemoveAt(i);
+            }
+        }
     }
 
     public static Music_song GenerateNewRandomSong(float current_date, List<Gaming_genre> genres)
