@@ -180,4 +180,25 @@ public class PhoneTests
             Assert.Contains(Phone + "AgendaScreen/Info/Concert/Promote [Button, disabled]", Play.Ui());
         }
     }
+
+    // The phone's notifications app lists the history of the notifications that were shown.
+    [Fact]
+    public void ThePhoneListsTheNotificationsShown()
+    {
+        Play.NewGame();
+        // a product arrived, as the delivery system notifies it
+        UINotification.Data data = new UINotification.Data(UINotification.EType.NEW_PRODUCT_ARRIVE);
+        data.title = "Your order arrived";
+        data.des = "A phone";
+        data.waitTime = 10;
+        data.callback = box => box.HideNotification(2);
+        UIController.instance.uiNotificationsManager.EnqueueNotification(data);
+        Play.Do("frames 30");
+        Assert.Equal("A phone", Play.Text("UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)/Description"));
+        Play.Do("frames 400");
+        Assert.Null(Host.Find("UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)"));
+
+        Play.Do("click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Notifications", "frames 30");
+        Assert.Equal("Your order arrived", Play.Text(Phone + "NotificationsScreen/List/UIMobileNotificationBox(Clone)/title"));
+    }
 }
