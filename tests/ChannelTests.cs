@@ -61,11 +61,12 @@ public class ChannelTests
         Assert.Equal("# 1", ranking.GetChild(0).Find("number").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Marc Plays", ranking.GetChild(ranking.childCount - 1).Find("nombreCanal").GetComponent<UnityEngine.UI.Text>().text);
 
-        // following the first of the ranking on the social network (J37's follows)
+        // following on the social network the first of the ranking not followed yet (J37's follows)
         int followers = Engine.Get().socialNetworkDAO.friendList.Count;
-        Play.Do("click " + Screen + "Ranking/List/UIBoxRanking(Clone)[0]/Follow", "frames 10");
+        int first = ChannelDAO.getRankingChannels().FindIndex(c => !Engine.Get().socialNetworkDAO.IsFollower((int)c.Id_youtuber));
+        Play.Do("click " + Screen + "Ranking/List/UIBoxRanking(Clone)[" + first + "]/Follow", "frames 10");
         Assert.Equal(followers + 1, Engine.Get().socialNetworkDAO.friendList.Count);
-        Assert.True(Engine.Get().socialNetworkDAO.IsFollower((int)ChannelDAO.getRankingChannels()[0].Id_youtuber));
+        Assert.True(Engine.Get().socialNetworkDAO.IsFollower((int)ChannelDAO.getRankingChannels()[first].Id_youtuber));
 
         Play.Do("click " + Screen + "Close", "frames 10");
         Assert.Null(Host.Find(Screen + "Info"));

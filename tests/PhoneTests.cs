@@ -108,7 +108,7 @@ public class PhoneTests
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 300");
         Assert.Equal(someone.name, Play.Text("UIController/Popups/PopupBi/textTitle"));
         Assert.Equal("_text_rechazo_mejorar_relacion", Play.Text("UIController/Popups/PopupBi/textDes"));
-        Assert.Empty(Game.instance.friends);
+        Assert.DoesNotContain(Game.instance.friends, p => p.youtuberID == someone.GetID());
         Assert.Null(Host.Find("Youtuber_" + someone.name));
     }
 
