@@ -75,7 +75,7 @@ public class PhoneTests
         Assert.NotNull(Host.Find(Phone + "FriendsScreen/Info/Chat"));
 
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 30");
-        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/textTitle"));
+        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/Title"));
         Play.Do("frames 300");
         Assert.Contains(Game.instance.friends, p => p.youtuberID == friend.GetID());
         Assert.NotNull(Host.Find("Youtuber_" + friend.name));
@@ -103,11 +103,11 @@ public class PhoneTests
     {
         Play.NewGame();
         YoutuberController someone = OpenFriend(0);
-        Assert.Equal("Someone", Play.Text(Phone + "FriendsScreen/Info/Relation"));
+        Assert.Equal("Acquaintance", Play.Text(Phone + "FriendsScreen/Info/Relation"));
 
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 300");
-        Assert.Equal(someone.name, Play.Text("UIController/Popups/PopupBi/textTitle"));
-        Assert.Equal("_text_rechazo_mejorar_relacion", Play.Text("UIController/Popups/PopupBi/textDes"));
+        Assert.Equal(someone.name, Play.Text("UIController/Popups/PopupBi/Title"));
+        Assert.Equal("_text_rechazo_mejorar_relacion", Play.Text("UIController/Popups/PopupBi/Description"));
         Assert.DoesNotContain(Game.instance.friends, p => p.youtuberID == someone.GetID());
         Assert.Null(Host.Find("Youtuber_" + someone.name));
     }

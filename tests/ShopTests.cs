@@ -132,7 +132,7 @@ public class ShopTests
             Play.Do("click " + Shop + "Main/Music/Open", "frames 30");
             string radiofy = Shop + "UIRadiofy(Clone)/";
             string slots = radiofy + "Radios/UIRadioPrefab(Clone)";
-            Assert.Contains(slots + "/Empty/BackgroundEmpty [Button, disabled]", Play.Ui());
+            Assert.Contains(slots + "#2/Empty/BackgroundEmpty [Button, disabled]", Play.Ui());
 
             Play.Do("click " + slots + "/Empty/BackgroundEmpty", "frames 10");
             DAO.Radio_station_data station = RadioDAO.getActiveNotSubscribedRadios(Engine.Get().current_day)[0];
@@ -140,7 +140,7 @@ public class ShopTests
             Assert.Single(RadioDAO.getSubscribedRadios());
             Assert.Equal(station.Id, RadioDAO.getSubscribedRadios()[0].Id);
             Assert.Equal(station.Name, Play.Text(slots + "/Full/Title"));
-            Assert.Contains(slots + "/Empty/BackgroundEmpty [Button]", Play.Ui());
+            Assert.Contains(slots + "#2/Empty/BackgroundEmpty [Button]", Play.Ui());
 
             Play.Do("click " + slots + "/Full/Open", "frames 10");
             // a song other than the one the station is playing
