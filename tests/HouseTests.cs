@@ -554,7 +554,7 @@ public class HouseTests
         Play.Do("frames 30", "click UIController/Popups/PopupMark/OK", "frames 200");
         Assert.Null(Host.Find("UIController/Popups/PopupMark"));
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
-        Assert.Equal("_exam_consec_mark_" + mark, Play.Text("UIController/Popups/PopupBi/textDes"));
+        Assert.Equal("_exam_consec_mark_" + mark, Play.Text("UIController/Popups/PopupBi/Description"));
         Assert.Equal(int.Parse(mark) <= 7 ? 125f : 150f, Engine.Get().Money);
     }
 
@@ -610,7 +610,7 @@ public class HouseTests
         Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.player[0].currentStateEnum);
         Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.momReference.currentStateEnum);
         Play.Do("frames 100");
-        Assert.Equal("des_mom_monitoring_bad_", Play.Text("UIController/Popups/PopupBi/textDes").TrimEnd('0', '1', '2'));
+        Assert.Equal("des_mom_monitoring_bad_", Play.Text("UIController/Popups/PopupBi/Description").TrimEnd('0', '1', '2'));
         Play.Do("frames 100");
         Assert.Null(Game.instance.momReference);
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
