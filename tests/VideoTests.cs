@@ -386,7 +386,7 @@ public class VideoTests : IDisposable
         Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
     }
 
-    // J32: the network's protection clears a strike (at its chance: this run's roll succeeds)
+    // J32: the network's protection clears a strike (at its chance: the roll is seeded to succeed)
     [Fact]
     public void TheNetworksProtectionClearsAStrike()
     {
@@ -396,6 +396,8 @@ public class VideoTests : IDisposable
         NetworkDAO.JoinNetwork(Engine.Get().youtuber.GetID(), video.data.Id_channel, 4);
         BoxMenu("Solve");
         Assert.True(Interactable("UIController/Popups/PopupStrike/Network"));
+        // the roll is the click's first draw: seeded here, it succeeds whatever the game drew before
+        UnityEngine.Random.InitState(12);
         Play.Do("click UIController/Popups/PopupStrike/Network", "frames 5");
         Assert.Equal(3, video.data.Strike_fixed);
         Assert.Null(Host.Find("UIController/Popups/PopupStrike"));
