@@ -135,7 +135,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly && !typeof(IList).IsAssignableFrom(f.FieldType))
+                    if (f.IsInitOnly && !typeof(IList).IsAssignableFrom(f.FieldType) && CopyConstructor(f.FieldType) == null)
                     {
                         continue;
                     }
@@ -196,6 +196,13 @@ namespace UnityEngine
                 }
                 return list;
             }
+            ConstructorInfo own = CopyConstructor(type);
+            if (own != null)
+            {
+                // a queue, set or dictionary Unity does not serialize: the clone has its own, as its field initializer
+                // gives it, not the original's
+                return own.Invoke(new[] { value });
+            }
             if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Assembly != typeof(Cloner).Assembly && type.IsDefined(typeof(SerializableAttribute), false))
             {
                 // a serializable struct of the game's: its references are pointed at the clones too
@@ -207,6 +214,18 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+
+        // The constructor that copies a collection of System.Collections.Generic other than List (which Unity
+        // serializes), or null
+        static ConstructorInfo CopyConstructor(Type type)
+        {
+            if (type.IsValueType || !type.IsGenericType || type.Namespace != "System.Collections.Generic" || type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return null;
+            }
+            Type[] args = type.GetGenericArguments();
+            return type.GetConstructor(new[] { (args.Length == 2 ? typeof(IDictionary<,>) : typeof(IEnumerable<>)).MakeGenericType(args) });
         }
     }
 }
