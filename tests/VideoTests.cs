@@ -420,8 +420,8 @@ public class VideoTests : IDisposable
         ClosePopups();
         Assert.Equal("8<size=28>/20</size>", Play.Text(Album + "/Count"));
         Assert.Equal("num_cards_section <size=24>2</size>/5", Play.Text(Humor + "/CartasSeccion/Title"));
-        Assert.Equal("_card_name_3", Play.Text(Humor + "/Card(Clone)[2]/Name"));
-        Assert.Equal("card_back_bloq", Play.Text(Humor + "/Card(Clone)[2]/LevelRequired"));
+        Assert.Equal("_card_name_3", Play.Text(Humor + "/Card(Clone)#3/Name"));
+        Assert.Equal("card_back_bloq", Play.Text(Humor + "/Card(Clone)#3/LevelRequired"));
         Play.Do("click " + Album + "/Close", "frames 30");
 
         // level 3 and personality points, as experience and missions give them
@@ -432,8 +432,8 @@ public class VideoTests : IDisposable
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
         ClosePopups();
         Assert.Equal("30", Play.Text(Album + "/PersonalityPoints"));
-        Assert.Equal("20", Play.Text(Humor + "/Card(Clone)[2]/Price"));
-        Play.Do("click " + Humor + "/Card(Clone)[2]", "frames 30", "click UIController/Popups/GlobalAlert/Accept", "frames 100");
+        Assert.Equal("20", Play.Text(Humor + "/Card(Clone)#3/Price"));
+        Play.Do("click " + Humor + "/Card(Clone)#3", "frames 30", "click UIController/Popups/GlobalAlert/Accept", "frames 100");
         Assert.Equal(10, Engine.Get().Personality_Points);
         Assert.Equal("10", Play.Text(Album + "/PersonalityPoints"));
         Assert.NotNull(CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == 3)));
