@@ -2,13 +2,13 @@ using UnityEngine;
 using Xunit;
 
 // J08: the keys of InputEventManager to the game's events, and the cursor's shape. The screens that the HUD keys open
-// belong to their own jobs: here a key is followed up to the interface being asked for its screen.
+// belong to their own jobs: here a key is followed up to its screen being shown.
 public class InputTests
 {
     const string Rec = "UIController/HUD/UIGame/Rec";
 
-    // J08: 2, 1 and Space set the speed; Esc closes the HUD's option box before it opens and closes the pause menu; P
-    // asks the interface for the profile screen.
+    // J08: 2, 1 and Space set the speed; Esc closes the HUD's option box before it opens and closes the pause menu; P,
+    // T, L, C and K open the profile, talents, album, channel and expenses screens.
     [Fact]
     public void KeysSetTheSpeedCancelPauseAndAskForTheirScreens()
     {
@@ -37,8 +37,35 @@ public class InputTests
         Assert.False(UIController.instance.IsPauseActive());
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
 
-        Play.Do("key P", "frames 10");
-        Assert.True(UIController.instance.screenTimeTable.ContainsKey(UIController.EPopup.Stats));
+        // the HUD keys, the talents' from level 3 (its popups answered): P, T, L, C and K open their screens
+        while (Engine.Get().youtuber.mainLevel < 3)
+        {
+            Engine.Get().youtuber.data.Main_exp += 100;
+            Engine.Get().youtuber.UpdateMainLevel();
+        }
+        for (int i = 0; i < 5 && UIController.instance.IsTherePopupOrQueue(); i++)
+        {
+            Play.Do("frames 90");
+            Play.AnswerPopups();
+        }
+        const string Screens = "UIController/Screens/";
+        Opens("P", UIController.EPopup.Stats, Screens + "UIMyInfo(Clone)", "Profile/Channel/Name", "Gaming");
+        Opens("T", UIController.EPopup.Talents, Screens + "UITalents(Clone)", "Title", "Gaming talents");
+        Opens("L", UIController.EPopup.CardsAlbum, Screens + "UIAlbum(Clone)", "Count", "8<size=28>/20</size>");
+        Opens("C", UIController.EPopup.Channel, Screens + "UIChannel(Clone)", "Info/rankingChannel2", "Marc Plays");
+        Opens("K", UIController.EPopup.WeeklyExpenses, Screens + "UIInfoGastos(Clone)", "TotalExpenses", "$0");
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // The key opens the screen (its tutorial stepped around), which shows the text; its Close closes it
+    static void Opens(string key, UIController.EPopup screen, string path, string label, string text)
+    {
+        Play.Do("key " + key, "frames 30");
+        Play.PastTheTutorial();
+        Assert.True(UIController.instance.IsScreenActive(screen), key);
+        Assert.Equal(text, Play.Text(path + "/" + label));
+        Play.Do("click " + path + "/Close", "frames 30");
+        Assert.False(UIController.instance.IsScreenActive(screen), key);
     }
 
     // J08: over the HUD the cursor is the hand on what can be clicked and the arrow on what can't; over the room it
