@@ -52,7 +52,7 @@ public class InputTests
         Opens("P", UIController.EPopup.Stats, Screens + "UIMyInfo(Clone)", "Profile/Channel/Name", "Gaming");
         Opens("T", UIController.EPopup.Talents, Screens + "UITalents(Clone)", "Title", "Gaming talents");
         Opens("L", UIController.EPopup.CardsAlbum, Screens + "UIAlbum(Clone)", "Count", "8<size=28>/20</size>");
-        Opens("C", UIController.EPopup.Channel, Screens + "UIChannel(Clone)", "Info/rankingChannel2", "Marc Plays");
+        Opens("C", UIController.EPopup.Channel, Screens + "UIChannel(Clone)", "Info/subs", "0");
         Opens("K", UIController.EPopup.WeeklyExpenses, Screens + "UIInfoGastos(Clone)", "TotalExpenses", "$0");
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
