@@ -24,6 +24,14 @@ public static class Host
             Register();
             registered = true;
         }
+        // a new start of the player, as a new process: nothing of the last start is left (what it kept across its
+        // scenes goes too), no key or pointer is held over, and time runs
+        foreach (GameObject root in new List<GameObject>(Roots()))
+        {
+            UnityEngine.Object.DestroyImmediate(root);
+        }
+        Input.Reset();
+        PointerInput.Leave();
         Time.timeScale = 1f;
         SceneManager.LoadScene(FirstScene);
         PlayerLoop.RunFrame();
