@@ -10,6 +10,10 @@ public static class Play
     public static void MainMenu()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "yl-play-" + Guid.NewGuid().ToString("N"));
+        // what the game keeps in statics for the rest of its process, and a new process starts without: the channel
+        // screen's last tab and section
+        UIChannelScreen.current_tab = 0;
+        UIChannelScreen.current_section = 0;
         Host.Start();
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
     }
