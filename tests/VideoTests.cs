@@ -66,7 +66,7 @@ public class VideoTests
     }
 
     // A gaming video from the PC's menu to the editor, with its clips and the first effect on the timeline
-    static VideoMaker RecordAndEdit(string title)
+    internal static VideoMaker RecordAndEdit(string title)
     {
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem("create_video_gaming"), "frames 100", "click " + Games + "/Record", "frames 500");
@@ -77,7 +77,7 @@ public class VideoTests
         return Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
     }
 
-    static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
+    internal static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
     {
         for (int i = 0; i < limit && video.status != status; i += 10)
         {

@@ -50,7 +50,7 @@ public class CharacterCreation : MonoBehaviour
 			return;
 		}
 		YoutuberController youtuber = new YoutuberController();
-		youtuber.Init(youtuberName.text, AvatarData.CreateRandom(), YoutuberDAO.Perks.Ninguno);
+		youtuber.Init(youtuberName.text, AvatarData.CreateRandom(), (YoutuberDAO.Perks)Random.Range(1, 7));
 		Game.createdYoutuber = youtuber;
 		Game.newChannelName = channelName.text;
 		Engine.InitialChannelType = channelType;

@@ -249,6 +249,10 @@ public class UIHUDMissionsBox : MonoBehaviour {
 		if (!IsActive)
 			return;
 
+		DAO.Mission saved = DAO.Mission.getByid(data.mission.Id);
+		if (saved != null)
+			data.mission = saved;
+
 		int missionMilestone = (int)data.mission.Milestone;
 
 		if (missionMilestone == 0)

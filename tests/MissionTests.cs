@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// J43: the weekly missions (Missions, MissionDAO): two drawn for the house and the channel, moved by the actions they
+// count, claimed at the milestone with the banner, experience and personality points, and dropped unfinished at the
+// week's end.
+// J45: the HUD's tracker (UIHUDMissions, UIHUDMissionsBox) and the journal (UIMissions, UIMissionsBox).
+public class MissionTests
+{
+    const string Boxes = "UIController/HUD/UIGame/Missions/Boxes/";
+    const string Journal = "UIController/Screens/UIMissions(Clone)/";
+    const string Banner = "UIController/Extra/MissionComplete/Follower/";
+    readonly ITestOutputHelper output;
+    public MissionTests(ITestOutputHelper o) { output = o; }
+
+    static List<DAO.Mission> Saved()
+    {
+        return DAO.Database.Select<DAO.Mission>(m => m.Id_savegame == Engine.GetSavegame());
+    }
+
+    static string Objective(DAO.Mission mission)
+    {
+        return MissionDAO.GetMissionData(mission.Id_mission).Objective;
+    }
+
+    // The house's books offer the high school, which the player goes to through the door and comes back from
+    public static void GoToSchool()
+    {
+        Play.Do("click Room/Shelves", "frames 10");
+        Assert.Equal("_job_instituto", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
+        for (int i = 0; i < 40 && Game.instance.player[0].currentStateEnum != EPlayerStates.PS_Idle; i++)
+        {
+            Play.Do("frames 30");
+        }
+        Play.Do("frames 60");
+    }
+
+    // J43
+    [Fact]
+    public void TheWeeksMissionsMoveWithTheirActionsPayAtTheMilestoneAndGoAtTheWeeksEnd()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        Assert.Equal("mis_go_school_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal("0 / 1", Play.Text(Boxes + "Mission1/Content/Progress"));
+        Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission2/Content/Description"));
+        Assert.Equal("0 / 1", Play.Text(Boxes + "Mission2/Content/Progress"));
+        List<DAO.Mission> drawn = Saved();
+        Assert.Equal(2, drawn.Count);
+
+        GoToSchool();
+        Assert.Equal("MIS_GO_SCHOOL_TITLE", Play.Text(Banner + "Name"));
+        Assert.Equal("_mission_completed", Play.Text(Banner + "Complete"));
+        Assert.Equal(20, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(2, Engine.Get().Personality_Points);
+        DAO.Mission school = DAO.Mission.getByid(drawn[0].Id);
+        Assert.Equal(1, school.Progress);
+        Assert.Equal(1, school.Claimed);
+        Play.Do("frames 400");
+        Assert.Null(Host.Find(Boxes + "Mission1"));
+
+        Play.Do("key Alpha2", "frames 8500", "key Alpha1", "frames 600");
+        Assert.True(Engine.Get().current_day >= 7);
+        // the unfinished one went without a reward; two new ones were drawn
+        Assert.Equal(3, Saved().Count);
+        List<DAO.Mission> week2 = Saved().FindAll(m => m.Claimed == 0);
+        Assert.Equal(2, week2.Count);
+        Assert.All(week2, m => Assert.Equal(0, m.Progress));
+        Assert.NotEqual(Objective(week2[0]), Objective(week2[1]));
+        Assert.Equal(Objective(week2[0]) + "_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal(Objective(week2[1]) + "_title", Play.Text(Boxes + "Mission2/Content/Description"));
+        Assert.Equal(20, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J45: the tracker shows the missions, the perk's objective and the exam with their progress or time left; a box
+    // opens the journal on its line; the journal's tabs list the current and the completed ones with their details
+    // and rewards; the Missions option and the J key open it.
+    [Fact]
+    public void TheTrackerOpensTheJournalOnItsLineAndTheJournalListsCurrentAndCompleted()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        Assert.Equal("_mission_personality_loaded_title", Play.Text(Boxes + "LifeObjective/Content/Description"));
+        Assert.Equal("$0 / $50", Play.Text(Boxes + "LifeObjective/Content/Progress"));
+        Assert.Equal("30 days", Play.Text(Boxes + "Exam/Content/Progress"));
+        GoToSchool();
+        Play.Do("frames 400");
+
+        Play.Do("click " + Boxes + "Mission2/Content/Button", "frames 30");
+        output.WriteLine(Play.Ui());
+        Assert.Equal("mis_upload_gameplay_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("mis_upload_gameplay_details", Play.Text(Journal + "Info/Description"));
+        Assert.Equal("0 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));
+        Assert.Equal("$50", Play.Text(Journal + "Info/Rewards/Money/Text"));
+        Assert.Equal("3", Play.Text(Journal + "Info/Rewards/Personality/Text"));
+        string ui = Play.Ui();
+        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#2/Text: mis_upload_gameplay_title", ui);
+        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#3/Text: _mission_personality_loaded_title", ui);
+        Assert.DoesNotContain("mis_go_school_title", ui);
+
+        Play.Do("click " + Journal + "Current/UIMissionsBox(Clone)#3", "frames 2");
+        Assert.Equal("_mission_personality_loaded_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("$0 / $50", Play.Text(Journal + "Info/Middle/ProgressText"));
+
+        Play.Do("click " + Journal + "Tabs/Completed", "frames 10");
+        Assert.Null(Host.Find(Journal + "Current"));
+        Assert.Equal("mis_go_school_title", Play.Text(Journal + "Completed/List/UIMissionsBox(Clone)/Text"));
+        Play.Do("click " + Journal + "Completed/List/UIMissionsBox(Clone)", "frames 2");
+        Assert.Equal("mis_go_school_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("1 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));
+
+        Play.Do("click " + Journal + "Close", "frames 30");
+        Assert.Null(Host.Find(Journal));
+        Play.Do("key J", "frames 30");
+        Assert.NotNull(Host.Find(Journal + "Info/Name"));
+        Play.Do("key Escape", "frames 30");
+        Assert.Null(Host.Find(Journal));
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Missions", "frames 30");
+        Assert.NotNull(Host.Find(Journal + "Info/Name"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
