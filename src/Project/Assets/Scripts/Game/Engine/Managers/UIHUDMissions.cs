@@ -381,7 +381,7 @@ public class UIHUDMissions : MonoBehaviour
 		box.RefreshObjective();
 		box.DoAnimationIn_New();
 		yield return new WaitForSeconds(this.animationtimes.entryNew);
-		Game.instance.GetEngine().lifeObjectives.CheckObjective(box.data.lifeObjective.Key);
+		Game.instance.GetEngine().lifeObjectives.CheckObjective(box.data.lifeObjective.Key, 0f);
 		yield break;
 	}
 

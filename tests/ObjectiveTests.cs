@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// J44: the life objectives of the youtuber's personality (LifeObjectivesDAO): their actions count, a reached tier
+// shows the banner, and its box on the HUD claims the reward and moves on to the next tier.
+public class ObjectiveTests
+{
+    const string Box = "UIController/HUD/UIGame/Missions/Boxes/LifeObjective/";
+    readonly ITestOutputHelper output;
+    public ObjectiveTests(ITestOutputHelper o) { output = o; }
+
+    static List<DAO.Life_objective_count> Counts()
+    {
+        return DAO.Database.Select<DAO.Life_objective_count>(o => o.Id_savegame == Engine.GetSavegame());
+    }
+
+    // A friend who likes the player well enough is asked for a date, from his menu
+    static DAO.Friend_data AskForADate()
+    {
+        DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
+        friend.Level = 95;
+        PeopleTests.Invite(friend);
+        Play.Do("click Youtuber_" + FriendData.GetName(friend), "frames 2");
+        for (int i = 0; Host.Find("UIController/Extra/CircularMenu/Items/Item" + i) != null; i++)
+        {
+            if (Play.Text("UIController/Extra/CircularMenu/Items/Item" + i + "/Label") == "Ask for a date")
+            {
+                Play.Do("click UIController/Extra/CircularMenu/Items/Item" + i);
+                break;
+            }
+        }
+        return friend;
+    }
+
+    // J44: a romantic youtuber's date counts; the tier reached shows its reward on the tracker's box, which claims it
+    [Fact]
+    public void AnObjectivesActionCompletesItsTierAndTheTrackerClaimsItsReward()
+    {
+        UnityEngine.Random.InitState(9);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        Assert.Equal(YoutuberDAO.Perks.Romantico, Engine.Get().youtuber.perks);
+        Assert.Equal("_mission_personality_romantic_title", Play.Text(Box + "Content/Description"));
+        Assert.Equal("0 / 1", Play.Text(Box + "Content/Progress"));
+
+        DAO.Friend_data friend = AskForADate();
+        for (int i = 0; i < 20 && Counts()[0].Progress < 1; i++)
+        {
+            Play.Do("frames 10");
+        }
+        Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
+        Assert.Equal("_MISSION_PERSONALITY_ROMANTIC_TITLE", Play.Text("UIController/Extra/MissionComplete/Follower/Name"));
+        Assert.Equal(0, Counts()[0].Complete);
+        Play.Do("frames 60");
+        Assert.Equal("1", Play.Text(Box + "Reward/Personality/Text"));
+        Assert.Equal(0, Engine.Get().Personality_Points);
+
+        Play.Do("frames 150");
+        List<DAO.Life_objective_count> counts = Counts();
+        Assert.Equal(1, counts[0].Complete);
+        Assert.Equal(1, counts[1].Tier);
+        Assert.Equal(1, Engine.Get().Personality_Points);
+        Play.Do("frames 90");
+        Assert.Equal("1 / 2", Play.Text(Box + "Content/Progress"));
+        Play.Do("frames 600");
+        Assert.Equal(1, Engine.Get().Personality_Points);
+        Assert.Equal(2, Counts().Count);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J44: the action of another personality's objective counts for nothing: a date of a youtuber who loves money
+    [Fact]
+    public void AnotherPersonalitysActionCountsForNothing()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        Play.Do("frames 60");
+        Assert.Equal(YoutuberDAO.Perks.Ricachon, Engine.Get().youtuber.perks);
+        DAO.Friend_data friend = AskForADate();
+        Play.Do("frames 400");
+
+        Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
+        List<DAO.Life_objective_count> counts = Counts();
+        Assert.Single(counts);
+        Assert.Equal(DAO.DAOExcel.Mission_life_data.getByType(LifeObjectivesDAO.OBJ_LOADED).Id, counts[0].Id_objetivo);
+        Assert.Equal(0f, counts[0].Progress);
+        Assert.Equal("$0 / $50", Play.Text(Box + "Content/Progress"));
+        Assert.Equal("", Play.Text("UIController/Extra/MissionComplete/Follower/Name"));
+        Assert.Equal(0, Engine.Get().Personality_Points);
+    }
+}
