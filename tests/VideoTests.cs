@@ -66,10 +66,15 @@ public class VideoTests
     }
 
     // A gaming video from the PC's menu to the editor, with its clips and the first effect on the timeline
-    internal static VideoMaker RecordAndEdit(string title)
+    internal static VideoMaker RecordAndEdit(string title, string game = null)
     {
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_gaming"), "frames 100", "click " + Games + "/Record", "frames 500");
+        Play.Do("click " + MenuItem("create_video_gaming"), "frames 100");
+        if (game != null)
+        {
+            Play.Do("click " + Games + "/Games/" + game, "frames 10");
+        }
+        Play.Do("click " + Games + "/Record", "frames 500");
         SetUp(title);
         PlayCards();
         Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",

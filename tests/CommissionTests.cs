@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// J46: a friend's commission (StoryMakeVideoGaming through StoryFactory): his visit, his popup and the brief
+// (UIMissionHover); accepted, a matching video published pays it; past the deadline it fails; declined, it goes.
+public class CommissionTests
+{
+    const string Popup = "UIController/Popups/PopupBi/";
+    const string Brief = "UIController/Screens/UIInfoMission(Clone)/";
+    const string Boxes = "UIController/HUD/UIGame/Missions/Boxes/";
+    const string Journal = "UIController/Screens/UIMissions(Clone)/";
+    readonly ITestOutputHelper output;
+    public CommissionTests(ITestOutputHelper o) { output = o; }
+
+    // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
+    // no to the people who drop in on their own (a chat, a party), OK to the rest (Mom's weekly look, the story's news)
+    static bool AwaitPopup(string title, int limit = 40)
+    {
+        for (int i = 0; i < limit; i++)
+        {
+            string shown = Play.Text(Popup + "Title");
+            if (title != null && shown == title)
+            {
+                return true;
+            }
+            if (shown != null)
+            {
+                Play.Do("click " + Popup + (Play.Text(Popup + "Description").StartsWith("_npc_proactive") ? "Cancel" : "OK"));
+            }
+            Play.PastTheTutorial();
+            Play.Do("frames 30");
+        }
+        return false;
+    }
+
+    // From a new game whose story is past its first commission (the house's first steps done), the days run fast until
+    // a friend comes with one of his own; the player talks to him and his popup asks. The commissions' clock is a
+    // static of the game, set afresh as a new start of the host sets it (the tests share one process).
+    public static DAO.Story AwaitCommission()
+    {
+        typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        foreach (NarrativaGaming.EPaso paso in new[] { NarrativaGaming.EPaso.Casa1_Inicio, NarrativaGaming.EPaso.Casa1_Trabajar, NarrativaGaming.EPaso.Casa1_FinTutorial, NarrativaGaming.EPaso.Casa1_ConsigueSubs, NarrativaGaming.EPaso.Casa1_Encargo, NarrativaGaming.EPaso.Casa1_EncargoFin })
+        {
+            Engine.Get().narrativa.CompletarPaso((int)paso);
+        }
+        Play.Do("key Alpha2");
+        float until = Engine.Get().current_day + 15;
+        while (Engine.Get().current_day < until && Visitor() == null)
+        {
+            AwaitPopup(null, 1);
+        }
+        Play.Do("key Alpha1");
+        AwaitPopup(null, 2);
+        PlayerStateManager friend = Visitor();
+        Assert.NotNull(friend);
+        Assert.Equal("", Play.Do("click Youtuber_" + friend.youtuber.name, "frames 2"));
+        Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
+        Assert.True(AwaitPopup("narrativa_encargo_1_title"));
+        List<DAO.Story> stories = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Complete == 0);
+        Assert.Single(stories);
+        return stories[0];
+    }
+
+    // The friend who came to talk of a commission of his own
+    static PlayerStateManager Visitor()
+    {
+        return Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null && !f.GetComponent<AI_Talk>().isNarrativa);
+    }
+
+    // J46
+    [Fact]
+    public void AnAcceptedCommissionIsPaidByAMatchingVideo()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        AwaitCommission();
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Assert.Equal("narrativa_encargo_1_title", Play.Text(Brief + "Title"));
+        Assert.Equal("story_gameplay1_friend", Play.Text(Brief + "Description"));
+        Play.Do("click " + Brief + "Accept", "frames 30");
+        Assert.Null(Host.Find(Brief));
+        DAO.Story story = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame())[0];
+        Assert.Equal(1, story.Started);
+        DAO.Gaming_game game = GamingGameLibraryDAO.GetGameForID(story.Param1);
+        Assert.Equal(VideoMaker.VideoType.Gameplay, (VideoMaker.VideoType)story.Param2);
+        Assert.Equal("history_game_coming_title: video_type_gameplay", Play.Text(Boxes + "Story1/Content/Description"));
+        Assert.Equal("7 days", Play.Text(Boxes + "Story1/Content/Progress"));
+        Assert.True(AwaitPopup("history_game_coming_friend_title"));
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Play.Do("click " + Boxes + "Story1/Content/Button", "frames 30");
+        Assert.Equal("narrativa_encargo_1_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("story_gameplay1_friend", Play.Text(Journal + "Info/Description"));
+        Assert.Equal("+$" + (int)story.Money, Play.Text(Journal + "Info/Rewards/Money/Text"));
+        Play.Do("click " + Journal + "Close", "frames 30");
+
+        // the friend's game comes by delivery; its box's opening (issue 10's J19) completes the purchase as the engine does
+        for (int i = 0; i < 60 && Engine.Get().deliverySystem.currentItem == null; i++)
+        {
+            AwaitPopup(null, 2);
+        }
+        Assert.Equal((int)game.Id, Engine.Get().deliverySystem.currentItem.referenceDataGame);
+        Engine.Get().CompleteGame();
+        float money = Engine.Get().Money;
+        VideoMaker video = VideoTests.RecordAndEdit("For my friend", game.Name);
+        Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);
+        Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
+        VideoTests.RunUntil(video, VideoMaker.EState.Published);
+        Assert.True(AwaitPopup("narrativa_encargo_1_title"));
+        Assert.StartsWith("narrativa_encargo_good_", Play.Text(Popup + "Description"));
+        float exp = Engine.Get().youtuber.data.Main_exp;
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Assert.Equal(money + (int)story.Money, Engine.Get().Money);
+        Assert.Equal(exp + story.Experience, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == story.Id)[0].Complete);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J46: a commission declined in its brief goes; the next one, accepted, fails once its deadline has passed: the
+    // friend says so and counts the failure
+    [Fact]
+    public void ADeclinedCommissionGoesAndAnAcceptedOneFailsPastItsDeadline()
+    {
+        UnityEngine.Random.InitState(14);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        AwaitCommission();
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Play.Do("click " + Brief + "Decline", "frames 30");
+        Assert.Null(Host.Find(Brief));
+        Assert.Empty(DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame()));
+        Assert.Empty(Engine.Get().storyFactory.activeStories);
+
+        DAO.Story offered = AwaitCommission();
+        Play.Do("click " + Popup + "OK", "frames 30", "click " + Brief + "Accept", "frames 30");
+        offered = DAO.Database.Select<DAO.Story>(s => s.Id == offered.Id)[0];
+        DAO.Friend_data friend = FriendData.GetByYoutuber((int)offered.Id_youtuber);
+        long failed = friend.Orders_failed;
+        Play.Do("key Alpha2");
+        Assert.True(AwaitPopup("narrativa_encargo_1_title", 600));
+        Assert.StartsWith("narrativa_encargo_bad_", Play.Text(Popup + "Description"));
+        Assert.True(Engine.Get().current_day > offered.Finish_date);
+        Assert.Equal(failed + 60, FriendData.GetByYoutuber((int)offered.Id_youtuber).Orders_failed);
+        Assert.Empty(DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Started == 1));
+        Assert.Empty(Engine.Get().storyFactory.activeStories);
+        Assert.Equal("_mission_failed", Play.Text("UIController/Extra/MissionComplete/Follower/Complete"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
