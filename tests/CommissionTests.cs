@@ -18,7 +18,7 @@ public class CommissionTests
 
     // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
     // no to the people who drop in on their own (a chat, a party), OK to the rest (Mom's weekly look, the story's news)
-    static bool AwaitPopup(string title, int limit = 40)
+    internal static bool AwaitPopup(string title, int limit = 40)
     {
         for (int i = 0; i < limit; i++)
         {
@@ -66,6 +66,19 @@ public class CommissionTests
         return stories[0];
     }
 
+    // A bought game comes by delivery: the box appears, and its opening (issue 10's J19) completes the purchase and the
+    // delivery as the engine does
+    internal static void Deliver(long game)
+    {
+        for (int i = 0; i < 60 && Engine.Get().deliverySystem.currentItem == null; i++)
+        {
+            AwaitPopup(null, 2);
+        }
+        Assert.Equal(game, Engine.Get().deliverySystem.currentItem.referenceDataGame);
+        Engine.Get().CompleteGame();
+        Engine.Get().deliverySystem.FinishDelivery();
+    }
+
     // The friend who came to talk of a commission of his own
     static PlayerStateManager Visitor()
     {
@@ -100,13 +113,8 @@ public class CommissionTests
         Assert.Equal("+$" + (int)story.Money, Play.Text(Journal + "Info/Rewards/Money/Text"));
         Play.Do("click " + Journal + "Close", "frames 30");
 
-        // the friend's game comes by delivery; its box's opening (issue 10's J19) completes the purchase as the engine does
-        for (int i = 0; i < 60 && Engine.Get().deliverySystem.currentItem == null; i++)
-        {
-            AwaitPopup(null, 2);
-        }
-        Assert.Equal((int)game.Id, Engine.Get().deliverySystem.currentItem.referenceDataGame);
-        Engine.Get().CompleteGame();
+        // the friend's game comes by delivery, and the video of it is made and published
+        Deliver(game.Id);
         float money = Engine.Get().Money;
         VideoMaker video = VideoTests.RecordAndEdit("For my friend", game.Name);
         Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);

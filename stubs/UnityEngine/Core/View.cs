@@ -11,6 +11,7 @@
 //     .UIMain.title = /Canvas/Popup/Title an object (or its component of the field's type) by its path
 //     .UIMain.boxPrefab = @Prefabs/UIBox  a prefab or asset under Resources/
 //     .UIMain.slots = [3]                 a list or array of 3 blank elements; items may also be given, split by ';'
+//     .UIMain.info.title = /Canvas/Title  a field of the serializable struct or class that a field holds
 //     .Button.onClick = /Canvas:UIMain.OnButtonNew; /Canvas/Popup:GameObject.SetActive(false)
 //                                         an event's persistent calls: a component's (or GameObject's) method by the
 //                                         object's path, with the event's arguments or a fixed one
@@ -264,6 +265,21 @@ namespace UnityEngine
             if (target == null)
             {
                 throw new InvalidDataException(file + ":" + a.line + ": " + a.target.name + " has no " + a.component);
+            }
+            int dot = a.field.IndexOf('.');
+            if (dot > 0)
+            {
+                // a field of the serializable struct or class a field holds: .Component.holder.field = value
+                FieldInfo holder = FindMember(target.GetType(), a.field.Substring(0, dot)) as FieldInfo;
+                object inner = holder != null ? holder.GetValue(target) : null;
+                FieldInfo innerField = inner != null ? inner.GetType().GetField(a.field.Substring(dot + 1)) : null;
+                if (innerField == null)
+                {
+                    throw new InvalidDataException(file + ":" + a.line + ": " + a.component + " has no field " + a.field);
+                }
+                innerField.SetValue(inner, Parse(a.value, innerField.FieldType, roots, a.target, a.field, file + ":" + a.line));
+                holder.SetValue(target, inner);
+                return;
             }
             MemberInfo member = FindMember(target.GetType(), a.field);
             if (member == null)

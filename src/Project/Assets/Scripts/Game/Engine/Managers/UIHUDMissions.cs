@@ -88,6 +88,7 @@ public class UIHUDMissions : MonoBehaviour
 		EventMessagingManager.AddListener<EventMissionRefresh>(OnRefreshMissions);
 		EventMessagingManager.AddListener<EventMissionComplete>(OnCompleteMissions);
 		EventMessagingManager.AddListener<EventUpdateNewNetwork>(RefreshNetwork);
+		EventMessagingManager.AddListener<EventNetworkStory>(OnNetworkStory);
 		Engine.eventVideoStateChanged += OnVideoStateChanged;
 		Engine.eventVideoCompleted += OnVideoCompleted;
 		Engine.eventSocialNetworkPost += OnSocialNetworkPost;
@@ -104,6 +105,7 @@ public class UIHUDMissions : MonoBehaviour
 		EventMessagingManager.RemoveListener<EventMissionRefresh>(OnRefreshMissions);
 		EventMessagingManager.RemoveListener<EventMissionComplete>(OnCompleteMissions);
 		EventMessagingManager.RemoveListener<EventUpdateNewNetwork>(RefreshNetwork);
+		EventMessagingManager.RemoveListener<EventNetworkStory>(OnNetworkStory);
 		Engine.eventVideoStateChanged -= OnVideoStateChanged;
 		Engine.eventVideoCompleted -= OnVideoCompleted;
 		Engine.eventSocialNetworkPost -= OnSocialNetworkPost;
@@ -597,6 +599,22 @@ public class UIHUDMissions : MonoBehaviour
 			Network network = NetworkDAO.GetNetwork(network_users[j].Id_network);
 			networkBoxes[j].InitNetwork(network, network_users[j]);
 		}
+	}
+
+	// The network offers an event or a commission: it waits on the network's board, and a notification opens the board
+	private void OnNetworkStory(EventNetworkStory networkStory)
+	{
+		networkStory.story.data.Save();
+		UINotification.Data data = new UINotification.Data(UINotification.EType.NEWS);
+		data.title = networkStory.textTitle;
+		data.des = networkStory.textcontent;
+		data.sprite = networkStory.sp;
+		data.callback = (ubox) =>
+		{
+			UIController.instance.ShowScreen(UIController.EPopup.EncargosNetwork);
+			ubox.HideNotification(2);
+		};
+		UIController.instance.uiNotificationsManager.EnqueueNotification(data);
 	}
 
 	public IEnumerator HideNetworkBox(UIHUDMissionsBox box)

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J47: the network's board (UIEncargos, UIEncargosBox): the network's pending commissions and events, OK accepts
+// one; a commission assigned to a free collaborator (UIAssignEncargo, UIAssignEncargoCollaboratorButton) is his to
+// record.
+public class BoardTests
+{
+    const string Profile = "UIController/Screens/UIMyInfo(Clone)/";
+    const string Board = "UIController/Screens/UIEncargos(Clone)/";
+
+    // The days run fast until the network offers a commission (its notification); the board's key shows it
+    static DAO.Story AwaitNetworkCommission()
+    {
+        typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        Play.Do("key Alpha2");
+        float until = Engine.Get().current_day + 20;
+        while (Engine.Get().current_day < until && Pending().Count == 0)
+        {
+            CommissionTests.AwaitPopup(null, 1);
+        }
+        Play.Do("key Alpha1");
+        CommissionTests.AwaitPopup(null, 2);
+        Assert.Single(Pending());
+        return Pending()[0];
+    }
+
+    static List<DAO.Story> Pending()
+    {
+        return DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Network > 0 && s.Started == 0);
+    }
+
+    // J47: in the second house, with a collaborator hired, the story past its first commission, a company met at an
+    // event (what opens the board) and the channel in a network that gives commissions (Estrella Talent, joined as
+    // the network screen does from the fourth house)
+    [Fact]
+    public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnother()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        CollaboratorTests.MoveToTheSecondHouse();
+        int exceptions = PlayerLoop.exceptionCount;
+        DAO.Friend_data collaborator = CollaboratorTests.Candidate();
+        Assert.True(PeopleTests.Choose(collaborator, "Offer a contract"));
+        Play.Do("click " + Profile + "Profile/Contract/Manage", "frames 10", "click " + Profile + "ContractPopup/NewRenew", "frames 200");
+        Assert.Equal((long)FriendData.EFriendRelation.Colaborator, collaborator.Relation);
+        foreach (NarrativaGaming.EPaso paso in new[] { NarrativaGaming.EPaso.Casa1_Inicio, NarrativaGaming.EPaso.Casa1_Trabajar, NarrativaGaming.EPaso.Casa1_FinTutorial, NarrativaGaming.EPaso.Casa1_ConsigueSubs, NarrativaGaming.EPaso.Casa1_Encargo, NarrativaGaming.EPaso.Casa1_EncargoFin })
+        {
+            Engine.Get().narrativa.CompletarPaso((int)paso);
+        }
+        CompanyDAO.UnlockCompany(1);
+        NetworkDAO.JoinNetwork(Engine.Get().youtuber.GetID(), ChannelDAO.getChannel().Id, 3);
+
+        DAO.Story offer = AwaitNetworkCommission();
+        Assert.Equal(3, offer.Network);
+        Assert.Contains("/Title: story_gameplay1_title_network", Play.Ui());
+        Play.Do("key N", "frames 30");
+        Assert.Equal("No events", Play.Text(Board + "Active/Events/Empty"));
+        Play.Do("click " + Board + "Tabs/Orders", "frames 10");
+        Assert.Equal("story_gameplay1_title_network", Play.Text(Board + "Active/Orders/List/Box(Clone)/Title"));
+        Play.Do("click " + Board + "Active/Orders/List/Box(Clone)", "frames 2");
+        Assert.Equal("story_gameplay1_network", Play.Text(Board + "Active/Info/Content/Description"));
+        Assert.Equal("+$" + (int)offer.Money, Play.Text(Board + "Active/Info/Content/Money/Text"));
+        Play.Do("click " + Board + "Active/OK", "frames 30");
+        Assert.Null(Host.Find(Board));
+        Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == offer.Id)[0].Started);
+        Assert.Single(Engine.Get().storyFactory.activeStories);
+        Assert.True(CommissionTests.AwaitPopup("history_game_coming_title"));
+        Play.Do("click UIController/Popups/PopupBi/OK", "frames 30");
+        Assert.Equal("history_game_coming_title: video_type_gameplay", Play.Text("UIController/HUD/UIGame/Missions/Boxes/Story1/Content/Description"));
+        CommissionTests.Deliver(offer.Param1);
+
+        DAO.Story second = AwaitNetworkCommission();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Bussiness", "frames 30", "click " + Board + "Tabs/Orders", "frames 10",
+            "click " + Board + "Active/Orders/List/Box(Clone)", "frames 2", "click " + Board + "Active/Orders/List/Box(Clone)/Assign", "frames 10");
+        Assert.Equal(FriendData.GetName(collaborator), Play.Text("UIController/Popups/AssignEncargo/Collaborator1/Filled/Name"));
+        Play.Do("click UIController/Popups/AssignEncargo/Collaborator1/Button", "frames 30");
+        Assert.Null(Host.Find("UIController/Popups/AssignEncargo"));
+        second = DAO.Database.Select<DAO.Story>(s => s.Id == second.Id)[0];
+        Assert.Equal(1, second.Started);
+        Assert.Equal(collaborator.Youtuber, second.Id_colaborator);
+
+        // the game comes by delivery and the collaborator takes the commission's video
+        CommissionTests.Deliver(second.Param1);
+        VideoMaker video = null;
+        for (int i = 0; i < 40 && video == null; i++)
+        {
+            CommissionTests.AwaitPopup(null, 2);
+            video = Engine.Get().GetCurrentWorkingVideo((int)collaborator.Youtuber);
+        }
+        Assert.NotNull(video);
+        Assert.Equal(second.Param1, ((VideoMakerGaming)video).game.Id);
+        Assert.Equal(VideoMaker.VideoType.Gameplay, video.videoType);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
