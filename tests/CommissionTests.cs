@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // J46: a friend's commission (StoryMakeVideoGaming through StoryFactory): his visit, his popup and the brief
 // (UIMissionHover); accepted, a matching video published pays it; past the deadline it fails; declined, it goes.
@@ -13,11 +12,10 @@ public class CommissionTests
     const string Brief = "UIController/Screens/UIInfoMission(Clone)/";
     const string Boxes = "UIController/HUD/UIGame/Missions/Boxes/";
     const string Journal = "UIController/Screens/UIMissions(Clone)/";
-    readonly ITestOutputHelper output;
-    public CommissionTests(ITestOutputHelper o) { output = o; }
 
     // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
-    // no to the people who drop in on their own (a chat, a party), OK to the rest (Mom's weekly look, the story's news)
+    // no to the people who drop in on their own (a chat, a party), OK to the rest (Mom's weekly look, the story's news,
+    // the old me's tips)
     internal static bool AwaitPopup(string title, int limit = 40)
     {
         for (int i = 0; i < limit; i++)
@@ -30,6 +28,10 @@ public class CommissionTests
             if (shown != null)
             {
                 Play.Do("click " + Popup + (Play.Text(Popup + "Description").StartsWith("_npc_proactive") ? "Cancel" : "OK"));
+            }
+            if (Host.Find("UIController/Popups/PopupRival/Content/OK") != null)
+            {
+                Play.Do("click UIController/Popups/PopupRival/Content/OK");
             }
             Play.PastTheTutorial();
             Play.Do("frames 30");

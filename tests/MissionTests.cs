@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // J43: the weekly missions (Missions, MissionDAO): two drawn for the house and the channel, moved by the actions they
 // count, claimed at the milestone with the banner, experience and personality points, and dropped unfinished at the
@@ -13,8 +12,6 @@ public class MissionTests
     const string Boxes = "UIController/HUD/UIGame/Missions/Boxes/";
     const string Journal = "UIController/Screens/UIMissions(Clone)/";
     const string Banner = "UIController/Extra/MissionComplete/Follower/";
-    readonly ITestOutputHelper output;
-    public MissionTests(ITestOutputHelper o) { output = o; }
 
     static List<DAO.Mission> Saved()
     {
@@ -96,7 +93,6 @@ public class MissionTests
         Play.Do("frames 400");
 
         Play.Do("click " + Boxes + "Mission2/Content/Button", "frames 30");
-        output.WriteLine(Play.Ui());
         Assert.Equal("mis_upload_gameplay_title", Play.Text(Journal + "Info/Name"));
         Assert.Equal("mis_upload_gameplay_details", Play.Text(Journal + "Info/Description"));
         Assert.Equal("0 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // J44: the life objectives of the youtuber's personality (LifeObjectivesDAO): their actions count, a reached tier
 // shows the banner, and its box on the HUD claims the reward and moves on to the next tier.
 public class ObjectiveTests
 {
     const string Box = "UIController/HUD/UIGame/Missions/Boxes/LifeObjective/";
-    readonly ITestOutputHelper output;
-    public ObjectiveTests(ITestOutputHelper o) { output = o; }
 
     static List<DAO.Life_objective_count> Counts()
     {

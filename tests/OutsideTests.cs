@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J48: an invitation to record a video outside as another youtuber's guest (StoryMakeVideoOutside): his call, the
+// brief; accepted, the player goes out through the door, and back home is paid with money, subscribers, experience
+// and a chance of a card.
+public class OutsideTests
+{
+    const string Popup = "UIController/Popups/PopupBi/";
+    const string Brief = "UIController/Screens/UIInfoMission(Clone)/";
+
+    // J48: a youtuber of the episodes' level (19, the talent Capitulos learned on the talents screen; the first
+    // house's level cap then keeps the experience back), the story past its first commission; the invitations come
+    // on the way back home (the school here), the first one some days after the first way back
+    [Fact]
+    public void AnInvitationOutsideIsAcceptedAndPaidOnTheWayBack()
+    {
+        UnityEngine.Random.InitState(13);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        foreach (NarrativaGaming.EPaso paso in new[] { NarrativaGaming.EPaso.Casa1_Inicio, NarrativaGaming.EPaso.Casa1_Trabajar, NarrativaGaming.EPaso.Casa1_FinTutorial, NarrativaGaming.EPaso.Casa1_ConsigueSubs, NarrativaGaming.EPaso.Casa1_Encargo, NarrativaGaming.EPaso.Casa1_EncargoFin })
+        {
+            Engine.Get().narrativa.CompletarPaso((int)paso);
+        }
+        YoutuberController me = Engine.Get().youtuber;
+        me.AddMainExp(YoutuberController.getExperienciePerLevel(19) + 1);
+        CommissionTests.AwaitPopup(null, 2);
+        UIController.instance.uiGame.UpdateBoxOptionsAlerts();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Talents", "frames 30", "click UIController/Screens/UITalents(Clone)/ActivesGaming/Capitulos/Learn", "frames 10");
+        Assert.True(Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.Capitulos));
+        Play.PastTheTutorial();
+        Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
+
+        FieldInfo next = typeof(StoryMakeVideoOutside).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static);
+        next.SetValue(null, -1f);
+        MissionTests.GoToSchool();
+        float due = (float)next.GetValue(null);
+        Assert.True(due > Engine.Get().current_day + 7);
+        Play.Do("key Alpha2");
+        while (Engine.Get().current_day < due)
+        {
+            CommissionTests.AwaitPopup(null, 1);
+        }
+        Play.Do("key Alpha1");
+        CommissionTests.AwaitPopup(null, 3);
+        MissionTests.GoToSchool();
+        Assert.True(CommissionTests.AwaitPopup("story_make_videogame_outside_title"));
+        Assert.Equal("story_make_videogame_outside", Play.Text(Popup + "Description"));
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Assert.Equal("story_make_videogame_outside_title", Play.Text(Brief + "Title"));
+        DAO.Story story = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Type == 5)[0];
+        float money = Engine.Get().Money;
+        long subscribers = ChannelDAO.getChannel().Subscribers;
+        Play.Do("click " + Brief + "Accept", "frames 30");
+        Assert.Equal(EPlayerStates.PS_ExitHouse, Game.instance.player[0].currentStateEnum);
+
+        Assert.True(CommissionTests.AwaitPopup("story_make_videogame_outside_title"));
+        Assert.Equal("story_make_videogame_outside_complete", Play.Text(Popup + "Description"));
+        Assert.Equal(money + (int)(5 * me.GetLevel() * 5), Engine.Get().Money);
+        Assert.True(ChannelDAO.getChannel().Subscribers > subscribers);
+        Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == story.Id)[0].Complete);
+        Play.Do("click " + Popup + "OK", "frames 30");
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+}
