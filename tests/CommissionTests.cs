@@ -81,10 +81,10 @@ public class CommissionTests
         Engine.Get().deliverySystem.FinishDelivery();
     }
 
-    // The friend who came to talk of a commission of his own
+    // The friend who came to talk of a commission of his own, not yet heard
     static PlayerStateManager Visitor()
     {
-        return Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null && !f.GetComponent<AI_Talk>().isNarrativa);
+        return Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null && !f.GetComponent<AI_Talk>().isNarrativa && !f.GetComponent<AI_Talk>()._once);
     }
 
     // J46

@@ -76,6 +76,31 @@ public class MissionTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J43: an action short of the milestone moves the mission's progress on the tracker and pays nothing yet
+    [Fact]
+    public void AnActionShortOfTheMilestoneMovesTheTrackerAndPaysNothingYet()
+    {
+        UnityEngine.Random.InitState(4);
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 60");
+        Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal("0 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));
+
+        VideoMaker video = VideoTests.RecordAndEdit("Halfway");
+        Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
+        VideoTests.RunUntil(video, VideoMaker.EState.Published);
+        Play.Do("frames 60");
+        Assert.Equal("1 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));
+        DAO.Mission mission = Saved().Find(m => Objective(m) == MissionDAO.MIS_UPLOAD_GAMEPLAY);
+        Assert.Equal(1, mission.Progress);
+        Assert.Equal(0, mission.Completed);
+        Assert.Equal(0, mission.Claimed);
+        Assert.Equal("", Play.Text(Banner + "Name"));
+        Assert.Equal(0, Engine.Get().Personality_Points);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J45: the tracker shows the missions, the perk's objective and the exam with their progress or time left; a box
     // opens the journal on its line; the journal's tabs list the current and the completed ones with their details
     // and rewards; the Missions option and the J key open it.
@@ -83,7 +108,7 @@ public class MissionTests
     public void TheTrackerOpensTheJournalOnItsLineAndTheJournalListsCurrentAndCompleted()
     {
         UnityEngine.Random.InitState(13);
-        Play.NewGame("Gaming");
+        ObjectiveTests.NewGameAs("Ricachon");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
         Assert.Equal("_mission_personality_loaded_title", Play.Text(Boxes + "LifeObjective/Content/Description"));

@@ -9,6 +9,19 @@ public class ObjectiveTests
 {
     const string Box = "UIController/HUD/UIGame/Missions/Boxes/LifeObjective/";
 
+    // A new gaming game whose youtuber was given a personality in the character creation
+    public static void NewGameAs(string personality)
+    {
+        Play.MainMenu();
+        Play.Do("click MainMenu/Main/New");
+        Assert.True(Host.RunUntilScene("characterCreation", 3000));
+        Play.Do("type CharacterCreation/YoutuberName Marc", "type CharacterCreation/ChannelName Marc Plays",
+                "click CharacterCreation/Personality/" + personality, "click CharacterCreation/Create");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        Play.Do("frames 120");
+        Play.PastTheTutorial();
+    }
+
     static List<DAO.Life_objective_count> Counts()
     {
         return DAO.Database.Select<DAO.Life_objective_count>(o => o.Id_savegame == Engine.GetSavegame());
@@ -32,12 +45,12 @@ public class ObjectiveTests
         return friend;
     }
 
-    // J44: a romantic youtuber's date counts; the tier reached shows its reward on the tracker's box, which claims it
+    // J44: a romantic youtuber (his personality chosen in the character creation): his date counts; the tier reached shows its reward on the tracker's box, which claims it
     [Fact]
     public void AnObjectivesActionCompletesItsTierAndTheTrackerClaimsItsReward()
     {
         UnityEngine.Random.InitState(9);
-        Play.NewGame("Gaming");
+        NewGameAs("Romantico");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
         Assert.Equal(YoutuberDAO.Perks.Romantico, Engine.Get().youtuber.perks);
@@ -74,7 +87,7 @@ public class ObjectiveTests
     public void AnotherPersonalitysActionCountsForNothing()
     {
         UnityEngine.Random.InitState(13);
-        Play.NewGame("Gaming");
+        NewGameAs("Ricachon");
         Play.Do("frames 60");
         Assert.Equal(YoutuberDAO.Perks.Ricachon, Engine.Get().youtuber.perks);
         DAO.Friend_data friend = AskForADate();

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The character creation: the youtuber's name, the channel's name and its type; creating them starts the new game
-// in the first house.
+// The character creation: the youtuber's name and personality, the channel's name and its type; creating them starts
+// the new game in the first house.
 public class CharacterCreation : MonoBehaviour
 {
 	public InputField youtuberName;
@@ -10,6 +10,7 @@ public class CharacterCreation : MonoBehaviour
 	public Text message;
 
 	private ChannelDAO.ChannelType channelType = ChannelDAO.ChannelType.Gaming;
+	private YoutuberDAO.Perks perk = YoutuberDAO.Perks.Ninguno;
 
 	private void Start()
 	{
@@ -42,6 +43,13 @@ public class CharacterCreation : MonoBehaviour
 		message.text = LocaleManager.getLiteral("_channel_" + type);
 	}
 
+	// The youtuber's personality (YoutuberDAO.Perks), whose life objectives he will follow
+	public void OnPerkSelected(int value)
+	{
+		perk = (YoutuberDAO.Perks)value;
+		message.text = LocaleManager.getLiteral(perk.ToString().ToLower());
+	}
+
 	public void OnCreateClicked()
 	{
 		if (string.IsNullOrEmpty(youtuberName.text) || string.IsNullOrEmpty(channelName.text))
@@ -50,7 +58,7 @@ public class CharacterCreation : MonoBehaviour
 			return;
 		}
 		YoutuberController youtuber = new YoutuberController();
-		youtuber.Init(youtuberName.text, AvatarData.CreateRandom(), (YoutuberDAO.Perks)Random.Range(1, 7));
+		youtuber.Init(youtuberName.text, AvatarData.CreateRandom(), perk);
 		Game.createdYoutuber = youtuber;
 		Game.newChannelName = channelName.text;
 		Engine.InitialChannelType = channelType;
