@@ -116,6 +116,8 @@ public class MissionTests
         Assert.Equal("30 days", Play.Text(Boxes + "Exam/Content/Progress"));
         GoToSchool();
         Play.Do("frames 400");
+        Play.PastTheTutorial();
+        CommissionTests.AwaitPopup(null, 1);
 
         Play.Do("click " + Boxes + "Mission2/Content/Button", "frames 30");
         Assert.Equal("mis_upload_gameplay_title", Play.Text(Journal + "Info/Name"));
