@@ -18,7 +18,7 @@ public class BoardTests
         typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         Play.Do("key Alpha2");
         float until = Engine.Get().current_day + 20;
-        while (Engine.Get().current_day < until && Pending().Count == 0)
+        for (int i = 0; i < 3000 && Engine.Get().current_day < until && Pending().Count == 0; i++)
         {
             CommissionTests.AwaitPopup(null, 1);
         }

@@ -14,8 +14,8 @@ public class CommissionTests
     const string Journal = "UIController/Screens/UIMissions(Clone)/";
 
     // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
-    // no to the people who drop in on their own (a chat, a party), OK to the rest (Mom's weekly look, the story's news,
-    // the old me's tips)
+    // no to the people who drop in on their own (a chat, a party) and to the other invitations' briefs, OK to the rest
+    // (Mom's weekly look, the story's news, the old me's tips)
     internal static bool AwaitPopup(string title, int limit = 40)
     {
         for (int i = 0; i < limit; i++)
@@ -33,6 +33,10 @@ public class CommissionTests
             {
                 Play.Do("click UIController/Popups/PopupRival/Content/OK");
             }
+            if (Host.Find(Brief + "Decline") != null)
+            {
+                Play.Do("click " + Brief + "Decline");
+            }
             Play.PastTheTutorial();
             Play.Do("frames 30");
         }
@@ -40,32 +44,43 @@ public class CommissionTests
     }
 
     // From a new game whose story is past its first commission (the house's first steps done), the days run fast until
-    // a friend comes with one of his own; the player talks to him and his popup asks. The commissions' clock is a
-    // static of the game, set afresh as a new start of the host sets it (the tests share one process).
-    public static DAO.Story AwaitCommission()
+    // a friend comes with one of his own; the player talks to each visitor, says no to the other invitations (a night
+    // out), and the friend's popup asks. The commissions' clock is a static of the game, set afresh as a new start of
+    // the host sets it (the tests share one process).
+    internal static void AwaitCommission()
     {
         typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         foreach (NarrativaGaming.EPaso paso in new[] { NarrativaGaming.EPaso.Casa1_Inicio, NarrativaGaming.EPaso.Casa1_Trabajar, NarrativaGaming.EPaso.Casa1_FinTutorial, NarrativaGaming.EPaso.Casa1_ConsigueSubs, NarrativaGaming.EPaso.Casa1_Encargo, NarrativaGaming.EPaso.Casa1_EncargoFin })
         {
             Engine.Get().narrativa.CompletarPaso((int)paso);
         }
-        Play.Do("key Alpha2");
-        float until = Engine.Get().current_day + 15;
-        while (Engine.Get().current_day < until && Visitor() == null)
+        float until = Engine.Get().current_day + 20;
+        for (int n = 0; n < 3000 && Engine.Get().current_day < until; n++)
         {
+            PlayerStateManager friend = Visitor();
+            if (friend == null)
+            {
+                Play.Do("key Alpha2");
+                AwaitPopup(null, 1);
+                continue;
+            }
+            Play.Do("key Alpha1");
             AwaitPopup(null, 1);
+            Assert.Equal("", Play.Do("click Youtuber_" + friend.youtuber.name, "frames 2"));
+            Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+            Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
+            for (int i = 0; i < 20 && Play.Text(Popup + "Title") == null; i++)
+            {
+                Play.PastTheTutorial();
+                Play.Do("frames 30");
+            }
+            if (Play.Text(Popup + "Title") == "narrativa_encargo_1_title")
+            {
+                return;
+            }
+            Play.Do("click " + Popup + "Cancel", "frames 10");
         }
-        Play.Do("key Alpha1");
-        AwaitPopup(null, 2);
-        PlayerStateManager friend = Visitor();
-        Assert.NotNull(friend);
-        Assert.Equal("", Play.Do("click Youtuber_" + friend.youtuber.name, "frames 2"));
-        Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
-        Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
-        Assert.True(AwaitPopup("narrativa_encargo_1_title"));
-        List<DAO.Story> stories = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Complete == 0);
-        Assert.Single(stories);
-        return stories[0];
+        Assert.Fail("no friend came with a commission");
     }
 
     // A bought game comes by delivery: the box appears, and its opening (issue 10's J19) completes the purchase and the
@@ -81,10 +96,17 @@ public class CommissionTests
         Engine.Get().deliverySystem.FinishDelivery();
     }
 
+    // The friends' commissions offered and not taken yet
+    static int Offers()
+    {
+        return DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Type == 1 && s.Started == 0).Count;
+    }
+
     // The friend who came to talk of a commission of his own, not yet heard
     static PlayerStateManager Visitor()
     {
-        return Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null && !f.GetComponent<AI_Talk>().isNarrativa && !f.GetComponent<AI_Talk>()._once);
+        return Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null && !f.GetComponent<AI_Talk>().isNarrativa && !f.GetComponent<AI_Talk>()._once
+            && f.currentAction != EPlayerActions.PA_ExitHouse && f.currentStateEnum != EPlayerStates.PS_ExitHouse);
     }
 
     // J46
@@ -101,7 +123,7 @@ public class CommissionTests
         Assert.Equal("story_gameplay1_friend", Play.Text(Brief + "Description"));
         Play.Do("click " + Brief + "Accept", "frames 30");
         Assert.Null(Host.Find(Brief));
-        DAO.Story story = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame())[0];
+        DAO.Story story = Engine.Get().storyFactory.activeStories[0].data;
         Assert.Equal(1, story.Started);
         DAO.Gaming_game game = GamingGameLibraryDAO.GetGameForID(story.Param1);
         Assert.Equal(VideoMaker.VideoType.Gameplay, (VideoMaker.VideoType)story.Param2);
@@ -142,15 +164,16 @@ public class CommissionTests
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
         AwaitCommission();
+        int offers = Offers();
         Play.Do("click " + Popup + "OK", "frames 30");
         Play.Do("click " + Brief + "Decline", "frames 30");
         Assert.Null(Host.Find(Brief));
-        Assert.Empty(DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame()));
+        Assert.Equal(offers - 1, Offers());
         Assert.Empty(Engine.Get().storyFactory.activeStories);
 
-        DAO.Story offered = AwaitCommission();
+        AwaitCommission();
         Play.Do("click " + Popup + "OK", "frames 30", "click " + Brief + "Accept", "frames 30");
-        offered = DAO.Database.Select<DAO.Story>(s => s.Id == offered.Id)[0];
+        DAO.Story offered = Engine.Get().storyFactory.activeStories[0].data;
         DAO.Friend_data friend = FriendData.GetByYoutuber((int)offered.Id_youtuber);
         long failed = friend.Orders_failed;
         Play.Do("key Alpha2");

@@ -24,7 +24,7 @@ public class MissionTests
     }
 
     // The house's books offer the high school, which the player goes to through the door and comes back from
-    public static void GoToSchool()
+    internal static void GoToSchool()
     {
         Play.Do("click Room/Shelves", "frames 10");
         Assert.Equal("_job_instituto", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));

@@ -10,7 +10,7 @@ public class ObjectiveTests
     const string Box = "UIController/HUD/UIGame/Missions/Boxes/LifeObjective/";
 
     // A new gaming game whose youtuber was given a personality in the character creation
-    public static void NewGameAs(string personality)
+    internal static void NewGameAs(string personality)
     {
         Play.MainMenu();
         Play.Do("click MainMenu/Main/New");

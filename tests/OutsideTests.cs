@@ -41,7 +41,7 @@ public class OutsideTests
         float due = (float)next.GetValue(null);
         Assert.True(due > Engine.Get().current_day + 7);
         Play.Do("key Alpha2");
-        while (Engine.Get().current_day < due)
+        for (int i = 0; i < 3000 && Engine.Get().current_day < due; i++)
         {
             CommissionTests.AwaitPopup(null, 1);
         }
