@@ -76,11 +76,16 @@ public class VideoTests : IDisposable
     }
 
     // A video (gaming, unless told) from the PC's menu to the editor, with its clips and the first effect on the
-    // timeline
-    static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "create_video_gaming", string collection = Games, string creativity = Creativity)
+    // timeline; of the collection's game named, if given
+    internal static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "create_video_gaming", string collection = Games, string creativity = Creativity, string game = null)
     {
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem(item), "frames 100", "click " + collection + "/Record", "frames 500");
+        Play.Do("click " + MenuItem(item), "frames 100");
+        if (game != null)
+        {
+            Play.Do("click " + collection + "/Games/" + game, "frames 10");
+        }
+        Play.Do("click " + collection + "/Record", "frames 500");
         SetUp(title, creativity);
         PlayCards(copyright);
         Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",
@@ -111,7 +116,7 @@ public class VideoTests : IDisposable
         Play.Do("click " + MenuItem(label), "frames 30");
     }
 
-    static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
+    internal static void RunUntil(VideoMaker video, VideoMaker.EState status, int limit = 20000)
     {
         for (int i = 0; i < limit && video.status != status; i += 10)
         {
