@@ -45,14 +45,15 @@ public class ChannelTests
         Assert.Equal("Marc Plays", Play.Text(Screen + "Info/rankingChannel2"));
         Assert.Equal(ChannelDAO.getRankingChannels().Count.ToString(), Play.Text(Screen + "Info/rankingNumber2"));
         Assert.Equal(ChannelDAO.getRankingChannels()[ChannelDAO.getRankingChannels().Count - 2].Name, Play.Text(Screen + "Info/rankingChannel1"));
-        Assert.Equal("First steps", Play.Text(Screen + "Info/best_video_title"));
-        Assert.Equal("video_type_vlog", Play.Text(Screen + "Info/best_video_type"));
+        // the best video is the tutorial's
+        Assert.Equal("My first video", Play.Text(Screen + "Info/best_video_title"));
+        Assert.Equal("video_type_gameplay", Play.Text(Screen + "Info/best_video_type"));
 
         Play.Do("click " + Screen + "Tabs/Videos", "frames 10");
         Assert.Equal("First steps", Play.Text(Screen + "Videos/Scroll/Content/UIBoxVideo(Clone)/videoName"));
 
         Play.Do("click " + Screen + "Tabs/Stats", "frames 10");
-        Assert.Equal("First steps", Play.Text(Screen + "Stats/Graphic/UIGraphicBar(Clone)/videoTitle"));
+        Assert.Equal("First steps", Play.Text(Screen + "Stats/Graphic/UIGraphicBar(Clone)#2/videoTitle"));
 
         Play.Do("click " + Screen + "Tabs/Ranking", "frames 120");
         Transform ranking = Host.Find(Screen + "Ranking/List").transform;

@@ -68,7 +68,7 @@ public class ClockTests
         Engine engine = Engine.Get();
         Assert.Equal(7, (int)engine.current_day);
         Assert.Equal("Jan 8, 2000", Play.Text(Rec + "/Date"));
-        Assert.Contains("Exam/Content/Progress: 23 days", Play.Ui());
+        Assert.Contains("Exam/Content/Progress: 22 days", Play.Ui());
         Assert.InRange(engine.savegameData.Current_date, engine.current_day - 0.02f, engine.current_day);
         Assert.Equal(1, engine.last_week);
         Assert.Equal(1L, engine.savegameData.Last_week);

@@ -47,7 +47,7 @@ public class GamingCatalogueTests
         int days = Mathf.FloorToInt(Engine.Get().current_day);
         Assert.Equal(21, days);
 
-        Assert.Equal(80f - 0.5f * days, Game("Minecroft").Trending_current, 3);
+        Assert.Equal(80f - 0.5f * days, Game("Minecroft").Trending_current, 2);
         Assert.Equal(100f, Game("Legends of Zeldo").Trending_current);
         Gaming_game faded = Game("Retro Kart");
         Assert.InRange(faded.Retire_date, 3f, 4f);

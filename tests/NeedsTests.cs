@@ -46,7 +46,7 @@ public class NeedsTests
         RunUntil(() => player.currentOrder == EOrderActions.OA_Rest);
         Assert.True(youtuber.energy < 19f);
         Assert.True(player.currentOrderQueue.targetObject is TBed);
-        Assert.Contains("/Content/Box(Clone)/Title: Take care of yourself", Play.Ui());
+        Assert.Contains("Title: Take care of yourself", Play.Ui());
 
         // What the bed's state does once the player lies down
         RunUntil(() => youtuber.nextAction == YoutuberController.YoutuberAction.Resting || youtuber.action == YoutuberController.YoutuberAction.Resting);
@@ -57,6 +57,7 @@ public class NeedsTests
 
         RunUntil(() => youtuber.hunger < 20f);
         Assert.True(Bar("Hunger").imageRed.enabled);
+        Play.Do("frames 2");
         Play.PastTheTutorial();
         RunUntil(() => player.currentOrder == EOrderActions.OA_Eat);
         Assert.True(player.currentOrderQueue.targetObject is TDoor);

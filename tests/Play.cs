@@ -14,8 +14,8 @@ public static class Play
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
     }
 
-    // A new game of the channel (Gaming, Music or Cooking) in the first house. The new game's tutorial is stepped
-    // around unless asked for: each of its states is ended as its last step ends it.
+    // A new game of the channel (Gaming, Music or Cooking) in the first house, past the new game's tutorial as the
+    // player goes through it, unless asked to stop at its start.
     public static void NewGame(string channel = "Gaming", bool tutorial = false)
     {
         MainMenu();
@@ -27,11 +27,76 @@ public static class Play
            "click CharacterCreation/Create");
         Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
         Do("frames 120");
-        for (int i = 0; !tutorial && i < 10 && Engine.Get().tutorial.istutorialActive; i++)
+        if (!tutorial)
         {
-            Engine.Get().tutorial.SkipTutorial();
-            Do("frames 10");
+            ThroughTheTutorial(channel);
         }
+    }
+
+    const string Tutorial = "UIController/Tutorial/UITutorial/Popup/OK";
+
+    // The new game's tutorial: its popups read, a walk across the room, the first video from the collection's shelf to
+    // its publication, and the study out of the house
+    static void ThroughTheTutorial(string channel)
+    {
+        ReadTutorial(2);
+        Do("click Room/Floor", "frames 90");
+        ReadTutorial(1);
+        if (channel == "Gaming")
+        {
+            Do("click Room/Collection", "click UIController/Extra/CircularMenu/Items/Item0", "frames 100",
+               "click " + VideoTests.Games + "/Record", "frames 500");
+            VideoTests.SetUp("My first video");
+            ReadTutorial(1);
+            VideoTests.PlayCards();
+            Do("drag " + VideoTests.Editor + "/Bin/Clip0 " + VideoTests.Editor + "/Timeline",
+               "drag " + VideoTests.Editor + "/Bin/Clip1 " + VideoTests.Editor + "/Timeline");
+            ReadTutorial(1);
+            Do("click " + VideoTests.Editor + "/Publish", "frames 30");
+        }
+        else
+        {
+            // The music and cooking collections and set-up are not joined yet (the video pipeline's): the tasks of
+            // the video are completed by their screens' own calls
+            Complete(TutorialState.EObjective.EscogeJuego, TutorialState.EObjective.Creatividad);
+            ReadTutorial(1);
+            Complete(TutorialState.EObjective.GastaBombillas, TutorialState.EObjective.ArrastraClip1, TutorialState.EObjective.Arrastraclip2);
+            ReadTutorial(1);
+            Complete(TutorialState.EObjective.Publicar);
+        }
+        ReadTutorial(1);
+        Do("click Room/Shelves", "click UIController/Extra/CircularMenu/Items/Item0");
+        ReadTutorial(1);
+        Assert.False(Engine.Get().tutorial.istutorialActive);
+        PlayerStateManager player = Game.instance.player[0];
+        for (int i = 0; i < 600 && (player.currentOrder != EOrderActions.OA_None || player.actionQueue.Count > 0); i++)
+        {
+            Do("frames 1");
+        }
+    }
+
+    static void Complete(params TutorialState.EObjective[] objectives)
+    {
+        Do("frames 15");
+        foreach (TutorialState.EObjective objective in objectives)
+        {
+            Engine.Get().tutorial.CompleteObjective(objective);
+        }
+    }
+
+    // Closes the tutorial's next popups with their OK as they come
+    static void ReadTutorial(int popups)
+    {
+        for (int i = 0; i < 3000 && popups > 0; i++)
+        {
+            if (Host.Find(Tutorial) != null)
+            {
+                Do("click " + Tutorial);
+                popups--;
+            }
+            Do("frames 1");
+        }
+        Assert.Equal(0, popups);
     }
 
     // A tutorial that starts in the house (the sleep or eat one when a need runs low, a new house's, a screen's) is

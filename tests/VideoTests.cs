@@ -8,10 +8,10 @@ using Xunit;
 public class VideoTests
 {
     const string Menu = "UIController/Extra/CircularMenu/Items/";
-    const string Games = "UIController/Screens/UIGameCollection(Clone)";
+    internal const string Games = "UIController/Screens/UIGameCollection(Clone)";
     const string Creativity = "UIController/Screens/UICreativity(Clone)";
     const string Cards = "UIController/Screens/UIVideoCardsGame(Clone)";
-    const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
+    internal const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
     const string Box = "UIController/HUD/UIGame/Videos/Content/Box(Clone)";
 
     public VideoTests()
@@ -39,7 +39,7 @@ public class VideoTests
     }
 
     // From the collection screen: the set-up of the video with the first resolution and microphone, and its title
-    static void SetUp(string title)
+    internal static void SetUp(string title)
     {
         Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: _video_resolution_1",
                 "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: _mic_filter_1",
@@ -49,7 +49,7 @@ public class VideoTests
     }
 
     // The cards game: the first card that can be paid, turn after turn, until it ends
-    static void PlayCards()
+    internal static void PlayCards()
     {
         for (int turn = 0; turn < 10 && Host.Find(Cards) != null; turn++)
         {
@@ -96,12 +96,10 @@ public class VideoTests
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem("create_video_gaming"), "frames 100");
         Assert.Equal("Minecroft", Play.Text(Games + "/Selected/Name"));
-        Assert.Equal("video_type_gameplay (0)", Play.Text(Games + "/Types/Gameplay/Label"));
+        Assert.Equal("video_type_gameplay (1)", Play.Text(Games + "/Types/Gameplay/Label"));
         Play.Do("click " + Games + "/Record", "frames 500");
 
-        // the set-up asks for the camera's resolution and the microphone before the recording
-        Assert.Equal("_ERROR_CONFIG", Play.Text(Creativity + "/Alert"));
-        Assert.False(Interactable(Creativity + "/Next"));
+        // the set-up (its first time, asking for the camera and microphone, is the tutorial's video)
         SetUp("My first video");
 
         VideoMaker video = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
@@ -185,7 +183,8 @@ public class VideoTests
         Assert.Equal(money + (int)earned, Engine.Get().Money);
         Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
         Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
-        Assert.Null(Host.Find(Box));
+        // only the tutorial's video, still on air, keeps its box
+        Assert.Null(Host.Find(Box + "#2"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

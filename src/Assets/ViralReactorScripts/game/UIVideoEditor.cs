@@ -310,6 +310,7 @@ public class UIVideoEditor : UIClosableScreen
             player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Idle);
         }
         Engine.Get().OnVideoComplete(id_youtuber);
+        Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Publicar);
     }
 
     public override void ButtonClose()
