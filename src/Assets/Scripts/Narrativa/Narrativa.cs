@@ -87,6 +87,7 @@ public class Narrativa
         }
         definition.parent = this;
         definition.Reset();
+        EventMessagingManager.AddListener<EventChannelSubsChange>(OnChannelSubsChange);
 
         if (Engine.Get() != null && Engine.Get().objetivos != null)
         {
@@ -283,6 +284,13 @@ public class Narrativa
         {
             Engine.Get().objetivos.Refresh();
         }
+    }
+
+    // The subscribers of the player's channel changed: the story of the game's engine looks at its steps again
+    static void OnChannelSubsChange(EventChannelSubsChange e)
+    {
+        if (Engine.Get() != null && Engine.Get().narrativa != null)
+            Engine.Get().narrativa.OnChannelStatsUpdateEvent();
     }
 
     public void OnNewDayEvent() { if (definition != null) definition.OnNewDayEvent(); }
