@@ -110,6 +110,33 @@ public static class Play
         }
     }
 
+    // Runs the game until done holds, answering with OK the popups that come meanwhile (friends' proposals, Mom's
+    // visits, an exam's mark) and stepping around a need's tutorial, as the player would go on
+    public static void Until(Func<bool> done, int limit = 40000)
+    {
+        string[] answers = { "UIController/Popups/PopupBi/OK", "UIController/Popups/PopupRival/Content/OK" };
+        for (int frames = 0; frames < limit && !done(); frames += 10)
+        {
+            foreach (string ok in answers)
+            {
+                if (Host.Find(ok) != null)
+                {
+                    Do("frames 40", "click " + ok);
+                }
+            }
+            if (Host.Find("UIController/Popups/PopupMark") != null)
+            {
+                Do("frames 40", "button Submit");
+            }
+            if (Engine.Get() != null)
+            {
+                PastTheTutorial();
+            }
+            Do("frames 10");
+        }
+        Assert.True(done());
+    }
+
     // Runs the host's commands one after another; what they print comes back
     public static string Do(params string[] commands)
     {

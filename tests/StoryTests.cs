@@ -18,26 +18,6 @@ public class StoryTests : IDisposable
     }
 
     const string Popup = "UIController/Popups/PopupBi";
-    static readonly string[] Answers = { Popup + "/OK", "UIController/Popups/PopupRival/Content/OK", "UIController/Tutorial/UITutorial/Popup/OK" };
-
-    // Runs the game until done holds, answering with OK the popups that come meanwhile (friends' proposals, Mom's
-    // visits, a need's tutorial) as the player would
-    static void Until(Func<bool> done, int limit = 40000)
-    {
-        for (int frames = 0; frames < limit && !done(); frames += 10)
-        {
-            foreach (string ok in Answers)
-            {
-                if (Host.Find(ok) != null)
-                {
-                    Play.Do("click " + ok);
-                }
-            }
-            Play.PastTheTutorial();
-            Play.Do("frames 10");
-        }
-        Assert.True(done());
-    }
 
     static bool Paso(NarrativaGaming.EPaso paso)
     {
@@ -64,7 +44,7 @@ public class StoryTests : IDisposable
         Assert.False(story.CanAccessEncargos());
 
         Play.Do("key Alpha2");
-        Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
+        Play.Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
         Assert.True(ChannelDAO.total_subscribers > DAO.DAOExcel.Game_balance_narrativa.RequisitoSubscriptores_PrimerEncargo.Value);
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_ConsigueSubs));
         Assert.True(story.CanReceiveMoneyFromvideos());
@@ -74,32 +54,32 @@ public class StoryTests : IDisposable
         // the friend comes and waits to be talked to
         float subsDay = story.GetDateOfPaso((int)NarrativaGaming.EPaso.Casa1_ConsigueSubs);
         YoutuberController friend = Narrativa.GetYoutuberController();
-        Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
         Assert.True(Engine.Get().current_day > subsDay + DAO.DAOExcel.Game_balance_narrativa.Casa1_DiasEsperaEncargo.Value);
         Assert.False(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
         PlayerStateManager visitor = Game.instance.friends.Find(f => f.youtuberID == friend.GetID());
         Play.Do("click " + visitor.name);
         Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
-        Until(() => Says("narrativa_encargo_1_1"));
+        Play.Until(() => Says("narrativa_encargo_1_1"));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
         Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
         Assert.NotNull(commission);
 
         // the commission lapses: the friend comes back, and once talked to tells of the fair
-        Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse) || Says("narrativa_encargo_bad"));
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse) || Says("narrativa_encargo_bad"));
         Assert.True(commission.IsFinished && !commission.IsSuccess);
         visitor = Game.instance.friends.Find(f => f.youtuberID == friend.GetID());
         if (visitor != null)
         {
             Play.Do("click " + visitor.name, "click UIController/Extra/CircularMenu/Items/Item0");
         }
-        Until(() => Says("narrativa_encargo_bad_1"));
+        Play.Until(() => Says("narrativa_encargo_bad_1"));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_EncargoFin));
         Assert.True(story.CanAccessEncargos());
-        Until(() => Says("narrativa_encargo_2"));
+        Play.Until(() => Says("narrativa_encargo_2"));
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Congreso));
         DAO.Events fair = story.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
         Assert.Single(fair);
@@ -123,13 +103,13 @@ public class StoryTests : IDisposable
 
         ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 150);
         Play.Do("key Alpha2");
-        Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
+        Play.Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
         Play.Do("frames 40", "click UIController/Popups/PopupCPM/Close", "frames 5");
 
         YoutuberController friend = Narrativa.GetYoutuberController();
-        Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
         Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend.GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Until(() => Says("narrativa_encargo_music_1_1"));
+        Play.Until(() => Says("narrativa_encargo_music_1_1"));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_Encargo));
         Assert.Contains(Engine.Get().storyFactory.activeStories, s => s is StoryMakeVideoMusic);

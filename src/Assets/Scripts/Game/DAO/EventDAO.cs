@@ -7,7 +7,7 @@ public class EventDAO
     // Event_data.Type
     public enum EType
     {
-        Fiesta = 0,
+        FiestaCasa = 0,
         Presentacion = 1,
         Cine = 2,
         Disco = 3,
@@ -24,6 +24,7 @@ public class EventDAO
         Restaurante2 = 15,
         Restaurante3 = 16,
 
+        Fiesta = Disco,
         Feria = Feria1,
         FeriaCarretera = Feria2,
         FeriaGastronomica = Feria3,

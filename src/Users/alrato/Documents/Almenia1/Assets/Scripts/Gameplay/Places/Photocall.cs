@@ -117,6 +117,7 @@ public class Photocall : PlaceEvent
         yield return null;
 
         SetAutoStoryFriends();
+        Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_PhotocallExit, Game.instance.player[0], Game.instance.tObjects.Find(o => o is TDoor)));
     }
     public void OnPlayerExitPhotocall()
     {

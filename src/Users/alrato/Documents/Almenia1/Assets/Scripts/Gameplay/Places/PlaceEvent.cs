@@ -70,6 +70,7 @@ public class PlaceEvent : Place
         people = new List<Youtuber>();
         
         Game.instance.friends.Clear();
+        Game.instance.isPartyOutside = true;
         evento = Game.instance.GetEngine().youtuber.GetFutureParty();
         evento.Assisted = 1;
         evento.Save();
