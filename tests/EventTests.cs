@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,6 +16,9 @@ public class EventTests
     public EventTests()
     {
         UnityEngine.Random.InitState(54);
+        // The invitations' schedules are the game's statics: they start afresh, as in a new run of the game
+        typeof(StoryEventPresentation).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     static string Scene()
@@ -106,5 +110,141 @@ public class EventTests
         Assert.True(Engine.Get().youtuber.partyRemainingTime > 0f);
         Assert.False(Game.instance.isPartyOutside);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // The story of the gaming channel up to where the companies invite the player to their presentations (J51's steps:
+    // the first commission over and the BlackBerry's presentation), and a month later, when the next invitation is due
+    // (the clock moved on, as GameOverTests moves it)
+    static void UpToThePresentationsInvitation()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_EncargoFin);
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa2_EventoblackBerryFin);
+        Engine.Get().current_day = 37.9f;
+        Play.Do("key Alpha2");
+        Play.Until(() => Play.Text(Popup + "/Title") == "story_presentation1_title");
+        Assert.Equal("_company_offer_talk_presentation", Play.Text(Popup + "/Description"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+    }
+
+    static DAO.Event Presentation()
+    {
+        return Engine.Get().events.Find(e => DAO.DAOExcel.Event_data.getByid(e.Id_event).Type == (long)EventDAO.EType.Presentacion);
+    }
+
+    // J49: a company's invitation to the presentation of its game: accepted in its brief, the event and its agenda row
+    // are added; on the day the player goes (the act, then the photocall of the guests) and back home the story gives
+    // its experience.
+    [Fact]
+    public void AnInvitationToAPresentationAcceptedAndAttendedGivesItsReward()
+    {
+        UpToThePresentationsInvitation();
+        int exceptions = PlayerLoop.exceptionCount;
+        string brief = "UIController/Screens/UIInfoMission(Clone)";
+        Assert.Equal("story_presentation1_title", Play.Text(brief + "/Title"));
+        Play.Do("click " + brief + "/Accept", "frames 10");
+        Assert.Null(Host.Find(brief));
+
+        DAO.Event presentation = Presentation();
+        Assert.NotNull(presentation);
+        Assert.Equal(1L, presentation.Payed);
+        Assert.True(presentation.Day > Engine.Get().current_day);
+        DAO.Agendas agenda = new DAO.Agendas();
+        agenda.FillData(a => a.Extra_data == presentation.Id.ToString() && a.Type == (long)YoutubersEnums.AgendaDAORowType.release_game);
+        Assert.Single(agenda);
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventPresentation);
+        Assert.NotNull(story);
+
+        Engine.Get().current_day = presentation.Day - 0.02f;
+        DressAndGo();
+        Play.Until(() => In("sala_actes"));
+        Assert.IsType<Actes>(Game.instance.place);
+        Assert.True(Game.instance.friends.Count > 3);
+        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => In("Photocall Eventos"));
+        float xp = Engine.Get().youtuber.data.Main_exp;
+        Play.Until(() => In("habitacio_marc_house0"));
+        Play.Until(() => Says("story_presentation1_complete_good"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Assert.Equal(xp + story.data.Experience, Engine.Get().youtuber.data.Main_exp);
+        Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventPresentation);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J49: an accepted presentation the player never went to (its day passed) fails: the company says so and the
+    // story is over without reward.
+    [Fact]
+    public void AnAcceptedPresentationMissedFails()
+    {
+        UpToThePresentationsInvitation();
+        Play.Do("click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventPresentation);
+        float xp = Engine.Get().youtuber.data.Main_exp;
+
+        Engine.Get().current_day = story.data.Finish_date + 3.6f;
+        Play.Until(() => !Engine.Get().storyFactory.activeStories.Contains(story));
+        Assert.Equal(1L, story.data.Complete);
+        Assert.Equal("_mission_failed", Play.Text("UIController/Extra/labelComplete"));
+        Assert.Null(Presentation());
+        Assert.Equal(0L, DAO.DAOExcel.Event.getByid(story.data.Param3).Assisted);
+        Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
+    }
+
+    // Once the story lets friends ask (the first commission over, J51), the day a friend comes to propose an outing (the
+    // clock moved on to the day the game chose): he comes home and, talked to, asks
+    static PlayerStateManager AFriendComesToAsk()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_EncargoFin);
+        Play.Until(() => (float)typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) > 0f);
+        Engine.Get().current_day = (float)typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) - 0.05f;
+        Play.Until(() => Game.instance.friends.Exists(f => f.GetComponent<AI_Talk>() != null && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
+        PlayerStateManager visitor = Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null);
+        Play.Do("click " + visitor.name);
+        Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
+        Play.Until(() => Says("story_platform_cinema_text") || Says("story_platform_disco_text"));
+        return visitor;
+    }
+
+    // J50: a friend's invitation to the cinema or the disco, accepted: the outing's event (paid, with him) and its
+    // agenda row are added, and the player goes out with him.
+    [Fact]
+    public void AFriendsOutingAcceptedAddsTheEventAndThePlayerGoesWithHim()
+    {
+        PlayerStateManager visitor = AFriendComesToAsk();
+        int exceptions = PlayerLoop.exceptionCount;
+        bool cinema = Says("story_platform_cinema_text");
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+
+        DAO.Event outing = Engine.Get().events.Find(e => DAO.DAOExcel.Event_data.getByid(e.Id_event).Type == (long)(cinema ? EventDAO.EType.Cine : EventDAO.EType.Disco));
+        Assert.NotNull(outing);
+        Assert.Equal(1L, outing.Payed);
+        Assert.StartsWith(visitor.youtuberID + "_", outing.Friends_ids);
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventCinemaParty);
+        DAO.Agendas agenda = new DAO.Agendas();
+        agenda.FillData(a => a.Extra_data == story.data.Id.ToString() && a.Type == (long)YoutubersEnums.AgendaDAORowType.mision);
+        Assert.Single(agenda);
+
+        DressAndGo();
+        Play.Until(() => In(cinema ? "Photocall" : "discoteca"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J50: turned down, the friend's outing adds nothing and the friendship loses a fifth of its next level.
+    [Fact]
+    public void AFriendsOutingDeclinedLowersTheFriendship()
+    {
+        PlayerStateManager visitor = AFriendComesToAsk();
+        DAO.Friend_data friend = FriendData.GetByYoutuber(visitor.youtuberID);
+        float level = friend.Level;
+        float drop = FriendData.GetNextLevel(friend) * 0.2f;
+        int events = Engine.Get().events.Count;
+        Play.Do("frames 40", "click " + Popup + "/Cancel", "frames 10");
+
+        Assert.Equal(level - drop, FriendData.GetByYoutuber(visitor.youtuberID).Level, 3);
+        Assert.Equal(events, Engine.Get().events.Count);
+        Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventCinemaParty);
     }
 }
