@@ -75,6 +75,16 @@ public static class Play
         }
     }
 
+    const string MiniStory = "UIController/Popups/PopupMiniHistoria";
+
+    static void AnswerMiniStory()
+    {
+        if (Host.Find(MiniStory + "/Question/OK") != null)
+        {
+            Do("frames 40", "click " + MiniStory + "/Question/OK", "frames 5", "click " + MiniStory + "/Answer/Exit", "frames 5");
+        }
+    }
+
     static void Complete(params TutorialState.EObjective[] objectives)
     {
         Do("frames 15");
@@ -114,7 +124,7 @@ public static class Play
     // visits, an exam's mark) and stepping around a need's tutorial, as the player would go on
     public static void Until(Func<bool> done, int limit = 40000)
     {
-        string[] answers = { "UIController/Popups/PopupBi/OK", "UIController/Popups/PopupRival/Content/OK" };
+        string[] answers = { "UIController/Popups/PopupBi/OK", "UIController/Popups/PopupRival/Content/OK", "UIController/Popups/PopupCPM/Close" };
         for (int frames = 0; frames < limit && !done(); frames += 10)
         {
             foreach (string ok in answers)
@@ -124,6 +134,7 @@ public static class Play
                     Do("frames 40", "click " + ok);
                 }
             }
+            AnswerMiniStory();
             if (Host.Find("UIController/Popups/PopupMark") != null)
             {
                 Do("frames 40", "button Submit");

@@ -153,6 +153,7 @@ public class VideoTests
         int exceptions = PlayerLoop.exceptionCount;
         Engine.Get().narrativa.ShowCPMScreen();
         float money = Engine.Get().Money;
+        VideoMaker first = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
         VideoMaker video = RecordAndEdit("Rewarded");
         Play.Do("click " + Editor + "/Publish", "frames 2");
 
@@ -178,13 +179,15 @@ public class VideoTests
         RunUntil(video, VideoMaker.EState.Finish);
         Play.Do("frames 60");
         DAO.Channel channel = ChannelDAO.getChannel();
+        // the tutorial's video counts too if it ended meanwhile; on air, it keeps its box
+        bool firstEnded = first.status == VideoMaker.EState.Finish;
+        views += firstEnded ? first.data.Views : 0;
         Assert.Equal(views, channel.Views);
-        Assert.Equal(subscribers, channel.Subscribers);
-        Assert.Equal(money + (int)earned, Engine.Get().Money);
+        Assert.Equal(subscribers + (firstEnded ? first.data.Subscribers : 0), channel.Subscribers);
+        Assert.Equal(money + (int)earned + (firstEnded ? (int)first.data.Money : 0), Engine.Get().Money);
         Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
         Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
-        // only the tutorial's video, still on air, keeps its box
-        Assert.Null(Host.Find(Box + "#2"));
+        Assert.Null(Host.Find(Box + (firstEnded ? "" : "#2")));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

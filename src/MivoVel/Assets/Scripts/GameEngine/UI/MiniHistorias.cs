@@ -61,7 +61,7 @@ public class MiniHistorias
     // showNow: false when the player is leaving or arriving; the story waits to be back home
     public void CheckKeyPoint(KeyPoint keyPoint, VideoMaker video = null, bool showNow = true)
     {
-        if (showing || pending != null || Engine.Get() == null)
+        if (showing || pending != null || Engine.Get() == null || Engine.Get().tutorial.istutorialActive)
             return;
 
         if (Engine.Get().current_day - lastDay < MIN_DAYS_BETWEEN)
@@ -91,10 +91,12 @@ public class MiniHistorias
         }
     }
 
+    // At home, with the player free (not on his way out to an event or a job)
     bool CanShow()
     {
         return Game.instance != null && !Game.instance.loading && Loader.IsInHouse() && UIController.instance != null
-            && !Engine.Get().tutorial.istutorialActive;
+            && !Engine.Get().tutorial.istutorialActive && Game.instance.player[0] != null
+            && Game.instance.player[0].currentOrder == EOrderActions.OA_None;
     }
 
     void Show(Mini_historia historia)
