@@ -19,6 +19,7 @@ public class EventTests
         // The invitations' schedules are the game's statics: they start afresh, as in a new run of the game
         typeof(StoryEventPresentation).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
         typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        typeof(StoryEventConcertPublico).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
     }
 
     static string Scene()
@@ -246,5 +247,36 @@ public class EventTests
         Assert.Equal(level - drop, FriendData.GetByYoutuber(visitor.youtuberID).Level, 3);
         Assert.Equal(events, Engine.Get().events.Count);
         Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventCinemaParty);
+    }
+
+    // J49: on the music channel (bought by the test), a record company's invitation to play a song of its label before
+    // the public: accepted in its brief, its concert in a week and the agenda row are added.
+    [Fact]
+    public void AnInvitationToAPublicConcertAcceptedAddsTheConcert()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        try
+        {
+            Play.NewGame("Music");
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa1_EncargoFin);
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa2_CrearConcierto);
+            Engine.Get().current_day = 37.9f;
+            Play.Do("key Alpha2");
+            Play.Until(() => Play.Text(Popup + "/Title") == "story_concert_publico_title");
+            Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+
+            Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConcertPublico);
+            Assert.NotNull(story);
+            DAO.Event concert = DAO.DAOExcel.Event.getByid(story.data.Param3);
+            Assert.True(concert.Day > Engine.Get().current_day + 6.9f);
+            Assert.Contains((EventDAO.EType)DAO.DAOExcel.Event_data.getByid(concert.Id_event).Type, new[] { EventDAO.EType.Concierto1, EventDAO.EType.Concierto2 });
+            DAO.Agendas agenda = new DAO.Agendas();
+            agenda.FillData(a => a.Extra_data == concert.Id.ToString() && a.Type == (long)YoutubersEnums.AgendaDAORowType.evento);
+            Assert.Single(agenda);
+        }
+        finally
+        {
+            typeof(Purchaser).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
     }
 }

@@ -110,7 +110,7 @@ public static class Play
     }
 
     // A tutorial that starts in the house (the sleep or eat one when a need runs low, a new house's, a screen's) is
-    // stepped around as the new game's is
+    // stepped around
     public static void PastTheTutorial()
     {
         for (int i = 0; i < 10 && Engine.Get().tutorial.istutorialActive; i++)
