@@ -8,10 +8,10 @@ using Xunit;
 public class VideoTests : IDisposable
 {
     const string Menu = "UIController/Extra/CircularMenu/Items/";
-    const string Games = "UIController/Screens/UIGameCollection(Clone)";
+    internal const string Games = "UIController/Screens/UIGameCollection(Clone)";
     const string Creativity = "UIController/Screens/UICreativity(Clone)";
     const string Cards = "UIController/Screens/UIVideoCardsGame(Clone)";
-    const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
+    internal const string Editor = "Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)";
     const string Box = "UIController/HUD/UIGame/Videos/Content/Box(Clone)";
     const string Songs = "UIController/Screens/UIMusicCollection(Clone)";
     const string CreativityMusic = "UIController/Screens/UICreativityMusic(Clone)";
@@ -48,7 +48,7 @@ public class VideoTests : IDisposable
     }
 
     // From the collection screen: the set-up of the video with the first resolution and microphone, and its title
-    static void SetUp(string title, string Creativity = Creativity)
+    internal static void SetUp(string title, string Creativity = Creativity)
     {
         Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: _video_resolution_1",
                 "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: _mic_filter_1",
@@ -58,7 +58,7 @@ public class VideoTests : IDisposable
     }
 
     // The cards game: the first card that can be paid (a copyrighted one first, if asked), turn after turn
-    static void PlayCards(bool copyright = false)
+    internal static void PlayCards(bool copyright = false)
     {
         for (int turn = 0; turn < 10 && Host.Find(Cards) != null; turn++)
         {
@@ -135,12 +135,10 @@ public class VideoTests : IDisposable
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem("create_video_gaming"), "frames 100");
         Assert.Equal("Minecroft", Play.Text(Games + "/Selected/Name"));
-        Assert.Equal("video_type_gameplay (0)", Play.Text(Games + "/Types/Gameplay/Label"));
+        Assert.Equal("video_type_gameplay (1)", Play.Text(Games + "/Types/Gameplay/Label"));
         Play.Do("click " + Games + "/Record", "frames 500");
 
-        // the set-up asks for the camera's resolution and the microphone before the recording
-        Assert.Equal("_ERROR_CONFIG", Play.Text(Creativity + "/Alert"));
-        Assert.False(Interactable(Creativity + "/Next"));
+        // the set-up (its first time, asking for the camera and microphone, is the tutorial's video)
         SetUp("My first video");
 
         VideoMaker video = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
@@ -205,6 +203,7 @@ public class VideoTests : IDisposable
         int exceptions = PlayerLoop.exceptionCount;
         Engine.Get().narrativa.ShowCPMScreen();
         float money = Engine.Get().Money;
+        VideoMaker first = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
         VideoMaker video = RecordAndEdit("Rewarded");
         float content = ChannelDAO.getChannel().ContentDesire;
         Play.Do("click " + Editor + "/Publish", "frames 2");
@@ -233,12 +232,15 @@ public class VideoTests : IDisposable
         RunUntil(video, VideoMaker.EState.Finish);
         Play.Do("frames 60");
         DAO.Channel channel = ChannelDAO.getChannel();
+        // the tutorial's video counts too if it ended meanwhile; on air, it keeps its box
+        bool firstEnded = first.status == VideoMaker.EState.Finish;
+        views += firstEnded ? first.data.Views : 0;
         Assert.Equal(views, channel.Views);
-        Assert.Equal(subscribers, channel.Subscribers);
-        Assert.Equal(money + (int)earned, Engine.Get().Money);
+        Assert.Equal(subscribers + (firstEnded ? first.data.Subscribers : 0), channel.Subscribers);
+        Assert.Equal(money + (int)earned + (firstEnded ? (int)first.data.Money : 0), Engine.Get().Money);
         Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
         Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
-        Assert.Null(Host.Find(Box));
+        Assert.Null(Host.Find(Box + (firstEnded ? "" : "#2")));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
