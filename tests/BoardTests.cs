@@ -39,7 +39,7 @@ public class BoardTests
     [Fact]
     public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnother()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         Play.NewGame("Gaming");
         CollaboratorTests.MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;

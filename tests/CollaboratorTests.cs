@@ -57,7 +57,7 @@ public class CollaboratorTests
     [Fact]
     public void AFriendHiredInTheSecondHouseWorksAndLeavesToEat()
     {
-        Random.InitState(261);
+        Play.Seed(261);
         Play.NewGame();
         MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
@@ -149,7 +149,7 @@ public class CollaboratorTests
     [Fact]
     public void TheContractIsRenewedTheCollaboratorTakesAHolidayAndIsFiredForAFee()
     {
-        Random.InitState(262);
+        Play.Seed(262);
         Play.NewGame();
         MoveToTheSecondHouse();
         PlayerStateManager collaborator = Hire();
@@ -211,7 +211,7 @@ public class CollaboratorTests
     [Fact]
     public void ACollaboratorRecordsAndEditsHisOwnVideo()
     {
-        Random.InitState(263);
+        Play.Seed(263);
         Play.NewGame();
         MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
@@ -237,7 +237,7 @@ public class CollaboratorTests
     [Fact]
     public void TheMoodFallsEachDayAndTheWeeksLikedVideosRaiseIt()
     {
-        Random.InitState(264);
+        Play.Seed(264);
         Play.NewGame();
         MoveToTheSecondHouse();
         PlayerStateManager collaborator = Hire();
@@ -279,7 +279,7 @@ public class CollaboratorTests
     [Fact]
     public void AHigherLevelYoutuberRefusesAndAFullHouseOffersNoContract()
     {
-        Random.InitState(265);
+        Play.Seed(265);
         Play.NewGame();
         MoveToTheSecondHouse();
         DAO.Friend_data senior = Candidate();
@@ -302,7 +302,7 @@ public class CollaboratorTests
     [Fact]
     public void TheMoveWaitsForTheStoryAndNeedsItsPrice()
     {
-        Random.InitState(266);
+        Play.Seed(266);
         Play.NewGame();
         const string House = "UIController/Screens/UIInfoHouse(Clone)/";
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30", "click " + Profile + "Profile/Inventory/House", "frames 30");

@@ -113,7 +113,7 @@ public class CommissionTests
     [Fact]
     public void AnAcceptedCommissionIsPaidByAMatchingVideo()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
@@ -159,7 +159,7 @@ public class CommissionTests
     [Fact]
     public void ADeclinedCommissionGoesAndAnAcceptedOneFailsPastItsDeadline()
     {
-        UnityEngine.Random.InitState(14);
+        Play.Seed(14);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");

@@ -15,7 +15,7 @@ public class EventTests
 
     public EventTests()
     {
-        UnityEngine.Random.InitState(54);
+        Play.Seed(54);
         // The invitations' schedules are the game's statics: they start afresh, as in a new run of the game
         typeof(StoryEventPresentation).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
         typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);

@@ -11,7 +11,7 @@ public class MiniStoryTests
 
     public MiniStoryTests()
     {
-        UnityEngine.Random.InitState(52);
+        Play.Seed(52);
     }
 
     // J52: now and then a mini story asks its question; the answer chosen applies its side's effects (money, energy,

@@ -40,7 +40,7 @@ public class MissionTests
     [Fact]
     public void TheWeeksMissionsMoveWithTheirActionsPayAtTheMilestoneAndGoAtTheWeeksEnd()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
@@ -80,7 +80,7 @@ public class MissionTests
     [Fact]
     public void AnActionShortOfTheMilestoneMovesTheTrackerAndPaysNothingYet()
     {
-        UnityEngine.Random.InitState(4);
+        Play.Seed(4);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
@@ -107,7 +107,7 @@ public class MissionTests
     [Fact]
     public void TheTrackerOpensTheJournalOnItsLineAndTheJournalListsCurrentAndCompleted()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         ObjectiveTests.NewGameAs("Ricachon");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");

@@ -49,7 +49,7 @@ public class ObjectiveTests
     [Fact]
     public void AnObjectivesActionCompletesItsTierAndTheTrackerClaimsItsReward()
     {
-        UnityEngine.Random.InitState(9);
+        Play.Seed(9);
         NewGameAs("Romantico");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
@@ -86,7 +86,7 @@ public class ObjectiveTests
     [Fact]
     public void AnotherPersonalitysActionCountsForNothing()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         NewGameAs("Ricachon");
         Play.Do("frames 60");
         Assert.Equal(YoutuberDAO.Perks.Ricachon, Engine.Get().youtuber.perks);

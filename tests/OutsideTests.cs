@@ -18,7 +18,7 @@ public class OutsideTests
     [Fact]
     public void AnInvitationOutsideIsAcceptedAndPaidOnTheWayBack()
     {
-        UnityEngine.Random.InitState(13);
+        Play.Seed(13);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");

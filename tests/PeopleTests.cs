@@ -72,7 +72,7 @@ public class PeopleTests
     [Fact]
     public void AFriendOffersWhatTheRelationAllowsAndASuitableTalkFillsTheBar()
     {
-        Random.InitState(241);
+        Play.Seed(241);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
@@ -106,7 +106,7 @@ public class PeopleTests
     [Fact]
     public void AnUnsuitableTalkLowersTheBarAndAFullBarMakesAnAcquaintanceAFriend()
     {
-        Random.InitState(242);
+        Play.Seed(242);
         Play.NewGame();
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Someone)[0];
         YoutuberDAO.GetYoutuber(friend.Youtuber).Is_professional = 0;
@@ -133,7 +133,7 @@ public class PeopleTests
     [Fact]
     public void TheStorysFriendComesToTalkAndTheTalkRunsTheStory()
     {
-        Random.InitState(243);
+        Play.Seed(243);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         YoutuberController amigo = Narrativa.GetYoutuberController();
@@ -158,7 +158,7 @@ public class PeopleTests
     [Fact]
     public void FlirtGiftDateGoingSteadyAndBreakingUpMoveTheRelation()
     {
-        Random.InitState(244);
+        Play.Seed(244);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
@@ -194,7 +194,7 @@ public class PeopleTests
     [Fact]
     public void ARefusedDateLeavesTheRelationAGiftNeedsMoneyAndAProposalSetsTheWedding()
     {
-        Random.InitState(245);
+        Play.Seed(245);
         Play.NewGame();
         DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         friend.Level = 91;

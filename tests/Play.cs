@@ -7,6 +7,15 @@ using Xunit;
 // main menu up to the house, the way a player does it with the host's commands.
 public static class Play
 {
+    static int seed = 1;
+
+    // The draws of the next start: a test whose job rests on them seeds them; any other starts from the same seed, as
+    // on every machine
+    public static void Seed(int value)
+    {
+        seed = value;
+    }
+
     public static void MainMenu()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "yl-play-" + Guid.NewGuid().ToString("N"));
@@ -14,6 +23,8 @@ public static class Play
         // screen's last tab and section
         UIChannelScreen.current_tab = 0;
         UIChannelScreen.current_section = 0;
+        UnityEngine.Random.InitState(seed);
+        seed = 1;
         Host.Start();
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
     }

@@ -20,7 +20,7 @@ public class ProfileTests : IDisposable
     [Fact]
     public void TheProfileShowsThePlayersSkillsPersonalityChannelAndBalance()
     {
-        UnityEngine.Random.InitState(271);
+        Play.Seed(271);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         Engine.Get().youtuber.scripting = 12.5f;
@@ -46,7 +46,7 @@ public class ProfileTests : IDisposable
     public void TheMusicChannelsProfileHasTheInstrumentsTab()
     {
         Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
-        UnityEngine.Random.InitState(272);
+        Play.Seed(272);
         Play.NewGame("Music");
         DAO.Youtuber_skill drums = YoutuberSkillDAO.getAllYoutuberSkills(Engine.Get().youtuber.GetID()).Find(s => s.Skill_type == (long)YoutuberSkillDAO.SkillType.Drums);
         drums.Skill_amount = 9;
@@ -69,7 +69,7 @@ public class ProfileTests : IDisposable
     public void TheCookingChannelsProfileHasTheCookingTab()
     {
         Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableCooking);
-        UnityEngine.Random.InitState(273);
+        Play.Seed(273);
         Play.NewGame("Cooking");
 
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Profile", "frames 30", "click " + Profile + "TopMenu/Specific", "frames 10");
@@ -84,7 +84,7 @@ public class ProfileTests : IDisposable
     [Fact]
     public void TheTalentsScreenShowsTheChannelsTalentsAndSpendsATalentPoint()
     {
-        UnityEngine.Random.InitState(274);
+        Play.Seed(274);
         Play.NewGame();
         int exceptions = PlayerLoop.exceptionCount;
         Assert.Contains("UIController/HUD/UIGame/OptionsBar/Talents [Button, disabled]", Play.Ui());

@@ -8,7 +8,7 @@ public class StoryTests : IDisposable
 {
     public StoryTests()
     {
-        UnityEngine.Random.InitState(51);
+        Play.Seed(51);
     }
 
     // The store forgets what a test marked bought

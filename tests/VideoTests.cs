@@ -19,7 +19,7 @@ public class VideoTests : IDisposable
 
     public VideoTests()
     {
-        UnityEngine.Random.InitState(12);
+        Play.Seed(12);
     }
 
     // The channels a test bought stay bought for no other test: the store starts afresh
