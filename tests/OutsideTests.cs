@@ -56,7 +56,14 @@ public class OutsideTests
         float money = Engine.Get().Money;
         long subscribers = ChannelDAO.getChannel().Subscribers;
         Play.Do("click " + Brief + "Accept", "frames 30");
-        Assert.Equal(EPlayerStates.PS_ExitHouse, Game.instance.player[0].currentStateEnum);
+        // he walks to the door from where he stands, and goes out through it
+        PlayerStateManager player = Game.instance.player[0];
+        Assert.Equal(EOrderActions.OA_VideoOutside, player.currentOrder);
+        for (int i = 0; i < 600 && player.currentStateEnum == EPlayerStates.PS_Walk; i++)
+        {
+            Play.Do("frames 1");
+        }
+        Assert.Equal(EPlayerStates.PS_ExitHouse, player.currentStateEnum);
 
         Assert.True(CommissionTests.AwaitPopup("story_make_videogame_outside_title"));
         Assert.Equal("story_make_videogame_outside_complete", Play.Text(Popup + "Description"));

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using DAO;
 using UnityEngine;
 using Xunit;
@@ -138,12 +139,10 @@ public class PhoneTests
 
         Play.Do("click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5");
         Assert.Null(Host.Find(Phone + "Back"));
-        string reminder = "UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)/Description";
-        for (int i = 0; i < 250 && Play.Text(reminder) == null; i++)
-        {
-            Play.Do("frames 100");
-        }
-        Assert.StartsWith(LocaleManager.getLiteral(evento.Name), Play.Text(reminder));
+        // the player answers the popups that come meanwhile (a mini story, the first video's CPM), and other
+        // notifications may stand above the reminder (the level the tutorial's video gave)
+        Regex reminder = new Regex("/Notification/Content/Box\\(Clone\\)(#\\d+)?/Description: " + Regex.Escape(LocaleManager.getLiteral(evento.Name)));
+        Play.Until(() => reminder.IsMatch(Play.Ui()), 25000);
         Assert.True(evento.Day - Engine.Get().current_day <= AgendaDAO.daysAdvise);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
@@ -197,6 +196,8 @@ public class PhoneTests
         Assert.Equal("A phone", Play.Text("UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)/Description"));
         Play.Do("frames 400");
         Assert.Null(Host.Find("UIController/Notifications/NotificationsManager/Notification/Content/Box(Clone)"));
+        // a popup that came meanwhile (a mini story) is answered first
+        Play.Until(() => !UIController.instance.IsTherePopupVisible());
 
         Play.Do("click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Notifications", "frames 30");
         Assert.Equal("Your order arrived", Play.Text(Phone + "NotificationsScreen/List/UIMobileNotificationBox(Clone)/title"));
