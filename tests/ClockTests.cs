@@ -80,6 +80,8 @@ public class ClockTests
     public void GoingOutShowsTheTimeWaitScreenUntilThePlayerIsBack()
     {
         Play.NewGame();
+        // the reward of the school mission that the tutorial's study completed flies from the player to the HUD first
+        Play.Do("frames 60");
         int exceptions = PlayerLoop.exceptionCount;
 
         // The job the work screen (UIWorkBox.ButtonAcceptJob) would queue at the door

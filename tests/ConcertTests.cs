@@ -10,6 +10,7 @@ using Xunit;
 public class ConcertTests : IDisposable
 {
     const string Organiser = "UIController/Screens/UIConcert(Clone)";
+    const string Closet = "UIController/Screens/UICloset(Clone)";
 
     public ConcertTests()
     {
@@ -104,11 +105,12 @@ public class ConcertTests : IDisposable
     {
         ChooseHallAndSong();
         ChooseMusiciansAndName();
-        // on the day, the youtuber leaves by the door for his concert (as Events.letsParty sends him, once dressed)
+        // on the day (Events.letsParty, as the agenda calls it), the youtuber dresses at the wardrobe and leaves by the
+        // door for his concert
         Event concert = EventDAO.GetEventByDay(14);
-        PlayerStateManager player = Game.instance.player[0];
-        Engine.Get().youtuber.SetFutureParty(concert);
-        player.EnqueueAction(new OrderQueue(EOrderActions.OA_GoParty, player, Game.instance.tObjects.Find(o => o is TDoor), YoutuberController.YoutuberAction.EventParty));
+        Engine.Get().events.letsParty(concert);
+        Play.Until(() => Host.Find(Closet + "/Party") != null);
+        Play.Do("frames 30", "click " + Closet + "/Party");
         for (int i = 0; i < 100 && (MiniJuego.instance == null || !MiniJuego.instance.juegoIniciado); i++)
         {
             Play.Do("frames 30");

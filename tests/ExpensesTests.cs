@@ -40,16 +40,23 @@ public class ExpensesTests
         Assert.False(Engine.Get().game_paused);
         Play.PastTheTutorial();
 
+        // the month goes by fast, its popups answered as they come (a mini-story's answer brings or costs money): the
+        // turn charges the rent from the money it finds
         Play.Do("key Alpha2");
-        for (int i = 0; i < 2000 && Engine.Get().last_month < 2; i++)
+        float money = 0f;
+        Play.Until(() =>
         {
-            Play.Do("frames 30");
-        }
+            if (Engine.Get().last_month < 2)
+            {
+                money = Engine.Get().Money;
+            }
+            return Engine.Get().last_month >= 2;
+        }, 60000);
         Play.Do("frames 30");
         Assert.Equal("Feb 1, 2000", Play.Text("UIController/HUD/UIGame/Rec/Date"));
-        Assert.Equal(450f, Engine.Get().Money);
+        Assert.Equal(money - 150f, Engine.Get().Money);
         Assert.Equal(0L, Engine.Get().savegameData.Unpayed);
-        Assert.Equal("$450", Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
+        Assert.Equal("$" + (money - 150f), Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
 
         Play.AnswerPopups();
         string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Expenses paid"));

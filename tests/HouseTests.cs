@@ -437,6 +437,8 @@ public class HouseTests
     public void AJobTakenAtTheDoorSendsThePlayerOutAndHeComesBackPaidTiredAndHungry()
     {
         Play.NewGame();
+        // the reward of the school mission that the tutorial's study completed flies from the player to the HUD first
+        Play.Do("frames 60");
         int exceptions = PlayerLoop.exceptionCount;
         YoutuberController youtuber = Engine.Get().youtuber;
         float day = Engine.Get().current_day;

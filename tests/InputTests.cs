@@ -37,16 +37,11 @@ public class InputTests
         Assert.False(UIController.instance.IsPauseActive());
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
 
-        // the HUD keys, the talents' from level 3 (its popups answered): P, T, L, C and K open their screens
+        // the HUD keys, the talents' from level 3: P, T, L, C and K open their screens
         while (Engine.Get().youtuber.mainLevel < 3)
         {
             Engine.Get().youtuber.data.Main_exp += 100;
             Engine.Get().youtuber.UpdateMainLevel();
-        }
-        for (int i = 0; i < 5 && UIController.instance.IsTherePopupOrQueue(); i++)
-        {
-            Play.Do("frames 90");
-            Play.AnswerPopups();
         }
         const string Screens = "UIController/Screens/";
         Opens("P", UIController.EPopup.Stats, Screens + "UIMyInfo(Clone)", "Profile/Channel/Name", "Gaming");
@@ -57,9 +52,11 @@ public class InputTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // The key opens the screen (its tutorial stepped around), which shows the text; its Close closes it
+    // With the popups that came meanwhile answered (the level-up's, a mini-story's), the key opens the screen (its
+    // tutorial stepped around), which shows the text; its Close closes it
     static void Opens(string key, UIController.EPopup screen, string path, string label, string text)
     {
+        Play.Until(() => !UIController.instance.IsTherePopupOrQueue());
         Play.Do("key " + key, "frames 30");
         Play.PastTheTutorial();
         Assert.True(UIController.instance.IsScreenActive(screen), key);

@@ -40,6 +40,8 @@ public class PauseTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Engine.Get().current_day > day);
 
+        // the popups that came as time went on (a mini-story after the tutorial's study) answered first
+        Play.Until(() => !UIController.instance.IsTherePopupOrQueue());
         Play.Do("key Escape", "frames 5");
         Assert.True(UIController.instance.IsPauseActive());
         Play.Do("key Escape", "frames 5");
