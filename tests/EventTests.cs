@@ -58,10 +58,10 @@ public class EventTests
         DAO.Event cinema = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Engine.Get().current_day, friend.Youtuber + "_X_X", 0);
 
         DressAndGo();
-        Play.Until(() => In("Photocall"));
+        // the photocall's guests come in before the player sets off for the door
+        Play.Until(() => In("Photocall") && Game.instance.player[0].currentOrder == EOrderActions.OA_PhotocallExit);
         Assert.IsType<Photocall>(Game.instance.place);
         Assert.True(Game.instance.friends.Count > 3);
-        Assert.Equal(EOrderActions.OA_PhotocallExit, Game.instance.player[0].currentOrder);
 
         Play.Until(() => In("cinema"));
         Assert.IsType<Cine>(Game.instance.place);
