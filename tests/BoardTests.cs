@@ -11,6 +11,7 @@ public class BoardTests
 {
     const string Profile = "UIController/Screens/UIMyInfo(Clone)/";
     const string Board = "UIController/Screens/UIEncargos(Clone)/";
+    const string MiniStory = "UIController/Popups/PopupMiniHistoria/";
 
     // The days run fast until the network offers a commission (its notification); the board's key shows it
     static DAO.Story AwaitNetworkCommission()
@@ -24,6 +25,11 @@ public class BoardTests
         }
         Play.Do("key Alpha1");
         CommissionTests.AwaitPopup(null, 2);
+        // a mini story's question that came meanwhile gets an OK, as the player answers it before he goes on
+        if (Host.Find(MiniStory + "Question/OK") != null)
+        {
+            Play.Do("frames 40", "click " + MiniStory + "Question/OK", "frames 5", "click " + MiniStory + "Answer/Exit", "frames 5");
+        }
         Assert.Single(Pending());
         return Pending()[0];
     }
@@ -43,7 +49,12 @@ public class BoardTests
         Play.NewGame("Gaming");
         CollaboratorTests.MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
-        DAO.Friend_data collaborator = CollaboratorTests.Candidate();
+        // a friend who can be hired, other than the story's own friend, whom the story sends on its errands (the second
+        // house's presentation) and who leaves after them
+        DAO.Friend_data collaborator = FriendData.GetAll().Find(f => f.Youtuber != Narrativa.GetYoutuberController().GetID()
+            && ChannelDAO.getYoutuberChannel((int)f.Youtuber) == null && YoutuberDAO.GetYoutuberController(f.Youtuber).mainLevel <= Engine.Get().youtuber.mainLevel);
+        collaborator.Relation = (long)FriendData.EFriendRelation.Friend;
+        collaborator.Level = 60;
         Assert.True(PeopleTests.Choose(collaborator, "Offer a contract"));
         Play.Do("click " + Profile + "Profile/Contract/Manage", "frames 10", "click " + Profile + "ContractPopup/NewRenew", "frames 200");
         Assert.Equal((long)FriendData.EFriendRelation.Colaborator, collaborator.Relation);

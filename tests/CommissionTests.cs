@@ -14,7 +14,8 @@ public class CommissionTests
     const string Journal = "UIController/Screens/UIMissions(Clone)/";
 
     // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
-    // no to the people who drop in on their own (a chat, a party) and to the other invitations' briefs, OK to the rest
+    // no to the people who drop in on their own (a chat, a party), to a night out (the cinema, the disco) and to the
+    // other invitations' briefs, OK to the rest
     // (Mom's weekly look, the story's news, the old me's tips)
     internal static bool AwaitPopup(string title, int limit = 40)
     {
@@ -27,7 +28,8 @@ public class CommissionTests
             }
             if (shown != null)
             {
-                Play.Do("click " + Popup + (Play.Text(Popup + "Description").StartsWith("_npc_proactive") ? "Cancel" : "OK"));
+                bool no = Play.Text(Popup + "Description").StartsWith("_npc_proactive") || shown.StartsWith("story_platform_");
+                Play.Do("click " + Popup + (no ? "Cancel" : "OK"));
             }
             if (Host.Find("UIController/Popups/PopupRival/Content/OK") != null)
             {
@@ -76,6 +78,8 @@ public class CommissionTests
             }
             if (Play.Text(Popup + "Title") == "narrativa_encargo_1_title")
             {
+                // its buttons answer once the popup is in
+                Play.Do("frames 40");
                 return;
             }
             Play.Do("click " + Popup + "Cancel", "frames 10");

@@ -36,32 +36,41 @@ public class MissionTests
         Play.Do("frames 60");
     }
 
-    // J43
+    // J43 (the new game's tutorial sends the player to school, which claims the school mission where one is drawn; this
+    // seed draws a purchase and two gameplay videos, the first of which is the tutorial's own)
     [Fact]
     public void TheWeeksMissionsMoveWithTheirActionsPayAtTheMilestoneAndGoAtTheWeeksEnd()
     {
-        Play.Seed(13);
+        Play.Seed(10);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
-        Assert.Equal("mis_go_school_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal("mis_buy_game_title", Play.Text(Boxes + "Mission1/Content/Description"));
         Assert.Equal("0 / 1", Play.Text(Boxes + "Mission1/Content/Progress"));
         Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission2/Content/Description"));
-        Assert.Equal("0 / 1", Play.Text(Boxes + "Mission2/Content/Progress"));
+        Assert.Equal("0 / 2", Play.Text(Boxes + "Mission2/Content/Progress"));
         List<DAO.Mission> drawn = Saved();
         Assert.Equal(2, drawn.Count);
+        float exp = Engine.Get().youtuber.data.Main_exp;
+        long points = Engine.Get().Personality_Points;
 
-        GoToSchool();
-        Assert.Equal("MIS_GO_SCHOOL_TITLE", Play.Text(Banner + "Name"));
+        // the tutorial's video goes online meanwhile; the player's next one reaches the milestone
+        VideoMaker video = VideoTests.RecordAndEdit("To the milestone");
+        Assert.Equal("1 / 2", Play.Text(Boxes + "Mission2/Content/Progress"));
+        Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
+        VideoTests.RunUntil(video, VideoMaker.EState.Published);
+        Play.Do("frames 60");
+        Assert.Equal("MIS_UPLOAD_GAMEPLAY_TITLE", Play.Text(Banner + "Name"));
         Assert.Equal("_mission_completed", Play.Text(Banner + "Complete"));
-        Assert.Equal(20, Engine.Get().youtuber.data.Main_exp);
-        Assert.Equal(2, Engine.Get().Personality_Points);
-        DAO.Mission school = DAO.Mission.getByid(drawn[0].Id);
-        Assert.Equal(1, school.Progress);
-        Assert.Equal(1, school.Claimed);
+        Assert.Equal(exp + 60, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(points + 6, Engine.Get().Personality_Points);
+        DAO.Mission gameplay = Saved().Find(m => Objective(m) == MissionDAO.MIS_UPLOAD_GAMEPLAY);
+        Assert.Equal(2, gameplay.Progress);
+        Assert.Equal(1, gameplay.Claimed);
         Play.Do("frames 400");
-        Assert.Null(Host.Find(Boxes + "Mission1"));
+        Assert.Null(Host.Find(Boxes + "Mission2"));
 
+        // the videos' views bring experience of their own over the week: the missions' reward is the points
         Play.Do("key Alpha2", "frames 8500", "key Alpha1", "frames 600");
         Assert.True(Engine.Get().current_day >= 7);
         // the unfinished one went without a reward; two new ones were drawn
@@ -72,23 +81,24 @@ public class MissionTests
         Assert.NotEqual(Objective(week2[0]), Objective(week2[1]));
         Assert.Equal(Objective(week2[0]) + "_title", Play.Text(Boxes + "Mission1/Content/Description"));
         Assert.Equal(Objective(week2[1]) + "_title", Play.Text(Boxes + "Mission2/Content/Description"));
-        Assert.Equal(20, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(points + 6, Engine.Get().Personality_Points);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // J43: an action short of the milestone moves the mission's progress on the tracker and pays nothing yet
+    // J43: an action short of the milestone moves the mission's progress on the tracker and pays nothing yet: here the
+    // first video, made in the tutorial, as it goes online
     [Fact]
     public void AnActionShortOfTheMilestoneMovesTheTrackerAndPaysNothingYet()
     {
-        Play.Seed(4);
+        Play.Seed(5);
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
         Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission1/Content/Description"));
         Assert.Equal("0 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));
 
-        VideoMaker video = VideoTests.RecordAndEdit("Halfway");
-        Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
+        VideoMaker video = Assert.Single(Engine.Get().videoMaker);
+        Assert.Equal(VideoMaker.EState.Comments, video.status);
         VideoTests.RunUntil(video, VideoMaker.EState.Published);
         Play.Do("frames 60");
         Assert.Equal("1 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));

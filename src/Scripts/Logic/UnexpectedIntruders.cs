@@ -55,7 +55,8 @@ public class UnexpectedIntruders
             return;
 
         List<DAO.Friend_data> friends = FriendData.FindEqualOrBetterThan(FriendData.EFriendRelation.Friend);
-        friends.RemoveAll(f => f.Relation == (long)FriendData.EFriendRelation.Colaborator || f.Relation == (long)FriendData.EFriendRelation.Hater || Game.instance.IsInPlayers((int)f.Youtuber));
+        friends.RemoveAll(f => f.Relation == (long)FriendData.EFriendRelation.Colaborator || f.Relation == (long)FriendData.EFriendRelation.Hater || Game.instance.IsInPlayers((int)f.Youtuber)
+            || Game.instance.friends.Exists(p => p != null && p.youtuberID == f.Youtuber));
         if (friends.Count == 0)
             return;
 
