@@ -16,10 +16,6 @@ public class EventTests
     public EventTests()
     {
         Play.Seed(54);
-        // The invitations' schedules are the game's statics: they start afresh, as in a new run of the game
-        typeof(StoryEventPresentation).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
-        typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-        typeof(StoryEventConcertPublico).GetField("nextStoryTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
     }
 
     static string Scene()

@@ -23,10 +23,24 @@ public static class Play
         // screen's last tab and section
         UIChannelScreen.current_tab = 0;
         UIChannelScreen.current_section = 0;
+        // and the invitations' schedules
+        Restart(typeof(StoryEventPresentation), "nextStoryTime", -1f);
+        Restart(typeof(StoryEventDesafioCocina), "nextStoryTime", -1f);
+        Restart(typeof(StoryEventConcert), "nextStoryTime", -1f);
+        Restart(typeof(StoryEventConcertPublico), "nextStoryTime", -1f);
+        Restart(typeof(StoryMakeVideoOutside), "nextStory", -1f);
+        Restart(typeof(StoryMakeVideoCocina), "nextStory", 0f);
+        Restart(typeof(StoryEventCinemaParty), "dayNextStory", 0f);
+        Restart(typeof(StoryEventConsolePresentation), "dayNextstory", 0f);
         UnityEngine.Random.InitState(seed);
         seed = 1;
         Host.Start();
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+    }
+
+    static void Restart(Type type, string field, float value)
+    {
+        type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
     }
 
     // A new game of the channel (Gaming, Music or Cooking) in the first house, past the new game's tutorial as the
