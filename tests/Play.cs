@@ -71,28 +71,17 @@ public static class Play
         ReadTutorial(2);
         Do("click Room/Floor", "frames 90");
         ReadTutorial(1);
-        if (channel == "Gaming")
-        {
-            Do("click Room/Collection", "click UIController/Extra/CircularMenu/Items/Item0", "frames 100",
-               "click " + VideoTests.Games + "/Record", "frames 500");
-            VideoTests.SetUp("My first video");
-            ReadTutorial(1);
-            VideoTests.PlayCards();
-            Do("drag " + VideoTests.Editor + "/Bin/Clip0 " + VideoTests.Editor + "/Timeline",
-               "drag " + VideoTests.Editor + "/Bin/Clip1 " + VideoTests.Editor + "/Timeline");
-            ReadTutorial(1);
-            Do("click " + VideoTests.Editor + "/Publish", "frames 30");
-        }
-        else
-        {
-            // The music and cooking collections and set-up are not joined yet (the video pipeline's): the tasks of
-            // the video are completed by their screens' own calls
-            Complete(TutorialState.EObjective.EscogeJuego, TutorialState.EObjective.Creatividad);
-            ReadTutorial(1);
-            Complete(TutorialState.EObjective.GastaBombillas, TutorialState.EObjective.ArrastraClip1, TutorialState.EObjective.Arrastraclip2);
-            ReadTutorial(1);
-            Complete(TutorialState.EObjective.Publicar);
-        }
+        string collection = channel == "Music" ? "UIController/Screens/UIMusicCollection(Clone)"
+            : channel == "Cooking" ? "UIController/Screens/UICookingCollection(Clone)" : VideoTests.Games;
+        Do("click Room/Collection", "click UIController/Extra/CircularMenu/Items/Item0", "frames 100",
+           "click " + collection + "/Record", "frames 500");
+        VideoTests.SetUp("My first video", channel == "Music" ? "UIController/Screens/UICreativityMusic(Clone)" : "UIController/Screens/UICreativity(Clone)");
+        ReadTutorial(1);
+        VideoTests.PlayCards();
+        Do("drag " + VideoTests.Editor + "/Bin/Clip0 " + VideoTests.Editor + "/Timeline",
+           "drag " + VideoTests.Editor + "/Bin/Clip1 " + VideoTests.Editor + "/Timeline");
+        ReadTutorial(1);
+        Do("click " + VideoTests.Editor + "/Publish", "frames 30");
         ReadTutorial(1);
         Do("click Room/Shelves", "click UIController/Extra/CircularMenu/Items/Item0");
         ReadTutorial(1);
@@ -111,15 +100,6 @@ public static class Play
         if (Host.Find(MiniStory + "/Question/OK") != null)
         {
             Do("frames 40", "click " + MiniStory + "/Question/OK", "frames 5", "click " + MiniStory + "/Answer/Exit", "frames 5");
-        }
-    }
-
-    static void Complete(params TutorialState.EObjective[] objectives)
-    {
-        Do("frames 15");
-        foreach (TutorialState.EObjective objective in objectives)
-        {
-            Engine.Get().tutorial.CompleteObjective(objective);
         }
     }
 

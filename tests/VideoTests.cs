@@ -521,20 +521,24 @@ public class VideoTests : IDisposable
         Assert.Equal("Super Legends", Play.Text(Songs + "/Selected/Name"));
         Assert.Equal("10,000", Play.Text(Songs + "/Selected/ViewsLeft"));
         Assert.NotNull(Host.Find(Songs + "/Instruments/Micro1"));
-        Assert.Equal("video_type_cover (0)", Play.Text(Songs + "/Types/Cover/Label"));
+        // the tutorial's video was the first cover; it ends before this one begins
+        Assert.Equal("video_type_cover (1)", Play.Text(Songs + "/Types/Cover/Label"));
         Play.Do("click " + Songs + "/Close", "frames 30");
+        RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
+        long views = ChannelDAO.getChannel().Views, subscribers = ChannelDAO.getChannel().Subscribers;
 
         VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "create_video_music", Songs, CreativityMusic);
         Assert.Equal(VideoMaker.VideoType.Cover, video.videoType);
         Assert.Equal("Super Legends", video.song.Name);
         Assert.Equal((long)InstrumentDAO.Instrument.Micro1, video.instrument.Id);
+        long left = MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views;
         Play.Do("click " + Editor + "/Publish");
         RunUntil(video, VideoMaker.EState.Finish);
         DAO.Channel channel = ChannelDAO.getChannel();
         Assert.True(video.data.Views > 0);
-        Assert.Equal(video.data.Views, channel.Views);
-        Assert.Equal(video.data.Subscribers, channel.Subscribers);
-        Assert.Equal(10000 - video.data.Views, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
+        Assert.Equal(views + video.data.Views, channel.Views);
+        Assert.Equal(subscribers + video.data.Subscribers, channel.Subscribers);
+        Assert.Equal(left - video.data.Views, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -580,8 +584,11 @@ public class VideoTests : IDisposable
         Play.Do("click " + MenuItem("create_video_cocina"), "frames 100");
         Assert.Equal("Hamburguesa casera", Play.Text(Recipes + "/Selected/Name"));
         Assert.NotNull(Host.Find(Recipes + "/Utensils/cook_utensilio_name_pan1"));
-        Assert.Equal("cook_video_type_01 (0)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
+        // the tutorial's video was the first tip; it ends before this one begins
+        Assert.Equal("cook_video_type_01 (1)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
         Play.Do("click " + Recipes + "/Close", "frames 30");
+        RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
+        long views = ChannelDAO.getChannel().Views, subscribers = ChannelDAO.getChannel().Subscribers;
 
         VideoMakerCocina video = (VideoMakerCocina)RecordAndEdit("My tip", false, "create_video_cocina", Recipes);
         Assert.Equal(VideoMaker.VideoType.ConsejoCulinario, video.videoType);
@@ -591,8 +598,8 @@ public class VideoTests : IDisposable
         RunUntil(video, VideoMaker.EState.Finish);
         DAO.Channel channel = ChannelDAO.getChannel();
         Assert.True(video.data.Views > 0);
-        Assert.Equal(video.data.Views, channel.Views);
-        Assert.Equal(video.data.Subscribers, channel.Subscribers);
+        Assert.Equal(views + video.data.Views, channel.Views);
+        Assert.Equal(subscribers + video.data.Subscribers, channel.Subscribers);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

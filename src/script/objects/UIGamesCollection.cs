@@ -59,11 +59,6 @@ public class UIGamesCollection : UIVideoCollection
         return Engine.Get().tutorial.istutorialActive && Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.EscogeJuego);
     }
 
-    protected override void OnVideoRecorded()
-    {
-        Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.EscogeJuego);
-    }
-
     protected override void Awake()
     {
         originalGameItem.gameObject.SetActive(false);

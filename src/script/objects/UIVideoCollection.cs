@@ -70,6 +70,7 @@ public abstract class UIVideoCollection : UIClosableScreen
 
     protected virtual void OnVideoRecorded()
     {
+        Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.EscogeJuego);
     }
 
     protected virtual void Awake()
