@@ -157,7 +157,8 @@ public static class Play
         {
             foreach (string ok in answers)
             {
-                if (Host.Find(ok) != null)
+                // the popup awaited is not answered
+                if (Host.Find(ok) != null && !done())
                 {
                     Do("frames 40", "click " + ok);
                 }
