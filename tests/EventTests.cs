@@ -188,6 +188,12 @@ public class EventTests
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
     }
 
+    static long Asking()
+    {
+        DAO.Friend_data friend = (DAO.Friend_data)typeof(StoryEventCinemaParty).GetField("friend", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return friend != null ? friend.Youtuber : -1;
+    }
+
     // Once the story lets friends ask (the first commission over, J51), the day a friend comes to propose an outing (the
     // clock moved on to the day the game chose): he comes home and, talked to, asks
     static PlayerStateManager AFriendComesToAsk()
@@ -196,8 +202,9 @@ public class EventTests
         Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_EncargoFin);
         Play.Until(() => (float)typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) > 0f);
         Engine.Get().current_day = (float)typeof(StoryEventCinemaParty).GetField("dayNextStory", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) - 0.05f;
-        Play.Until(() => Game.instance.friends.Exists(f => f.GetComponent<AI_Talk>() != null && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
-        PlayerStateManager visitor = Game.instance.friends.Find(f => f.GetComponent<AI_Talk>() != null);
+        // the friend the outing's story chose (a commission's friend may come to talk meanwhile too)
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == Asking() && f.GetComponent<AI_Talk>() != null && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
+        PlayerStateManager visitor = Game.instance.friends.Find(f => f.youtuberID == Asking());
         Play.Do("click " + visitor.name);
         Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0");

@@ -32,13 +32,16 @@ public static class Play
         Restart(typeof(StoryMakeVideoCocina), "nextStory", 0f);
         Restart(typeof(StoryEventCinemaParty), "dayNextStory", 0f);
         Restart(typeof(StoryEventConsolePresentation), "dayNextstory", 0f);
+        Restart(typeof(StoryEventCinemaParty), "friend", null);
+        Restart(typeof(StoryEventCinemaParty), "nextStory", null);
+        Restart(typeof(StoryEventConsolePresentation), "nextStory", null);
         UnityEngine.Random.InitState(seed);
         seed = 1;
         Host.Start();
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
     }
 
-    static void Restart(Type type, string field, float value)
+    static void Restart(Type type, string field, object value)
     {
         type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
     }
