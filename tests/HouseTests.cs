@@ -5,6 +5,7 @@ using Xunit;
 // house 3 (J20), work (J21), study and Mom (J22) and the devices (J23).
 public class HouseTests
 {
+    const string Tutorial = "UIController/Tutorial/UITutorial/";
     // J15: the bed's Rest walks the player to the bed, his energy refills and he gets up
     [Fact]
     public void RestingInTheBedRefillsTheEnergyAndThePlayerGetsUp()
@@ -95,6 +96,46 @@ public class HouseTests
         Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
         Assert.True(youtuber.hunger > 99f);
         Assert.Equal(EOrderActions.OA_None, Game.instance.player[0].currentOrder);
+    }
+
+    // J16: the second house's tutorial, as its popups ask: the fridge's menu eats the sandwich, then buys food, which
+    // opens the food shop on the monitor; closing the shop ends the food's steps
+    [Fact]
+    public void TheSecondHousesTutorialEatsAndBuysFoodFromTheFridge()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().narrativa.ChangeYoutuberHouse(1);
+        Assert.True(Host.RunUntilScene("habitacio_marc_house1", 5000));
+        // the house's welcome, then the tutorial's two popups
+        for (int i = 0, popups = 2; i < 300 && popups > 0; i++)
+        {
+            Play.Do("frames 10");
+            if (Host.Find("UIController/Popups/PopupRival/Content/OK") != null)
+            {
+                Play.Do("click UIController/Popups/PopupRival/Content/OK");
+            }
+            if (Host.Find(Tutorial + "Popup/OK") != null)
+            {
+                Play.Do("click " + Tutorial + "Popup/OK");
+                popups--;
+            }
+        }
+        Play.Do("click Room/Fridge", "click " + Menu + "Items/Item0", "frames 60",
+                "click UIController/Screens/UIFood(Clone)/Content/Item(Clone)#2/Eat", "frames 200");
+        Assert.Equal("tutorial_task_buy_food", Play.Text(Tutorial + "Tooltip/Text"));
+
+        Play.Do("click Room/Fridge");
+        Assert.Equal("buy_food", Play.Text(Menu + "Items/Item1/Label"));
+        Play.Do("click " + Menu + "Items/Item1", "frames 200");
+        Assert.Equal(EPlayerStates.PS_ComputerUse, Game.instance.player[0].currentStateEnum);
+        Assert.NotNull(Host.Find("Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/UISuperFood(Clone)/Items/_food_sandwich"));
+        Play.Do("click Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/Close", "frames 100");
+        Assert.Equal("tutorial_introduction_courses_001", Play.Text(Tutorial + "Popup/Text"));
+        Play.Do("click " + Tutorial + "Popup/OK", "frames 15");
+        Assert.False(Engine.Get().tutorial.istutorialActive);
+        Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Casa2Inicio));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
     // J17: the mirror opens the wardrobe; the outfit chosen is worn at once and saved on Accept

@@ -36,7 +36,7 @@ public class TFreezer : TActionObject
         PlayerStateManager player = Game.instance.player[0];
         List<UICircularMenu.MenuData> items = new List<UICircularMenu.MenuData>();
         items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral(EOrderActions.OA_Eat.ToString()), ACTION_EAT, !player.is_action_in_queue(EOrderActions.OA_Eat) && !isBeingUsed));
-        if (!Engine.Get().tutorial.istutorialActive && Engine.Get().progress.CheckProgressElement(ProgressController.ProgressElement.FoodShop))
+        if ((!Engine.Get().tutorial.istutorialActive || Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.AbreTiendaComida)) && Engine.Get().progress.CheckProgressElement(ProgressController.ProgressElement.FoodShop))
         {
             items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("buy_food"), ACTION_BUY_FOOD, true));
         }
