@@ -109,7 +109,10 @@ public class ChannelTests
         Assert.Equal(2, Memberships()[0].Id_network);
         Assert.Equal("Gamma Media", Play.Text(Screen + "Network/title"));
         Assert.Equal("0 / 20K", Play.Text(Screen + "Network/cond_views_num"));
-        Assert.Equal("0 / 1", Play.Text(Screen + "Network/cond_events_num"));
+        Assert.Equal("0 / 1", Play.Text(Screen + "Network/cond_events/cond_events_num"));
+        // its goals only: no subscribers' or commissions' goal
+        Assert.Null(Host.Find(Screen + "Network/cond_subs/cond_subs_num"));
+        Assert.Null(Host.Find(Screen + "Network/cond_encargos/cond_encargos_num"));
         Assert.Equal("Marc Plays", Play.Text(Screen + "Network/Panel/Members/UIBoxMember(Clone)/channelName"));
 
         Play.Do("click " + Screen + "Network/Abandon", "frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 30");
