@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // J24: clicking a person opens what the relation allows, and a talk moves the relation bar and level.
@@ -189,10 +190,9 @@ public class PeopleTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // J25: a refused date leaves the relation; a gift needs its money; a proposal (from the second house on) gets
-    // engaged and sets the wedding
+    // J25: a refused date leaves the relation; a gift needs its money
     [Fact]
-    public void ARefusedDateLeavesTheRelationAGiftNeedsMoneyAndAProposalSetsTheWedding()
+    public void ARefusedDateLeavesTheRelationAndAGiftNeedsMoney()
     {
         Play.Seed(245);
         Play.NewGame();
@@ -207,14 +207,48 @@ public class PeopleTests
         Play.Do("click Youtuber_" + FriendData.GetName(friend));
         Assert.Contains(MenuItems()["Give a gift"] + " [Button, disabled]", Play.Ui());
         Play.Do("click UIController/Extra/CircularMenu/Close");
+    }
 
+    // J25: a partner past friendship is invited home from the phone; the proposal (from the second house on) gets
+    // engaged and sets the wedding ten days on, where the player goes dressed for it with the partner and comes home
+    // married
+    [Fact]
+    public void APartnerInvitedHomeFromThePhoneIsProposedToAndMarriedAtTheWedding()
+    {
+        Play.Seed(246);
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        DAO.Friend_data friend = FriendData.FindFriends(FriendData.EFriendRelation.Friend)[0];
         CollaboratorTests.MoveToTheSecondHouse();
         friend.Relation = (long)FriendData.EFriendRelation.Dating;
         friend.Level = 400;
+
+        const string Phone = "UIController/Screens/UIMobile(Clone)/";
+        int n = Engine.Get().socialNetworkDAO.friendList.FindIndex(f => f.youtuber.GetID() == friend.Youtuber);
+        Play.Do("frames 100", "click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Friends", "frames 30",
+            "click " + Phone + "FriendsScreen/List/Content/UIMobileFriendBox(Clone)" + (n > 0 ? "#" + (n + 1) : "") + "/Info", "frames 10");
+        Assert.Equal("Dating", Play.Text(Phone + "FriendsScreen/Info/Relation"));
+        Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 30");
+        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/Title"));
+        Play.Do("click UIController/Popups/PopupBi/OK", "frames 300");
+        Assert.NotNull(Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber));
+
         Assert.True(Choose(friend, "Propose"));
         Assert.Equal((long)FriendData.EFriendRelation.Engaged, friend.Relation);
         DAO.Event wedding = Engine.Get().events.Find(e => e.Friends_ids == friend.Youtuber + "_x");
         Assert.NotNull(wedding);
         Assert.Equal(Mathf.FloorToInt(Engine.Get().current_day) + 10, wedding.Day);
+
+        // the wedding's day: dressed for it, the player goes; the partner is at the wedding, and home they are married
+        Engine.Get().current_day = wedding.Day;
+        Play.Until(() => Host.Find("UIController/Screens/UICloset(Clone)/Party") != null);
+        Play.Do("frames 30", "click UIController/Screens/UICloset(Clone)/Party", "frames 10");
+        Play.Until(() => Game.instanceLight != null && Game.instance.place is Wedding);
+        Play.Do("frames 60");
+        Assert.NotNull(Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber));
+        Play.Until(() => SceneManager.GetActiveScene().name == "habitacio_marc_house1" && Game.instanceLight != null && !Game.instance.loading);
+        Play.Do("frames 100");
+        Assert.Equal((long)FriendData.EFriendRelation.Married, friend.Relation);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
