@@ -682,57 +682,70 @@ public class HouseTests
 
     const string CourseResult = "UIController/Screens/UIResultadoCurso(Clone)";
 
-    // J23: recording a game of the tablet, the phone or the handheld console, the player goes to the device, plays
-    // its animation and records (the recording's cards game is J29's)
+    // J23: the tablet and the handheld console are sold in the consoles store and come home in their box; recording a
+    // game of the device, the player goes to it, plays its animation and records (the cards game is J29's)
     [Theory]
     [InlineData("Tablet", 8, EPlayerStates.PS_UseTablet)]
-    [InlineData("Phone", 1, EPlayerStates.PS_UseMobile)]
     [InlineData("Handheld", 10, EPlayerStates.PS_UsePortable)]
-    public void RecordingAGameOfADeviceHappensAtTheDevice(string device, int platform, EPlayerStates state)
+    public void ADeviceBoughtInTheConsolesStoreIsWhereItsGamesAreRecorded(string device, int platform, EPlayerStates state)
     {
         Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
         PlayerStateManager player = Game.instance.player[0];
-        GamingPlatformDAO.PurchaseConsoleImmeadiate(platform, 0);
-        Engine.Get().objectsLoader.ReUpdateConsoles();
-        DAO.Gaming_games games = new DAO.Gaming_games();
-        games.FillData(g => g.Id_platform == platform && g.Id_savegame == Engine.GetSavegame());
-        VideoMaker video = new VideoMakerGaming(VideoMaker.VideoType.Gameplay, (int)ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming).Id, Engine.Get().youtuber.GetID(), games[0]);
-        Engine.Get().videoMaker.Add(video);
-        video.NextStep();
-        video.NextStep();
+        Engine.Get().AddMoney(300f);
+        const string Shop = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
+        Play.Do("frames 100", "click Room/Computer", "click " + Menu + "Items/Item0", "frames 200", "click " + Shop + "Main/Consoles/Open", "frames 5");
+        string item = Shop + "UIAllConsoles(Clone)/Items/" + GamingGameLibraryDAO.getConsoleFullName(GamingPlatformDAO.GetPlatformById(platform).Name);
+        Play.Do("click " + item, "frames 5", "click " + Shop + "UIAllConsoles(Clone)/Buy", "frames 10", "click " + Shop + "Close", "frames 30");
+        Assert.Equal(200f, Engine.Get().Money);
+        Assert.False(GameObject.Find("Room").transform.Find(device).gameObject.activeSelf);
+        OpenTheBox();
+        Assert.True(GameObject.Find("Room").transform.Find(device).gameObject.activeSelf);
 
-        Engine.Get().OnVideoStateChanged(Engine.Get().youtuber.GetID());
-        Play.Do("frames 200");
+        // a game of the device on the collection's shelf
+        DAO.Gaming_games games = new DAO.Gaming_games();
+        games.FillData(g => g.Id_platform == platform && g.Id_savegame == Engine.GetSavegame() && g.Launch_date <= Engine.Get().current_day);
+        GamingGamesOwnedDAO.setGameOwnedState((int)games[0].Id, StoreDAO.PuchaseState.Purchased);
+        Play.Do("click Room/Collection", "click " + Menu + "Items/Item0", "frames 100", "click " + VideoTests.Games + "/Games/" + games[0].Name, "frames 10",
+                "click " + VideoTests.Games + "/Record", "frames 500");
+        VideoTests.SetUp("At the " + device);
 
         Assert.Equal(state, player.currentStateEnum);
         Assert.True(Vector3.Distance(GameObject.Find("Room/" + device).transform.position, player.transform.position) < 0.2f);
         Assert.True(GameObject.Find("Room/" + device).GetComponent<TObject>().isBeingUsed);
         Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // J23: sent to his guitar to record, the player plays it and records; no video step sends him there yet, so the
-    // order is set as the video's helper sets the others
+    // J23: a music video recorded with his guitar sends the player to the guitar, which he plays as he records; the
+    // cards game over, he leaves it for the PC
     [Fact]
-    public void RecordingWithTheGuitarHappensAtTheGuitar()
+    public void AMusicVideoRecordedWithTheGuitarIsPlayedAtTheGuitar()
     {
-        Play.NewGame();
-        PlayerStateManager player = Game.instance.player[0];
-        InstrumentDAO.SetInstrumentOwnedState((int)InstrumentDAO.Instrument.GuitarAcoustic1, StoreDAO.PuchaseState.Purchased);
-        TGenericInstrument guitar = GameObject.Find("Room").transform.Find("Guitar").GetComponent<TGenericInstrument>();
-        Engine.Get().objectsLoader.ReUpdateInstrument(guitar);
-        player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Recording);
-        OrderQueue order = new OrderQueue(EOrderActions.OA_CreateVideo, player, guitar);
-        order.wantedState = EPlayerStates.PS_GuitarUse;
-        player.currentOrderQueue = order;
-        player.currentOrder = EOrderActions.OA_CreateVideo;
-        player.currentAction = EPlayerActions.PA_UseGuitar;
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            int exceptions = PlayerLoop.exceptionCount;
+            PlayerStateManager player = Game.instance.player[0];
+            Engine.Get().AddMoney(300f);
+            Engine.Get().purchaseInstrument(InstrumentDAO.GetInstrument((long)InstrumentDAO.Instrument.GuitarAcoustic1));
+            OpenTheBox();
+            const string Songs = "UIController/Screens/UIMusicCollection(Clone)";
+            Play.Do("click Room/Collection", "click " + Menu + "Items/Item0", "frames 100", "click " + Songs + "/Instruments/GuitarAcoustic1", "frames 10",
+                "click " + Songs + "/Record", "frames 500");
+            VideoTests.SetUp("With the guitar", "UIController/Screens/UICreativityMusic(Clone)");
 
-        Play.Do("frames 200");
-
-        Assert.Equal(EPlayerStates.PS_GuitarUse, player.currentStateEnum);
-        Assert.True(guitar.isBeingUsed);
-        Assert.Equal("play_guitar", player.root_animator_player.GetCurrentStateName(0));
-        Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+            TGenericInstrument guitar = GameObject.Find("Room/Guitar").GetComponent<TGenericInstrument>();
+            Assert.Equal(EPlayerStates.PS_GuitarUse, player.currentStateEnum);
+            Assert.True(guitar.isBeingUsed);
+            Assert.Equal("play_guitar", player.root_animator_player.GetCurrentStateName(0));
+            Assert.Equal(YoutuberController.YoutuberAction.Recording, Engine.Get().youtuber.action);
+            VideoTests.PlayCards();
+            Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
+            Assert.False(guitar.isBeingUsed);
+            Assert.Equal(VideoMaker.EState.Editing, Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID()).status);
+            Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+        }
     }
 
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed

@@ -229,6 +229,11 @@ public static class PlayerCreateVideoHelper
         {
             return SetOrder(player, instrument, EPlayerStates.PS_PlayMusicDuo, EPlayerActions.PA_PlayMusic);
         }
+        if (vm != null && vm.instrument != null && vm.instrument.Instrument_family == (long)InstrumentDAO.InstrumentFamilyType.Guitars
+            && (long)instrument.instrument == vm.instrument.Id)
+        {
+            return SetOrder(player, instrument, EPlayerStates.PS_GuitarUse, EPlayerActions.PA_UseGuitar);
+        }
         return SetOrder(player, instrument, EPlayerStates.PS_PlayMusic, EPlayerActions.PA_PlayMusic);
     }
 

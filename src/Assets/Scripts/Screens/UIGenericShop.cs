@@ -291,7 +291,7 @@ public class UIGenericShop : MonoBehaviour
                 foreach (Gaming_platform p in GamingGameLibraryDAO.GetActivePlatforms(engine.current_day))
                 {
                     Gaming_platform platform = p;
-                    if (platform.Is_mobile == 1 || platform.Id == (long)GamingPlatformDAO.GamingPlatform.PC
+                    if (platform.Platform_type == (long)Gaming_platform.TypeofPlatform.Mobile || platform.Id == (long)GamingPlatformDAO.GamingPlatform.PC
                         || GamingPlatformDAO.isGamingPlatformOwned((int)platform.Id) != StoreDAO.PuchaseState.NotOwned)
                         continue;
                     list.Add(new ShopItem("console_" + platform.Id, GamingGameLibraryDAO.getConsoleFullName(platform.Name), GamingPlatformDAO.GetPlatformImage(platform),
