@@ -525,6 +525,45 @@ public class HouseTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J22, J26: a collaborator sent to a course: the courses screen lists each course with its price and length, Buy
+    // pays it; he studies it at the shelf, its progress shows over him, and its result hands him its skills
+    [Fact]
+    public void ACollaboratorSentToACourseStudiesItAndGetsItsResult()
+    {
+        Play.Seed(221);
+        Play.NewGame();
+        CollaboratorTests.MoveToTheSecondHouse();
+        int exceptions = PlayerLoop.exceptionCount;
+        PlayerStateManager collaborator = CollaboratorTests.Hire();
+        DAO.Friend_data friend = FriendData.GetByYoutuber(collaborator.youtuberID);
+        Engine.Get().AddMoney(200f);
+        float money = Engine.Get().Money;
+
+        Assert.True(PeopleTests.Choose(friend, "Send to a course"));
+        const string Course = "UIController/Screens/UICourse(Clone)/Courses/Guion/";
+        Assert.Equal("course_guion", Play.Text(Course + "Name"));
+        Assert.Equal("$150", Play.Text(Course + "Price"));
+        Assert.Equal("2 days", Play.Text(Course + "Length"));
+        Play.Do("click " + Course + "Buy", "frames 30");
+        Assert.Null(Host.Find("UIController/Screens/UICourse(Clone)"));
+        Assert.Equal(money - 150f, Engine.Get().Money);
+
+        Play.Do("click UIController/HUD/UIGame/Rec/Speed");
+        Play.Until(() => !string.IsNullOrEmpty(Play.Text("UIController/Extra/CourseStatus/Canvas/Name")));
+        Assert.Equal(YoutuberController.YoutuberAction.Coursing, collaborator.youtuber.action);
+        Assert.Equal(EOrderActions.OA_Course, collaborator.currentOrderQueue.order);
+        Assert.Equal(EPlayerStates.PS_Study, collaborator.currentStateEnum);
+        Assert.Equal("course_guion", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
+        Play.Until(() => Engine.Get().courses.GetIsCoursePending(collaborator.youtuberID));
+        float script = collaborator.youtuber.scripting;
+        Assert.True(PeopleTests.Choose(friend, "_youtuber_course_ready"));
+        Assert.Equal("+5", Play.Text(CourseResult + "/Skills/Script"));
+        Play.Do("click " + CourseResult + "/Accept", "frames 30");
+        Assert.Equal(script + 5, collaborator.youtuber.scripting);
+        Assert.True(Engine.Get().courses.HasCourse(Courses.CourseType.Guion, collaborator.youtuberID));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J22: on the exam's day the door takes the player to it; he comes back with its mark, and Mom praises a good one
     // and gives him money
     [Fact]

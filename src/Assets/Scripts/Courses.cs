@@ -30,7 +30,7 @@ public class Courses
     }
 
     const long ID_FACTOR = 1000;
-    const float DAYS_PER_COURSE = 2f;
+    public const float DAYS_PER_COURSE = 2f;
     const string KEY_PROGRESS = "course_progress_";
 
     // youtuber the courses screen is open for
@@ -177,7 +177,7 @@ public class Courses
         if (course == null || GetIsCourseActive(yid) || HasCourse(type, yid))
             return false;
 
-        if (!Engine.Get().SpendMoney(course.Price))
+        if (!Engine.Get().PurchaseCourse(course))
             return false;
 
         Enroll(yid, type);
