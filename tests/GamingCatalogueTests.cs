@@ -64,6 +64,34 @@ public class GamingCatalogueTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J60: the consoles shelf beside the games shelf: its collection shows the consoles the player owns and closes back
+    // to the running game; its store sends him to the PC's shop
+    [Fact]
+    public void TheConsolesShelfShowsTheOwnedConsolesAndOpensTheirStore()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        GamingPlatformDAO.PurchaseConsoleImmeadiate(3, 0);
+        const string Menu = "UIController/Extra/CircularMenu/";
+        const string Screen = "UIController/Screens/UIClosetConsoles(Clone)/";
+
+        Play.Do("click Room/Consoles");
+        Assert.Equal("OA_Collection_consoles", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item1/Label"));
+        Play.Do("click " + Menu + "Items/Item0", "frames 100");
+        Assert.True(Engine.Get().game_paused);
+        Assert.Equal("console_name_consoleb1g2", Play.Text(Screen + "Consoles/ConsoleB1G2"));
+        Assert.Null(Host.Find(Screen + "Consoles/ConsoleB2G2"));
+        Play.Do("click " + Screen + "Close", "frames 10");
+        Assert.Null(Host.Find(Screen));
+        Assert.False(Engine.Get().game_paused);
+
+        Play.Do("click Room/Consoles", "click " + Menu + "Items/Item1", "frames 10");
+        Assert.Equal(EOrderActions.OA_Shop, global::Game.instance.player[0].currentOrder);
+        Assert.Equal(UIWebShopScreen.StoreType.Consoles, UIWebShopScreen.directOpenStore);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // A publisher's contract takes 15% off its games and consoles; a console never costs less than the balance's minimum
     [Fact]
     public void APublishersContractDiscountsItsGamesAndConsolesDownToTheMinimum()
