@@ -6,7 +6,7 @@ using Xunit;
 
 // J47: the network's board (UIEncargos, UIEncargosBox): the network's pending commissions and events, OK accepts
 // one; a commission assigned to a free collaborator (UIAssignEncargo, UIAssignEncargoCollaboratorButton) is his to
-// record.
+// record once its game's box is opened.
 public class BoardTests
 {
     const string Profile = "UIController/Screens/UIMyInfo(Clone)/";
@@ -85,6 +85,8 @@ public class BoardTests
         CommissionTests.Deliver(offer.Param1);
 
         DAO.Story second = AwaitNetworkCommission();
+        // the player has the console of its game
+        GamingPlatformDAO.PurchaseConsoleImmeadiate((int)GamingGameLibraryDAO.GetGameForID(second.Param1).Id_platform, 0);
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Bussiness", "frames 30", "click " + Board + "Tabs/Orders", "frames 10",
             "click " + Board + "Active/Orders/List/Box(Clone)", "frames 2", "click " + Board + "Active/Orders/List/Box(Clone)/Assign", "frames 10");
         Assert.Equal(FriendData.GetName(collaborator), Play.Text("UIController/Popups/AssignEncargo/Collaborator1/Filled/Name"));
@@ -94,15 +96,10 @@ public class BoardTests
         Assert.Equal(1, second.Started);
         Assert.Equal(collaborator.Youtuber, second.Id_colaborator);
 
-        // the game comes by delivery and the collaborator takes the commission's video
+        // the game comes in a box that the player opens, and the collaborator records the commission's video
         CommissionTests.Deliver(second.Param1);
         VideoMaker video = null;
-        for (int i = 0; i < 40 && video == null; i++)
-        {
-            CommissionTests.AwaitPopup(null, 2);
-            video = Engine.Get().GetCurrentWorkingVideo((int)collaborator.Youtuber);
-        }
-        Assert.NotNull(video);
+        Play.Until(() => (video = Engine.Get().GetCurrentWorkingVideo((int)collaborator.Youtuber)) != null && video.status == VideoMaker.EState.Recording, 6000);
         Assert.Equal(second.Param1, ((VideoMakerGaming)video).game.Id);
         Assert.Equal(VideoMaker.VideoType.Gameplay, video.videoType);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);

@@ -87,8 +87,7 @@ public class CommissionTests
         Assert.Fail("no friend came with a commission");
     }
 
-    // A bought game comes by delivery: the box appears, and its opening (issue 10's J19) completes the purchase and the
-    // delivery as the engine does
+    // A game comes by delivery: the box appears with its notification, and the player opens it
     internal static void Deliver(long game)
     {
         for (int i = 0; i < 60 && Engine.Get().deliverySystem.currentItem == null; i++)
@@ -96,8 +95,10 @@ public class CommissionTests
             AwaitPopup(null, 2);
         }
         Assert.Equal(game, Engine.Get().deliverySystem.currentItem.referenceDataGame);
-        Engine.Get().CompleteGame();
-        Engine.Get().deliverySystem.FinishDelivery();
+        Assert.Contains(GamingGameLibraryDAO.GetGameForID(game).Name + " delivered", Play.Ui());
+        Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200");
+        Assert.Null(Host.Find("Box/anim_box"));
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, GamingGamesOwnedDAO.isGameOwned((int)game));
     }
 
     // The friends' commissions offered and not taken yet
