@@ -134,6 +134,78 @@ public class CookingTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    const string Monitor = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
+
+    // The chef desk's menu item opens its store on the PC's monitor once the player sits there
+    static void OpenStore(string item, string store)
+    {
+        Play.Do("click Room/ChefDesk", "click UIController/Extra/CircularMenu/Items/" + item);
+        Play.Until(() => Host.Find(Monitor + store + "/Items") != null, 3000);
+    }
+
+    // J56: "Buy ingredients" sells a pantry slot of each ingredient of the player's level at its price; two bought go
+    // to the pantry and make a recipe
+    [Fact]
+    public void TwoIngredientsBoughtAtTheChefDeskMakeARecipe()
+    {
+        // the level that opens the rare ingredients
+        Engine.Get().youtuber.mainLevel = 5;
+        int exceptions = PlayerLoop.exceptionCount;
+        OpenStore("Item1", "UIMarketChef(Clone)");
+        string store = Monitor + "UIMarketChef(Clone)/Items/";
+        Assert.Equal("Egg x10 - $30", Play.Text(store + "Egg x10/Label"));
+        Assert.Equal("Tomato x6 - $24", Play.Text(store + "Tomato x6/Label"));
+        Assert.Null(Host.Find(store + "Mango x4"));
+
+        Play.Do("click " + store + "Egg x10", "click " + store + "Tomato x6", "click " + Monitor + "UIMarketChef(Clone)/Buy", "frames 10");
+        Assert.Equal(46f, Engine.Get().Money);
+        Assert.Equal(10, Owned(2));
+        Assert.Equal(6, Owned(5));
+        Play.Do("click " + Monitor + "Close", "frames 30");
+
+        Play.Do("click Room/Recipes", "click UIController/Extra/CircularMenu/Items/Item1", "frames 30");
+        Assert.Equal("Egg", Play.Text(Creation + "/Pantry/Ingredient1/Name"));
+        Assert.Equal("Tomato", Play.Text(Creation + "/Pantry/Ingredient3/Name"));
+        Play.Do("drag " + Creation + "/Pantry/Ingredient1/Icon " + Creation + "/Slots/Slot0",
+                "drag " + Creation + "/Pantry/Ingredient3/Icon " + Creation + "/Slots/Slot1",
+                "type " + Creation + "/RecipeName Tomato omelette", "click " + Creation + "/CreateRecipe", "frames 5");
+
+        Cocina_receta recipe = CocinaLibraryDAO.GetUserRecetas().Find(r => r.Name == "Tomato omelette");
+        Assert.Equal(new long[] { 2, 5 }, new[] { recipe.Id_ingrediente1, recipe.Id_ingrediente2 });
+        Assert.Equal(9, Owned(2));
+        Assert.Equal(5, Owned(5));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J56: "Upgrade" sells the utensils next in their families; one beyond the money is refused, one bought comes home
+    // in a box and is the player's once opened
+    [Fact]
+    public void AUtensilBoughtAtTheChefDeskComesHomeInABox()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        OpenStore("Item2", "UICookingGadgets(Clone)");
+        string store = Monitor + "UICookingGadgets(Clone)/";
+        string grill = "cook_utensilio_name_grill1";
+        Assert.Equal(grill + " - $90", Play.Text(store + "Items/" + grill + "/Label"));
+        Assert.Null(Host.Find(store + "Items/cook_utensilio_name_pan1"));
+
+        string desk = "cook_utensilio_name_chefdesk";
+        Play.Do("click " + store + "Items/" + desk, "click " + store + "Buy", "frames 10");
+        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
+        Assert.Equal(100f, Engine.Get().Money);
+
+        Play.Do("click " + store + "Items/" + desk, "click " + store + "Items/" + grill, "click " + store + "Buy", "frames 10");
+        Assert.Equal(10f, Engine.Get().Money);
+        Assert.Equal(StoreDAO.PuchaseState.Delivering, UtensilioDAO.IsUtensilioOwnedState(2));
+        Play.Do("click " + Monitor + "Close", "frames 30");
+
+        Play.Until(() => Engine.Get().deliverySystem.isShowing, 3000);
+        Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200");
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, UtensilioDAO.IsUtensilioOwnedState(2));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J55: a cooking challenge organised at the door (restaurant, date, dish, water, recording and cook) is paid and
     // saved as an event with its challenge data and its agenda rows
     [Fact]

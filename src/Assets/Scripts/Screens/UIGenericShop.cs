@@ -350,6 +350,28 @@ public class UIGenericShop : MonoBehaviour
                         instrument.Price, InstrumentDAO.GetFamilyName((InstrumentDAO.InstrumentFamilyType)(int)instrument.Instrument_family), () => engine.purchaseInstrument(instrument)));
                 }
                 break;
+
+            // un hueco de la despensa lleno de cada ingrediente que se vende al nivel del youtuber
+            case UIWebShopScreen.StoreType.Ingredients:
+                foreach (Cocina_ingrediente_data i in IngredienteDAO.GetStoreIngredients(engine.youtuber.mainLevel))
+                {
+                    Cocina_ingrediente_data ingredient = i;
+                    int amount = (int)ingredient.Cantidad_por_slot;
+                    float price = ingredient.Price * ShopPriceFactor();
+                    list.Add(new ShopItem("ingredient_" + ingredient.Id, IngredienteDAO.GetIngredientName(ingredient) + " x" + amount, IngredienteDAO.getIngredientIcon(ingredient.Id),
+                        price * amount, string.Empty, () => engine.purchaseIngredient(ingredient, amount, price)));
+                }
+                break;
+
+            case UIWebShopScreen.StoreType.Utensilios:
+                foreach (Cocina_utensilio_data u in UtensilioDAO.GetActiveNotOwnedUtensilios())
+                {
+                    Cocina_utensilio_data utensilio = u;
+                    float price = utensilio.Price * ShopPriceFactor();
+                    list.Add(new ShopItem("utensilio_" + utensilio.Id, UtensilioDAO.GetUtensilioName(utensilio.Id), UtensilioDAO.GetUtensiliosImage(utensilio),
+                        price, UtensilioDAO.GetFamilyLiteralName(utensilio.Id), () => engine.purchaseUtensilio(utensilio, price)));
+                }
+                break;
         }
 
         list.Sort((a, b) => a.price.CompareTo(b.price));

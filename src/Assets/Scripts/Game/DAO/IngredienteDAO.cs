@@ -113,7 +113,7 @@ public class IngredienteDAO
     }
 
     //Ingredientes que la tienda vende al nivel del youtuber
-    static List<Cocina_ingrediente_data> GetStoreIngredients(int level)
+    public static List<Cocina_ingrediente_data> GetStoreIngredients(int level)
     {
         Rows<Cocina_ingrediente_data> list = new Rows<Cocina_ingrediente_data>();
         list.FillData(o => o.Calidad < quality_unlock_level.Length && quality_unlock_level[o.Calidad] <= level);

@@ -6,5 +6,6 @@ namespace DAO
         public long Peso;
         public long Cantidad_por_slot;
         public long Id_companyia;
+        public float Price;
     }
 }
