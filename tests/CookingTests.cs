@@ -252,6 +252,88 @@ public class CookingTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    const string Closet = "UIController/Screens/UICloset(Clone)";
+    const string Counter = "Restaurant/Counter/";
+
+    // A challenge at the first restaurant with a burger and a steak, organised and paid for today (as UIDesafioCocina
+    // leaves it); on its time the player dresses at the wardrobe, goes, and the service begins with its first client
+    internal static Event ToTheRestaurant()
+    {
+        Cocina_desafio_data data = DesafioDAO.GetDesafioById(DesafioDAO.OrganizeDesafio(null, 0, false));
+        DesafioDAO.UpdateDesafioData(data, new[] { Engine.Get().youtuber.GetID() }, new[] { 0, 1 }, false);
+        Event challenge = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Restaurante1, Engine.Get().current_day, "X_X_X", data.Id, true);
+        challenge.Payed = 1;
+        challenge.Save();
+        Play.Until(() => Host.Find(Closet + "/Party") != null);
+        Play.Do("frames 30", "click " + Closet + "/Party");
+        Play.Until(() => DesafioCocina.Instance != null && DesafioCocina.Instance.IsCountingDown && DesafioCocina.Instance.clients.Count > 0);
+        return challenge;
+    }
+
+    // The dish put together on the counter (the burger or the steak, and toppings), left there the frames given, and
+    // served to the client: his reaction
+    internal static string Serve(DesafioCocina.Cliente client, int main, IEnumerable<int> toppings, int frames = 0)
+    {
+        Play.Do("click " + Counter + "Main" + main);
+        foreach (int topping in toppings)
+        {
+            if (topping >= 0)
+            {
+                Play.Do("click " + Counter + "Topping" + topping);
+            }
+        }
+        Play.Do("frames " + frames, "click Restaurant/Clients/Client" + DesafioCocina.Instance.clients.IndexOf(client));
+        return Play.Text(Counter + "Reaction");
+    }
+
+    // J55: on the day of a challenge the player goes to the restaurant; clients come with their orders, each served as
+    // ordered from the counter pleases, and at the end of the service the score is kept in the challenge and rewarded
+    // with experience, and the player goes home
+    [Fact]
+    public void AtTheChallengeTheClientsAreServedAndTheScoreIsKeptAndRewarded()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        Event challenge = ToTheRestaurant();
+        Assert.Equal("CocinaMinigame\n", Play.Do("scene"));
+        Assert.Equal("Burger", Play.Text(Counter + "Main0"));
+        Assert.Equal("Steak", Play.Text(Counter + "Main1"));
+        Assert.Null(Host.Find(Counter + "Main2"));
+        DesafioCocina restaurant = DesafioCocina.Instance;
+        float exp = Engine.Get().youtuber.data.Main_exp;
+
+        int served = 0;
+        while (restaurant.IsCountingDown)
+        {
+            if (restaurant.clients.Count > 0)
+            {
+                OrderData order = restaurant.clients[0].order;
+                if (order.Drink)
+                {
+                    Play.Do("click " + Counter + "Drink", "click Restaurant/Clients/Client0");
+                }
+                else
+                {
+                    Serve(restaurant.clients[0], order.Main, order.Toppings);
+                }
+                Assert.Equal("Perfect!", Play.Text(Counter + "Reaction"));
+                served++;
+            }
+            Play.Do("frames 30");
+        }
+        Assert.True(served > 10);
+        Assert.Equal("00:00", Play.Text("Restaurant/Time"));
+        Assert.Equal(Mathf.FloorToInt(restaurant.score).ToString(), Play.Text("Restaurant/Score"));
+        Assert.Equal(restaurant.score, DesafioDAO.GetDesafioData(challenge).Puntuacion);
+        Assert.Equal(DesafioDAO.DesafioMark.Genial, DesafioDAO.calculateDesafioMark((int)restaurant.score));
+        Assert.Equal(exp + YoutuberController.getExperecienceLevelPercent(1, 20), Engine.Get().youtuber.data.Main_exp);
+
+        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+        Assert.Equal(1L, DAO.DAOExcel.Event.getByid(challenge.Id).Assisted);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // Without the money for the restaurant the challenge is refused: an alert, no event, the money untouched
     [Fact]
     public void AChallengeThePlayerCantPayForIsRefused()

@@ -1,9 +1,66 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // J58: a client's mood judges the cooked order against what was ordered through its Maching rule.
 public class RestaurantOrderTests
 {
+    // J58 at the restaurant of a cooking challenge: each dish served from the counter is judged by the client's mood
+    // (a dish as ordered, with a topping too many, left to overcook, the other dish, the other dish with a topping too
+    // many) and only the good ones score; Leave, once confirmed, takes the player home with the score kept
+    [Fact]
+    public void AtTheRestaurantEachDishServedIsJudgedByTheClientsMood()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableCooking))
+        {
+            Play.Seed(58);
+            Play.NewGame("Cooking");
+            int exceptions = PlayerLoop.exceptionCount;
+            DAO.Event challenge = CookingTests.ToTheRestaurant();
+            DesafioCocina restaurant = DesafioCocina.Instance;
+
+            // a client of a dish who has just come in, with what he ordered and a topping he did not
+            DesafioCocina.Cliente Next(out List<int> extra)
+            {
+                Play.Until(() => restaurant.clients.Exists(c => !c.order.Drink && c.waited < 10f));
+                DesafioCocina.Cliente client = restaurant.clients.Find(c => !c.order.Drink && c.waited < 10f);
+                extra = new List<int>(client.order.Toppings);
+                extra.Add(new List<int> { 0, 1, 2, 3 }.Find(t => !client.order.Toppings.Contains(t)));
+                return client;
+            }
+
+            List<int> more;
+            DesafioCocina.Cliente next = Next(out more);
+            Assert.Equal("Perfect!", CookingTests.Serve(next, next.order.Main, next.order.Toppings));
+            float score = restaurant.score;
+            Assert.True(score > 0f);
+            next = Next(out more);
+            Assert.Equal("Wrong toppings", CookingTests.Serve(next, next.order.Main, more));
+            Assert.True(restaurant.score > score);
+            score = restaurant.score;
+            next = Next(out more);
+            Assert.Equal("Not quite", CookingTests.Serve(next, next.order.Main, next.order.Toppings, 630));
+            Assert.True(restaurant.score > score);
+            score = restaurant.score;
+            next = Next(out more);
+            Assert.Equal("Wrong dish", CookingTests.Serve(next, 1 - next.order.Main, next.order.Toppings));
+            next = Next(out more);
+            Assert.Equal("All wrong", CookingTests.Serve(next, 1 - next.order.Main, more));
+            Assert.Equal(score, restaurant.score);
+            Assert.Equal(Mathf.FloorToInt(score).ToString(), Play.Text("Restaurant/Score"));
+
+            Play.Do("click Restaurant/Leave", "frames 40");
+            Assert.Equal("_dismiss_party", Play.Text("UIController/Popups/GlobalAlert/Title"));
+            Play.Do("click UIController/Popups/GlobalAlert/Accept");
+            Assert.False(restaurant.IsCountingDown);
+            Assert.Equal(score, DesafioDAO.GetDesafioData(challenge).Puntuacion);
+            Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+            Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
+            Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+            Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+        }
+    }
+
     static OrderData Ordered(int main, params int[] toppings)
     {
         return new OrderData { Main = main, Toppings = new List<int>(toppings) };

@@ -878,7 +878,7 @@ public class Engine
         {
             seconds_per_day = seconds_per_day_thinking / speed_factor;
         }
-        else if ((Game.instance.isParty || Game.instance.isPartyOutside))
+        else if ((Game.instance.isParty || Game.instance.isPartyOutside) && !(Game.instance.place is DesafioCocina))
         {
             if (Game.instance.place != null && Game.instance.place is Discoteca)
             {

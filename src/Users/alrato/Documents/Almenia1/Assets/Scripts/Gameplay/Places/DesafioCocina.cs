@@ -2,12 +2,15 @@ using DAO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The restaurant of a cooking challenge. While the service lasts clients arrive with an order (a main dish of the
-/// challenge, its toppings or just a drink) and wait for it as long as their patience lets them. Each dish served
-/// is judged by the moods in order (Perfect, WrongToppings, ...): the first that matches gives the client's reaction
-/// and the points. At the end the score is kept in the challenge (Cocina_desafio_data.Puntuacion).
+/// challenge, its toppings or just a drink) and wait for it as long as their patience lets them. On the counter the
+/// player puts a dish and its toppings, or a drink (a dish left there too long gets overcooked), and serves it to the
+/// client he clicks. Each dish served is judged by the moods in order (Perfect, WrongToppings, ...): the first that
+/// matches gives the client's reaction and the points. At the end the score is kept in the challenge
+/// (Cocina_desafio_data.Puntuacion) and its mark rewarded with experience.
 /// </summary>
 public class DesafioCocina : PlaceEvent
 {
@@ -28,6 +31,15 @@ public class DesafioCocina : PlaceEvent
     public float pointsPerOrder = 100f;
     public int maxClientsWaiting = 4;
     public int numToppings = 4;
+    public float overcookTime = 20f;
+
+    [Header("Restaurant")]
+    public Text timeText;
+    public Text scoreText;
+    public Text reactionText;
+    public Text dishText;
+    public Text[] orderTexts;   // a seat's client and his order
+    public Text[] mainTexts;    // the counter's buttons of the challenge's dishes
 
     public List<Cliente> clients = new List<Cliente>();
     public List<ClientMood> moods = new List<ClientMood>();
@@ -39,6 +51,8 @@ public class DesafioCocina : PlaceEvent
     float nextClient = 0;
     bool countingDown = false;
     bool ended = false;
+    CookedOrderData dish;
+    float dishTime = 0;
 
     public bool IsCountingDown
     {
@@ -81,16 +95,9 @@ public class DesafioCocina : PlaceEvent
         moods.Add(new ClientMood("WrongMain", 0f, 0f, false, new WrongMain(), 4, 0, 0f));
 
         platos.Clear();
-        if (desafioData != null && !string.IsNullOrEmpty(desafioData.Platos))
+        if (desafioData != null)
         {
-            foreach (string plato in desafioData.Platos.Split(','))
-            {
-                int id;
-                if (int.TryParse(plato.Trim(), out id) && id >= 0)
-                {
-                    platos.Add(id);
-                }
-            }
+            platos.AddRange(DesafioDAO.GetDesafioPlatos(desafioData).FindAll(p => p >= 0));
         }
         if (platos.Count == 0)
         {
@@ -99,7 +106,15 @@ public class DesafioCocina : PlaceEvent
             platos.Add(2);
         }
 
+        for (int i = 0; i < mainTexts.Length; i++)
+        {
+            mainTexts[i].gameObject.SetActive(i < platos.Count);
+            mainTexts[i].text = i < platos.Count ? FoodName(platos[i]) : string.Empty;
+        }
+        reactionText.text = string.Empty;
+
         clients.Clear();
+        dish = null;
         score = 0;
         combo = 0;
         timeLeft = serviceTime;
@@ -136,9 +151,99 @@ public class DesafioCocina : PlaceEvent
             nextClient = clientEvery;
         }
 
+        if (dish != null && !dish.Drink)
+        {
+            dishTime += dt;
+            dish.Overcooked = dishTime > overcookTime;
+        }
+
+        ShowService();
+
         if (timeLeft <= 0)
         {
             EndDesafio();
+        }
+    }
+
+    void ShowService()
+    {
+        int seconds = Mathf.CeilToInt(TimeLeft);
+        timeText.text = (seconds / 60).ToString("00") + ":" + (seconds % 60).ToString("00");
+        scoreText.text = Mathf.FloorToInt(score).ToString();
+        for (int i = 0; i < orderTexts.Length; i++)
+        {
+            orderTexts[i].text = i < clients.Count ? OrderName(clients[i].order.Drink, clients[i].order.Main, clients[i].order.Toppings) : string.Empty;
+        }
+        dishText.text = dish == null ? string.Empty : OrderName(dish.Drink, dish.Main, dish.Toppings)
+            + (dish.Overcooked ? " (" + LocaleManager.getLiteral("cook_minigame_overcooked") + ")" : string.Empty);
+    }
+
+    static string FoodName(int plato)
+    {
+        return LocaleManager.getLiteral("cook_minigame_food_" + plato);
+    }
+
+    static string OrderName(bool drink, int main, List<int> toppings)
+    {
+        if (drink)
+        {
+            return LocaleManager.getLiteral("cook_minigame_drink");
+        }
+        string name = FoodName(main);
+        foreach (int topping in toppings)
+        {
+            if (topping >= 0)
+            {
+                name += " + " + LocaleManager.getLiteral("cook_minigame_topping_" + topping);
+            }
+        }
+        return name;
+    }
+
+    // The counter: a dish of the challenge, its toppings, a drink, or the bin
+    public void OnButtonMain(int slot)
+    {
+        if (!countingDown || slot >= platos.Count)
+            return;
+
+        dish = new CookedOrderData();
+        dish.Main = platos[slot];
+        dishTime = 0;
+    }
+
+    public void OnButtonTopping(int topping)
+    {
+        if (dish != null && !dish.Drink && !dish.Toppings.Contains(topping))
+        {
+            dish.Toppings.Add(topping);
+        }
+    }
+
+    public void OnButtonDrink()
+    {
+        if (!countingDown)
+            return;
+
+        dish = new CookedOrderData();
+        dish.Drink = true;
+    }
+
+    public void OnButtonBin()
+    {
+        dish = null;
+    }
+
+    // The dish on the counter goes to the client of the seat clicked
+    public void OnButtonClient(int seat)
+    {
+        if (dish == null)
+            return;
+
+        ClientMood mood = Serve(seat, dish);
+        if (mood != null)
+        {
+            dish = null;
+            reactionText.text = LocaleManager.getLiteral("cook_minigame_mood_" + mood.Name);
         }
     }
 
@@ -172,14 +277,14 @@ public class DesafioCocina : PlaceEvent
         return client;
     }
 
-    // The first client gets the dish: how he takes it (null if nobody waits)
-    public ClientMood Serve(CookedOrderData cooked)
+    // The client of the seat gets the dish: how he takes it (null if nobody waits there)
+    public ClientMood Serve(int seat, CookedOrderData cooked)
     {
-        if (!countingDown || clients.Count == 0 || cooked == null)
+        if (!countingDown || seat < 0 || seat >= clients.Count || cooked == null)
             return null;
 
-        Cliente client = clients[0];
-        clients.RemoveAt(0);
+        Cliente client = clients[seat];
+        clients.RemoveAt(seat);
 
         ClientMood mood = moods.Find(m => m.Matcher.Matches(cooked, client.order));
         if (mood == null)
@@ -206,19 +311,33 @@ public class DesafioCocina : PlaceEvent
 
     void EndDesafio()
     {
-        if (ended)
-            return;
-
-        ended = true;
-        countingDown = false;
-        clients.Clear();
-
-        if (desafioData != null)
+        if (!ended)
         {
-            desafioData.Puntuacion = score;
-            desafioData.Save();
+            StartCoroutine(cEnd());
         }
+    }
 
-        StartCoroutine(cEnd());
+    // The service is over or the player leaves: the score is kept and its mark rewarded
+    public override IEnumerator cEnd()
+    {
+        if (!ended)
+        {
+            ended = true;
+            countingDown = false;
+            clients.Clear();
+            dish = null;
+            ShowService();
+
+            if (desafioData != null)
+            {
+                desafioData.Puntuacion = score;
+                desafioData.Save();
+            }
+
+            YoutuberController youtuber = Engine.Get().youtuber;
+            long percent = 5 * (int)DesafioDAO.calculateDesafioMark((int)score);
+            youtuber.AddMainExp(YoutuberController.getExperecienceLevelPercent(youtuber.GetLevel(), percent));
+        }
+        return base.cEnd();
     }
 }
