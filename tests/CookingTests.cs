@@ -134,6 +134,78 @@ public class CookingTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    const string Monitor = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
+
+    // The chef desk's menu item opens its store on the PC's monitor once the player sits there
+    static void OpenStore(string item, string store)
+    {
+        Play.Do("click Room/ChefDesk", "click UIController/Extra/CircularMenu/Items/" + item);
+        Play.Until(() => Host.Find(Monitor + store + "/Items") != null, 3000);
+    }
+
+    // J56: "Buy ingredients" sells a pantry slot of each ingredient of the player's level at its price; two bought go
+    // to the pantry and make a recipe
+    [Fact]
+    public void TwoIngredientsBoughtAtTheChefDeskMakeARecipe()
+    {
+        // the level that opens the rare ingredients
+        Engine.Get().youtuber.mainLevel = 5;
+        int exceptions = PlayerLoop.exceptionCount;
+        OpenStore("Item1", "UIMarketChef(Clone)");
+        string store = Monitor + "UIMarketChef(Clone)/Items/";
+        Assert.Equal("Egg x10 - $30", Play.Text(store + "Egg x10/Label"));
+        Assert.Equal("Tomato x6 - $24", Play.Text(store + "Tomato x6/Label"));
+        Assert.Null(Host.Find(store + "Mango x4"));
+
+        Play.Do("click " + store + "Egg x10", "click " + store + "Tomato x6", "click " + Monitor + "UIMarketChef(Clone)/Buy", "frames 10");
+        Assert.Equal(46f, Engine.Get().Money);
+        Assert.Equal(10, Owned(2));
+        Assert.Equal(6, Owned(5));
+        Play.Do("click " + Monitor + "Close", "frames 30");
+
+        Play.Do("click Room/Recipes", "click UIController/Extra/CircularMenu/Items/Item1", "frames 30");
+        Assert.Equal("Egg", Play.Text(Creation + "/Pantry/Ingredient1/Name"));
+        Assert.Equal("Tomato", Play.Text(Creation + "/Pantry/Ingredient3/Name"));
+        Play.Do("drag " + Creation + "/Pantry/Ingredient1/Icon " + Creation + "/Slots/Slot0",
+                "drag " + Creation + "/Pantry/Ingredient3/Icon " + Creation + "/Slots/Slot1",
+                "type " + Creation + "/RecipeName Tomato omelette", "click " + Creation + "/CreateRecipe", "frames 5");
+
+        Cocina_receta recipe = CocinaLibraryDAO.GetUserRecetas().Find(r => r.Name == "Tomato omelette");
+        Assert.Equal(new long[] { 2, 5 }, new[] { recipe.Id_ingrediente1, recipe.Id_ingrediente2 });
+        Assert.Equal(9, Owned(2));
+        Assert.Equal(5, Owned(5));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J56: "Upgrade" sells the utensils next in their families; one beyond the money is refused, one bought comes home
+    // in a box and is the player's once opened
+    [Fact]
+    public void AUtensilBoughtAtTheChefDeskComesHomeInABox()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        OpenStore("Item2", "UICookingGadgets(Clone)");
+        string store = Monitor + "UICookingGadgets(Clone)/";
+        string grill = "cook_utensilio_name_grill1";
+        Assert.Equal(grill + " - $90", Play.Text(store + "Items/" + grill + "/Label"));
+        Assert.Null(Host.Find(store + "Items/cook_utensilio_name_pan1"));
+
+        string desk = "cook_utensilio_name_chefdesk";
+        Play.Do("click " + store + "Items/" + desk, "click " + store + "Buy", "frames 10");
+        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
+        Assert.Equal(100f, Engine.Get().Money);
+
+        Play.Do("click " + store + "Items/" + desk, "click " + store + "Items/" + grill, "click " + store + "Buy", "frames 10");
+        Assert.Equal(10f, Engine.Get().Money);
+        Assert.Equal(StoreDAO.PuchaseState.Delivering, UtensilioDAO.IsUtensilioOwnedState(2));
+        Play.Do("click " + Monitor + "Close", "frames 30");
+
+        Play.Until(() => Engine.Get().deliverySystem.isShowing, 3000);
+        Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200");
+        Assert.Equal(StoreDAO.PuchaseState.Purchased, UtensilioDAO.IsUtensilioOwnedState(2));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J55: a cooking challenge organised at the door (restaurant, date, dish, water, recording and cook) is paid and
     // saved as an event with its challenge data and its agenda rows
     [Fact]
@@ -177,6 +249,88 @@ public class CookingTests : IDisposable
         agenda.FillData(a => a.Id_savegame == Engine.GetSavegame() && (a.Type == (long)YoutubersEnums.AgendaDAORowType.evento || a.Extra_data == "Noconcierto"));
         Assert.Contains(agenda, a => a.Day == 6 && a.Literal == "Cooking challenge at The Corner Diner" && a.Extra_data == challenge.Id.ToString());
         Assert.Contains(agenda, a => a.Literal == "You can organise a new cooking challenge" && a.Day > 14 && a.Day < 15);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    const string Closet = "UIController/Screens/UICloset(Clone)";
+    const string Counter = "Restaurant/Counter/";
+
+    // A challenge at the first restaurant with a burger and a steak, organised and paid for today (as UIDesafioCocina
+    // leaves it); on its time the player dresses at the wardrobe, goes, and the service begins with its first client
+    internal static Event ToTheRestaurant()
+    {
+        Cocina_desafio_data data = DesafioDAO.GetDesafioById(DesafioDAO.OrganizeDesafio(null, 0, false));
+        DesafioDAO.UpdateDesafioData(data, new[] { Engine.Get().youtuber.GetID() }, new[] { 0, 1 }, false);
+        Event challenge = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Restaurante1, Engine.Get().current_day, "X_X_X", data.Id, true);
+        challenge.Payed = 1;
+        challenge.Save();
+        Play.Until(() => Host.Find(Closet + "/Party") != null);
+        Play.Do("frames 30", "click " + Closet + "/Party");
+        Play.Until(() => DesafioCocina.Instance != null && DesafioCocina.Instance.IsCountingDown && DesafioCocina.Instance.clients.Count > 0);
+        return challenge;
+    }
+
+    // The dish put together on the counter (the burger or the steak, and toppings), left there the frames given, and
+    // served to the client: his reaction
+    internal static string Serve(DesafioCocina.Cliente client, int main, IEnumerable<int> toppings, int frames = 0)
+    {
+        Play.Do("click " + Counter + "Main" + main);
+        foreach (int topping in toppings)
+        {
+            if (topping >= 0)
+            {
+                Play.Do("click " + Counter + "Topping" + topping);
+            }
+        }
+        Play.Do("frames " + frames, "click Restaurant/Clients/Client" + DesafioCocina.Instance.clients.IndexOf(client));
+        return Play.Text(Counter + "Reaction");
+    }
+
+    // J55: on the day of a challenge the player goes to the restaurant; clients come with their orders, each served as
+    // ordered from the counter pleases, and at the end of the service the score is kept in the challenge and rewarded
+    // with experience, and the player goes home
+    [Fact]
+    public void AtTheChallengeTheClientsAreServedAndTheScoreIsKeptAndRewarded()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        Event challenge = ToTheRestaurant();
+        Assert.Equal("CocinaMinigame\n", Play.Do("scene"));
+        Assert.Equal("Burger", Play.Text(Counter + "Main0"));
+        Assert.Equal("Steak", Play.Text(Counter + "Main1"));
+        Assert.Null(Host.Find(Counter + "Main2"));
+        DesafioCocina restaurant = DesafioCocina.Instance;
+        float exp = Engine.Get().youtuber.data.Main_exp;
+
+        int served = 0;
+        while (restaurant.IsCountingDown)
+        {
+            if (restaurant.clients.Count > 0)
+            {
+                OrderData order = restaurant.clients[0].order;
+                if (order.Drink)
+                {
+                    Play.Do("click " + Counter + "Drink", "click Restaurant/Clients/Client0");
+                }
+                else
+                {
+                    Serve(restaurant.clients[0], order.Main, order.Toppings);
+                }
+                Assert.Equal("Perfect!", Play.Text(Counter + "Reaction"));
+                served++;
+            }
+            Play.Do("frames 30");
+        }
+        Assert.True(served > 10);
+        Assert.Equal("00:00", Play.Text("Restaurant/Time"));
+        Assert.Equal(Mathf.FloorToInt(restaurant.score).ToString(), Play.Text("Restaurant/Score"));
+        Assert.Equal(restaurant.score, DesafioDAO.GetDesafioData(challenge).Puntuacion);
+        Assert.Equal(DesafioDAO.DesafioMark.Genial, DesafioDAO.calculateDesafioMark((int)restaurant.score));
+        Assert.Equal(exp + YoutuberController.getExperecienceLevelPercent(1, 20), Engine.Get().youtuber.data.Main_exp);
+
+        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+        Assert.Equal(1L, DAO.DAOExcel.Event.getByid(challenge.Id).Assisted);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
