@@ -188,6 +188,32 @@ public class EventTests
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
     }
 
+    // J49: an accepted presentation called off on its day at the wardrobe (its confirmation answered once) is not
+    // attended: the company says it was missed and the story is over without reward.
+    [Fact]
+    public void AnAcceptedPresentationCalledOffFails()
+    {
+        UpToThePresentationsInvitation();
+        Play.Do("click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventPresentation);
+        DAO.Event presentation = Presentation();
+        float xp = Engine.Get().youtuber.data.Main_exp;
+
+        Engine.Get().current_day = presentation.Day - 0.02f;
+        Play.Until(() => Host.Find(Closet + "/CancelParty") != null);
+        Play.Do("frames 30", "click " + Closet + "/CancelParty", "frames 40");
+        Assert.Equal("_CancelParty", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("click UIController/Popups/GlobalAlert/Accept", "frames 40");
+        Assert.Null(Host.Find("UIController/Popups/GlobalAlert"));
+        Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Payed);
+
+        Engine.Get().current_day = story.data.Finish_date + 3.6f;
+        Play.Until(() => Says("story_presentation1_incomplete"));
+        Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Assisted);
+        Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventPresentation);
+        Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
+    }
+
     static long Asking()
     {
         DAO.Friend_data friend = (DAO.Friend_data)typeof(StoryEventCinemaParty).GetField("friend", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -58,14 +58,9 @@ public class Events : DAO.Events
         Sort((a, b) => a.Day.CompareTo(b.Day));
     }
 
+    // the player is done with the event (the caller marks it attended or called off): it is no longer to come
     public void PlayerAssistedToEvent(int id)
     {
-        DAO.Event e = GetEvent(id);
-        if (e != null)
-        {
-            e.Assisted = 1;
-            e.Save();
-        }
         RemoveAll(o => o.Id == id);
         playerDidSetToGo = false;
     }
