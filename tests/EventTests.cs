@@ -214,6 +214,39 @@ public class EventTests
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
     }
 
+    // J49: on the gaming channel past the same step, the week before a console is announced (the clock moved on) its
+    // maker invites the player to the presentation; accepted, attended on the day of the announcement, and rewarded.
+    [Fact]
+    public void AnInvitationToAConsolePresentationIsOfferedAndAttended()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_EncargoFin);
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa2_EventoblackBerryFin);
+        Play.Do("frames 60");
+        Engine.Get().current_day = 12.9f;
+        Play.Do("key Alpha2");
+        Play.Until(() => Play.Text(Popup + "/Title") == "story_platform_presentation1_title");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConsolePresentation);
+        DAO.Event presentation = DAO.DAOExcel.Event.getByid(story.data.Param3);
+        Assert.Equal(20f, presentation.Day, 1);
+
+        Engine.Get().current_day = presentation.Day - 0.02f;
+        DressAndGo();
+        Play.Until(() => In("sala_actes"));
+        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => In("Photocall Eventos"));
+        Play.Until(() => In("habitacio_marc_house0"));
+        Play.Until(() => Says("story_presentation_console_complete"));
+        Play.Do("frames 40");
+        float xp = Engine.Get().youtuber.data.Main_exp;
+        Play.Do("click " + Popup + "/OK", "frames 10");
+        Assert.Equal(xp + story.data.Experience, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     static long Asking()
     {
         DAO.Friend_data friend = (DAO.Friend_data)typeof(StoryEventCinemaParty).GetField("friend", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

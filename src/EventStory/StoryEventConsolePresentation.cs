@@ -36,7 +36,7 @@ public class StoryEventConsolePresentation : Story
 
         if (data.Param1 <= 0)
         {
-            float presDate = Game.instance.GetEngine().current_day + 7;
+            float presDate = Mathf.Floor(Game.instance.GetEngine().current_day) + 7;
             
             Gaming_platforms plats = GamingPlatformDAO.GetAllPlatforms();
             plats.RemoveAll(o => o.Anounce_date < presDate || o.Anounce_date > presDate + 1);
