@@ -164,4 +164,45 @@ public class ConcertTests : IDisposable
         Assert.True(ConcertDAO.getConcertMark(data) <= ConcertDAO.ConcertMark.Malo);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    const string Popup = "UIController/Popups/PopupBi";
+
+    // On the concert's day the youtuber dresses at the wardrobe and leaves by the door for the hall, where the mini game
+    // starts
+    static void GoToTheConcert(DAO.Event concert)
+    {
+        Engine.Get().current_day = concert.Day - 0.02f;
+        Play.Until(() => Host.Find(Closet + "/Party") != null);
+        Play.Do("frames 30", "click " + Closet + "/Party");
+        Play.Until(() => MiniJuego.instance != null && MiniJuego.instance.juegoIniciado);
+    }
+
+    // J59: the song played to its end, the concert's result comes: its score, saved, and the tickets sold to the
+    // channel's fans pay the youtuber; then the event is over and he is back home
+    [Fact]
+    public void TheConcertPlayedToItsEndShowsItsResultPaysTheTicketsAndGoesHome()
+    {
+        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 3000);
+        ChooseHallAndSong();
+        ChooseMusiciansAndName();
+        Event concert = EventDAO.GetEventByDay(14);
+        GoToTheConcert(concert);
+        int exceptions = PlayerLoop.exceptionCount;
+        float money = Engine.Get().Money;
+
+        Play.Until(() => Play.Text(Popup + "/Title") == "The concert is over");
+        Assert.Equal(0f, ConcertDAO.GetConcertData(concert).Score);
+        System.Text.RegularExpressions.Match result = System.Text.RegularExpressions.Regex.Match(Play.Text(Popup + "/Description"),
+            "^Your score: 0 of 1,000\\. (\\d+) tickets sold: \\$([\\d,]+) for you\\.$");
+        Assert.True(result.Success);
+        Assert.True(int.Parse(result.Groups[1].Value) > 0);
+        Assert.Equal(15 * int.Parse(result.Groups[1].Value), int.Parse(result.Groups[2].Value.Replace(",", "")));
+        Assert.Equal(money + 15 * int.Parse(result.Groups[1].Value), Engine.Get().Money);
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+        Assert.Equal(1L, EventDAO.GetEvent(concert.Id).Assisted);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
 }

@@ -155,5 +155,26 @@ public class Concierto : PlaceEvent
                 psm.currentAction = EPlayerActions.PA_None;
             }
         }
+
+        if (miniJuego != null && musicBand != null && musicBand.concert != null)
+        {
+            ShowResult(musicBand.concert);
+        }
+    }
+
+    // The band's concert is over: its score and, in a concert the player organised, the tickets sold pay him. The
+    // popup is the mini game's (estoyEnMinijuego): shown at once, it lets the held "event finished" popup follow it.
+    void ShowResult(Concert_data concert)
+    {
+        string text = LocaleManager.getLiteral("_concert_result_message", "score", LocaleManager.formatNumber(concert.Score));
+        if (concert.Id_organizer == -1)
+        {
+            int tickets = ConcertDAO.GetAmountAnticipatedTicketsSold(concert, -1);
+            float takings = tickets * musicBand.evento.Cost;
+            Engine.Get().AddMoney(takings);
+            text += " " + LocaleManager.getLiteral("_concert_result_takings", "tickets", LocaleManager.formatNumber(tickets), "money", LocaleManager.formatMoney(takings, 0));
+        }
+        Game.instance.youtubeGen.GetPhoto(Engine.Get().youtuber, (Sprite photo, Object data) =>
+            UIController.instance.ShowGenericPopupHomoForced(LocaleManager.getLiteral("_concert_result_title"), text, photo, null, 0f, true));
     }
 }
