@@ -205,4 +205,29 @@ public class ConcertTests : IDisposable
         Assert.Equal(1L, EventDAO.GetEvent(concert.Id).Assisted);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // J59: the medium and the big hall, open to a youtuber among the first fifty, have their stage too
+    [Theory]
+    [InlineData(1, "Sala_Conciertos_01")]
+    [InlineData(2, "Sala_Conciertos_02")]
+    public void AConcertInALargerHallIsPlayedOnItsStage(int hall, string scene)
+    {
+        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 100000);
+        Engine.Get().AddMoney(2000);
+        Play.Do("click Room/Door", "click UIController/Extra/CircularMenu/Items/Item2", "frames 30");
+        for (int i = 0; i < hall; i++)
+        {
+            Play.Do("click " + Organiser + "/Step1/Hall/Next");
+        }
+        Assert.Equal(hall == 1 ? "Medium hall" : "Big hall", Play.Text(Organiser + "/Step1/Hall/Title"));
+        Play.Do("click " + Organiser + "/Step1/Genre", "click " + Organiser + "/Step1/Genre/Dropdown List/Item 1: " + MusicLibraryDAO.getGenreName(MusicLibraryDAO.GetGeneresOwned()[0]),
+                "click " + Organiser + "/Step1/Song", "click " + Organiser + "/Step1/Song/Dropdown List/Item 1: " + MusicLibraryDAO.GetOwnedSongs(0, -1, (int)MusicLibraryDAO.GetGeneresOwned()[0])[0].Name,
+                "click " + Organiser + "/Step1/Date", "click " + Organiser + "/Step1/Date/Dropdown List/Item 1: In 1 weeks",
+                "click " + Organiser + "/Step1/Price", "click " + Organiser + "/Step1/Price/Dropdown List/Item 3: $15");
+        ChooseMusiciansAndName();
+
+        GoToTheConcert(EventDAO.GetEventByDay(7));
+        Assert.Equal(scene + "\n", Play.Do("scene"));
+        Assert.NotEmpty(new List<PlayerStateManager>(UnityEngine.Object.FindObjectsOfType<PlayerStateManager>()).FindAll(p => p.currentState is PlayerConcertPublicState));
+    }
 }
