@@ -230,4 +230,51 @@ public class ConcertTests : IDisposable
         Assert.Equal(scene + "\n", Play.Do("scene"));
         Assert.NotEmpty(new List<PlayerStateManager>(UnityEngine.Object.FindObjectsOfType<PlayerStateManager>()).FindAll(p => p.currentState is PlayerConcertPublicState));
     }
+
+    // J49, J59: a youtuber's invitation to open his concert (the first commission over, the talent Opening act learned
+    // on the talents screen, a month on): accepted in its brief, the organiser opens over it with the concert set; the
+    // song and the musicians chosen, on its day the opening act is played in the small hall and ends as the player's
+    // own concert does; back home the story is complete (its experience kept back by the first house's level cap)
+    [Fact]
+    public void AnOpeningActAcceptedIsSetUpPlayedAndRewarded()
+    {
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa1_EncargoFin);
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(13) + 1);
+        Play.Until(() => !UIController.instance.IsTherePopupVisible() && UIController.instance.queuePopups.Count == 0);
+        UIController.instance.uiGame.UpdateBoxOptionsAlerts();
+        Play.Do("click UIController/HUD/UIGame/OptionsBar/Talents", "frames 30", "click UIController/Screens/UITalents(Clone)/ActivesMusic/Telonero/Learn", "frames 10");
+        Play.PastTheTutorial();
+        Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
+        Engine.Get().current_day = 37.5f;
+        Play.Do("key Alpha2");
+        Play.Until(() => Play.Text(Popup + "/Title") == "story_concert_telonero_title");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Assert.Null(Host.Find("UIController/Screens/UIInfoMission(Clone)"));
+        Assert.Equal("Small hall", Play.Text(Organiser + "/Step1/Hall/Title"));
+        Assert.Contains(Organiser + "/Step1/Date [Dropdown, disabled]", Play.Ui());
+
+        Play.Do("click " + Organiser + "/Step1/Genre", "click " + Organiser + "/Step1/Genre/Dropdown List/Item 1: " + MusicLibraryDAO.getGenreName(MusicLibraryDAO.GetGeneresOwned()[0]),
+                "click " + Organiser + "/Step1/Song", "click " + Organiser + "/Step1/Song/Dropdown List/Item 1: " + MusicLibraryDAO.GetOwnedSongs(0, -1, (int)MusicLibraryDAO.GetGeneresOwned()[0])[0].Name,
+                "click " + Organiser + "/Step1/Next",
+                "click " + Organiser + "/Step2/Musician1/Instrument",
+                "click " + Organiser + "/Step2/Musician1/Instruments/List/" + InstrumentDAO.Instrument.Micro1,
+                "click " + Organiser + "/Step2/Next", "click " + Organiser + "/Step3/Create", "frames 30");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConcert);
+        Event act = EventDAO.GetEvent(story.data.Param3);
+        Assert.Equal(Engine.Get().youtuber.GetID() + "_x_x_x_x", ConcertDAO.GetConcertData(act).Players);
+
+        GoToTheConcert(act);
+        Assert.Equal("Sala_Conciertos_00\n", Play.Do("scene"));
+        Play.Until(() => Play.Text(Popup + "/Title") == "The concert is over");
+        Assert.Equal("Your score: 0 of 1,000.", Play.Text(Popup + "/Description"));
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+        Play.Until(() => Play.Text(Popup + "/Description") == "story_concert_telonero_complete_good");
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventConcert);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
 }

@@ -341,4 +341,38 @@ public class EventTests
             typeof(Purchaser).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
+
+    // J49: on the cooking channel (bought by the test) past the step that opens the invitations, with the talent Guest
+    // chef learned on the talents screen, a month on a chef invites the player to a challenge: accepted in its brief,
+    // the challenge's organiser opens over it with the invitation's challenge.
+    [Fact]
+    public void AGuestChefChallengeAcceptedOpensItsOrganiser()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableCooking);
+        try
+        {
+            Play.NewGame("Cooking");
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaCocina.EPaso.Casa1_EncargoFin);
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaCocina.EPaso.Casa2_CrearRestaurante);
+            Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(13) + 1);
+            Play.Until(() => !UIController.instance.IsTherePopupVisible() && UIController.instance.queuePopups.Count == 0);
+            UIController.instance.uiGame.UpdateBoxOptionsAlerts();
+            Play.Do("click UIController/HUD/UIGame/OptionsBar/Talents", "frames 30", "click UIController/Screens/UITalents(Clone)/ActivesCooking/ChefInvitado/Learn", "frames 10");
+            Play.PastTheTutorial();
+            Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
+            Engine.Get().current_day = 37.5f;
+            Play.Do("key Alpha2");
+            Play.Until(() => Play.Text(Popup + "/Title") == "story_chef_invitado_title");
+            Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+
+            Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventDesafioCocina);
+            Assert.NotNull(story);
+            Assert.Null(Host.Find("UIController/Screens/UIInfoMission(Clone)"));
+            Assert.Contains("UIController/Screens/UIDesafioCocina(Clone)/Step1/Date [Dropdown, disabled]", Play.Ui());
+        }
+        finally
+        {
+            typeof(Purchaser).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+    }
 }

@@ -399,6 +399,6 @@ public class UIMissionHover : UIGenericScreen
 			}
 			missions.uiMissionHoverClosed();
 		}
-		base.Out();
+		base.Out(callback);
 	}
 }
