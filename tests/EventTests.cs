@@ -188,6 +188,65 @@ public class EventTests
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
     }
 
+    // J49: an accepted presentation called off on its day at the wardrobe (its confirmation answered once) is not
+    // attended: the company says it was missed and the story is over without reward.
+    [Fact]
+    public void AnAcceptedPresentationCalledOffFails()
+    {
+        UpToThePresentationsInvitation();
+        Play.Do("click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventPresentation);
+        DAO.Event presentation = Presentation();
+        float xp = Engine.Get().youtuber.data.Main_exp;
+
+        Engine.Get().current_day = presentation.Day - 0.02f;
+        Play.Until(() => Host.Find(Closet + "/CancelParty") != null);
+        Play.Do("frames 30", "click " + Closet + "/CancelParty", "frames 40");
+        Assert.Equal("_CancelParty", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("click UIController/Popups/GlobalAlert/Accept", "frames 40");
+        Assert.Null(Host.Find("UIController/Popups/GlobalAlert"));
+        Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Payed);
+
+        Engine.Get().current_day = story.data.Finish_date + 3.6f;
+        Play.Until(() => Says("story_presentation1_incomplete"));
+        Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Assisted);
+        Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventPresentation);
+        Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
+    }
+
+    // J49: on the gaming channel past the same step, the week before a console is announced (the clock moved on) its
+    // maker invites the player to the presentation; accepted, attended on the day of the announcement, and rewarded.
+    [Fact]
+    public void AnInvitationToAConsolePresentationIsOfferedAndAttended()
+    {
+        Play.NewGame("Gaming");
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa1_EncargoFin);
+        Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa2_EventoblackBerryFin);
+        Play.Do("frames 60");
+        Engine.Get().current_day = 12.9f;
+        Play.Do("key Alpha2");
+        Play.Until(() => Play.Text(Popup + "/Title") == "story_platform_presentation1_title");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+        Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConsolePresentation);
+        DAO.Event presentation = DAO.DAOExcel.Event.getByid(story.data.Param3);
+        Assert.Equal(20f, presentation.Day, 1);
+
+        Engine.Get().current_day = presentation.Day - 0.02f;
+        DressAndGo();
+        Play.Until(() => In("sala_actes"));
+        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => In("Photocall Eventos"));
+        Play.Until(() => In("habitacio_marc_house0"));
+        Play.Until(() => Says("story_presentation_console_complete"));
+        Play.Do("frames 40");
+        float xp = Engine.Get().youtuber.data.Main_exp;
+        Play.Do("click " + Popup + "/OK", "frames 10");
+        Assert.Equal(xp + story.data.Experience, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     static long Asking()
     {
         DAO.Friend_data friend = (DAO.Friend_data)typeof(StoryEventCinemaParty).GetField("friend", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -276,6 +335,40 @@ public class EventTests
             DAO.Agendas agenda = new DAO.Agendas();
             agenda.FillData(a => a.Extra_data == concert.Id.ToString() && a.Type == (long)YoutubersEnums.AgendaDAORowType.evento);
             Assert.Single(agenda);
+        }
+        finally
+        {
+            typeof(Purchaser).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+    }
+
+    // J49: on the cooking channel (bought by the test) past the step that opens the invitations, with the talent Guest
+    // chef learned on the talents screen, a month on a chef invites the player to a challenge: accepted in its brief,
+    // the challenge's organiser opens over it with the invitation's challenge.
+    [Fact]
+    public void AGuestChefChallengeAcceptedOpensItsOrganiser()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableCooking);
+        try
+        {
+            Play.NewGame("Cooking");
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaCocina.EPaso.Casa1_EncargoFin);
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaCocina.EPaso.Casa2_CrearRestaurante);
+            Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(13) + 1);
+            Play.Until(() => !UIController.instance.IsTherePopupVisible() && UIController.instance.queuePopups.Count == 0);
+            UIController.instance.uiGame.UpdateBoxOptionsAlerts();
+            Play.Do("click UIController/HUD/UIGame/OptionsBar/Talents", "frames 30", "click UIController/Screens/UITalents(Clone)/ActivesCooking/ChefInvitado/Learn", "frames 10");
+            Play.PastTheTutorial();
+            Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
+            Engine.Get().current_day = 37.5f;
+            Play.Do("key Alpha2");
+            Play.Until(() => Play.Text(Popup + "/Title") == "story_chef_invitado_title");
+            Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
+
+            Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventDesafioCocina);
+            Assert.NotNull(story);
+            Assert.Null(Host.Find("UIController/Screens/UIInfoMission(Clone)"));
+            Assert.Contains("UIController/Screens/UIDesafioCocina(Clone)/Step1/Date [Dropdown, disabled]", Play.Ui());
         }
         finally
         {
