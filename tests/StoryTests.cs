@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // J51: the main story of the channel (Narrativa and its definition for the channel's type).
@@ -18,6 +19,9 @@ public class StoryTests : IDisposable
     }
 
     const string Popup = "UIController/Popups/PopupBi";
+    const string Phone = "UIController/Screens/UIMobile(Clone)/";
+    const string List = Phone + "AgendaScreen/List/Content/UIMobileAgendaBoxList(Clone)";
+    const string Closet = "UIController/Screens/UICloset(Clone)";
 
     static bool Paso(NarrativaGaming.EPaso paso)
     {
@@ -32,9 +36,10 @@ public class StoryTests : IDisposable
 
     // J51: after the tutorial the first subscribers open the video earnings (the CPM popup); days later the friend
     // of the story comes home and, talked to, offers the first commission; once it is over (here, let lapse) he
-    // comes back to say so and tells of the fair, which goes to the agenda; the commissions open.
+    // comes back to say so and tells of the fair, which goes to the agenda; the commissions open. The fair is paid in
+    // the agenda and attended on its day; back home the friend offers the flat, and the move to the second house opens.
     [Fact]
-    public void TheGamingStoryGoesFromTheFirstSubscribersToTheFirstCommissionAndTheFair()
+    public void TheGamingStoryGoesFromTheFirstSubscribersThroughTheFairToTheMove()
     {
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
@@ -85,6 +90,37 @@ public class StoryTests : IDisposable
         Assert.Single(fair);
         Assert.Equal(DAO.DAOExcel.Game_balance_narrativa.Casa1_CostFeria.Value, fair[0].Cost);
         Assert.True(fair[0].Day > Engine.Get().current_day);
+
+        // the fair is in the agenda: paid there, and attended on its day from the wardrobe's Party
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Play.Until(() => !UIController.instance.IsTherePopupVisible() && !Engine.Get().tutorial.istutorialActive);
+        Play.Do("click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 30", "click " + Phone + "Apps/Agenda", "frames 30", "click " + List, "frames 10");
+        for (int i = 2; i < 10 && Play.Text(Phone + "AgendaScreen/Info/Message") != LocaleManager.getLiteral(fair[0].Name); i++)
+        {
+            Play.Do("click " + Phone + "Back", "frames 5", "click " + List + "#" + i, "frames 10");
+        }
+        float money = Engine.Get().Money;
+        Play.Do("click " + Phone + "AgendaScreen/Info/Details/Pay", "frames 10");
+        Assert.Equal(money - fair[0].Cost, Engine.Get().Money);
+        Assert.Equal(1L, DAO.DAOExcel.Event.getByid(fair[0].Id).Payed);
+        Play.Do("click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5", "click " + Phone + "Back", "frames 5");
+        Play.Until(() => Host.Find(Closet + "/Party") != null);
+        Play.Do("frames 30", "click " + Closet + "/Party", "frames 10");
+        Play.Until(() => SceneManager.GetActiveScene().name == "convenciones1" && Game.instance.place != null);
+        Play.Do("frames 60");
+        Assert.Equal(1L, DAO.DAOExcel.Event.getByid(fair[0].Id).Assisted);
+
+        // back home the friend comes to tell of the fair and of a flat to share, and the move is open once it is paid for
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse)
+            && SceneManager.GetActiveScene().name == "habitacio_marc_house0");
+        Engine.Get().AddMoney(HouseData.moneyReq[1]);
+        Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend.GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
+        Play.Until(() => Says("narrativa_congreso_good"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Play.Until(() => Says("narrativa_comp_piso"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Assert.True(Paso(NarrativaGaming.EPaso.Casa1_CongresoFin));
+        Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Cambiar));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 

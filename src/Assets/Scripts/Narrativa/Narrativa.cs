@@ -843,6 +843,7 @@ public class Narrativa
     DAO.Event AddEvent(DAO.Event evento)
     {
         evento.Save();
+        Engine.Get().agendaDAO.InsertNewRow(evento.Day, Mathf.FloorToInt(GetCurrentDay()), evento.Name, YoutubersEnums.AgendaDAORowType.evento, evento.Id.ToString());
         Engine.Get().events.AddIncomingEvent(evento);
         return evento;
     }
