@@ -129,7 +129,7 @@ public class SaveTests
         Assert.Contains(Slot + "/Alias: Marc", ui);
         Assert.Contains(Slot + "/Level: Level 1", ui);
         Assert.Contains(Slot + "/Date: " + File.GetLastWriteTime(file).ToString("g"), ui);
-        Play.Do("click " + Slot + "/LoadButton");
+        Play.Do("click " + Slot);
         Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
         Assert.Equal(150f, Engine.Get().Money);
 
@@ -163,7 +163,7 @@ public class SaveTests
         Assert.Equal(Host.MainMenu, Play.Do("click MainMenu/Popup/OK", "scene").Trim());
         Assert.Null(Play.Text("MainMenu/Popup/Message"));
 
-        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot + "/LoadButton", "frames 30");
+        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot, "frames 30");
         Assert.Equal("This saved game is damaged and can't be loaded.", Play.Text("MainMenu/Popup/Message"));
         Assert.Equal(Host.MainMenu, Play.Do("scene").Trim());
     }

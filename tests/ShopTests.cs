@@ -84,7 +84,7 @@ public class ShopTests
 
     // J42: the main menu's in-app purchase box offers the music and cooking channels as not bought; buying goes to the
     // billing stand-in and fails, the channel stays locked, and a music save made while it was bought can't be
-    // continued.
+    // continued nor loaded.
     [Fact]
     public void TheInAppPurchasesStayNotBoughtAndThePremiumSaveLocked()
     {
@@ -112,6 +112,13 @@ public class ShopTests
         Assert.False(Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Cocina));
         Assert.NotNull(Host.Find("MainMenu/Main/IAPs/Music"));
         Assert.Contains("MainMenu/Main/Continue [Button, disabled]", Play.Ui());
+        // nor loaded from the Load screen, by its slot or the slot's Load
+        string slot = "MainMenu/Load/Slots/Contents/Slot(Clone)1";
+        Play.Do("click MainMenu/Main/Load", "frames 30");
+        Assert.Contains(slot + " [Button, disabled]", Play.Ui());
+        Play.Do("click " + slot, "click " + slot + "/LoadButton");
+        Assert.False(Host.RunUntilScene("habitacio_marc_house0", 600));
+        Play.Do("click MainMenu/Load/Back", "frames 30");
 
         Play.Do("click MainMenu/Main/New");
         Assert.True(Host.RunUntilScene("characterCreation", 3000));
