@@ -80,6 +80,33 @@ public class SaveTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J03: the tutorial's video, online when the game is saved, carries on after Continue: its box is on the HUD, its
+    // views grow, it ends and its views reach the channel.
+    [Fact]
+    public void AVideoOnlineWhenSavedCarriesOnAfterContinue()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker first = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
+        // online a while: its row, saved as it goes, says so
+        Play.Until(() => first.data.Status == (long)VideoMaker.EState.Published && first.data.Views > 0 && !UIController.instance.IsTherePopupVisible());
+        SaveFromThePauseMenu();
+        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        VideoMaker video = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
+        Assert.Equal(VideoMaker.EState.Published, video.status);
+        Assert.NotNull(Host.Find("UIController/HUD/UIGame/Videos/Content/Box(Clone)/Views"));
+        long views = video.data.Views, channel = ChannelDAO.getChannel().Views;
+        Play.Do("key Alpha2");
+        Play.Until(() => video.status == VideoMaker.EState.Finish);
+        Assert.True(video.data.Views > views);
+        Assert.Equal(channel + video.data.Views, ChannelDAO.getChannel().Views);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J04: Save in the pause menu writes the slot with the saving indicator shown; at the end of the month the game
     // saves itself in the slot's autosave.
     [Fact]

@@ -627,9 +627,9 @@ public class Engine
         DAO.Videos vids = new DAO.Videos();
         DAO.DAOExcel.Video.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Status == (int)VideoMaker.EState.Thinking && o.Automatic == 1);
         vids.FillData(o => o.Id_savegame == Engine.GetSavegame()
-        && o.Status != (int)VideoMaker.EState.Published
+        && o.Status != (int)VideoMaker.EState.Pending
         && o.Status != (int)VideoMaker.EState.Canceled
-        && (o.Status >= (int)VideoMaker.EState.Finish || o.Status == (int)VideoMaker.EState.Ended));
+        && (o.Status >= (int)VideoMaker.EState.Rendering || o.Status == (int)VideoMaker.EState.Ended));
 
         // keep this if we are loading second time, to save after loading, because deleting the PendingVideoMaker and re-assign it in game would cause a memory leak.
         if (videoMaker != null)
