@@ -19,8 +19,8 @@ public class ExpensesTests
         Play.PastTheTutorial();
     }
 
-    // J11: the expenses screen lists the rent and adds up the month; at February's turn the rent is charged, and the
-    // notification that says so opens the screen.
+    // J11: the expenses screen lists the rent and adds up the month; at February's turn the rent is charged, shown
+    // beside the money, and the notification that says so opens the screen.
     [Fact]
     public void AtTheMonthsTurnTheRentIsChargedAndTheNotificationOpensTheExpenses()
     {
@@ -57,6 +57,9 @@ public class ExpensesTests
         Assert.Equal(money - 150f, Engine.Get().Money);
         Assert.Equal(0L, Engine.Get().savegameData.Unpayed);
         Assert.Equal("$" + (money - 150f), Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
+        // and beside it the charge's effect text
+        Assert.Contains(Play.Ui().Split('\n'), line => line.StartsWith("UIController/HUD/UIGame/UserInfo/Money/EffectText(Clone)")
+            && line.EndsWith("/Number: " + LocaleManager.formatMoney(-150f)));
 
         Play.AnswerPopups();
         string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Expenses paid"));

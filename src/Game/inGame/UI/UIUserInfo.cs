@@ -14,6 +14,7 @@ public class UIUserInfo : MonoBehaviour
 
 	[Header("Money")]
 	public Text textMoney;
+	public GameObject UIHUDEffectText;
 
 	[Header("Alerts")]
 	public GameObject talentAlert;
@@ -134,6 +135,8 @@ public class UIUserInfo : MonoBehaviour
 	{
 		UpdateMoney();
 		UpdateExpensesAlert();
+		GameObject effect_instance = GameObject.Instantiate(UIHUDEffectText, textMoney.transform);
+		effect_instance.GetComponent<UIHUDEffectText>().InitMoney(ev.deltaMoney);
 	}
 
 	void UpdateMoney()
