@@ -9,8 +9,20 @@ public class LevelTests
 {
     const string Popup = "UIController/Popups/PopupLevelup";
 
-    // J12: level 2 gives no talent point, level 3 one; the level-up notification (once the old me's tips are answered)
-    // opens the popup with the level's clothes, card and talent; its button closes it.
+    // The level-up notification, once the old me's tips on the new levels (the rival's popups) are answered, opens the
+    // popup
+    static UIGenericPopupLevelup OpenTheLevelUp()
+    {
+        string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Level up!"));
+        Assert.NotNull(title);
+        Play.AnswerPopups();
+        Play.Do("click " + title.Substring(0, title.IndexOf("/Title: ")) + "/Button", "frames 30");
+        Assert.True(UIController.instance.popLevelup.isVisible);
+        return UIController.instance.popLevelup;
+    }
+
+    // J12: level 2 gives no talent point, and its popup lists none; level 3 gives one; the level-up notification opens
+    // the popup with the level's clothes, card and talent; its button closes it.
     [Fact]
     public void ExperienceRaisesTheLevelAndTheNotificationOpensWhatItUnlocked()
     {
@@ -23,22 +35,18 @@ public class LevelTests
         Play.Do("frames 10");
         Assert.Equal(2, youtuber.mainLevel);
         Assert.Equal(0, youtuber.talentPoints);
+        UIGenericPopupLevelup popup = OpenTheLevelUp();
+        Assert.Equal("2", Play.Text(Popup + "/Level"));
+        Assert.DoesNotContain(popup.list, item => item.activeSelf && item.GetComponent<UILevelUpItem>().image.sprite == popup.listSprites[(int)UIGenericPopup.Data.DataLevelUpItem.IconTypes.Talent]);
+        Play.Do("click " + Popup + "/Close", "frames 90");
         youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(3) - youtuber.GetCurrentMainExp() + 1);
         Play.Do("frames 30");
         Assert.Equal(3, youtuber.mainLevel);
         Assert.Equal(1, youtuber.talentPoints);
         Assert.Equal("3", Play.Text("UIController/HUD/UIGame/UserInfo/Level"));
-        string ui = Play.Ui();
-        Assert.Contains("/Title: New talent point", ui);
-        string title = Array.Find(ui.Split('\n'), line => line.EndsWith("/Title: Level up!"));
-        Assert.NotNull(title);
+        Assert.Contains("/Title: New talent point", Play.Ui());
 
-        // The old me's tips on the new levels (the rival's popups) come first
-        Play.AnswerPopups();
-        Play.Do("click " + title.Substring(0, title.IndexOf("/Title: ")) + "/Button", "frames 30");
-
-        UIGenericPopupLevelup popup = UIController.instance.popLevelup;
-        Assert.True(popup.isVisible);
+        OpenTheLevelUp();
         Assert.Equal("3", Play.Text(Popup + "/Level"));
         long sex = youtuber.data.Sex;
         int clothes = DAO.DAOExcel.Cloth_item.GetIdsList(o => o.Level == 3 && o.Sex == sex).Count;

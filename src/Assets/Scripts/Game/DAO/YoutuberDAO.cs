@@ -238,7 +238,7 @@ public class YoutuberDAO
         cards.FillData(o => o.Min_level == level);
         AddLevelUpItem(items, UIGenericPopup.Data.DataLevelUpItem.IconTypes.Cartas, cards.Count);
 
-        if (YoutuberController.canGetMoreTalentPoints(level))
+        if (level % 2 != 0 && YoutuberController.canGetMoreTalentPoints(level))
         {
             AddLevelUpItem(items, UIGenericPopup.Data.DataLevelUpItem.IconTypes.Talent, 1);
         }
