@@ -25,8 +25,11 @@ public static class Host
             registered = true;
         }
         // a new start of the player, as a new process: nothing of the last start is left (what it kept across its
-        // scenes goes too), no key or pointer is held over, and time runs
-        foreach (GameObject root in new List<GameObject>(Roots()))
+        // scenes goes too, the last made first: the interface before the game it reads), no key or pointer is held
+        // over, and time runs
+        List<GameObject> last = new List<GameObject>(Roots());
+        last.Reverse();
+        foreach (GameObject root in last)
         {
             UnityEngine.Object.DestroyImmediate(root);
         }

@@ -53,6 +53,19 @@ public class MiniStoryTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J52: a mini story still asks when the player starts again (a new start, as a new process, takes the last game
+    // down): its popup goes with the interface before the game it reports to, and nothing fails.
+    [Fact]
+    public void AMiniStoryStillAskingGoesWithTheGameAtANewStart()
+    {
+        Play.NewGame();
+        Play.Do("key Alpha2");
+        Play.Until(() => Host.Find(Mini + "/Question/OK") != null);
+        int exceptions = PlayerLoop.exceptionCount;
+        Host.Start();
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J52: the rival (the player's old self) gives his advice when the second level opens new things: his face, the
     // title and the advice; OK closes it.
     [Fact]
