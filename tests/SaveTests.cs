@@ -80,6 +80,33 @@ public class SaveTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J03: the tutorial's video, online when the game is saved, carries on after Continue: its box is on the HUD, its
+    // views grow, it ends and its views reach the channel.
+    [Fact]
+    public void AVideoOnlineWhenSavedCarriesOnAfterContinue()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker first = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
+        // online a while: its row, saved as it goes, says so
+        Play.Until(() => first.data.Status == (long)VideoMaker.EState.Published && first.data.Views > 0 && !UIController.instance.IsTherePopupVisible());
+        SaveFromThePauseMenu();
+        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        VideoMaker video = Engine.Get().videoMaker.Find(v => v.data.Title == "My first video");
+        Assert.Equal(VideoMaker.EState.Published, video.status);
+        Assert.NotNull(Host.Find("UIController/HUD/UIGame/Videos/Content/Box(Clone)/Views"));
+        long views = video.data.Views, channel = ChannelDAO.getChannel().Views;
+        Play.Do("key Alpha2");
+        Play.Until(() => video.status == VideoMaker.EState.Finish);
+        Assert.True(video.data.Views > views);
+        Assert.Equal(channel + video.data.Views, ChannelDAO.getChannel().Views);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J04: Save in the pause menu writes the slot with the saving indicator shown; at the end of the month the game
     // saves itself in the slot's autosave.
     [Fact]
@@ -129,7 +156,7 @@ public class SaveTests
         Assert.Contains(Slot + "/Alias: Marc", ui);
         Assert.Contains(Slot + "/Level: Level 1", ui);
         Assert.Contains(Slot + "/Date: " + File.GetLastWriteTime(file).ToString("g"), ui);
-        Play.Do("click " + Slot + "/LoadButton");
+        Play.Do("click " + Slot);
         Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
         Assert.Equal(150f, Engine.Get().Money);
 
@@ -163,7 +190,7 @@ public class SaveTests
         Assert.Equal(Host.MainMenu, Play.Do("click MainMenu/Popup/OK", "scene").Trim());
         Assert.Null(Play.Text("MainMenu/Popup/Message"));
 
-        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot + "/LoadButton", "frames 30");
+        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot, "frames 30");
         Assert.Equal("This saved game is damaged and can't be loaded.", Play.Text("MainMenu/Popup/Message"));
         Assert.Equal(Host.MainMenu, Play.Do("scene").Trim());
     }
