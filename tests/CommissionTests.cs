@@ -95,7 +95,9 @@ public class CommissionTests
             AwaitPopup(null, 2);
         }
         Assert.Equal(game, Engine.Get().deliverySystem.currentItem.referenceDataGame);
-        Assert.Contains(GamingGameLibraryDAO.GetGameForID(game).Name + " delivered", Play.Ui());
+        // a long name is cut short in the notification
+        string name = GamingGameLibraryDAO.GetGameForID(game).Name;
+        Assert.Matches("Title: " + System.Text.RegularExpressions.Regex.Escape(name.Substring(0, Math.Min(16, name.Length))) + ".* delivered", Play.Ui());
         Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200");
         Assert.Null(Host.Find("Box/anim_box"));
         Assert.Equal(StoreDAO.PuchaseState.Purchased, GamingGamesOwnedDAO.isGameOwned((int)game));
