@@ -61,6 +61,29 @@ public class RestaurantOrderTests
         }
     }
 
+    // J58: a drink is no dish: a plain burger served to a client of a drink, or a drink to a client of a plain burger,
+    // is all wrong and scores nothing
+    [Fact]
+    public void ADrinkAndAPlainBurgerAreNotTakenForEachOther()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableCooking))
+        {
+            Play.Seed(58);
+            Play.NewGame("Cooking");
+            CookingTests.ToTheRestaurant();
+            DesafioCocina restaurant = DesafioCocina.Instance;
+
+            Play.Until(() => restaurant.clients.Exists(c => c.order.Drink));
+            Assert.Equal("All wrong", CookingTests.Serve(restaurant.clients.Find(c => c.order.Drink), 0, new int[0]));
+            Play.Until(() => restaurant.clients.Exists(c => !c.order.Drink && c.order.Main == 0 && c.order.Toppings[0] == -1));
+            int seat = restaurant.clients.FindIndex(c => !c.order.Drink && c.order.Main == 0 && c.order.Toppings[0] == -1);
+            Assert.Equal("Burger", Play.Text("Restaurant/Clients/Client" + seat));
+            Play.Do("click Restaurant/Counter/Drink", "click Restaurant/Clients/Client" + seat);
+            Assert.Equal("All wrong", Play.Text("Restaurant/Counter/Reaction"));
+            Assert.Equal(0f, restaurant.score);
+        }
+    }
+
     static OrderData Ordered(int main, params int[] toppings)
     {
         return new OrderData { Main = main, Toppings = new List<int>(toppings) };

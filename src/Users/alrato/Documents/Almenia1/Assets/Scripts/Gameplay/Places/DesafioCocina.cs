@@ -226,6 +226,7 @@ public class DesafioCocina : PlaceEvent
 
         dish = new CookedOrderData();
         dish.Drink = true;
+        dish.Main = -1;
     }
 
     public void OnButtonBin()
@@ -256,6 +257,7 @@ public class DesafioCocina : PlaceEvent
         if (Random.value < 0.2f)
         {
             client.order.Drink = true;
+            client.order.Main = -1;
             client.order.Toppings.Add(-1);
             return client;
         }
