@@ -287,10 +287,10 @@ public class CookingTests : IDisposable
     }
 
     // J55: on the day of a challenge the player goes to the restaurant; clients come with their orders, each served as
-    // ordered from the counter pleases, and at the end of the service the score is kept in the challenge and rewarded
-    // with experience, and the player goes home
+    // ordered from the counter pleases, and at the end of the service the score is kept in the challenge (no
+    // experience: the cooking story and the social post read it), and the player goes home
     [Fact]
-    public void AtTheChallengeTheClientsAreServedAndTheScoreIsKeptAndRewarded()
+    public void AtTheChallengeTheClientsAreServedAndTheScoreIsKept()
     {
         int exceptions = PlayerLoop.exceptionCount;
         Event challenge = ToTheRestaurant();
@@ -325,7 +325,7 @@ public class CookingTests : IDisposable
         Assert.Equal(Mathf.FloorToInt(restaurant.score).ToString(), Play.Text("Restaurant/Score"));
         Assert.Equal(restaurant.score, DesafioDAO.GetDesafioData(challenge).Puntuacion);
         Assert.Equal(DesafioDAO.DesafioMark.Genial, DesafioDAO.calculateDesafioMark((int)restaurant.score));
-        Assert.Equal(exp + YoutuberController.getExperecienceLevelPercent(1, 20), Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(exp, Engine.Get().youtuber.data.Main_exp);
 
         Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
         Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");

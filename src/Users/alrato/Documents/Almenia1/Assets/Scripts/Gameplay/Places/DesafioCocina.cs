@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// player puts a dish and its toppings, or a drink (a dish left there too long gets overcooked), and serves it to the
 /// client he clicks. Each dish served is judged by the moods in order (Perfect, WrongToppings, ...): the first that
 /// matches gives the client's reaction and the points. At the end the score is kept in the challenge
-/// (Cocina_desafio_data.Puntuacion) and its mark rewarded with experience.
+/// (Cocina_desafio_data.Puntuacion).
 /// </summary>
 public class DesafioCocina : PlaceEvent
 {
@@ -319,7 +319,7 @@ public class DesafioCocina : PlaceEvent
         }
     }
 
-    // The service is over or the player leaves: the score is kept and its mark rewarded
+    // The service is over or the player leaves: the score is kept
     public override IEnumerator cEnd()
     {
         if (!ended)
@@ -335,10 +335,6 @@ public class DesafioCocina : PlaceEvent
                 desafioData.Puntuacion = score;
                 desafioData.Save();
             }
-
-            YoutuberController youtuber = Engine.Get().youtuber;
-            long percent = 5 * (int)DesafioDAO.calculateDesafioMark((int)score);
-            youtuber.AddMainExp(YoutuberController.getExperecienceLevelPercent(youtuber.GetLevel(), percent));
         }
         return base.cEnd();
     }
