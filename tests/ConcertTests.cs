@@ -206,6 +206,49 @@ public class ConcertTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J59: a concert organised with its recording (the talent Concert live learned) pays the recording too; played in
+    // time, back home the channel has its video of the song live, made automatically with the interest the concert gave
+    // it, and the youtuber publishes it from his own menu: online, it is seen
+    [Fact]
+    public void ARecordedConcertGivesTheChannelItsVideo()
+    {
+        Engine.Get().talentController.rankUp((int)TalentTree.TalentType.ConcertLive, true);
+        Engine.Get().AddMoney(200);
+        ChooseHallAndSong();
+        Assert.Equal("Record it live ($200)", Play.Text(Organiser + "/Step1/Record/Text"));
+        Play.Do("click " + Organiser + "/Step1/Record");
+        ChooseMusiciansAndName();
+        Assert.Equal(0f, Engine.Get().Money);
+        Event concert = EventDAO.GetEventByDay(14);
+        GoToTheConcert(concert);
+        int exceptions = PlayerLoop.exceptionCount;
+        MiniJuego game = MiniJuego.instance;
+        FieldInfo songTime = typeof(MiniJuego).GetField("tiempo", BindingFlags.NonPublic | BindingFlags.Instance);
+        string[] buttons = { "", "Right", "Left", "Up", "Down", "Fire" };
+        while (game.juegoIniciado)
+        {
+            MiniJuego.Bola ball = game.bolas.Count > 0 ? game.bolas[0] : null;
+            bool inTime = ball != null && !ball.EsLarga && Math.Abs((float)songTime.GetValue(game) - ball.tiempo) < 0.05f;
+            Play.Do(inTime ? "click MiniGame/" + buttons[ball.direccion] : "frames 1");
+        }
+        Play.Until(() => Play.Text(Popup + "/Title") == "The concert is over");
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+
+        Concert_data data = ConcertDAO.GetConcertData(concert);
+        Assert.True(data.Score > 0f);
+        VideoMakerMusic video = (VideoMakerMusic)Engine.Get().videoMaker.Find(v => v.videoType == VideoMaker.VideoType.Concert);
+        Assert.Equal(VideoMaker.EState.Pending, video.status);
+        Assert.Equal(data.Song, video.song.Id);
+        Assert.Equal(data.Score / 10f, video.data.Trending_video_type, 3);
+        VideoTests.PublishFromTheYoutubersMenu(video);
+        Play.Do("frames 600");
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J59: the medium and the big hall, open to a youtuber among the first fifty, have their stage too
     [Theory]
     [InlineData(1, "Sala_Conciertos_01")]

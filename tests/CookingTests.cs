@@ -256,10 +256,11 @@ public class CookingTests : IDisposable
     const string Counter = "Restaurant/Counter/";
 
     // A challenge at the first restaurant with a burger and a steak, organised and paid for today (as UIDesafioCocina
-    // leaves it); on its time the player dresses at the wardrobe, goes, and the service begins with its first client
-    internal static Event ToTheRestaurant()
+    // leaves it), recorded or not; on its time the player dresses at the wardrobe, goes, and the service begins with its
+    // first client
+    internal static Event ToTheRestaurant(bool record = false)
     {
-        Cocina_desafio_data data = DesafioDAO.GetDesafioById(DesafioDAO.OrganizeDesafio(null, 0, false));
+        Cocina_desafio_data data = DesafioDAO.GetDesafioById(DesafioDAO.OrganizeDesafio(null, 0, record));
         DesafioDAO.UpdateDesafioData(data, new[] { Engine.Get().youtuber.GetID() }, new[] { 0, 1 }, false);
         Event challenge = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Restaurante1, Engine.Get().current_day, "X_X_X", data.Id, true);
         challenge.Payed = 1;
@@ -331,6 +332,28 @@ public class CookingTests : IDisposable
         Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
         Assert.Equal(1L, DAO.DAOExcel.Event.getByid(challenge.Id).Assisted);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // J55: a challenge organised with its recording, left early: back home the channel has the vlog of the event (no
+    // cooking video is made without a recipe), made automatically, and the youtuber publishes it from his own menu:
+    // online, it is seen
+    [Fact]
+    public void ARecordedChallengeGivesTheChannelItsVlog()
+    {
+        int exceptions = PlayerLoop.exceptionCount;
+        ToTheRestaurant(true);
+        Play.Do("click Restaurant/Leave", "frames 40", "click UIController/Popups/GlobalAlert/Accept");
+        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+        Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
+        Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+
+        VideoMaker video = Engine.Get().videoMaker.Find(v => v.videoType == VideoMaker.VideoType.Vlog);
+        Assert.Equal(VideoMaker.EState.Pending, video.status);
+        Assert.Equal(Engine.Get().youtuber.GetID(), video.data.Id_youtuber);
+        VideoTests.PublishFromTheYoutubersMenu(video);
+        Play.Do("frames 600");
+        Assert.True(video.data.Views > 0);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 

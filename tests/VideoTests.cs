@@ -108,6 +108,16 @@ public class VideoTests : IDisposable
         Play.Do("frames 2");
     }
 
+    // A finished video of the youtuber's waiting to be published (an event's recording): his own menu offers it, its
+    // result screen publishes it, and it goes through rendering, uploading and comments to online
+    internal static void PublishFromTheYoutubersMenu(VideoMaker video)
+    {
+        Play.Do("frames 60", "click Youtuber_Marc");
+        Assert.Equal("_player_pending_video_to_publish", Play.Text(Menu + "Item0/Label"));
+        Play.Do("click " + Menu + "Item0", "frames 30", "click UIController/Screens/UIResultadoVideo(Clone)/Publish", "frames 30");
+        RunUntil(video, VideoMaker.EState.Published);
+    }
+
     // The menu of the video's box on the HUD, and its item of a label
     static void BoxMenu(string label)
     {

@@ -22,4 +22,19 @@ public class AutomaticVideoCreator
 
         Debug.Log("AutomaticVideoCreator: video " + video.data.Title + " of youtuber " + video.data.Id_youtuber + " made, score " + video.data.Absolute_score);
     }
+
+    // The video of an event whose recording the player bought (his concert, his cooking challenge), made at its end as
+    // the automatic videos are, with none of the house's equipment (as an event's vlog, TPlayer.RecordVLog) and to be
+    // rendered on the player's PC; like a collaborator's video, it waits for the player to publish it
+    public static void MakeRecordedAtEvent(VideoMaker video)
+    {
+        video.data.Automatic = 1;
+        video.CreateVideo(1, UIController.instance.pc_group_selected, -1, -1, -1, -1);
+        Engine.Get().videoMaker.Add(video);
+        while (video.status != VideoMaker.EState.Pending)
+        {
+            video.NextStep();
+        }
+        video.readyToPublish();
+    }
 }

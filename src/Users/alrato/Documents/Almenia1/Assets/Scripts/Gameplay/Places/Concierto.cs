@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// A concert hall. In the player's own concert (Is_game 1) the band plays the mini game (MiniJuego) and the
-/// public cheers as well as it goes; its score is kept in the Concert_data of the event. In someone else's
-/// concert the player is one more of the public.
+/// public cheers as well as it goes; its score is kept in the Concert_data of the event, and a recorded one gives the
+/// channel its video. In someone else's concert the player is one more of the public.
 /// </summary>
 public class Concierto : PlaceEvent
 {
@@ -159,7 +159,22 @@ public class Concierto : PlaceEvent
         if (miniJuego != null && musicBand != null && musicBand.concert != null)
         {
             ShowResult(musicBand.concert);
+            if (musicBand.concert.Recorded != 0)
+            {
+                RecordConcert(musicBand.concert);
+            }
         }
+    }
+
+    // The recording bought with the concert: the channel's video of the song live, its interest given by the concert
+    // just played (VideoMakerMusic.LiveConcertInterest: its score of 1,000 as the interest's 0 to 100)
+    void RecordConcert(Concert_data concert)
+    {
+        Music_song song = MusicLibraryDAO.GetSongForID(concert.Song);
+        VideoMakerMusic video = new VideoMakerMusic(VideoMaker.VideoType.Concert, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID(),
+            song, ConcertDAO.GetConcertInstruments(concert)[0], (MusicLibraryDAO.MusicSongGenre)(int)song.Id_genre);
+        video.LiveConcertInterest = concert.Score / 10f;
+        AutomaticVideoCreator.MakeRecordedAtEvent(video);
     }
 
     // The band's concert is over: its score and, in a concert the player organised, the tickets sold pay him. The

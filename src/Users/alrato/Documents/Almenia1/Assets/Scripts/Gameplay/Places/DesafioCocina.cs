@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// player puts a dish and its toppings, or a drink (a dish left there too long gets overcooked), and serves it to the
 /// client he clicks. Each dish served is judged by the moods in order (Perfect, WrongToppings, ...): the first that
 /// matches gives the client's reaction and the points. At the end the score is kept in the challenge
-/// (Cocina_desafio_data.Puntuacion).
+/// (Cocina_desafio_data.Puntuacion), and a recorded one gives the channel its video.
 /// </summary>
 public class DesafioCocina : PlaceEvent
 {
@@ -334,6 +334,12 @@ public class DesafioCocina : PlaceEvent
             {
                 desafioData.Puntuacion = score;
                 desafioData.Save();
+
+                // the recording bought with it: the vlog of the event, as no cooking video is made without a recipe
+                if (desafioData.Grabar_video != 0)
+                {
+                    AutomaticVideoCreator.MakeRecordedAtEvent(new VideoMakerGeneric(VideoMaker.VideoType.Vlog, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID()));
+                }
             }
         }
         return base.cEnd();
