@@ -20,7 +20,7 @@ public class ExpensesTests
     }
 
     // J11: the expenses screen lists the rent and adds up the month; at February's turn the rent is charged, shown
-    // beside the money, and the notification that says so opens the screen.
+    // beside the money for its moment, and the notification that says so opens the screen.
     [Fact]
     public void AtTheMonthsTurnTheRentIsChargedAndTheNotificationOpensTheExpenses()
     {
@@ -40,26 +40,25 @@ public class ExpensesTests
         Assert.False(Engine.Get().game_paused);
         Play.PastTheTutorial();
 
-        // the month goes by fast, its popups answered as they come (a mini-story's answer brings or costs money): the
-        // turn charges the rent from the money it finds
+        // the month goes by fast, its popups answered as they come (a mini-story's answer brings or costs money), to
+        // its last hours; frame by frame, the turn charges the rent from the money it finds
         Play.Do("key Alpha2");
+        Play.Until(() => Engine.Get().current_day >= 30.8f, 60000);
         float money = 0f;
-        Play.Until(() =>
+        for (int i = 0; i < 3000 && Engine.Get().last_month < 2; i++)
         {
-            if (Engine.Get().last_month < 2)
-            {
-                money = Engine.Get().Money;
-            }
-            return Engine.Get().last_month >= 2;
-        }, 60000);
+            money = Engine.Get().Money;
+            Play.Do("frames 1");
+        }
+        // and beside it the charge's effect text, gone once its animation has played
+        const string Effect = "UIController/HUD/UIGame/UserInfo/Money/EffectText(Clone)";
+        Assert.Equal(LocaleManager.formatMoney(-150f), Play.Text(Effect + "/Number"));
         Play.Do("frames 30");
+        Assert.Null(Host.Find(Effect));
         Assert.Equal("Feb 1, 2000", Play.Text("UIController/HUD/UIGame/Rec/Date"));
         Assert.Equal(money - 150f, Engine.Get().Money);
         Assert.Equal(0L, Engine.Get().savegameData.Unpayed);
         Assert.Equal("$" + (money - 150f), Play.Text("UIController/HUD/UIGame/UserInfo/Money"));
-        // and beside it the charge's effect text
-        Assert.Contains(Play.Ui().Split('\n'), line => line.StartsWith("UIController/HUD/UIGame/UserInfo/Money/EffectText(Clone)")
-            && line.EndsWith("/Number: " + LocaleManager.formatMoney(-150f)));
 
         Play.AnswerPopups();
         string title = Array.Find(Play.Ui().Split('\n'), line => line.EndsWith("/Title: Expenses paid"));

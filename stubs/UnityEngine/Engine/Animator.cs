@@ -242,6 +242,15 @@ namespace UnityEngine
         public string transitions;
         string leaving;
 
+        // An animator that comes to life with nothing played plays its default state, as Unity's does.
+        void OnEnable()
+        {
+            if (!currentStates.ContainsKey(0))
+            {
+                Enter(DefaultState);
+            }
+        }
+
         void Enter(string state)
         {
             leaving = state;
