@@ -158,6 +158,8 @@ public class CommissionTests
         Assert.Equal(money + (int)story.Money, Engine.Get().Money);
         Assert.Equal(exp + story.Experience, Engine.Get().youtuber.data.Main_exp);
         Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == story.Id)[0].Complete);
+        // the mission banner, filled with the commission's brief and not played, stays hidden
+        Assert.Null(Host.Find("UIController/Extra/MissionComplete/Follower"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -190,7 +192,8 @@ public class CommissionTests
         Assert.Equal(failed + 60, FriendData.GetByYoutuber((int)offered.Id_youtuber).Orders_failed);
         Assert.Empty(DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Started == 1));
         Assert.Empty(Engine.Get().storyFactory.activeStories);
-        Assert.Equal("_mission_failed", Play.Text("UIController/Extra/MissionComplete/Follower/Complete"));
+        // the mission banner, filled for the failure and not played, stays hidden
+        Assert.Null(Host.Find("UIController/Extra/MissionComplete/Follower"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }

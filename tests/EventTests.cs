@@ -182,7 +182,7 @@ public class EventTests
         Engine.Get().current_day = story.data.Finish_date + 3.6f;
         Play.Until(() => !Engine.Get().storyFactory.activeStories.Contains(story));
         Assert.Equal(1L, story.data.Complete);
-        Assert.Equal("_mission_failed", Play.Text("UIController/Extra/MissionComplete/Follower/Complete"));
+        Assert.Null(Host.Find("UIController/Extra/MissionComplete/Follower"));
         Assert.Null(Presentation());
         Assert.Equal(0L, DAO.DAOExcel.Event.getByid(story.data.Param3).Assisted);
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);

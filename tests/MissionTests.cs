@@ -23,6 +23,17 @@ public class MissionTests
         return MissionDAO.GetMissionData(mission.Id_mission).Objective;
     }
 
+    // Runs the game frame by frame until the mission banner shows, the frame its animation plays it: its name and
+    // title (null if it doesn't show within the frames)
+    internal static string AwaitBanner(int frames)
+    {
+        for (int i = 0; i < frames && Play.Text(Banner + "Name") == null; i++)
+        {
+            Play.Do("frames 1");
+        }
+        return Play.Text(Banner + "Name") == null ? null : Play.Text(Banner + "Name") + " / " + Play.Text(Banner + "Complete");
+    }
+
     // The house's books offer the high school, which the player goes to through the door and comes back from
     internal static void GoToSchool()
     {
@@ -58,10 +69,9 @@ public class MissionTests
         VideoMaker video = VideoTests.RecordAndEdit("To the milestone");
         Assert.Equal("1 / 2", Play.Text(Boxes + "Mission2/Content/Progress"));
         Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
-        VideoTests.RunUntil(video, VideoMaker.EState.Published);
+        Assert.Equal("MIS_UPLOAD_GAMEPLAY_TITLE / _mission_completed", AwaitBanner(20000));
+        Assert.Equal(VideoMaker.EState.Published, video.status);
         Play.Do("frames 60");
-        Assert.Equal("MIS_UPLOAD_GAMEPLAY_TITLE", Play.Text(Banner + "Name"));
-        Assert.Equal("_mission_completed", Play.Text(Banner + "Complete"));
         Assert.Equal(exp + 60, Engine.Get().youtuber.data.Main_exp);
         Assert.Equal(points + 6, Engine.Get().Personality_Points);
         DAO.Mission gameplay = Saved().Find(m => Objective(m) == MissionDAO.MIS_UPLOAD_GAMEPLAY);
@@ -100,13 +110,12 @@ public class MissionTests
         VideoMaker video = Assert.Single(Engine.Get().videoMaker);
         Assert.Equal(VideoMaker.EState.Comments, video.status);
         VideoTests.RunUntil(video, VideoMaker.EState.Published);
-        Play.Do("frames 60");
+        Assert.Null(AwaitBanner(60));
         Assert.Equal("1 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));
         DAO.Mission mission = Saved().Find(m => Objective(m) == MissionDAO.MIS_UPLOAD_GAMEPLAY);
         Assert.Equal(1, mission.Progress);
         Assert.Equal(0, mission.Completed);
         Assert.Equal(0, mission.Claimed);
-        Assert.Equal("", Play.Text(Banner + "Name"));
         Assert.Equal(0, Engine.Get().Personality_Points);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }

@@ -63,11 +63,11 @@ public class ObjectiveTests
             Play.Do("frames 10");
         }
         Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
-        Assert.Equal("_MISSION_PERSONALITY_ROMANTIC_TITLE", Play.Text("UIController/Extra/MissionComplete/Follower/Name"));
         Assert.Equal(0, Counts()[0].Complete);
         Play.Do("frames 60");
         Assert.Equal("1", Play.Text(Box + "Reward/Personality/Text"));
         Assert.Equal(0, Engine.Get().Personality_Points);
+        Assert.Equal("_MISSION_PERSONALITY_ROMANTIC_TITLE / _mission_completed", MissionTests.AwaitBanner(200));
 
         Play.Do("frames 150");
         List<DAO.Life_objective_count> counts = Counts();
@@ -91,7 +91,7 @@ public class ObjectiveTests
         Play.Do("frames 60");
         Assert.Equal(YoutuberDAO.Perks.Ricachon, Engine.Get().youtuber.perks);
         DAO.Friend_data friend = AskForADate();
-        Play.Do("frames 400");
+        Assert.Null(MissionTests.AwaitBanner(400));
 
         Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, friend.Relation);
         List<DAO.Life_objective_count> counts = Counts();
@@ -99,7 +99,6 @@ public class ObjectiveTests
         Assert.Equal(DAO.DAOExcel.Mission_life_data.getByType(LifeObjectivesDAO.OBJ_LOADED).Id, counts[0].Id_objetivo);
         Assert.Equal(0f, counts[0].Progress);
         Assert.Equal("$0 / $50", Play.Text(Box + "Content/Progress"));
-        Assert.Equal("", Play.Text("UIController/Extra/MissionComplete/Follower/Name"));
         Assert.Equal(0, Engine.Get().Personality_Points);
     }
 }

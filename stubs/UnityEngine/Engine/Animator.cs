@@ -1,7 +1,8 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimatorOverrideController,
 // StateMachineBehaviour and Avatar, with the members the game calls: the Animator keeps its parameters and the
 // state last played, and plays nothing; the state it reports has always finished playing. A view may give the
-// states' tags (.Animator.tags = state:tag; ...) where the real controller would.
+// states' tags (.Animator.tags = state:tag; ...) and the children their clips show (.Animator.shows = state:Child; ...)
+// where the real controller would.
 using System;
 using System.Collections.Generic;
 
@@ -242,6 +243,12 @@ namespace UnityEngine
         public string transitions;
         string leaving;
 
+        // The children a state's clip shows while it plays, as a view gives them ("state:Child; ..."): made active when
+        // the state is entered and inactive again the frame after, once it has played.
+        public string shows;
+        List<GameObject> shown = new List<GameObject>();
+        int shownFrame;
+
         // An animator that comes to life with nothing played plays its default state, as Unity's does.
         void OnEnable()
         {
@@ -254,6 +261,17 @@ namespace UnityEngine
         void Enter(string state)
         {
             leaving = state;
+            foreach (string entry in (shows ?? "").Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                Transform child = parts.Length == 2 && parts[0].Trim() == state ? transform.Find(parts[1].Trim()) : null;
+                if (child != null)
+                {
+                    child.gameObject.SetActive(true);
+                    shown.Add(child.gameObject);
+                    shownFrame = Time.frameCount;
+                }
+            }
             if (string.IsNullOrEmpty(events))
             {
                 return;
@@ -270,6 +288,17 @@ namespace UnityEngine
 
         void Update()
         {
+            if (shown.Count > 0 && Time.frameCount > shownFrame)
+            {
+                foreach (GameObject go in shown)
+                {
+                    if (go != null)
+                    {
+                        go.SetActive(false);
+                    }
+                }
+                shown.Clear();
+            }
             string from = leaving;
             leaving = null;
             if (from != null && !string.IsNullOrEmpty(transitions) && GetCurrentStateName(0) == from)
@@ -330,6 +359,7 @@ namespace UnityEngine
             currentStates = new Dictionary<int, string>();
             layerWeights = new Dictionary<int, float>();
             pendingEvents = new List<KeyValuePair<string, string>>();
+            shown = new List<GameObject>();
             leaving = null;
         }
 
