@@ -209,9 +209,9 @@ public class PeopleTests
         Play.Do("click UIController/Extra/CircularMenu/Close");
     }
 
-    // J25: a partner past friendship is invited home from the phone; the proposal (from the second house on) gets
-    // engaged and sets the wedding ten days on, where the player goes dressed for it with the partner and comes home
-    // married
+    // J25: a partner past friendship is invited home from the phone; the proposal (from the second house on), refused
+    // short of the full bar, gets engaged at it and sets the wedding ten days on, where the player goes dressed for it
+    // with the partner and comes home married
     [Fact]
     public void APartnerInvitedHomeFromThePhoneIsProposedToAndMarriedAtTheWedding()
     {
@@ -233,6 +233,16 @@ public class PeopleTests
         Play.Do("click UIController/Popups/PopupBi/OK", "frames 300");
         Assert.NotNull(Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber));
 
+        // short of the full bar the partner says no, and they stay dating
+        friend.Level = 390;
+        PlayerStateManager partner = Invite(friend);
+        Play.Do("click Youtuber_" + FriendData.GetName(friend));
+        Play.Do("click " + MenuItems()["Propose"], "frames 30");
+        Assert.Equal("97%", Play.Text(Box + "Percent"));
+        Assert.Equal("ask_engage_no_passive", partner.root_animator_player.GetCurrentStateName(0));
+        Play.Do("frames 150");
+        Assert.Equal((long)FriendData.EFriendRelation.Dating, friend.Relation);
+        friend.Level = 400;
         Assert.True(Choose(friend, "Propose"));
         Assert.Equal((long)FriendData.EFriendRelation.Engaged, friend.Relation);
         DAO.Event wedding = Engine.Get().events.Find(e => e.Friends_ids == friend.Youtuber + "_x");

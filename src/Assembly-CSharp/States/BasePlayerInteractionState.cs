@@ -255,7 +255,7 @@ public class BasePlayerInteractionState : BasePlayerState
             case FriendData.EFriendActions.AskSeriousRelation:
                 return relation == FriendData.EFriendRelation.More_than_friends && fill >= 0.95f;
             case FriendData.EFriendActions.AskEngage:
-                return relation == FriendData.EFriendRelation.Dating && fill >= 0.95f;
+                return relation == FriendData.EFriendRelation.Dating && fd.Level >= FriendData.GetNextLevel(fd);
             case FriendData.EFriendActions.Flirt:
             case FriendData.EFriendActions.Hug:
                 return relation == FriendData.EFriendRelation.Friend || IsRomantic(relation);
