@@ -567,7 +567,8 @@ public class HouseTests
     }
 
     // J22, J26: a collaborator sent to a course: the courses screen lists each course with its price and length, Buy
-    // pays it; he studies it at the shelf, its progress shows over him, and its result hands him its skills
+    // pays it if the money is enough; he studies it at the shelf, its progress shows over him, and its result hands him
+    // its skills
     [Fact]
     public void ACollaboratorSentToACourseStudiesItAndGetsItsResult()
     {
@@ -585,6 +586,11 @@ public class HouseTests
         Assert.Equal("course_guion", Play.Text(Course + "Name"));
         Assert.Equal("$150", Play.Text(Course + "Price"));
         Assert.Equal("2 days", Play.Text(Course + "Length"));
+        // the full course costs more than the money: its Buy leaves it to the purchase, which pays nothing
+        Assert.Contains("UIController/Screens/UICourse(Clone)/Courses/Completo/Buy [Button]\n", Play.Ui());
+        Play.Do("click UIController/Screens/UICourse(Clone)/Courses/Completo/Buy", "frames 30");
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.False(Engine.Get().courses.HasCourse(Courses.CourseType.Completo, collaborator.youtuberID));
         Play.Do("click " + Course + "Buy", "frames 30");
         Assert.Null(Host.Find("UIController/Screens/UICourse(Clone)"));
         Assert.Equal(money - 150f, Engine.Get().Money);

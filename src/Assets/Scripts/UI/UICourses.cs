@@ -33,7 +33,7 @@ public class UICourses : UIClosableScreen
             row.transform.Find("Price").GetComponent<Text>().text = LocaleManager.formatMoney(c.Price);
             row.transform.Find("Length").GetComponent<Text>().text = LocaleManager.formatTimeLeft(Courses.DAYS_PER_COURSE);
             Button buy = row.transform.Find("Buy").GetComponent<Button>();
-            buy.interactable = !courses.HasCourse(type, yid) && Engine.Get().Money >= c.Price;
+            buy.interactable = !courses.HasCourse(type, yid);
             buy.onClick.AddListener(() => OnButtonBuy(type));
         }
     }
