@@ -124,9 +124,8 @@ public class StoryTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // J51: the music channel's story: its first subscribers (given by the channel's own call, as a video's end gives
-    // them: the music videos' screens are the video pipeline's) open the earnings, and the friend comes with a music
-    // commission.
+    // J51: the music channel's story: the tutorial's cover of the first song brings its first subscribers, which open
+    // the earnings, and the friend comes with a music commission.
     [Fact]
     public void TheMusicStoryBringsAMusicCommission()
     {
@@ -137,9 +136,9 @@ public class StoryTests : IDisposable
         Assert.IsType<NarrativaMusic>(story.definition);
         Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_FinTutorial));
 
-        ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 150);
         Play.Do("key Alpha2");
         Play.Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
+        Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_ConsigueSubs));
         Play.Do("frames 40", "click UIController/Popups/PopupCPM/Close", "frames 5");
 
         YoutuberController friend = Narrativa.GetYoutuberController();

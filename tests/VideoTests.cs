@@ -518,7 +518,7 @@ public class VideoTests : IDisposable
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem("create_video_music"), "frames 100");
-        Assert.Equal("Super Legends", Play.Text(Songs + "/Selected/Name"));
+        Assert.Equal("Noches de Neón", Play.Text(Songs + "/Selected/Name"));
         Assert.Equal("10,000", Play.Text(Songs + "/Selected/ViewsLeft"));
         Assert.NotNull(Host.Find(Songs + "/Instruments/Micro1"));
         // the tutorial's video was the first cover; it ends before this one begins
@@ -529,10 +529,13 @@ public class VideoTests : IDisposable
 
         VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "create_video_music", Songs, CreativityMusic);
         Assert.Equal(VideoMaker.VideoType.Cover, video.videoType);
-        Assert.Equal("Super Legends", video.song.Name);
+        Assert.Equal("Noches de Neón", video.song.Name);
         Assert.Equal((long)InstrumentDAO.Instrument.Micro1, video.instrument.Id);
         long left = MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views;
         Play.Do("click " + Editor + "/Publish");
+        // the channel's public changes its subscribers day by day; the video's come at its end
+        RunUntil(video, VideoMaker.EState.Ended);
+        subscribers = ChannelDAO.getChannel().Subscribers;
         RunUntil(video, VideoMaker.EState.Finish);
         DAO.Channel channel = ChannelDAO.getChannel();
         Assert.True(video.data.Views > 0);

@@ -26,7 +26,7 @@ public class MusicLibraryDAO
     const float song_life = 200.0f; //Days. Days from launch to retire
     const float trending_grow = 2.0f; //Trending per day while the song rises
     const float trending_decrease = 1.5f; //Trending per day after its change date
-    const float trending_retire = 10.0f; //Songs under this trending are retired
+    const float trending_retire = 20.0f; //Songs under this trending are retired, as the games are
     const int min_active_songs = 6;
 
     //Precio base de una cancion segun sus estrellas, por nivel de licencia
@@ -92,7 +92,6 @@ public class MusicLibraryDAO
         active = GetActiveSongs(eng.current_day);
         if (active.Count > 0 && MusicSongsOwnedDAO.GetSongsOwned().Count == 0)
         {
-            active.Sort((x, y) => x.Price.CompareTo(y.Price));
             MusicSongsOwnedDAO.AddPurchasedSong((int)active[0].Id, StoreDAO.PuchaseState.Purchased);
         }
         UpdateRadios(eng.current_day);
@@ -167,7 +166,7 @@ public class MusicLibraryDAO
         song.Rating = (long)Mathf.Clamp(Mathf.Round(MathFuncs.NormalizedRandom(1, 10, 3)), 1, 10);
         song.Launch_date = current_date;
         song.Retire_date = current_date + song_life;
-        song.Trending_start = Mathf.Clamp(30 + (song.Rating - 5) * 6 + MathFuncs.RandomRange(-10, 10), 0, 100);
+        song.Trending_start = Mathf.Clamp(30 + (song.Rating - 5) * 6 + MathFuncs.RandomRange(-10, 10), trending_retire, 100);
         song.Trending_current = song.Trending_start;
         song.Trending_date_change = MathFuncs.RandomRange(10, 30);
         song.Duration = 30;
