@@ -53,7 +53,7 @@ public class ExpensesTests
         // and beside it the charge's effect text, gone once its animation has played
         const string Effect = "UIController/HUD/UIGame/UserInfo/Money/EffectText(Clone)";
         Assert.Equal(LocaleManager.formatMoney(-150f), Play.Text(Effect + "/Number"));
-        Play.Do("frames 30");
+        Play.Do("frames 60");
         Assert.Null(Host.Find(Effect));
         Assert.Equal("Feb 1, 2000", Play.Text("UIController/HUD/UIGame/Rec/Date"));
         Assert.Equal(money - 150f, Engine.Get().Money);

@@ -233,9 +233,12 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
 
         // The animation events of the states, as a view gives them ("state:Method[:argument]; ..."): sent to the
-        // GameObject the frame after the state is entered, as the clips' events would be.
+        // GameObject once the state's clip has played (the frame after it is entered, unless the view gives the clip's
+        // length in seconds: .Animator.lengths = state:seconds; ...), as the clips' events would be.
         public string events;
+        public string lengths;
         List<KeyValuePair<string, string>> pendingEvents = new List<KeyValuePair<string, string>>();
+        float playedAt;
 
         // The controller's transitions, as a view gives them: a state left once it has played ("gosleep>sleep"): the
         // frame after the state is entered the animator moves on to the next one; and the state a trigger leads to
@@ -244,10 +247,24 @@ namespace UnityEngine
         string leaving;
 
         // The children a state's clip shows while it plays, as a view gives them ("state:Child; ..."): made active when
-        // the state is entered and inactive again the frame after, once it has played.
+        // the state is entered and inactive again once it has played.
         public string shows;
         List<GameObject> shown = new List<GameObject>();
         int shownFrame;
+
+        float ClipLength(string state)
+        {
+            foreach (string entry in (lengths ?? "").Split(';'))
+            {
+                string[] parts = entry.Split(':');
+                float seconds;
+                if (parts.Length == 2 && parts[0].Trim() == state && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                {
+                    return seconds;
+                }
+            }
+            return 0f;
+        }
 
         // An animator that comes to life with nothing played plays its default state, as Unity's does.
         void OnEnable()
@@ -261,6 +278,7 @@ namespace UnityEngine
         void Enter(string state)
         {
             leaving = state;
+            playedAt = Time.time + ClipLength(state);
             foreach (string entry in (shows ?? "").Split(';'))
             {
                 string[] parts = entry.Split(':');
@@ -288,7 +306,7 @@ namespace UnityEngine
 
         void Update()
         {
-            if (shown.Count > 0 && Time.frameCount > shownFrame)
+            if (shown.Count > 0 && Time.frameCount > shownFrame && Time.time >= playedAt)
             {
                 foreach (GameObject go in shown)
                 {
@@ -313,7 +331,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (pendingEvents.Count == 0)
+            if (pendingEvents.Count == 0 || Time.time < playedAt)
             {
                 return;
             }
