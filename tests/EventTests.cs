@@ -109,6 +109,24 @@ public class EventTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J54/J52: a mini story drawn while the player waits for the night out, held back by the wardrobe, asks as he leaves
+    // it; the house goes with it, its interface before the game it reads, and nothing fails on the way to the disco.
+    [Fact]
+    public void AMiniStoryAskingAsThePlayerLeavesGoesWithTheHouse()
+    {
+        Play.Seed(1);
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        DAO.Friend_data friend = FriendData.GetRandomGoodFriend();
+        Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Disco, Engine.Get().current_day + 0.3f, friend.Youtuber + "_X_X", 0);
+        Play.Do("key Alpha2");
+
+        DressAndGo();
+        Assert.NotNull(Host.Find("UIController/Popups/PopupMiniHistoria/Question"));
+        Assert.True(Host.RunUntilScene("discoteca", 3000));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // The story of the gaming channel up to where the companies invite the player to their presentations (J51's steps:
     // the first commission over and the BlackBerry's presentation), and a month later, when the next invitation is due
     // (the clock moved on, as GameOverTests moves it)

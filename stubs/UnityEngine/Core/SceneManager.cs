@@ -174,7 +174,10 @@ namespace UnityEngine
 
         internal static void Load(string name)
         {
-            foreach (GameObject root in roots.ToArray())
+            // the last made first: the interface before the game it reads
+            GameObject[] last = roots.ToArray();
+            Array.Reverse(last);
+            foreach (GameObject root in last)
             {
                 PlayerLoop.DestroyNow(root);
             }
