@@ -156,7 +156,8 @@ public class SaveTests
         Assert.Contains(Slot + "/Alias: Marc", ui);
         Assert.Contains(Slot + "/Level: Level 1", ui);
         Assert.Contains(Slot + "/Date: " + File.GetLastWriteTime(file).ToString("g"), ui);
-        Play.Do("click " + Slot);
+        Assert.Contains(Slot + "/LoadButton/Text: Load", ui);
+        Play.Do("click " + Slot + "/LoadButton");
         Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
         Assert.Equal(150f, Engine.Get().Money);
 
@@ -182,16 +183,19 @@ public class SaveTests
         SaveFromThePauseMenu();
         Play.Do("frames 30", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
         Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
-        File.WriteAllText(Assert.Single(SlotFiles()), "PK\u0003\u0004 not a saved game");
+        // its tables damaged under the slot's line (the channel, alias and level the Load screen shows)
+        string file = Assert.Single(SlotFiles());
+        File.WriteAllText(file, File.ReadAllLines(file)[0] + "\nPK\u0003\u0004 not a saved game");
+
+        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot + "/LoadButton", "frames 30");
+        Assert.Equal("This saved game is damaged and can't be loaded.", Play.Text("MainMenu/Popup/Message"));
+        Assert.Equal(Host.MainMenu, Play.Do("scene").Trim());
+        Play.Do("click MainMenu/Popup/OK", "click MainMenu/Load/Back", "frames 30");
 
         Play.Do("click MainMenu/Main/Continue", "frames 30");
         Assert.Equal("This saved game is damaged and can't be loaded.", Play.Text("MainMenu/Popup/Message"));
         Assert.Contains("MainMenu/Main/Continue [Button, disabled]", Play.Ui());
         Assert.Equal(Host.MainMenu, Play.Do("click MainMenu/Popup/OK", "scene").Trim());
         Assert.Null(Play.Text("MainMenu/Popup/Message"));
-
-        Play.Do("click MainMenu/Main/Load", "frames 30", "click " + Slot, "frames 30");
-        Assert.Equal("This saved game is damaged and can't be loaded.", Play.Text("MainMenu/Popup/Message"));
-        Assert.Equal(Host.MainMenu, Play.Do("scene").Trim());
     }
 }
