@@ -23,7 +23,7 @@ public class EventTests
         return SceneManager.GetActiveScene().name;
     }
 
-    static bool In(string scene)
+    internal static bool In(string scene)
     {
         return Scene() == scene && Game.instanceLight != null && !Game.instance.loading && Game.instance.player != null
             && Game.instance.player.Length > 0 && Game.instance.player[0] != null;
@@ -36,7 +36,7 @@ public class EventTests
     }
 
     // The time of the event has come: the player dresses for it at the wardrobe and goes out
-    static void DressAndGo()
+    internal static void DressAndGo()
     {
         Play.Until(() => Host.Find(Closet + "/Party") != null || Host.Find(Closet + "/Accept") != null);
         Play.Do("frames 30", "click " + Closet + (Host.Find(Closet + "/Party") != null ? "/Party" : "/Accept"), "frames 10");

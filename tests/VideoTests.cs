@@ -244,6 +244,41 @@ public class VideoTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J30: a video that has just ended when the player goes to the cinema (its event in the agenda) is collected back
+    // home, and its views and subscribers reach the channel and its saved row, as the other video's do.
+    [Fact]
+    public void AVideoEndedAsThePlayerGoesOutRewardsTheChannelBackHome()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().narrativa.ShowCPMScreen();
+        VideoMaker video = RecordAndEdit("Rewarded");
+        Play.Do("click " + Editor + "/Publish", "frames 2");
+        RunUntil(video, VideoMaker.EState.Ended);
+        DAO.Friend_data friend = FriendData.GetRandomGoodFriend();
+        Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Engine.Get().current_day, friend.Youtuber + "_X_X", 0);
+        EventTests.DressAndGo();
+        Play.Until(() => EventTests.In("cinema"));
+        // still uncollected when the house was left
+        Assert.Equal(VideoMaker.EState.Ended, video.status);
+        Play.Until(() => EventTests.In("habitacio_marc_house0"));
+
+        Play.Until(() => Engine.Get().videoMaker.TrueForAll(v => v.status == VideoMaker.EState.Finish));
+        Play.Do("frames 60");
+        long views = 0, subscribers = 0;
+        foreach (VideoMaker v in Engine.Get().videoMaker)
+        {
+            views += v.data.Views;
+            subscribers += v.data.Subscribers;
+        }
+        Assert.Equal(2, Engine.Get().videoMaker.Count);
+        DAO.Channel saved = DAO.DAOExcel.Channel.getByid(ChannelDAO.getChannel().Id);
+        Assert.Equal(views, saved.Views);
+        Assert.Equal(subscribers, saved.Subscribers);
+        Assert.Equal(LocaleManager.formatNumber(views), Play.Text("UIController/HUD/UIGame/Rec/Views"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J31: the published video's promotion and the moderation of its comments from its box; its details at the end
     [Fact]
     public void AVideoIsPromotedItsCommentsModeratedAndItsDetailsShown()

@@ -54,7 +54,6 @@ public class ChannelDAO
 
     public static void Init()
     {
-        myChannels = null;
         audiences.Clear();
         hints = null;
         LoadMyChannels();
@@ -86,7 +85,22 @@ public class ChannelDAO
         long player = PlayerId();
         Channels list = new Channels();
         list.FillData(o => o.Id_youtuber == player, (a, b) => a.Id.CompareTo(b.Id));
+        // a channel already held (a video on its way keeps its own across scene loads) stays the same object, with
+        // its row's values
+        List<Channel> held = myChannels;
         myChannels = new List<Channel>(list);
+        for (int i = 0; held != null && i < myChannels.Count; i++)
+        {
+            Channel kept = held.Find(c => c.Id == myChannels[i].Id);
+            if (kept != null)
+            {
+                foreach (System.Reflection.FieldInfo field in typeof(Channel).GetFields())
+                {
+                    field.SetValue(kept, field.GetValue(myChannels[i]));
+                }
+                myChannels[i] = kept;
+            }
+        }
     }
 
     private static List<Channel> MyChannels()
