@@ -33,7 +33,7 @@ public class SaveTests
         video.data.Save();
     }
 
-    static void SaveFromThePauseMenu()
+    internal static void SaveFromThePauseMenu()
     {
         Play.Do("key Escape", "frames 5");
         Assert.True(UIController.instance.IsPauseActive(), Play.Ui() + " popup " + UIController.instance.IsTherePopupVisible() + " screen " + UIController.instance.IsThereScreenVisible() + " box " + UIController.instance.uiGame.IsBoxOptionsOpen() + " loading " + Game.instance.loading + " " + (UIController.instance.activePopup != null ? UIController.instance.activePopup.name : "-"));

@@ -124,6 +124,63 @@ public class StoryTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // The friend of the story is in, waiting to be talked to, the house loaded
+    static bool FriendWaits()
+    {
+        long friend = Narrativa.GetYoutuberController().GetID();
+        return Game.instance.friends.Exists(f => f.youtuberID == friend && f.currentStateEnum != EPlayerStates.PS_EnterHouse) && !UILoading.instance.IsShowing();
+    }
+
+    // Talked to, the friend of the story hands over the first commission with his OK: saved as started
+    static void TakeTheFirstCommission()
+    {
+        Play.Until(FriendWaits);
+        long friend = Narrativa.GetYoutuberController().GetID();
+        Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend).name, "click UIController/Extra/CircularMenu/Items/Item0");
+        Play.Until(() => Says("narrativa_encargo_1_1"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
+        Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
+        DAO.Storys rows = new DAO.Storys();
+        rows.FillData(o => o.Id == commission.data.Id && o.Started == 1);
+        Assert.True(rows[0].Finish_date > Engine.Get().current_day);
+    }
+
+    // J51 (J46): the first commission, made when the friend comes, goes on after a night out (the scenes load again)
+    // and after Continue of the game saved then: talked to, the friend hands it over either way.
+    [Fact]
+    public void TheFirstCommissionGoesOnAfterANightOutAndAfterContinue()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Play.Do("key Alpha2");
+        Play.Until(() => Host.Find("UIController/Popups/PopupCPM/Close") != null);
+        Play.Do("frames 40", "click UIController/Popups/PopupCPM/Close", "frames 5");
+        Play.Until(FriendWaits);
+        Assert.True(Engine.Get().narrativa.IsPasoStarted((int)NarrativaGaming.EPaso.Casa1_Encargo));
+
+        // a night at the disco (its event in the agenda), left early
+        DAO.Friend_data other = FriendData.GetRandomGoodFriend();
+        Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Disco, Engine.Get().current_day, other.Youtuber + "_X_X", 0);
+        EventTests.DressAndGo();
+        Play.Until(() => EventTests.In("discoteca"));
+        Play.Do("frames 60", "click UIController/HUD/UIGame/TopEvents/Leave", "frames 40", "click UIController/Popups/GlobalAlert/Accept");
+        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Do("frames 40", "click " + Popup + "/OK");
+        Play.Until(() => EventTests.In("habitacio_marc_house0") && FriendWaits());
+        SaveTests.SaveFromThePauseMenu();
+        TakeTheFirstCommission();
+
+        // the game as saved before, continued after leaving without saving
+        const string Pause = "UIController/Screens/UIOptions(Clone)";
+        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        TakeTheFirstCommission();
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J51: the music channel's story: its first subscribers (given by the channel's own call, as a video's end gives
     // them: the music videos' screens are the video pipeline's) open the earnings, and the friend comes with a music
     // commission.

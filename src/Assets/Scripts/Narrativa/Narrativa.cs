@@ -67,23 +67,28 @@ public class Narrativa
 
     public void Init(ChannelDAO.ChannelType canal)
     {
+        // a scene load keeps the channel's story going, and what it holds (the commission it made)
+        bool going = definition != null && channelType == canal;
         channelType = canal;
         pasos = null;
         lastPasoSpawned = -1;
         friendTalk = null;
         npcTalk = null;
 
-        if (canal == ChannelDAO.ChannelType.Music)
+        if (!going)
         {
-            definition = new NarrativaMusic();
-        }
-        else if (canal == ChannelDAO.ChannelType.Cocina)
-        {
-            definition = new NarrativaCocina();
-        }
-        else
-        {
-            definition = new NarrativaGaming();
+            if (canal == ChannelDAO.ChannelType.Music)
+            {
+                definition = new NarrativaMusic();
+            }
+            else if (canal == ChannelDAO.ChannelType.Cocina)
+            {
+                definition = new NarrativaCocina();
+            }
+            else
+            {
+                definition = new NarrativaGaming();
+            }
         }
         definition.parent = this;
         definition.Reset();
@@ -696,7 +701,11 @@ public class Narrativa
         if (storyData == null)
             return null;
 
-        return Engine.Get().storyFactory.createStory(storyData, days, GetYoutuberController());
+        Story story = Engine.Get().storyFactory.createStory(storyData, days, GetYoutuberController());
+        // its row keeps what it was made with (its game, its deadline): GetCurrentStory finds it there after a load
+        if (story != null && story.data != null)
+            story.data.Save();
+        return story;
     }
 
     public Story GetCurrentStory(long storyDataId, long days)
