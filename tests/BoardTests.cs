@@ -45,7 +45,7 @@ public class BoardTests
     [Fact]
     public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnother()
     {
-        Play.Seed(13);
+        Play.Seed(11);
         Play.NewGame("Gaming");
         CollaboratorTests.MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
@@ -85,8 +85,14 @@ public class BoardTests
         CommissionTests.Deliver(offer.Param1);
 
         DAO.Story second = AwaitNetworkCommission();
-        // the player has the console of its game
-        GamingPlatformDAO.PurchaseConsoleImmeadiate((int)GamingGameLibraryDAO.GetGameForID(second.Param1).Id_platform, 0);
+        // its game is a phone's, the Nokia's: the player buys the phone in the PC's technology store and opens its box
+        Assert.Equal((long)GamingPlatformDAO.GamingPlatform.MobileNokia, GamingGameLibraryDAO.GetGameForID(second.Param1).Id_platform);
+        const string Store = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
+        Play.Do("click Room/Computer", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200", "click " + Store + "Main/Technology/Open", "frames 5",
+            "click " + Store + "UINewejj(Clone)/Items/movil_nokia", "frames 5", "click " + Store + "UINewejj(Clone)/Buy", "frames 10", "click " + Store + "Close", "frames 30");
+        HouseTests.WaitForTheBox();
+        Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0");
+        Play.Until(() => TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Nokia), 3000);
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Bussiness", "frames 30", "click " + Board + "Tabs/Orders", "frames 10",
             "click " + Board + "Active/Orders/List/Box(Clone)", "frames 2", "click " + Board + "Active/Orders/List/Box(Clone)/Assign", "frames 10");
         Assert.Equal(FriendData.GetName(collaborator), Play.Text("UIController/Popups/AssignEncargo/Collaborator1/Filled/Name"));

@@ -413,7 +413,7 @@ public class HouseTests
         Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);
     }
 
-    static void WaitForTheBox()
+    internal static void WaitForTheBox()
     {
         for (int i = 0; i < 40 && !Engine.Get().deliverySystem.isShowing; i++)
         {

@@ -93,9 +93,26 @@ public class GamingPlatformDAO
         Gaming_platforms_owned owned = GetPlatformOwned((GamingPlatform)id);
         if (owned == null)
         {
-            return StoreDAO.PuchaseState.NotOwned;
+            return IsPhoneOwned((GamingPlatform)id) ? StoreDAO.PuchaseState.Purchased : StoreDAO.PuchaseState.NotOwned;
         }
         return (StoreDAO.PuchaseState)owned.Purchasestate;
+    }
+
+    //La plataforma de un movil es el movil del jugador (Engine.RepairPreviousDatabaseState)
+    static bool IsPhoneOwned(GamingPlatform platform)
+    {
+        switch (platform)
+        {
+            case GamingPlatform.MobileNokia:
+                return TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Nokia);
+            case GamingPlatform.MobileBlackberry:
+                return TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Blackberry);
+            case GamingPlatform.MobileSamsung:
+                return TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Samsung);
+            case GamingPlatform.MobileIphone:
+                return TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Iphone);
+        }
+        return false;
     }
 
     public static void setPlatformOwnedState(int id, StoreDAO.PuchaseState state)
