@@ -194,6 +194,29 @@ public class VideoTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J29: with the last video still rendering on the only PC, the collection's Record says the PC is busy and makes no
+    // video; once the video is up, Record sets the next one up
+    [Fact]
+    public void RecordWhileThePCRendersSaysThePCIsBusy()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker rendering = RecordAndEdit("Rendering");
+        Play.Do("click " + Editor + "/Publish", "frames 2");
+        Assert.Equal(VideoMaker.EState.Rendering, rendering.status);
+
+        Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click " + Games + "/Record", "frames 30");
+        Assert.Equal("_pc_ocupado", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Null(Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID()));
+        Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "click " + Games + "/Close", "frames 30");
+
+        RunUntil(rendering, VideoMaker.EState.Comments);
+        Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click " + Games + "/Record", "frames 500");
+        SetUp("Next");
+        Assert.Equal("Next", Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID()).data.Title);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J30: the published video's box goes through rendering, uploading, comments and online, and its results go to
     // the channel: views, subscribers, money (once the story lets videos earn) and experience.
     [Fact]

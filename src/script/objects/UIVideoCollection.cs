@@ -237,6 +237,11 @@ public abstract class UIVideoCollection : UIClosableScreen
         }
 
         TComputer computer = GetComputer();
+        if (computer == null)
+        {
+            UIController.instance.ShowAlertPopup(LocaleManager.getLiteral("_pc_ocupado"), null);
+            return;
+        }
 
         VideoMaker video = CreateVideo(maker);
         if (partner != null)
@@ -265,15 +270,21 @@ public abstract class UIVideoCollection : UIClosableScreen
         Out();
     }
 
+    // El del puesto elegido o el mas cercano libre; uno que renderiza o sube un video no se puede usar hasta que acabe
     TComputer GetComputer()
     {
         int group = UIController.instance.pc_group_selected;
         TComputer computer = Game.instance.tObjects.Find(o => o is TComputer && o.GetGroup() == group) as TComputer;
-        if (computer == null || !Game.instance.IsComputerFree(computer, player))
+        if (computer == null || !IsComputerFree(computer))
         {
-            computer = Game.instance.GetRealFreeComputer(player);
+            computer = Game.instance.GetCloser(player, typeof(TComputer), o => Game.instance.IsPCGroupComplete(o.GetGroup()) && IsComputerFree((TComputer)o)) as TComputer;
         }
         return computer;
+    }
+
+    bool IsComputerFree(TComputer computer)
+    {
+        return Game.instance.IsComputerFree(computer, player) && !Game.instance.IsComputerRenderingOrUploading(computer);
     }
 
     public void OnButtonShop()
