@@ -216,7 +216,7 @@ public class VideoTests : IDisposable
         Assert.Equal(VideoMaker.EState.Rendering, rendering.status);
 
         Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click " + Games + "/Record", "frames 30");
-        Assert.Equal("_pc_ocupado", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Equal("The PC is busy", Play.Text("UIController/Popups/GlobalAlert/Title"));
         Assert.Null(Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID()));
         Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "click " + Games + "/Close", "frames 30");
 
