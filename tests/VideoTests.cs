@@ -113,7 +113,7 @@ public class VideoTests : IDisposable
     internal static void PublishFromTheYoutubersMenu(VideoMaker video)
     {
         Play.Do("frames 60", "click Youtuber_Marc");
-        Assert.Equal("_player_pending_video_to_publish", Play.Text(Menu + "Item0/Label"));
+        Assert.Equal("Publish the recorded video", Play.Text(Menu + "Item0/Label"));
         Play.Do("click " + Menu + "Item0", "frames 30", "click UIController/Screens/UIResultadoVideo(Clone)/Publish", "frames 30");
         RunUntil(video, VideoMaker.EState.Published);
     }
