@@ -6,7 +6,7 @@ using Xunit;
 
 // J47: the network's board (UIEncargos, UIEncargosBox): the network's pending commissions and events, OK accepts
 // one; a commission assigned to a free collaborator (UIAssignEncargo, UIAssignEncargoCollaboratorButton) is his to
-// record once its game's box is opened.
+// record once its game's box is opened, and paid once the player publishes his video and it has the commission's views.
 public class BoardTests
 {
     const string Profile = "UIController/Screens/UIMyInfo(Clone)/";
@@ -43,7 +43,7 @@ public class BoardTests
     // event (what opens the board) and the channel in a network that gives commissions (Estrella Talent, joined as
     // the network screen does from the fourth house)
     [Fact]
-    public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnother()
+    public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnotherThatIsPaid()
     {
         Play.Seed(11);
         Play.NewGame("Gaming");
@@ -108,6 +108,21 @@ public class BoardTests
         Play.Until(() => (video = Engine.Get().GetCurrentWorkingVideo((int)collaborator.Youtuber)) != null && video.status == VideoMaker.EState.Recording, 6000);
         Assert.Equal(second.Param1, ((VideoMakerGaming)video).game.Id);
         Assert.Equal(VideoMaker.VideoType.Gameplay, video.videoType);
+
+        // his video waits for the player, who publishes it from the collaborator's button on the HUD; online, it reaches
+        // the commission's views before the deadline, and the network pays its money and experience
+        Play.Until(() => video.status == VideoMaker.EState.Pending);
+        Play.Do("click UIController/HUD/UIGame/UserInfo/Collaborators/" + FriendData.GetName(collaborator) + "/Button", "frames 30",
+            "click UIController/Screens/UIResultadoVideo(Clone)/Publish", "frames 30");
+        Assert.True(CommissionTests.AwaitPopup("story_gameplay1_title_network", 300));
+        Assert.Equal("story_gameplay1_complete_network", Play.Text("UIController/Popups/PopupBi/Description"));
+        Assert.True(video.data.Views >= second.Min_views);
+        float money = Engine.Get().Money;
+        float exp = Engine.Get().youtuber.data.Main_exp;
+        Play.Do("frames 30", "click UIController/Popups/PopupBi/OK", "frames 30");
+        Assert.Equal(money + (int)second.Money, Engine.Get().Money);
+        Assert.Equal(exp + second.Experience, Engine.Get().youtuber.data.Main_exp);
+        Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == second.Id)[0].Complete);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
