@@ -56,6 +56,12 @@ public class CommissionTests
         {
             Engine.Get().narrativa.CompletarPaso((int)paso);
         }
+        AwaitFriendsCommission();
+    }
+
+    // The days run fast until a friend comes with a commission of his own, talked to as AwaitCommission says
+    internal static void AwaitFriendsCommission()
+    {
         float until = Engine.Get().current_day + 20;
         for (int n = 0; n < 3000 && Engine.Get().current_day < until; n++)
         {

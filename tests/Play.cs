@@ -30,6 +30,7 @@ public static class Play
         Restart(typeof(StoryEventConcertPublico), "nextStoryTime", -1f);
         Restart(typeof(StoryMakeVideoOutside), "nextStory", -1f);
         Restart(typeof(StoryMakeVideoCocina), "nextStory", 0f);
+        Restart(typeof(StoryMakeVideoGaming), "nextStory", 0f);
         Restart(typeof(StoryEventCinemaParty), "dayNextStory", 0f);
         Restart(typeof(StoryEventConsolePresentation), "dayNextstory", 0f);
         Restart(typeof(StoryEventCinemaParty), "friend", null);

@@ -146,8 +146,9 @@ public class StoryTests : IDisposable
         Assert.True(rows[0].Finish_date > Engine.Get().current_day);
     }
 
-    // J51 (J46): the first commission, made when the friend comes, goes on after a night out (the scenes load again)
-    // and after Continue of the game saved then: talked to, the friend hands it over either way.
+    // J51 (J46, J50): the first commission, made when the friend comes, goes on after a night out (the scenes load
+    // again) and after Continue of the game saved then: talked to, the friend hands it over either way; once it is
+    // over, the friends' commissions open and a friend comes with his own.
     [Fact]
     public void TheFirstCommissionGoesOnAfterANightOutAndAfterContinue()
     {
@@ -178,6 +179,19 @@ public class StoryTests : IDisposable
         Play.Do("click MainMenu/Main/Continue");
         Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
         TakeTheFirstCommission();
+
+        // let lapse, it brings the friend back, whose news open the friends' commissions: a friend comes with his own
+        Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
+        Play.Do("key Alpha2");
+        Play.Until(() => commission.IsFinished && (FriendWaits() || Says("narrativa_encargo_bad_1")));
+        if (!Says("narrativa_encargo_bad_1"))
+        {
+            Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == Narrativa.GetYoutuberController().GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
+        }
+        Play.Until(() => Says("narrativa_encargo_bad_1"));
+        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
+        Assert.True(Engine.Get().narrativa.CanAccessEncargos());
+        CommissionTests.AwaitFriendsCommission();
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
