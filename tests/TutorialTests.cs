@@ -129,38 +129,33 @@ public class TutorialTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
-    // J53/J15: in a music game the sleep tutorial comes as the next song goes to the PC, still rendering the last one,
-    // and the bed's Rest is taken at its set-up: the player sleeps, which ends the tutorial, and then records the song
-    // at the PC's microphone and publishes it
+    // J53/J15: in a music game the sleep tutorial comes as the player goes to record a song; the bed's Rest waits behind
+    // the song, which he records at the PC and publishes, and then he sleeps, which ends the tutorial
     [Fact]
-    public void TheSleepTutorialOfAMusicVideoSetUpEndsInTheBedAndTheSongIsRecordedAfter()
+    public void TheSleepTutorialDuringAMusicVideoEndsInTheBedOnceTheSongIsPublished()
     {
         using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
         {
             Play.NewGame("Music");
             int exceptions = PlayerLoop.exceptionCount;
-            const string Songs = "UIController/Screens/UIMusicCollection(Clone)";
-            const string Creativity = "UIController/Screens/UICreativityMusic(Clone)";
             const string Editor = VideoTests.Editor;
-            VideoTests.RecordAndEdit("First song", false, "create_video_music", Songs, Creativity);
-            Play.Do("click " + Editor + "/Publish", "frames 20");
-
-            Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click " + Songs + "/Record");
+            Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click UIController/Screens/UIMusicCollection(Clone)/Record");
             VideoMaker song = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
             Engine.Get().youtuber.energy = 15f;
             Assert.Equal("tutorial_introduction_dormir", Popup());
             OK();
-            Play.Do("click Room/Bed", "click " + Menu + "Item0", "frames 100");
+            Play.Do("click Room/Bed", "click " + Menu + "Item0", "frames 500");
             Assert.True(Checked(1));
-            VideoTests.SetUp("Second song", Creativity);
-            Play.Do("frames 100");
-            Assert.False(Engine.Get().tutorial.istutorialActive);
-            Assert.True(Engine.Get().youtuber.energy > 95f);
 
+            VideoTests.SetUp("Song", "UIController/Screens/UICreativityMusic(Clone)");
             VideoTests.PlayCards();
             Play.Do("drag " + Editor + "/Bin/Clip0 " + Editor + "/Timeline", "drag " + Editor + "/Bin/Clip1 " + Editor + "/Timeline",
-                    "click " + Editor + "/Publish", "frames 20");
+                    "click " + Editor + "/Publish", "frames 500");
+            Assert.Equal("Song", song.data.Title);
             Assert.True(song.status >= VideoMaker.EState.Rendering);
+            Assert.False(Engine.Get().tutorial.istutorialActive);
+            Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Dormir));
+            Assert.True(Engine.Get().youtuber.energy > 95f);
             Assert.Equal(exceptions, PlayerLoop.exceptionCount);
         }
     }

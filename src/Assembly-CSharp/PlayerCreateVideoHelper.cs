@@ -38,10 +38,6 @@ public static class PlayerCreateVideoHelper
         {
             return false;
         }
-        if (WaitsBehind(player))
-        {
-            return true;
-        }
         player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Recording);
         bool auto = IsAuto(player, vm);
 
@@ -86,10 +82,6 @@ public static class PlayerCreateVideoHelper
         if (vm == null)
         {
             return false;
-        }
-        if (WaitsBehind(player))
-        {
-            return true;
         }
         player.youtuber.SetFutureAction(YoutuberController.YoutuberAction.Editing);
 
@@ -227,9 +219,7 @@ public static class PlayerCreateVideoHelper
         }
         if (instrument == null)
         {
-            // the microphone is a part of the PC: with no instrument in the room he sings at the PC
-            TComputer computer = auto ? null : GetComputer(player, vm);
-            return computer != null && SetOrder(player, computer, EPlayerStates.PS_ComputerUse, EPlayerActions.PA_UseComputer);
+            return false;
         }
         if (auto)
         {
@@ -283,20 +273,6 @@ public static class PlayerCreateVideoHelper
             return null;
         }
         return Engine.Get().GetCurrentWorkingVideo(player.youtuber.GetID());
-    }
-
-    // The player does another order of his queue (he went to bed while his video waited): the video's own order is
-    // taken up after it, and his present order is left as it is
-    static bool WaitsBehind(PlayerStateManager player)
-    {
-        int index;
-        OrderQueue video = player.getVideoCreateActionQueue(out index);
-        if (video == null || player.currentOrder == EOrderActions.OA_None || player.currentOrder == EOrderActions.OA_CreateVideo)
-        {
-            return false;
-        }
-        video.isActive = true;
-        return true;
     }
 
     static bool IsAuto(PlayerStateManager player, VideoMaker vm)
