@@ -1,8 +1,8 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimatorOverrideController,
 // StateMachineBehaviour and Avatar, with the members the game calls: the Animator keeps its parameters and the
 // state last played, and plays nothing; the state it reports has always finished playing. A view may give the
-// states' tags (.Animator.tags = state:tag; ...) and the children their clips show (.Animator.shows = state:Child; ...)
-// where the real controller would.
+// states' tags (.Animator.tags = state:tag; ...), the children their clips show (.Animator.shows = state:Child; ...)
+// and their clips' lengths (.Animator.lengths = state:seconds; ...) where the real controller would.
 using System;
 using System.Collections.Generic;
 
@@ -254,16 +254,8 @@ namespace UnityEngine
 
         float ClipLength(string state)
         {
-            foreach (string entry in (lengths ?? "").Split(';'))
-            {
-                string[] parts = entry.Split(':');
-                float seconds;
-                if (parts.Length == 2 && parts[0].Trim() == state && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
-                {
-                    return seconds;
-                }
-            }
-            return 0f;
+            float seconds;
+            return float.TryParse(ViewEntry(lengths, state), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 0f;
         }
 
         // An animator that comes to life with nothing played plays its default state, as Unity's does.
@@ -279,16 +271,13 @@ namespace UnityEngine
         {
             leaving = state;
             playedAt = Time.time + ClipLength(state);
-            foreach (string entry in (shows ?? "").Split(';'))
+            string show = ViewEntry(shows, state);
+            Transform child = show != null ? transform.Find(show) : null;
+            if (child != null)
             {
-                string[] parts = entry.Split(':');
-                Transform child = parts.Length == 2 && parts[0].Trim() == state ? transform.Find(parts[1].Trim()) : null;
-                if (child != null)
-                {
-                    child.gameObject.SetActive(true);
-                    shown.Add(child.gameObject);
-                    shownFrame = Time.frameCount;
-                }
+                child.gameObject.SetActive(true);
+                shown.Add(child.gameObject);
+                shownFrame = Time.frameCount;
             }
             if (string.IsNullOrEmpty(events))
             {
@@ -350,11 +339,17 @@ namespace UnityEngine
 
         string ViewTag(string state)
         {
-            if (string.IsNullOrEmpty(tags))
+            return ViewEntry(tags, state);
+        }
+
+        // The value a view gives a state in one of its lists ("state:value; ..."), or null
+        static string ViewEntry(string list, string state)
+        {
+            if (string.IsNullOrEmpty(list))
             {
                 return null;
             }
-            foreach (string entry in tags.Split(';'))
+            foreach (string entry in list.Split(';'))
             {
                 string[] parts = entry.Split(':');
                 if (parts.Length == 2 && parts[0].Trim() == state)
