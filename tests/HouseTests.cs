@@ -793,6 +793,34 @@ public class HouseTests
         }
     }
 
+    // J63: the HUD's box shows the player's orders; a queued one is cancelled from its box, and the video that the PC
+    // screen's Upgrade paused for the shop is resumed from its own
+    [Fact]
+    public void TheHUDShowsTheOrdersCancelsOneAndResumesAPausedVideo()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        PlayerStateManager player = Game.instance.player[0];
+        const string Actions = "UIController/HUD/UIGame/Actions/Content/";
+        Play.Do("click Room/Bed", "click " + Menu + "Items/Item0", "frames 2", "click Room/Door", "click " + Menu + "Items/Item1", "frames 2");
+        Assert.NotNull(Host.Find(Actions + "OA_Rest"));
+        Play.Do("click " + Actions + "OA_Eat/Cancel", "frames 30");
+        Assert.Null(Host.Find(Actions + "OA_Eat"));
+        Assert.False(player.is_action_in_queue(EOrderActions.OA_Eat));
+        Play.Until(() => player.actionQueue.Count == 0);
+
+        const string Creativity = "UIController/Screens/UICreativity(Clone)";
+        Play.Do("click Room/Collection", "click " + Menu + "Items/Item0", "frames 100", "click " + VideoTests.Games + "/Record", "frames 500",
+                "click " + Creativity + "/Upgrade", "frames 30", "click " + InfoPc + "/Upgrade", "frames 200",
+                "click Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/Close", "frames 200");
+        Assert.Equal(EOrderActions.OA_None, player.currentOrder);
+        Play.Do("click " + Actions + "OA_CreateVideo/Resume", "frames 300");
+        Assert.Equal(EOrderActions.OA_CreateVideo, player.currentOrder);
+        Assert.NotNull(Host.Find(Creativity + "/Next"));
+        Assert.NotNull(Host.Find(Actions + "OA_CreateVideo/Pause"));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // The player moves to the house (0 the first one) as the story moves him, and the house's welcome is passed
     static void MoveToHouse(int house)
     {

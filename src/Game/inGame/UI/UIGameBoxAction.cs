@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,9 +22,6 @@ public class UIGameBoxAction : MonoBehaviour
 	private UIGameActions parent;
 	private bool hiding;
 	private bool disabled;
-
-	//tiempo de la animacion de salida
-	private const float outTime = 0.5f;
 
 	void Awake()
 	{
@@ -116,24 +112,14 @@ public class UIGameBoxAction : MonoBehaviour
 		buttonResume.interactable = false;
 
 		Animator anim = GetComponentInChildren<Animator>();
-		if (anim != null)
+		if (anim != null && gameObject.activeInHierarchy)
 		{
 			anim.SetTrigger("Out");
-		}
-		if (gameObject.activeInHierarchy)
-		{
-			StartCoroutine(DisableAfterOut());
 		}
 		else
 		{
 			Disable();
 		}
-	}
-
-	IEnumerator DisableAfterOut()
-	{
-		yield return new WaitForSecondsRealtime(outTime);
-		Disable();
 	}
 
 	public void Disable()
