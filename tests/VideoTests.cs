@@ -613,6 +613,44 @@ public class VideoTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J62 on the music channel: with the talent Original song, the player's own menu composes a song of the genre and
+    // name he gives; when he has composed it the screen shows it, it is his and rises in the trending before it
+    // falls, and the collection records it as an original song
+    [Fact]
+    public void AComposedSongIsOwnedRisesAndIsRecordedAsAnOriginalSong()
+    {
+        Purchaser.instance.MarkBoughtForTest(Purchaser.kProductIDNonConsumableMusic);
+        Play.NewGame("Music");
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().talentController.rankUp((int)TalentTree.TalentType.OriginalSong, true);
+        const string Composition = "UIController/Screens/UIComposition(Clone)";
+        Play.Do("frames 60", "click Youtuber_Marc");
+        Assert.Equal("_crear_composicion", Play.Text(Menu + "Item0/Label"));
+        Play.Do("click " + Menu + "Item0", "frames 30", "type " + Composition + "/Compose/Name My Song", "click " + Composition + "/Compose/Compose", "frames 30");
+        Assert.Null(Host.Find(Composition));
+        Play.Until(() => Host.Find(Composition + "/Result/Accept") != null);
+        Assert.Equal("My Song", Play.Text(Composition + "/Result/Name"));
+        DAO.Music_song song = MusicLibraryDAO.GetOwnedSongs().Find(o => o.Name == "My Song");
+        Assert.Equal(1, song.Composed);
+        Play.Do("click " + Composition + "/Result/Accept", "frames 30");
+        float day = Engine.Get().current_day;
+        Play.Until(() => Engine.Get().current_day > day + 3);
+        song = MusicLibraryDAO.GetSongForID(song.Id);
+        Assert.True(song.Trending_current > song.Trending_start);
+
+        Play.AnswerPopups();
+        Play.Do("click Room/Computer", "frames 30");
+        Play.Do("click " + MenuItem("create_video_music"), "frames 100", "click " + Songs + "/Songs/My Song", "frames 10");
+        Assert.Equal("video_type_originalsong (0)", Play.Text(Songs + "/Types/OriginalSong/Label"));
+        Play.Do("click " + Songs + "/Record", "frames 500");
+        SetUp("My original", CreativityMusic);
+        PlayCards();
+        VideoMakerMusic video = (VideoMakerMusic)Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
+        Assert.Equal(VideoMaker.VideoType.OriginalSong, video.videoType);
+        Assert.Equal(song.Id, video.song.Id);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J32 on the music channel: a cover that goes past its song's licence gets a strike; paying the fine renews the
     // licence
     [Fact]

@@ -203,7 +203,7 @@ public class UIComposition : UIGenericScreen
         song.Retire_date = current_day + 3650f;
         song.Trending_start = Mathf.Clamp(20f + skill * 0.6f, 0f, 100f);
         song.Trending_current = song.Trending_start;
-        song.Trending_date_change = current_day;
+        song.Trending_date_change = MathFuncs.RandomRange(10, 30);
         song.Duration = 30f;
         song.Core_data = string.Empty;
         song.Save();
