@@ -586,11 +586,13 @@ public class HouseTests
         Assert.Equal("course_guion", Play.Text(Course + "Name"));
         Assert.Equal("$150", Play.Text(Course + "Price"));
         Assert.Equal("2 days", Play.Text(Course + "Length"));
-        // the full course costs more than the money: its Buy leaves it to the purchase, which pays nothing
+        // the full course costs more than the money: its Buy leaves it to the purchase, which pays nothing and says so
         Assert.Contains("UIController/Screens/UICourse(Clone)/Courses/Completo/Buy [Button]\n", Play.Ui());
         Play.Do("click UIController/Screens/UICourse(Clone)/Courses/Completo/Buy", "frames 30");
         Assert.Equal(money, Engine.Get().Money);
         Assert.False(Engine.Get().courses.HasCourse(Courses.CourseType.Completo, collaborator.youtuberID));
+        Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Play.Do("click UIController/Popups/GlobalAlert/Accept", "frames 10");
         Play.Do("click " + Course + "Buy", "frames 30");
         Assert.Null(Host.Find("UIController/Screens/UICourse(Clone)"));
         Assert.Equal(money - 150f, Engine.Get().Money);

@@ -178,7 +178,10 @@ public class Courses
             return false;
 
         if (!Engine.Get().PurchaseCourse(course))
+        {
+            UIController.instance.ShowAlertPopup(LocaleManager.getLiteral("_shop_no_money_desc"));
             return false;
+        }
 
         Enroll(yid, type);
         return true;
