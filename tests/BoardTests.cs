@@ -45,7 +45,7 @@ public class BoardTests
     [Fact]
     public void TheBoardListsTheNetworksCommissionsOKAcceptsOneAndACollaboratorRecordsAnotherThatIsPaid()
     {
-        Play.Seed(11);
+        Play.Seed(19);
         Play.NewGame("Gaming");
         CollaboratorTests.MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;

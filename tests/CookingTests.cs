@@ -336,8 +336,8 @@ public class CookingTests : IDisposable
     }
 
     // J55: a challenge organised with its recording, left early: back home the channel has the vlog of the event (no
-    // cooking video is made without a recipe), made automatically, and the youtuber publishes it from his own menu:
-    // online, it is seen
+    // cooking video is made without a recipe), made automatically, and the youtuber publishes it from his own menu,
+    // after a load too: online, it is seen
     [Fact]
     public void ARecordedChallengeGivesTheChannelItsVlog()
     {
@@ -347,6 +347,15 @@ public class CookingTests : IDisposable
         Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
         Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
+
+        // saved and loaded again, it still waits for him
+        Play.Do("frames 120");
+        Play.AnswerPopups();
+        SaveTests.SaveFromThePauseMenu();
+        Play.Do("frames 60", "key Escape", "frames 5", "click UIController/Screens/UIOptions(Clone)/Main/Exit", "frames 5", "click UIController/Screens/UIOptions(Clone)/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
 
         VideoMaker video = Engine.Get().videoMaker.Find(v => v.videoType == VideoMaker.VideoType.Vlog);
         Assert.Equal(VideoMaker.EState.Pending, video.status);

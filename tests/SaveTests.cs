@@ -107,6 +107,32 @@ public class SaveTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J03: a video saved while uploading comes back after Continue with its box on the HUD, and goes online
+    [Fact]
+    public void AVideoSavedWhileUploadingGoesOnlineAfterContinue()
+    {
+        Play.NewGame();
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoTests.RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
+        VideoMaker video = VideoTests.RecordAndEdit("Uploaded");
+        Play.Do("click " + VideoTests.Editor + "/Publish", "frames 2");
+        VideoTests.RunUntil(video, VideoMaker.EState.Uploading);
+        Play.AnswerPopups();
+        SaveFromThePauseMenu();
+        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        video = Engine.Get().videoMaker.Find(v => v.data.Title == "Uploaded");
+        Assert.Equal(VideoMaker.EState.Uploading, video.status);
+        Assert.NotNull(Host.Find("UIController/HUD/UIGame/Videos/Content/Box(Clone)/Uploading"));
+        VideoTests.RunUntil(video, VideoMaker.EState.Published);
+        Play.Do("frames 600");
+        Assert.True(video.data.Views > 0);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J04: Save in the pause menu writes the slot with the saving indicator shown; at the end of the month the game
     // saves itself in the slot's autosave.
     [Fact]

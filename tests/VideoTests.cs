@@ -312,6 +312,45 @@ public class VideoTests : IDisposable
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J30: a video online as the player goes out, to the cinema and the disco in turn, goes on growing while he is out,
+    // ends there once, and the channel counts it once
+    [Fact]
+    public void AVideoOnlineDuringTripsOutEndsOnceAndIsCountedOnce()
+    {
+        Play.NewGame("Gaming");
+        int exceptions = PlayerLoop.exceptionCount;
+        Engine.Get().narrativa.ShowCPMScreen();
+        RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
+        long videos = ChannelDAO.getChannel().Num_videos;
+        VideoMaker video = RecordAndEdit("Castle tour");
+        Play.Do("click " + Editor + "/Publish", "frames 2");
+        RunUntil(video, VideoMaker.EState.Published);
+        long id = video.data.Id;
+        Func<VideoMaker> online = () => Engine.Get().videoMaker.Find(v => v.data.Id == id);
+        DAO.Friend_data friend = FriendData.GetRandomGoodFriend();
+        for (int trip = 0; trip < 4 && online().status == VideoMaker.EState.Published; trip++)
+        {
+            string scene = trip % 2 == 0 ? "cinema" : "discoteca";
+            Engine.Get().storyFactory.CreateReferenceEvent(trip % 2 == 0 ? EventDAO.EType.Cine : EventDAO.EType.Disco, Engine.Get().current_day, friend.Youtuber + "_X_X", 0);
+            EventTests.DressAndGo();
+            Play.Until(() => EventTests.In(scene));
+            long views = online().data.Views;
+            for (int i = 0; i < 1000 && EventTests.In(scene) && online().status == VideoMaker.EState.Published; i++)
+            {
+                Play.Do("frames 10");
+            }
+            Assert.True(online().data.Views > views);
+            Play.Until(() => EventTests.In("habitacio_marc_house0"));
+        }
+        Assert.NotEqual(VideoMaker.EState.Published, online().status);
+
+        Play.Until(() => Engine.Get().videoMaker.TrueForAll(v => v.status == VideoMaker.EState.Finish));
+        Play.Do("frames 60");
+        Assert.Equal(videos + 1, ChannelDAO.getChannel().Num_videos);
+        Assert.Equal(videos + 1, DAO.DAOExcel.Channel.getByid(ChannelDAO.getChannel().Id).Num_videos);
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J31: the published video's promotion and the moderation of its comments from its box; its details at the end
     [Fact]
     public void AVideoIsPromotedItsCommentsModeratedAndItsDetailsShown()

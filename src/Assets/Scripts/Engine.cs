@@ -627,7 +627,7 @@ public class Engine
         DAO.Videos vids = new DAO.Videos();
         DAO.DAOExcel.Video.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Status == (int)VideoMaker.EState.Thinking && o.Automatic == 1);
         vids.FillData(o => o.Id_savegame == Engine.GetSavegame()
-        && o.Status != (int)VideoMaker.EState.Pending
+        && o.Status != (int)VideoMaker.EState.None
         && o.Status != (int)VideoMaker.EState.Canceled
         && (o.Status >= (int)VideoMaker.EState.Rendering || o.Status == (int)VideoMaker.EState.Ended));
 

@@ -97,7 +97,7 @@ public class UIGameBoxVideosControl : MonoBehaviour {
 			{
 				VideoMaker auxVideo = Engine.Get().videoMaker[i];
 				
-				if ((int)auxVideo.status > (int)VideoMaker.EState.Pending 
+				if ((int)auxVideo.status > (int)VideoMaker.EState.Editing 
 				    && auxVideo.status != VideoMaker.EState.Pending 
 				    && auxVideo.status != VideoMaker.EState.Finish 
 				    && auxVideo.status != VideoMaker.EState.Reward 

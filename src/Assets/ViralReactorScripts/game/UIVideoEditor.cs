@@ -301,6 +301,11 @@ public class UIVideoEditor : UIClosableScreen
         {
             video.readyToPublish();
         }
+        // published, the video leaves the player's hands: a scene load takes it back from its row as it goes on
+        if (Engine.Get().pendingWorkingVideoMaker == video)
+        {
+            Engine.Get().pendingWorkingVideoMaker = null;
+        }
         Engine.Get().OnVideoStateChanged(id_youtuber);
         SoundManager.playSound("click");
 

@@ -662,6 +662,7 @@ public abstract class VideoMaker  {
         channel.Video_needed = 100;
         channel.Trending = video_trending;
         channel.Save();
+        Save();
     }
 
     public void NextStep() {
