@@ -67,21 +67,21 @@ public class BoardTests
 
         DAO.Story offer = AwaitNetworkCommission();
         Assert.Equal(3, offer.Network);
-        Assert.Contains("/Title: story_gameplay1_title_network", Play.Ui());
+        Assert.Contains("/Title: Order from your network", Play.Ui());
         Play.Do("key N", "frames 30");
         Assert.Equal("No events", Play.Text(Board + "Active/Events/Empty"));
         Play.Do("click " + Board + "Tabs/Orders", "frames 10");
-        Assert.Equal("story_gameplay1_title_network", Play.Text(Board + "Active/Orders/List/Box(Clone)/Title"));
+        Assert.Equal("Order from your network", Play.Text(Board + "Active/Orders/List/Box(Clone)/Title"));
         Play.Do("click " + Board + "Active/Orders/List/Box(Clone)", "frames 2");
-        Assert.Equal("story_gameplay1_network", Play.Text(Board + "Active/Info/Content/Description"));
+        Assert.Equal("Your network asks you for a Gameplay video of Dark Legends for Nokia Mobile with at least 1,000 views.", Play.Text(Board + "Active/Info/Content/Description"));
         Assert.Equal("+$" + (int)offer.Money, Play.Text(Board + "Active/Info/Content/Money/Text"));
         Play.Do("click " + Board + "Active/OK", "frames 30");
         Assert.Null(Host.Find(Board));
         Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == offer.Id)[0].Started);
         Assert.Single(Engine.Get().storyFactory.activeStories);
-        Assert.True(CommissionTests.AwaitPopup("history_game_coming_title"));
+        Assert.True(CommissionTests.AwaitPopup("Order"));
         Play.Do("click UIController/Popups/PopupBi/OK", "frames 30");
-        Assert.Equal("history_game_coming_title: video_type_gameplay", Play.Text("UIController/HUD/UIGame/Missions/Boxes/Story1/Content/Description"));
+        Assert.Equal("Order: Gameplay", Play.Text("UIController/HUD/UIGame/Missions/Boxes/Story1/Content/Description"));
         CommissionTests.Deliver(offer.Param1);
 
         DAO.Story second = AwaitNetworkCommission();
@@ -89,7 +89,7 @@ public class BoardTests
         Assert.Equal((long)GamingPlatformDAO.GamingPlatform.MobileNokia, GamingGameLibraryDAO.GetGameForID(second.Param1).Id_platform);
         const string Store = "Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/";
         Play.Do("click Room/Computer", "click UIController/Extra/CircularMenu/Items/Item0", "frames 200", "click " + Store + "Main/Technology/Open", "frames 5",
-            "click " + Store + "UINewejj(Clone)/Items/movil_nokia", "frames 5", "click " + Store + "UINewejj(Clone)/Buy", "frames 10", "click " + Store + "Close", "frames 30");
+            "click " + Store + "UINewejj(Clone)/Items/Nokia phone", "frames 5", "click " + Store + "UINewejj(Clone)/Buy", "frames 10", "click " + Store + "Close", "frames 30");
         HouseTests.WaitForTheBox();
         Play.Do("click Box/Gift", "click UIController/Extra/CircularMenu/Items/Item0");
         Play.Until(() => TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Nokia), 3000);
@@ -114,8 +114,8 @@ public class BoardTests
         Play.Until(() => video.status == VideoMaker.EState.Pending);
         Play.Do("click UIController/HUD/UIGame/UserInfo/Collaborators/" + FriendData.GetName(collaborator) + "/Button", "frames 30",
             "click UIController/Screens/UIResultadoVideo(Clone)/Publish", "frames 30");
-        Assert.True(CommissionTests.AwaitPopup("story_gameplay1_title_network", 300));
-        Assert.Equal("story_gameplay1_complete_network", Play.Text("UIController/Popups/PopupBi/Description"));
+        Assert.True(CommissionTests.AwaitPopup("Order from your network", 300));
+        Assert.Equal("Your video reached the views your network asked for. Here is your reward.", Play.Text("UIController/Popups/PopupBi/Description"));
         Assert.True(video.data.Views >= second.Min_views);
         float money = Engine.Get().Money;
         float exp = Engine.Get().youtuber.data.Main_exp;

@@ -48,7 +48,7 @@ public class ChannelTests
         Assert.Equal(ChannelDAO.getRankingChannels()[ChannelDAO.getRankingChannels().Count - 2].Name, Play.Text(Screen + "Info/rankingChannel1"));
         // the best video is the tutorial's
         Assert.Equal("My first video", Play.Text(Screen + "Info/best_video_title"));
-        Assert.Equal("video_type_gameplay", Play.Text(Screen + "Info/best_video_type"));
+        Assert.Equal("Gameplay", Play.Text(Screen + "Info/best_video_type"));
 
         Play.Do("click " + Screen + "Tabs/Videos", "frames 10");
         Assert.Equal("First steps", Play.Text(Screen + "Videos/Scroll/Content/UIBoxVideo(Clone)/videoName"));
@@ -118,7 +118,7 @@ public class ChannelTests
         Play.Do("click " + Screen + "Network/Abandon", "frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 30");
         Assert.Equal(1100f, Engine.Get().Money);
         Assert.Equal(1, Memberships()[0].Banned);
-        Assert.StartsWith("_button_banned", Play.Text(gamma + "banned_text"));
+        Assert.StartsWith("Banned for", Play.Text(gamma + "banned_text"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -129,7 +129,7 @@ public class ChannelTests
     {
         Play.NewGame();
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Info", "frames 10");
-        Assert.Equal("_networks_hasta_casa4", Play.Text(Screen + "Info/no_network_message"));
+        Assert.Equal("You can join a network when you live in the Loft.", Play.Text(Screen + "Info/no_network_message"));
         Play.Do("click " + Screen + "Tabs/Network", "frames 30");
         Assert.NotNull(Host.Find(Screen + "Network/panelNoNetworksUnlocked"));
         Assert.Null(Host.Find(Screen + "Network/List"));
@@ -177,9 +177,9 @@ public class ChannelTests
         Play.Do("frames 100", "click UIController/HUD/UIGame/OptionsBar/Channel", "frames 20", "click " + Screen + "Tabs/Companies", "frames 30");
         string list = Screen + "Companies/List/UICompanyItem(Clone)";
         Assert.Contains(list + " [Button, disabled]", Play.Ui());
-        Assert.Equal("unknown", Play.Text(list + "/companyRank"));
-        Assert.Equal("rank: 3", Play.Text(list + "#3/companyRank"));
-        Assert.Equal("rank: 0", Play.Text(list + "#6/companyRank"));
+        Assert.Equal("Unknown", Play.Text(list + "/companyRank"));
+        Assert.Equal("Rank: 3", Play.Text(list + "#3/companyRank"));
+        Assert.Equal("Rank: 0", Play.Text(list + "#6/companyRank"));
 
         Play.Do("click " + list + "#6", "frames 10");
         Assert.Equal("10/149", Play.Text(Screen + "Companies/Profile/NextRank"));

@@ -13,6 +13,29 @@ public class CommissionTests
     const string Boxes = "UIController/HUD/UIGame/Missions/Boxes/";
     const string Journal = "UIController/Screens/UIMissions(Clone)/";
 
+    // What the people who drop in on their own ask (a chat, a party), and the titles of a night out's invitation (the
+    // cinema, the disco) and of a console presentation's
+    static readonly string[] Proactive = { "Hi! Can I come over to your place?", "Hi! Do you want to chat for a while?" };
+    static readonly string[] Invitations = { "Cinema plan", "Night at the disco", "Console presentation invitation" };
+
+    // What the friend says of his commission, done or past its deadline
+    static readonly string[] Good =
+    {
+        "Thanks for the video, Marc! Here is your reward.",
+        "Great video, Marc! Just what I asked for. Here is your reward.",
+        "Marc, the video turned out really well. Thank you! Here is your reward.",
+        "You made it in time, Marc. Thanks a lot! Here is your reward.",
+        "I loved the video, Marc! Here is your reward."
+    };
+    internal static readonly string[] Bad =
+    {
+        "Marc, you didn't make the video I asked for in time. I'm disappointed.",
+        "Time's up, Marc, and my video never came out.",
+        "Marc, I was counting on that video and you didn't make it.",
+        "You forgot my video, Marc. Next time I'll ask someone else.",
+        "Marc, the deadline for my video has passed. What a shame."
+    };
+
     // Runs the game (limit times 30 frames) until a popup with that title asks, answering the others as a player does:
     // no to the people who drop in on their own (a chat, a party), to a night out (the cinema, the disco) and to the
     // other invitations' briefs, OK to the rest
@@ -28,7 +51,8 @@ public class CommissionTests
             }
             if (shown != null)
             {
-                bool no = Play.Text(Popup + "Description").StartsWith("_npc_proactive") || shown.StartsWith("story_platform_");
+                string asked = Play.Text(Popup + "Description");
+                bool no = Array.Exists(Proactive, p => asked.StartsWith(p)) || Array.IndexOf(Invitations, shown) >= 0;
                 Play.Do("click " + Popup + (no ? "Cancel" : "OK"));
             }
             if (Host.Find("UIController/Popups/PopupRival/Content/OK") != null)
@@ -82,7 +106,7 @@ public class CommissionTests
                 Play.PastTheTutorial();
                 Play.Do("frames 30");
             }
-            if (Play.Text(Popup + "Title") == "narrativa_encargo_1_title")
+            if (Play.Text(Popup + "Title") == "A friend's order")
             {
                 // its buttons answer once the popup is in
                 Play.Do("frames 40");
@@ -132,21 +156,21 @@ public class CommissionTests
         Play.Do("frames 60");
         AwaitCommission();
         Play.Do("click " + Popup + "OK", "frames 30");
-        Assert.Equal("narrativa_encargo_1_title", Play.Text(Brief + "Title"));
-        Assert.Equal("story_gameplay1_friend", Play.Text(Brief + "Description"));
+        Assert.Equal("A friend's order", Play.Text(Brief + "Title"));
+        Assert.Equal("Marc, a friend asks you for a Gameplay video of Dark Legends for Desktop PC.", Play.Text(Brief + "Description"));
         Play.Do("click " + Brief + "Accept", "frames 30");
         Assert.Null(Host.Find(Brief));
         DAO.Story story = Engine.Get().storyFactory.activeStories[0].data;
         Assert.Equal(1, story.Started);
         DAO.Gaming_game game = GamingGameLibraryDAO.GetGameForID(story.Param1);
         Assert.Equal(VideoMaker.VideoType.Gameplay, (VideoMaker.VideoType)story.Param2);
-        Assert.Equal("history_game_coming_title: video_type_gameplay", Play.Text(Boxes + "Story1/Content/Description"));
+        Assert.Equal("Order: Gameplay", Play.Text(Boxes + "Story1/Content/Description"));
         Assert.Equal("7 days", Play.Text(Boxes + "Story1/Content/Progress"));
-        Assert.True(AwaitPopup("history_game_coming_friend_title"));
+        Assert.True(AwaitPopup("Game on its way"));
         Play.Do("click " + Popup + "OK", "frames 30");
         Play.Do("click " + Boxes + "Story1/Content/Button", "frames 30");
-        Assert.Equal("narrativa_encargo_1_title", Play.Text(Journal + "Info/Name"));
-        Assert.Equal("story_gameplay1_friend", Play.Text(Journal + "Info/Description"));
+        Assert.Equal("A friend's order", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("Marc, a friend asks you for a Gameplay video of Dark Legends for Desktop PC.", Play.Text(Journal + "Info/Description"));
         Assert.Equal("+$" + (int)story.Money, Play.Text(Journal + "Info/Rewards/Money/Text"));
         Play.Do("click " + Journal + "Close", "frames 30");
 
@@ -157,8 +181,8 @@ public class CommissionTests
         Assert.Equal(game.Id, ((VideoMakerGaming)video).game.Id);
         Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
         VideoTests.RunUntil(video, VideoMaker.EState.Published);
-        Assert.True(AwaitPopup("narrativa_encargo_1_title"));
-        Assert.StartsWith("narrativa_encargo_good_", Play.Text(Popup + "Description"));
+        Assert.True(AwaitPopup("A friend's order"));
+        Assert.Contains(Play.Text(Popup + "Description"), Good);
         float exp = Engine.Get().youtuber.data.Main_exp;
         Play.Do("click " + Popup + "OK", "frames 30");
         Assert.Equal(money + (int)story.Money, Engine.Get().Money);
@@ -192,8 +216,8 @@ public class CommissionTests
         DAO.Friend_data friend = FriendData.GetByYoutuber((int)offered.Id_youtuber);
         long failed = friend.Orders_failed;
         Play.Do("key Alpha2");
-        Assert.True(AwaitPopup("narrativa_encargo_1_title", 600));
-        Assert.StartsWith("narrativa_encargo_bad_", Play.Text(Popup + "Description"));
+        Assert.True(AwaitPopup("A friend's order", 600));
+        Assert.Contains(Play.Text(Popup + "Description"), Bad);
         Assert.True(Engine.Get().current_day > offered.Finish_date);
         Assert.Equal(failed + 60, FriendData.GetByYoutuber((int)offered.Id_youtuber).Orders_failed);
         Assert.Empty(DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Started == 1));

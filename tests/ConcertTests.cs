@@ -199,7 +199,7 @@ public class ConcertTests : IDisposable
         Assert.Equal(15 * int.Parse(result.Groups[1].Value), int.Parse(result.Groups[2].Value.Replace(",", "")));
         Assert.Equal(money + 15 * int.Parse(result.Groups[1].Value), Engine.Get().Money);
         Play.Do("frames 40", "click " + Popup + "/OK");
-        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Until(() => Play.Text(Popup + "/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
         Assert.Equal(1L, EventDAO.GetEvent(concert.Id).Assisted);
@@ -233,7 +233,7 @@ public class ConcertTests : IDisposable
         }
         Play.Until(() => Play.Text(Popup + "/Title") == "The concert is over");
         Play.Do("frames 40", "click " + Popup + "/OK");
-        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Until(() => Play.Text(Popup + "/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
 
@@ -290,7 +290,7 @@ public class ConcertTests : IDisposable
         Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
         Engine.Get().current_day = 37.5f;
         Play.Do("key Alpha2");
-        Play.Until(() => Play.Text(Popup + "/Title") == "story_concert_telonero_title");
+        Play.Until(() => Play.Text(Popup + "/Title") == "Opening act");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
         Assert.Null(Host.Find("UIController/Screens/UIInfoMission(Clone)"));
@@ -312,10 +312,10 @@ public class ConcertTests : IDisposable
         Play.Until(() => Play.Text(Popup + "/Title") == "The concert is over");
         Assert.Equal("Your score: 0 of 1,000.", Play.Text(Popup + "/Description"));
         Play.Do("frames 40", "click " + Popup + "/OK");
-        Play.Until(() => Play.Text(Popup + "/Description") == "_event_finished_homo_message");
+        Play.Until(() => Play.Text(Popup + "/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
-        Play.Until(() => Play.Text(Popup + "/Description") == "story_concert_telonero_complete_good");
+        Play.Until(() => Play.Text(Popup + "/Description") == "Marc, you opened Marshall's concert and gained experience.");
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventConcert);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);

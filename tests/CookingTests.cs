@@ -185,11 +185,11 @@ public class CookingTests : IDisposable
         int exceptions = PlayerLoop.exceptionCount;
         OpenStore("Item2", "UICookingGadgets(Clone)");
         string store = Monitor + "UICookingGadgets(Clone)/";
-        string grill = "cook_utensilio_name_grill1";
+        string grill = "Grill";
         Assert.Equal(grill + " - $90", Play.Text(store + "Items/" + grill + "/Label"));
-        Assert.Null(Host.Find(store + "Items/cook_utensilio_name_pan1"));
+        Assert.Null(Host.Find(store + "Items/Frying pan"));
 
-        string desk = "cook_utensilio_name_chefdesk";
+        string desk = "Chef desk";
         Play.Do("click " + store + "Items/" + desk, "click " + store + "Buy", "frames 10");
         Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
         Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
@@ -328,7 +328,7 @@ public class CookingTests : IDisposable
         Assert.Equal(DesafioDAO.DesafioMark.Genial, DesafioDAO.calculateDesafioMark((int)restaurant.score));
         Assert.Equal(exp, Engine.Get().youtuber.data.Main_exp);
 
-        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
         Assert.Equal(1L, DAO.DAOExcel.Event.getByid(challenge.Id).Assisted);
@@ -344,7 +344,7 @@ public class CookingTests : IDisposable
         int exceptions = PlayerLoop.exceptionCount;
         ToTheRestaurant(true);
         Play.Do("click Restaurant/Leave", "frames 40", "click UIController/Popups/GlobalAlert/Accept");
-        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+        Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
 

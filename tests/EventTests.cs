@@ -29,10 +29,10 @@ public class EventTests
             && Game.instance.player.Length > 0 && Game.instance.player[0] != null;
     }
 
-    static bool Says(string key)
+    static bool Says(string start)
     {
         string text = Play.Text(Popup + "/Description");
-        return text != null && text.StartsWith(key);
+        return text != null && text.StartsWith(start);
     }
 
     // The time of the event has come: the player dresses for it at the wardrobe and goes out
@@ -70,7 +70,7 @@ public class EventTests
         Assert.NotEqual(left, Play.Text(Counter + "/TimeLeft"));
         Assert.Equal(1L, DAO.DAOExcel.Event.getByid(cinema.Id).Assisted);
 
-        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Until(() => Says("The event is over: time to go home."));
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => In("habitacio_marc_house0"));
         Assert.Null(Host.Find(Counter));
@@ -97,11 +97,11 @@ public class EventTests
         Assert.True(remaining > 0f);
 
         Play.Do("click " + Counter + "/Leave", "frames 40");
-        Assert.Equal("_dismiss_party", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Equal("Leave the event now?", Play.Text("UIController/Popups/GlobalAlert/Title"));
         Play.Do("click UIController/Popups/GlobalAlert/Cancel", "frames 5");
         Assert.Equal("discoteca", Scene());
         Play.Do("click " + Counter + "/Leave", "frames 40", "click UIController/Popups/GlobalAlert/Accept");
-        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Until(() => Says("The event is over: time to go home."));
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => In("habitacio_marc_house0"));
         Assert.True(Engine.Get().youtuber.partyRemainingTime > 0f);
@@ -137,8 +137,8 @@ public class EventTests
         Engine.Get().narrativa.CompletarPaso((int)NarrativaGaming.EPaso.Casa2_EventoblackBerryFin);
         Engine.Get().current_day = 37.9f;
         Play.Do("key Alpha2");
-        Play.Until(() => Play.Text(Popup + "/Title") == "story_presentation1_title");
-        Assert.Equal("_company_offer_talk_presentation", Play.Text(Popup + "/Description"));
+        Play.Until(() => Play.Text(Popup + "/Title") == "Game presentation");
+        Assert.Equal("Hi, Marc! Nokia invites you to the presentation of the game Super Legends. Do you accept?", Play.Text(Popup + "/Description"));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
     }
 
@@ -156,7 +156,7 @@ public class EventTests
         UpToThePresentationsInvitation();
         int exceptions = PlayerLoop.exceptionCount;
         string brief = "UIController/Screens/UIInfoMission(Clone)";
-        Assert.Equal("story_presentation1_title", Play.Text(brief + "/Title"));
+        Assert.Equal("Game presentation", Play.Text(brief + "/Title"));
         Play.Do("click " + brief + "/Accept", "frames 10");
         Assert.Null(Host.Find(brief));
 
@@ -175,12 +175,12 @@ public class EventTests
         Play.Until(() => In("sala_actes"));
         Assert.IsType<Actes>(Game.instance.place);
         Assert.True(Game.instance.friends.Count > 3);
-        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Until(() => Says("The event is over: time to go home."));
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => In("Photocall Eventos"));
         float xp = Engine.Get().youtuber.data.Main_exp;
         Play.Until(() => In("habitacio_marc_house0"));
-        Play.Until(() => Says("story_presentation1_complete_good"));
+        Play.Until(() => Says("Marc, you went to the presentation of Super Legends and gained experience."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.Equal(xp + story.data.Experience, Engine.Get().youtuber.data.Main_exp);
         Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventPresentation);
@@ -220,13 +220,13 @@ public class EventTests
         Engine.Get().current_day = presentation.Day - 0.02f;
         Play.Until(() => Host.Find(Closet + "/CancelParty") != null);
         Play.Do("frames 30", "click " + Closet + "/CancelParty", "frames 40");
-        Assert.Equal("_CancelParty", Play.Text("UIController/Popups/GlobalAlert/Title"));
+        Assert.Equal("Cancel going to the event?", Play.Text("UIController/Popups/GlobalAlert/Title"));
         Play.Do("click UIController/Popups/GlobalAlert/Accept", "frames 40");
         Assert.Null(Host.Find("UIController/Popups/GlobalAlert"));
         Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Payed);
 
         Engine.Get().current_day = story.data.Finish_date + 3.6f;
-        Play.Until(() => Says("story_presentation1_incomplete"));
+        Play.Until(() => Says("You didn't go to the presentation."));
         Assert.Equal(0L, DAO.DAOExcel.Event.getByid(presentation.Id).Assisted);
         Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventPresentation);
         Assert.Equal(xp, Engine.Get().youtuber.data.Main_exp);
@@ -243,7 +243,7 @@ public class EventTests
         Play.Do("frames 60");
         Engine.Get().current_day = 12.9f;
         Play.Do("key Alpha2");
-        Play.Until(() => Play.Text(Popup + "/Title") == "story_platform_presentation1_title");
+        Play.Until(() => Play.Text(Popup + "/Title") == "Console presentation invitation");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
         Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConsolePresentation);
@@ -253,11 +253,11 @@ public class EventTests
         Engine.Get().current_day = presentation.Day - 0.02f;
         DressAndGo();
         Play.Until(() => In("sala_actes"));
-        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Until(() => Says("The event is over: time to go home."));
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => In("Photocall Eventos"));
         Play.Until(() => In("habitacio_marc_house0"));
-        Play.Until(() => Says("story_presentation_console_complete"));
+        Play.Until(() => Says("Marc, you went to the Nexo console presentation and gained experience."));
         Play.Do("frames 40");
         float xp = Engine.Get().youtuber.data.Main_exp;
         Play.Do("click " + Popup + "/OK", "frames 10");
@@ -285,7 +285,7 @@ public class EventTests
         Play.Do("click " + visitor.name);
         Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("story_platform_cinema_text") || Says("story_platform_disco_text"));
+        Play.Until(() => Says("Marc, do you want to go to the cinema with me today?") || Says("Marc, do you want to go to the disco with me today?"));
         return visitor;
     }
 
@@ -296,7 +296,7 @@ public class EventTests
     {
         PlayerStateManager visitor = AFriendComesToAsk();
         int exceptions = PlayerLoop.exceptionCount;
-        bool cinema = Says("story_platform_cinema_text");
+        bool cinema = Says("Marc, do you want to go to the cinema with me today?");
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
 
         DAO.Event outing = Engine.Get().events.Find(e => DAO.DAOExcel.Event_data.getByid(e.Id_event).Type == (long)(cinema ? EventDAO.EType.Cine : EventDAO.EType.Disco));
@@ -342,7 +342,7 @@ public class EventTests
             Engine.Get().narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa2_CrearConcierto);
             Engine.Get().current_day = 37.9f;
             Play.Do("key Alpha2");
-            Play.Until(() => Play.Text(Popup + "/Title") == "story_concert_publico_title");
+            Play.Until(() => Play.Text(Popup + "/Title") == "Concert invitation");
             Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
 
             Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventConcertPublico);
@@ -380,7 +380,7 @@ public class EventTests
             Play.Do("click UIController/Screens/UITalents(Clone)/Close", "frames 30");
             Engine.Get().current_day = 37.5f;
             Play.Do("key Alpha2");
-            Play.Until(() => Play.Text(Popup + "/Title") == "story_chef_invitado_title");
+            Play.Until(() => Play.Text(Popup + "/Title") == "Guest chef");
             Play.Do("frames 40", "click " + Popup + "/OK", "frames 10", "click UIController/Screens/UIInfoMission(Clone)/Accept", "frames 10");
 
             Story story = Engine.Get().storyFactory.activeStories.Find(st => st is StoryEventDesafioCocina);

@@ -76,11 +76,11 @@ public class GamingCatalogueTests
         const string Screen = "UIController/Screens/UIClosetConsoles(Clone)/";
 
         Play.Do("click Room/Consoles");
-        Assert.Equal("OA_Collection_consoles", Play.Text(Menu + "Items/Item0/Label"));
-        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("View the collection", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("Shop", Play.Text(Menu + "Items/Item1/Label"));
         Play.Do("click " + Menu + "Items/Item0", "frames 100");
         Assert.True(Engine.Get().game_paused);
-        Assert.Equal("console_name_consoleb1g2", Play.Text(Screen + "Consoles/ConsoleB1G2"));
+        Assert.Equal("Nexo Station 2", Play.Text(Screen + "Consoles/ConsoleB1G2"));
         Assert.Null(Host.Find(Screen + "Consoles/ConsoleB2G2"));
         Play.Do("click " + Screen + "Close", "frames 10");
         Assert.Null(Host.Find(Screen));

@@ -16,7 +16,7 @@ public class HouseTests
         Engine.Get().youtuber.energy = 30f;
 
         Play.Do("click Room/Bed");
-        Assert.Equal("bed", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
+        Assert.Equal("Bed", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 20");
         Assert.Equal(EPlayerStates.PS_Walk, player.currentStateEnum);
         Play.Do("frames 100");
@@ -46,9 +46,9 @@ public class HouseTests
 
         Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
         string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
-        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
-        Assert.Equal("unlimited", Play.Text(food + "/Num"));
-        Assert.Equal("_food_pizza", Play.Text(food + "#2/Title"));
+        Assert.Equal("Water", Play.Text(food + "/Title"));
+        Assert.Equal("Unlimited", Play.Text(food + "/Num"));
+        Assert.Equal("Pizza", Play.Text(food + "#2/Title"));
         Assert.Equal("2/10", Play.Text(food + "#2/Num"));
         Assert.Equal("+45", Play.Text(food + "#2/AddHungerText"));
         Play.Do("click " + food + "#2/Eat", "frames 200");
@@ -76,7 +76,7 @@ public class HouseTests
         Play.Do("click Room/Fridge", "click UIController/Extra/CircularMenu/Items/Item0", "frames 30");
 
         string food = "UIController/Screens/UIFood(Clone)/Content/Item(Clone)";
-        Assert.Equal("_food_agua", Play.Text(food + "/Title"));
+        Assert.Equal("Water", Play.Text(food + "/Title"));
         Assert.Null(Host.Find(food + "#2"));
         Play.Do("click UIController/Screens/UIFood(Clone)/Close", "frames 30");
         Assert.Null(Host.Find("UIController/Screens/UIFood(Clone)"));
@@ -123,15 +123,15 @@ public class HouseTests
         }
         Play.Do("click Room/Fridge", "click " + Menu + "Items/Item0", "frames 60",
                 "click UIController/Screens/UIFood(Clone)/Content/Item(Clone)#2/Eat", "frames 200");
-        Assert.Equal("tutorial_task_buy_food", Play.Text(Tutorial + "Tooltip/Text"));
+        Assert.Equal("When your fridge is empty, buy more food in the shop.", Play.Text(Tutorial + "Tooltip/Text"));
 
         Play.Do("click Room/Fridge");
-        Assert.Equal("buy_food", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("Buy food", Play.Text(Menu + "Items/Item1/Label"));
         Play.Do("click " + Menu + "Items/Item1", "frames 200");
         Assert.Equal(EPlayerStates.PS_ComputerUse, Game.instance.player[0].currentStateEnum);
-        Assert.NotNull(Host.Find("Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/UISuperFood(Clone)/Items/_food_sandwich"));
+        Assert.NotNull(Host.Find("Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/UISuperFood(Clone)/Items/Sandwich"));
         Play.Do("click Room/Computer/Monitor/uiScaler/UIMonitorShop(Clone)/Close", "frames 100");
-        Assert.Equal("tutorial_introduction_courses_001", Play.Text(Tutorial + "Popup/Text"));
+        Assert.Equal("You can take courses to improve your skills. Study them at the bookshelf.", Play.Text(Tutorial + "Popup/Text"));
         Play.Do("click " + Tutorial + "Popup/OK", "frames 15");
         Assert.False(Engine.Get().tutorial.istutorialActive);
         Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Casa2Inicio));
@@ -184,7 +184,7 @@ public class HouseTests
         string bought = youtuber.avatar.sex == AvatarData.ESex.Male ? "2001" : "2003";
         ClothDAO.AddPurchaseCloth(int.Parse(bought));
         Play.Do("click Room/Closet");
-        Assert.Equal("mirror", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
+        Assert.Equal("Mirror", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 60");
         Assert.Equal("NAME_HAT", Play.Text(Closet + "/SectionTitle"));
         Play.Do("click " + Closet + "/Sections/Torso", "frames 10");
@@ -207,10 +207,10 @@ public class HouseTests
 
         Play.Do("click Room/Computer");
         Assert.Equal("PC 1", Play.Text(Menu + "CenterLabel"));
-        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
-        Assert.Equal("_info", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("Info", Play.Text(Menu + "Items/Item1/Label"));
         Assert.Equal("Upgrade", Play.Text(Menu + "Items/Item2/Label"));
-        Assert.Equal("create_video_gaming", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Equal("Create a gaming video", Play.Text(Menu + "Items/Item3/Label"));
         Play.Do("click " + Menu + "Items/Item2", "frames 60");
 
         Assert.Equal(EPlayerStates.PS_ComputerUse, player.currentStateEnum);
@@ -229,8 +229,8 @@ public class HouseTests
         int exceptions = PlayerLoop.exceptionCount;
         TComputer pc = GameObject.Find("Room/Computer").GetComponent<TComputer>();
         Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
-        Assert.Equal("pc_basico", Play.Text(InfoPc + "/Parts/Case"));
-        Assert.Equal("monitor_basico", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal("Basic PC", Play.Text(InfoPc + "/Parts/Case"));
+        Assert.Equal("Basic monitor", Play.Text(InfoPc + "/Parts/Monitor"));
         Assert.Equal("100%", Play.Text(InfoPc + "/Stats/Lifetime"));
         Play.Do("click " + InfoPc + "/Close", "frames 10");
 
@@ -241,7 +241,7 @@ public class HouseTests
         Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
         Assert.Equal("15%", Play.Text(InfoPc + "/Stats/Lifetime"));
         Play.Do("click " + InfoPc + "/Close", "frames 10", "click Room/Computer");
-        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Equal("Repair ($40)", Play.Text(Menu + "Items/Item3/Label"));
         Play.Do("click " + Menu + "Items/Item3", "frames 400");
 
         Assert.Equal(60f, Engine.Get().Money);
@@ -270,7 +270,7 @@ public class HouseTests
         WearOut(pc, 15f);
 
         Play.Do("click Room/Computer");
-        Assert.Equal("repair", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Equal("Repair", Play.Text(Menu + "Items/Item3/Label"));
         Play.Do("click " + Menu + "Items/Item3", "frames 300");
 
         Assert.Equal(money, Engine.Get().Money);
@@ -290,9 +290,9 @@ public class HouseTests
         Engine.Get().SpendMoney(70f);
 
         Play.Do("click Room/Computer");
-        Assert.Equal("replace ($300)", Play.Text(Menu + "Items/Item3/Label"));
+        Assert.Equal("Replace ($300)", Play.Text(Menu + "Items/Item3/Label"));
         Assert.Contains(Menu + "Items/Item3 [Button, disabled]", Play.Ui());
-        Assert.Equal("repair ($40)", Play.Text(Menu + "Items/Item4/Label"));
+        Assert.Equal("Repair ($40)", Play.Text(Menu + "Items/Item4/Label"));
         Assert.Contains(Menu + "Items/Item4 [Button, disabled]", Play.Ui());
         Play.Do("click " + Menu + "Close");
         Engine.Get().AddMoney(370f);
@@ -351,9 +351,9 @@ public class HouseTests
 
         WaitForTheBox();
         Assert.NotNull(Host.Find("Box/anim_box"));
-        Assert.Contains("monitor_fullhd delivered", Play.Ui());
+        Assert.Contains("Full HD monitor delivered", Play.Ui());
         Play.Do("click Box/Gift");
-        Assert.Equal("OA_BoxOpen", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("Open", Play.Text(Menu + "Items/Item0/Label"));
         Play.Do("click " + Menu + "Items/Item0", "frames 60");
         Assert.Equal(EPlayerStates.PS_BoxOpen, Game.instance.player[0].currentStateEnum);
         Assert.NotNull(Host.Find("Box/Item"));
@@ -362,7 +362,7 @@ public class HouseTests
         Assert.Null(Host.Find("Box/anim_box"));
         Assert.Equal(41, TechnologyDAO.GetItemTypeOwned(0, TechonolgyItem.TYPE.MONITOR).Id);
         Play.Do("click Room/Computer", "click " + Menu + "Items/Item1", "frames 10");
-        Assert.Equal("monitor_fullhd", Play.Text(InfoPc + "/Parts/Monitor"));
+        Assert.Equal("Full HD monitor", Play.Text(InfoPc + "/Parts/Monitor"));
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
@@ -405,7 +405,7 @@ public class HouseTests
 
         WaitForTheBox();
         Play.Do("click Box/Gift");
-        Assert.Equal("video_type_game_unboxing", Play.Text(Menu + "Items/Item1/Label"));
+        Assert.Equal("Unboxing", Play.Text(Menu + "Items/Item1/Label"));
         Play.Do("click " + Menu + "Items/Item1", "frames 10");
 
         VideoMaker video = Engine.Get().GetMyYoutuberWorkingVideo();
@@ -443,7 +443,7 @@ public class HouseTests
 
         Play.Do("click Room/GhostPC");
         Assert.Equal("PC 2", Play.Text(Menu + "CenterLabel"));
-        Assert.Equal("basic_pc ($300)", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("Basic PC ($300)", Play.Text(Menu + "Items/Item0/Label"));
         Play.Do("click " + Menu + "Items/Item0", "frames 30");
 
         Assert.Null(Host.Find("Room/GhostPC"));
@@ -452,7 +452,7 @@ public class HouseTests
         Assert.Equal(100f, Engine.Get().Money);
         Assert.Equal(2, TechnologyDAO.GetNumIdGroups());
         Play.Do("click Room/Computer2");
-        Assert.Equal("OA_Shop", Play.Text(Menu + "Items/Item0/Label"));
+        Assert.Equal("Shop", Play.Text(Menu + "Items/Item0/Label"));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
@@ -485,13 +485,13 @@ public class HouseTests
         float day = Engine.Get().current_day;
 
         Play.Do("click Room/Door");
-        Assert.Equal("OA_Job", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Assert.Equal("Work", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 10");
         string job = "UIController/Screens/UIWork(Clone)/Jobs/Job(Clone)";
-        Assert.Equal("_job_repartidor_pizzas", Play.Text(job + "/Name"));
-        Assert.Equal("_job_cajero_supermercado", Play.Text(job + "#3/Name"));
+        Assert.Equal("Pizza delivery", Play.Text(job + "/Name"));
+        Assert.Equal("Supermarket cashier", Play.Text(job + "#3/Name"));
         Assert.Null(Host.Find(job + "#4"));
-        Assert.Equal("_job_camarero", Play.Text(job + "#2/Name"));
+        Assert.Equal("Waiter", Play.Text(job + "#2/Name"));
         Assert.Equal("$60", Play.Text(job + "#2/Reward"));
         Assert.Equal("6 hours", Play.Text(job + "#2/Time"));
         Play.Do("click " + job + "#2/Accept", "frames 60");
@@ -545,17 +545,17 @@ public class HouseTests
         Assert.Equal(50f, Engine.Get().Money);
 
         Play.Do("click Room/Shelves");
-        Assert.Equal("OA_Course", Play.Text(Menu + "Items/Item2/Label"));
+        Assert.Equal("Take the course", Play.Text(Menu + "Items/Item2/Label"));
         Play.Do("click " + Menu + "Items/Item2", "frames 60", "click UIController/HUD/UIGame/Rec/Speed", "frames 300");
         Assert.Equal(YoutuberController.YoutuberAction.Coursing, youtuber.action);
-        Assert.Equal("course_guion", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
+        Assert.Equal("Scriptwriting", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
         Assert.Matches("^[1-9][0-9]?%$", Play.Text("UIController/Extra/CourseStatus/Canvas/Progress"));
         for (int i = 0; i < 40 && Host.Find(CourseResult) == null; i++)
         {
             Play.Do("frames 100");
         }
 
-        Assert.Equal("course_guion", Play.Text(CourseResult + "/Course"));
+        Assert.Equal("Scriptwriting", Play.Text(CourseResult + "/Course"));
         Assert.Equal("+5", Play.Text(CourseResult + "/Skills/Script"));
         Assert.Null(Host.Find(CourseResult + "/Skills/Audio"));
         float script = youtuber.scripting;
@@ -583,7 +583,7 @@ public class HouseTests
 
         Assert.True(PeopleTests.Choose(friend, "Send to a course"));
         const string Course = "UIController/Screens/UICourse(Clone)/Courses/Guion/";
-        Assert.Equal("course_guion", Play.Text(Course + "Name"));
+        Assert.Equal("Scriptwriting", Play.Text(Course + "Name"));
         Assert.Equal("$150", Play.Text(Course + "Price"));
         Assert.Equal("2 days", Play.Text(Course + "Length"));
         // the full course costs more than the money: its Buy leaves it to the purchase, which pays nothing and says so
@@ -602,10 +602,10 @@ public class HouseTests
         Assert.Equal(YoutuberController.YoutuberAction.Coursing, collaborator.youtuber.action);
         Assert.Equal(EOrderActions.OA_Course, collaborator.currentOrderQueue.order);
         Assert.Equal(EPlayerStates.PS_Study, collaborator.currentStateEnum);
-        Assert.Equal("course_guion", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
+        Assert.Equal("Scriptwriting", Play.Text("UIController/Extra/CourseStatus/Canvas/Name"));
         Play.Until(() => Engine.Get().courses.GetIsCoursePending(collaborator.youtuberID));
         float script = collaborator.youtuber.scripting;
-        Assert.True(PeopleTests.Choose(friend, "_youtuber_course_ready"));
+        Assert.True(PeopleTests.Choose(friend, "See the course results"));
         Assert.Equal("+5", Play.Text(CourseResult + "/Skills/Script"));
         Play.Do("click " + CourseResult + "/Accept", "frames 30");
         Assert.Equal(script + 5, collaborator.youtuber.scripting);
@@ -625,7 +625,7 @@ public class HouseTests
         Play.Do("frames 100");
 
         Play.Do("click Room/Door");
-        Assert.Equal("OA_GoExam", Play.Text(Menu + "Items/Item2/Label"));
+        Assert.Equal("Go to the exam", Play.Text(Menu + "Items/Item2/Label"));
         Play.Do("click " + Menu + "Items/Item2", "frames 60");
         Assert.False(Game.instance.player[0].gameObject.activeSelf);
         Assert.Equal(YoutuberController.YoutuberAction.Exam, Engine.Get().youtuber.action);
@@ -644,7 +644,7 @@ public class HouseTests
         Play.Do("frames 30", "click UIController/Popups/PopupMark/OK", "frames 200");
         Assert.Null(Host.Find("UIController/Popups/PopupMark"));
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
-        Assert.Equal("_exam_consec_mark_" + mark, Play.Text("UIController/Popups/PopupBi/Description"));
+        Assert.Equal(LocaleManager.getLiteral("_exam_consec_mark_" + mark, "mark", mark), Play.Text("UIController/Popups/PopupBi/Description"));
         Assert.Equal(int.Parse(mark) <= 7 ? 125f : 150f, Engine.Get().Money);
     }
 
@@ -700,7 +700,8 @@ public class HouseTests
         Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.player[0].currentStateEnum);
         Assert.Equal(EPlayerStates.PS_Bronca, Game.instance.momReference.currentStateEnum);
         Play.Do("frames 100");
-        Assert.Equal("des_mom_monitoring_bad_", Play.Text("UIController/Popups/PopupBi/Description").TrimEnd('0', '1', '2'));
+        Assert.Contains(Play.Text("UIController/Popups/PopupBi/Description"), new[] { LocaleManager.getLiteral("des_mom_monitoring_bad_0"),
+            LocaleManager.getLiteral("des_mom_monitoring_bad_1"), LocaleManager.getLiteral("des_mom_monitoring_bad_2") });
         Play.Do("frames 100");
         Assert.Null(Game.instance.momReference);
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);

@@ -24,10 +24,10 @@ public class MiniStoryTests
         Play.Do("key Alpha2");
         Play.Until(() => Host.Find(Mini + "/Question/OK") != null);
         string title = Play.Text(Mini + "/Title");
-        Assert.Matches("^mini_historia_\\d+_title$", title);
-        string key = title.Substring(0, title.Length - "_title".Length);
-        Assert.Equal(key + "_pregunta", Play.Text(Mini + "/Question/Text"));
-        DAO.Mini_historia historia = DAO.Database.Select<DAO.Mini_historia>(null).Find(h => "mini_historia_" + h.Id == key);
+        DAO.Mini_historia historia = DAO.Database.Select<DAO.Mini_historia>(null).Find(h => LocaleManager.getLiteral("mini_historia_" + h.Id + "_title") == title);
+        Assert.NotNull(historia);
+        string key = "mini_historia_" + historia.Id;
+        Assert.Equal(Literal(key + "_pregunta", historia), Play.Text(Mini + "/Question/Text"));
 
         YoutuberController youtuber = Engine.Get().youtuber;
         float money = Engine.Get().Money;
@@ -35,8 +35,8 @@ public class MiniStoryTests
         float status = channel.Status;
         Play.Do("frames 40", "click " + Mini + "/Question/OK", "frames 5");
         Assert.Null(Host.Find(Mini + "/Question"));
-        bool positive = Play.Text(Mini + "/Answer/Text") == key + "_positivo";
-        Assert.Equal(key + (positive ? "_positivo" : "_negativo"), Play.Text(Mini + "/Answer/Text"));
+        bool positive = Play.Text(Mini + "/Answer/Text") == Literal(key + "_positivo", historia);
+        Assert.Equal(Literal(key + (positive ? "_positivo" : "_negativo"), historia), Play.Text(Mini + "/Answer/Text"));
 
         long moneyChange = positive ? historia.Money_positivo : historia.Money_negativo;
         long statusChange = positive ? historia.Status_subscriptores_positivo : historia.Status_subscriptores_negativo;
@@ -51,6 +51,12 @@ public class MiniStoryTests
         Play.Do("frames 5", "click " + Mini + "/Answer/Exit", "frames 5");
         Assert.Null(Host.Find(Mini));
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // The text of a key of the mini story as its popup shows it, its placeholders ([player_name], [item_name]) filled
+    static string Literal(string key, DAO.Mini_historia historia)
+    {
+        return Engine.Get().miniHistorias.ParsearTexto(LocaleManager.getLiteral(key), historia);
     }
 
     // J52: a mini story still asks when the player starts again (a new start, as a new process, takes the last game
@@ -88,8 +94,8 @@ public class MiniStoryTests
         }
 
         Assert.Equal(2, Engine.Get().youtuber.GetLevel());
-        Assert.Equal("_nuevo_nivel_title", Play.Text(Rival + "/Header/Title"));
-        Assert.Equal("tutorial_cambio_nivel", Play.Text(Rival + "/Description"));
+        Assert.Equal("Level up!", Play.Text(Rival + "/Header/Title"));
+        Assert.Equal("You've gone up a level! Gain experience to keep levelling up and unlock new things.", Play.Text(Rival + "/Description"));
         Assert.True(Host.Find(Rival + "/Person").GetComponent<UnityEngine.UI.RawImage>().enabled);
         Play.Do("frames 40", "click " + Rival + "/OK", "frames 5");
         Assert.Null(Host.Find(Rival));

@@ -38,7 +38,7 @@ public class MissionTests
     internal static void GoToSchool()
     {
         Play.Do("click Room/Shelves", "frames 10");
-        Assert.Equal("_job_instituto", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
+        Assert.Equal("Go to school", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
         for (int i = 0; i < 40 && Game.instance.player[0].currentStateEnum != EPlayerStates.PS_Idle; i++)
         {
@@ -56,9 +56,9 @@ public class MissionTests
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
-        Assert.Equal("mis_buy_game_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal("Buy games", Play.Text(Boxes + "Mission1/Content/Description"));
         Assert.Equal("0 / 1", Play.Text(Boxes + "Mission1/Content/Progress"));
-        Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission2/Content/Description"));
+        Assert.Equal("Upload gameplays", Play.Text(Boxes + "Mission2/Content/Description"));
         Assert.Equal("0 / 2", Play.Text(Boxes + "Mission2/Content/Progress"));
         List<DAO.Mission> drawn = Saved();
         Assert.Equal(2, drawn.Count);
@@ -69,7 +69,7 @@ public class MissionTests
         VideoMaker video = VideoTests.RecordAndEdit("To the milestone");
         Assert.Equal("1 / 2", Play.Text(Boxes + "Mission2/Content/Progress"));
         Play.Do("click Room/Computer/Monitor/uiScaler/UICreateVideo(Clone)/Publish", "frames 2");
-        Assert.Equal("MIS_UPLOAD_GAMEPLAY_TITLE / _mission_completed", AwaitBanner(20000));
+        Assert.Equal("UPLOAD GAMEPLAYS / Mission completed!", AwaitBanner(20000));
         Assert.Equal(VideoMaker.EState.Published, video.status);
         Play.Do("frames 60");
         Assert.Equal(exp + 60, Engine.Get().youtuber.data.Main_exp);
@@ -89,8 +89,8 @@ public class MissionTests
         Assert.Equal(2, week2.Count);
         Assert.All(week2, m => Assert.Equal(0, m.Progress));
         Assert.NotEqual(Objective(week2[0]), Objective(week2[1]));
-        Assert.Equal(Objective(week2[0]) + "_title", Play.Text(Boxes + "Mission1/Content/Description"));
-        Assert.Equal(Objective(week2[1]) + "_title", Play.Text(Boxes + "Mission2/Content/Description"));
+        Assert.Equal(LocaleManager.getLiteral(Objective(week2[0]) + "_title"), Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal(LocaleManager.getLiteral(Objective(week2[1]) + "_title"), Play.Text(Boxes + "Mission2/Content/Description"));
         Assert.Equal(points + 6, Engine.Get().Personality_Points);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
@@ -104,7 +104,7 @@ public class MissionTests
         Play.NewGame("Gaming");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
-        Assert.Equal("mis_upload_gameplay_title", Play.Text(Boxes + "Mission1/Content/Description"));
+        Assert.Equal("Upload gameplays", Play.Text(Boxes + "Mission1/Content/Description"));
         Assert.Equal("0 / 2", Play.Text(Boxes + "Mission1/Content/Progress"));
 
         VideoMaker video = Assert.Single(Engine.Get().videoMaker);
@@ -130,7 +130,7 @@ public class MissionTests
         ObjectiveTests.NewGameAs("Ricachon");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
-        Assert.Equal("_mission_personality_loaded_title", Play.Text(Boxes + "LifeObjective/Content/Description"));
+        Assert.Equal("Wealthy goal", Play.Text(Boxes + "LifeObjective/Content/Description"));
         Assert.Equal("$0 / $50", Play.Text(Boxes + "LifeObjective/Content/Progress"));
         Assert.Equal("30 days", Play.Text(Boxes + "Exam/Content/Progress"));
         GoToSchool();
@@ -139,25 +139,25 @@ public class MissionTests
         CommissionTests.AwaitPopup(null, 1);
 
         Play.Do("click " + Boxes + "Mission2/Content/Button", "frames 30");
-        Assert.Equal("mis_upload_gameplay_title", Play.Text(Journal + "Info/Name"));
-        Assert.Equal("mis_upload_gameplay_details", Play.Text(Journal + "Info/Description"));
+        Assert.Equal("Upload gameplays", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("Record gameplays and publish them on your channel.", Play.Text(Journal + "Info/Description"));
         Assert.Equal("0 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));
         Assert.Equal("$50", Play.Text(Journal + "Info/Rewards/Money/Text"));
         Assert.Equal("3", Play.Text(Journal + "Info/Rewards/Personality/Text"));
         string ui = Play.Ui();
-        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#2/Text: mis_upload_gameplay_title", ui);
-        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#3/Text: _mission_personality_loaded_title", ui);
-        Assert.DoesNotContain("mis_go_school_title", ui);
+        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#2/Text: Upload gameplays", ui);
+        Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#3/Text: Wealthy goal", ui);
+        Assert.DoesNotContain("Go to school", ui);
 
         Play.Do("click " + Journal + "Current/UIMissionsBox(Clone)#3", "frames 2");
-        Assert.Equal("_mission_personality_loaded_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("Wealthy goal", Play.Text(Journal + "Info/Name"));
         Assert.Equal("$0 / $50", Play.Text(Journal + "Info/Middle/ProgressText"));
 
         Play.Do("click " + Journal + "Tabs/Completed", "frames 10");
         Assert.Null(Host.Find(Journal + "Current"));
-        Assert.Equal("mis_go_school_title", Play.Text(Journal + "Completed/List/UIMissionsBox(Clone)/Text"));
+        Assert.Equal("Go to school", Play.Text(Journal + "Completed/List/UIMissionsBox(Clone)/Text"));
         Play.Do("click " + Journal + "Completed/List/UIMissionsBox(Clone)", "frames 2");
-        Assert.Equal("mis_go_school_title", Play.Text(Journal + "Info/Name"));
+        Assert.Equal("Go to school", Play.Text(Journal + "Info/Name"));
         Assert.Equal("1 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));
 
         Play.Do("click " + Journal + "Close", "frames 30");

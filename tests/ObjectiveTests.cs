@@ -54,7 +54,7 @@ public class ObjectiveTests
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("frames 60");
         Assert.Equal(YoutuberDAO.Perks.Romantico, Engine.Get().youtuber.perks);
-        Assert.Equal("_mission_personality_romantic_title", Play.Text(Box + "Content/Description"));
+        Assert.Equal("Ask for dates", Play.Text(Box + "Content/Description"));
         Assert.Equal("0 / 1", Play.Text(Box + "Content/Progress"));
 
         DAO.Friend_data friend = AskForADate();
@@ -67,7 +67,7 @@ public class ObjectiveTests
         Play.Do("frames 60");
         Assert.Equal("1", Play.Text(Box + "Reward/Personality/Text"));
         Assert.Equal(0, Engine.Get().Personality_Points);
-        Assert.Equal("_MISSION_PERSONALITY_ROMANTIC_TITLE / _mission_completed", MissionTests.AwaitBanner(200));
+        Assert.Equal("ASK FOR DATES / Mission completed!", MissionTests.AwaitBanner(200));
 
         Play.Do("frames 150");
         List<DAO.Life_objective_count> counts = Counts();

@@ -48,10 +48,10 @@ public class OutsideTests
         Play.Do("key Alpha1");
         CommissionTests.AwaitPopup(null, 3);
         MissionTests.GoToSchool();
-        Assert.True(CommissionTests.AwaitPopup("story_make_videogame_outside_title"));
-        Assert.Equal("story_make_videogame_outside", Play.Text(Popup + "Description"));
+        Assert.True(CommissionTests.AwaitPopup("Video with another youtuber"));
+        Assert.Equal("Marc, do you want to come and record a video with me?", Play.Text(Popup + "Description"));
         Play.Do("click " + Popup + "OK", "frames 30");
-        Assert.Equal("story_make_videogame_outside_title", Play.Text(Brief + "Title"));
+        Assert.Equal("Video with another youtuber", Play.Text(Brief + "Title"));
         DAO.Story story = DAO.Database.Select<DAO.Story>(s => s.Id_savegame == Engine.GetSavegame() && s.Type == 5)[0];
         float money = Engine.Get().Money;
         long subscribers = ChannelDAO.getChannel().Subscribers;
@@ -65,8 +65,9 @@ public class OutsideTests
         }
         Assert.Equal(EPlayerStates.PS_ExitHouse, player.currentStateEnum);
 
-        Assert.True(CommissionTests.AwaitPopup("story_make_videogame_outside_title"));
-        Assert.Equal("story_make_videogame_outside_complete", Play.Text(Popup + "Description"));
+        Assert.True(CommissionTests.AwaitPopup("Video with another youtuber"));
+        Assert.Equal("Video done! You earned " + LocaleManager.formatMoney((int)(5 * me.GetLevel() * 5), 0) + ". Subscribers: "
+            + LocaleManager.formatNumber(ChannelDAO.getChannel().Subscribers - subscribers) + ".", Play.Text(Popup + "Description"));
         Assert.Equal(money + (int)(5 * me.GetLevel() * 5), Engine.Get().Money);
         Assert.True(ChannelDAO.getChannel().Subscribers > subscribers);
         Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == story.Id)[0].Complete);

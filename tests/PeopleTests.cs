@@ -229,7 +229,7 @@ public class PeopleTests
             "click " + Phone + "FriendsScreen/List/Content/UIMobileFriendBox(Clone)" + (n > 0 ? "#" + (n + 1) : "") + "/Info", "frames 10");
         Assert.Equal("Dating", Play.Text(Phone + "FriendsScreen/Info/Relation"));
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 30");
-        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/Title"));
+        Assert.Equal("On my way!", Play.Text("UIController/Popups/PopupBi/Title"));
         Play.Do("click UIController/Popups/PopupBi/OK", "frames 300");
         Assert.NotNull(Game.instance.GetPlayerInSceneWithId((int)friend.Youtuber));
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using DAO;
 using UnityEngine;
@@ -36,7 +38,7 @@ public class PhoneTests
         Assert.Equal("Fans", Play.Text(Phone + "WallScreen/All/Filter"));
         Assert.Equal(fans[fans.Count - 1].Message, Play.Text(Phone + "WallScreen/All/List/UIMobileWallBox(Clone)/message"));
         Play.Do("click " + Phone + "WallScreen/All/Influencers", "frames 10");
-        Assert.Contains(Phone + "WallScreen/All/List/UIMobileWallBox(Clone)/message: social_influencer_", Play.Ui());
+        Assert.Matches(Regex.Escape(Phone + "WallScreen/All/List/UIMobileWallBox(Clone)/message: ") + InfluencerPost(), Play.Ui());
 
         float publication = ChannelDAO.getChannel().PublicationDesire;
         Play.Do("click " + Phone + "WallScreen/All/Post", "frames 10");
@@ -51,6 +53,22 @@ public class PhoneTests
         Assert.Equal(post, own[0].Message);
         Assert.True(ChannelDAO.getChannel().PublicationDesire > publication);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
+    // An influencer's post: the text of one of the social_influencer_ keys, its placeholder ([game], [song], [recipe])
+    // filled with any name, as a pattern
+    static string InfluencerPost()
+    {
+        List<string> posts = new List<string>();
+        foreach (string channel in new[] { "gaming", "music", "cooking" })
+        {
+            for (int i = 1; LocaleManager.getLiteral("social_influencer_trending_" + channel + "_" + i) != "social_influencer_trending_" + channel + "_" + i; i++)
+            {
+                string[] parts = Regex.Split(LocaleManager.getLiteral("social_influencer_trending_" + channel + "_" + i), "\\[\\w+\\]");
+                posts.Add(string.Join(".+", Array.ConvertAll(parts, Regex.Escape)));
+            }
+        }
+        return "(" + string.Join("|", posts) + ")";
     }
 
     // The info of the n-th friend of the phone's friends list (the new game's first two are acquaintances, the
@@ -76,7 +94,7 @@ public class PhoneTests
         Assert.NotNull(Host.Find(Phone + "FriendsScreen/Info/Chat"));
 
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 30");
-        Assert.Equal("_ok_coming", Play.Text("UIController/Popups/PopupBi/Title"));
+        Assert.Equal("On my way!", Play.Text("UIController/Popups/PopupBi/Title"));
         Play.Do("frames 300");
         Assert.Contains(Game.instance.friends, p => p.youtuberID == friend.GetID());
         Assert.NotNull(Host.Find("Youtuber_" + friend.name));
@@ -108,7 +126,7 @@ public class PhoneTests
 
         Play.Do("click " + Phone + "FriendsScreen/Info/Invite", "frames 300");
         Assert.Equal(someone.name, Play.Text("UIController/Popups/PopupBi/Title"));
-        Assert.Equal("_text_rechazo_mejorar_relacion", Play.Text("UIController/Popups/PopupBi/Description"));
+        Assert.Equal("Sorry, not now. We need to get on better first.", Play.Text("UIController/Popups/PopupBi/Description"));
         Assert.DoesNotContain(Game.instance.friends, p => p.youtuberID == someone.GetID());
         Assert.Null(Host.Find("Youtuber_" + someone.name));
     }
@@ -141,7 +159,7 @@ public class PhoneTests
         Assert.Null(Host.Find(Phone + "Back"));
         // the player answers the popups that come meanwhile (a mini story, the first video's CPM), and other
         // notifications may stand above the reminder (the level the tutorial's video gave)
-        Regex reminder = new Regex("/Notification/Content/Box\\(Clone\\)(#\\d+)?/Description: " + Regex.Escape(LocaleManager.getLiteral(evento.Name)));
+        Regex reminder = new Regex("/Notification/Content/Box\\(Clone\\)(#\\d+)?/Description: " + Regex.Escape(evento.Name));
         Play.Until(() => reminder.IsMatch(Play.Ui()), 25000);
         Assert.True(evento.Day - Engine.Get().current_day <= AgendaDAO.daysAdvise);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);

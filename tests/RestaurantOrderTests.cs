@@ -50,11 +50,11 @@ public class RestaurantOrderTests
             Assert.Equal(Mathf.FloorToInt(score).ToString(), Play.Text("Restaurant/Score"));
 
             Play.Do("click Restaurant/Leave", "frames 40");
-            Assert.Equal("_dismiss_party", Play.Text("UIController/Popups/GlobalAlert/Title"));
+            Assert.Equal("Leave the event now?", Play.Text("UIController/Popups/GlobalAlert/Title"));
             Play.Do("click UIController/Popups/GlobalAlert/Accept");
             Assert.False(restaurant.IsCountingDown);
             Assert.Equal(score, DesafioDAO.GetDesafioData(challenge).Puntuacion);
-            Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "_event_finished_homo_message");
+            Play.Until(() => Play.Text("UIController/Popups/PopupBi/Description") == "The event is over: time to go home.");
             Play.Do("frames 40", "click UIController/Popups/PopupBi/OK");
             Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
             Assert.Equal(exceptions, PlayerLoop.exceptionCount);

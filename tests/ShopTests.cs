@@ -54,16 +54,16 @@ public class ShopTests
 
         Play.Do("click " + Shop + "Main/Games/Open", "frames 5");
         Assert.NotNull(Host.Find(Shop + "UIAmazon(Clone)/Items"));
-        Play.Do("click " + Shop + "Home", "frames 5", "type " + Shop + "Search _shop_name_Consoles", "frames 5");
+        Play.Do("click " + Shop + "Home", "frames 5", "type " + Shop + "Search Consoles", "frames 5");
         Assert.NotNull(Host.Find(Shop + "UIAllConsoles(Clone)/Items"));
 
         Play.Do("click " + Shop + "Home", "frames 5", "click " + Shop + "Main/Technology/Open", "frames 5");
         string store = Shop + "UINewejj(Clone)/";
-        Play.Do("type " + store + "Search movil", "frames 5");
-        Assert.Equal(4, Host.Find(store + "Items").transform.childCount - 1);
-        Assert.Null(Host.Find(store + "Items/croma"));
+        Play.Do("type " + store + "Search phone", "frames 5");
+        Assert.Equal(5, Host.Find(store + "Items").transform.childCount - 1);
+        Assert.Null(Host.Find(store + "Items/Chroma screen"));
 
-        Play.Do("click " + store + "Items/movil_blackberry", "frames 5");
+        Play.Do("click " + store + "Items/BlackBerry phone", "frames 5");
         Assert.Equal("$250", Play.Text(store + "Total"));
         Play.Do("click " + store + "Buy", "frames 10");
         Assert.Equal(100f, Engine.Get().Money);
@@ -71,7 +71,7 @@ public class ShopTests
         Play.Do("frames 40", "click UIController/Popups/GlobalAlert/Accept", "frames 5");
         Assert.Null(Host.Find("UIController/Popups/GlobalAlert"));
 
-        Play.Do("click " + store + "Items/movil_blackberry", "click " + store + "Items/movil_nokia", "frames 5", "click " + store + "Buy", "frames 10");
+        Play.Do("click " + store + "Items/BlackBerry phone", "click " + store + "Items/Nokia phone", "frames 5", "click " + store + "Buy", "frames 10");
         Assert.Equal(70f, Engine.Get().Money);
         Assert.Equal("0", Play.Text(store + "Cart"));
         long nokia = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Nokia).Id;
@@ -146,7 +146,7 @@ public class ShopTests
             Play.Do("click " + radiofy + "Subscribe/Window/List/UIRadioSubscribeHolder(Clone)/Subscribe", "frames 10");
             Assert.Single(RadioDAO.getSubscribedRadios());
             Assert.Equal(station.Id, RadioDAO.getSubscribedRadios()[0].Id);
-            Assert.Equal(station.Name, Play.Text(slots + "/Full/Title"));
+            Assert.Equal(LocaleManager.getLiteral(station.Name), Play.Text(slots + "/Full/Title"));
             Assert.Contains(slots + "#2/Empty/BackgroundEmpty [Button]", Play.Ui());
 
             Play.Do("click " + slots + "/Full/Open", "frames 10");
@@ -162,12 +162,12 @@ public class ShopTests
 
             Play.Do("click " + holder + "Add", "frames 10");
             Assert.Equal(100f - song.Price, Engine.Get().Money);
-            Assert.Equal("purchased", Play.Text(holder + "Add/Text"));
+            Assert.Equal("Purchased", Play.Text(holder + "Add/Text"));
             Assert.Equal(StoreDAO.PuchaseState.Delivering, MusicSongsOwnedDAO.IsSongOwned(song.Id));
             Assert.Contains(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day), a => a.Extra_data == "song_" + song.Id);
 
             Play.Do("click " + radiofy + "Licence/Upgrade", "frames 10");
-            Assert.Equal("silver", Play.Text(radiofy + "Licence/Panel/Name"));
+            Assert.Equal("Silver licence", Play.Text(radiofy + "Licence/Panel/Name"));
             Play.Do("click " + radiofy + "Licence/Panel/Buy", "frames 10");
             Assert.Equal(1, MusicLibraryDAO.getRoyaltyLevel());
             Assert.Equal("You don't have enough money.", Play.Text("UIController/Popups/GlobalAlert/Title"));
@@ -179,7 +179,7 @@ public class ShopTests
             Play.Do("click " + radiofy + "Licence/Panel/Buy", "frames 10");
             Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
             Assert.Equal(money - 500f, Engine.Get().Money);
-            Assert.StartsWith("licence_copyright <color=#00B7FF>silver", Play.Text(radiofy + "Licence/Description"));
+            Assert.StartsWith("Copyright licence: <color=#00B7FF>Silver licence", Play.Text(radiofy + "Licence/Description"));
         }
     }
 }

@@ -28,10 +28,10 @@ public class StoryTests : IDisposable
         return Engine.Get().narrativa.IsPasoCompleted((int)paso);
     }
 
-    static bool Says(string key)
+    static bool Says(string start)
     {
         string text = Play.Text(Popup + "/Description");
-        return text != null && text.StartsWith(key);
+        return text != null && text.StartsWith(start);
     }
 
     // J51: after the tutorial the first subscribers open the video earnings (the CPM popup); days later the friend
@@ -66,25 +66,25 @@ public class StoryTests : IDisposable
         Play.Do("click " + visitor.name);
         Assert.Equal("Talk", Play.Text("UIController/Extra/CircularMenu/Items/Item0/Label"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("narrativa_encargo_1_1"));
+        Play.Until(() => Says("Marc, could you make a video for me? The order has the details."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
         Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
         Assert.NotNull(commission);
 
         // the commission lapses: the friend comes back, and once talked to tells of the fair
-        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse) || Says("narrativa_encargo_bad"));
+        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse) || Array.Exists(CommissionTests.Bad, Says));
         Assert.True(commission.IsFinished && !commission.IsSuccess);
         visitor = Game.instance.friends.Find(f => f.youtuberID == friend.GetID());
         if (visitor != null)
         {
             Play.Do("click " + visitor.name, "click UIController/Extra/CircularMenu/Items/Item0");
         }
-        Play.Until(() => Says("narrativa_encargo_bad_1"));
+        Play.Until(() => Says("Marc, you didn't make the video I asked for in time. I'm disappointed."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_EncargoFin));
         Assert.True(story.CanAccessEncargos());
-        Play.Until(() => Says("narrativa_encargo_2"));
+        Play.Until(() => Says("There's an event coming up: Video game fair. Come with me! Entry costs $30."));
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Congreso));
         DAO.Events fair = story.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
         Assert.Single(fair);
@@ -115,9 +115,9 @@ public class StoryTests : IDisposable
             && SceneManager.GetActiveScene().name == "habitacio_marc_house0");
         Engine.Get().AddMoney(HouseData.moneyReq[1]);
         Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend.GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("narrativa_congreso_good"));
+        Play.Until(() => Says("Thanks for coming to the fair with me, Marc!"));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
-        Play.Until(() => Says("narrativa_comp_piso"));
+        Play.Until(() => Says("Marc, it's time to leave your mother's house for a shared flat. You need $500 to move."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_CongresoFin));
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Cambiar));
@@ -137,7 +137,7 @@ public class StoryTests : IDisposable
         Play.Until(FriendWaits);
         long friend = Narrativa.GetYoutuberController().GetID();
         Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("narrativa_encargo_1_1"));
+        Play.Until(() => Says("Marc, could you make a video for me? The order has the details."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
         Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
@@ -166,7 +166,7 @@ public class StoryTests : IDisposable
         EventTests.DressAndGo();
         Play.Until(() => EventTests.In("discoteca"));
         Play.Do("frames 60", "click UIController/HUD/UIGame/TopEvents/Leave", "frames 40", "click UIController/Popups/GlobalAlert/Accept");
-        Play.Until(() => Says("_event_finished_homo_message"));
+        Play.Until(() => Says("The event is over: time to go home."));
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => EventTests.In("habitacio_marc_house0") && FriendWaits());
         SaveTests.SaveFromThePauseMenu();
@@ -183,12 +183,12 @@ public class StoryTests : IDisposable
         // let lapse, it brings the friend back, whose news open the friends' commissions: a friend comes with his own
         Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
         Play.Do("key Alpha2");
-        Play.Until(() => commission.IsFinished && (FriendWaits() || Says("narrativa_encargo_bad_1")));
-        if (!Says("narrativa_encargo_bad_1"))
+        Play.Until(() => commission.IsFinished && (FriendWaits() || Says("Marc, you didn't make the video I asked for in time. I'm disappointed.")));
+        if (!Says("Marc, you didn't make the video I asked for in time. I'm disappointed."))
         {
             Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == Narrativa.GetYoutuberController().GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
         }
-        Play.Until(() => Says("narrativa_encargo_bad_1"));
+        Play.Until(() => Says("Marc, you didn't make the video I asked for in time. I'm disappointed."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Engine.Get().narrativa.CanAccessEncargos());
         CommissionTests.AwaitFriendsCommission();
@@ -215,7 +215,7 @@ public class StoryTests : IDisposable
         YoutuberController friend = Narrativa.GetYoutuberController();
         Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
         Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend.GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("narrativa_encargo_music_1_1"));
+        Play.Until(() => Says("Marc, could you record a music video for me? The order has the details."));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_Encargo));
         Assert.Contains(Engine.Get().storyFactory.activeStories, s => s is StoryMakeVideoMusic);

@@ -38,22 +38,22 @@ public class TutorialTests
         Play.NewGame("Gaming", true);
         int exceptions = PlayerLoop.exceptionCount;
 
-        Assert.Equal("tutorial_introduction_welcome", Popup());
+        Assert.Equal("Welcome! Your life as a youtuber starts here, in your mother's house.", Popup());
         OK();
-        Assert.Equal("tutorial_introduction_move", Popup());
+        Assert.Equal("Click the floor to walk around the house.", Popup());
         OK();
-        Assert.Equal("tutorial_task_title_move", Play.Text(Tutorial + "Tooltip/Title"));
-        Assert.Equal("tutorial_task_move_001", Play.Text(Tutorial + "Tooltip/Objective1"));
+        Assert.Equal("Moving around", Play.Text(Tutorial + "Tooltip/Title"));
+        Assert.Equal("Click the floor to walk", Play.Text(Tutorial + "Tooltip/Objective1"));
         Assert.False(Checked(1));
         Play.Do("click Room/Floor", "frames 2");
         Assert.True(Checked(1));
 
-        Assert.Equal("tutorial_introduction_video_gaming", Popup());
+        Assert.Equal("Time to record your first video! Go to your collection and choose a game.", Popup());
         OK();
-        Assert.Equal("tutorial_task_video_001", Play.Text(Tutorial + "Tooltip/Objective1"));
+        Assert.Equal("Choose what to record and press Record", Play.Text(Tutorial + "Tooltip/Objective1"));
         // a task left undone brings its reminder
         Play.Do("frames 400");
-        Assert.Equal("tutorial_reminder_video_001_mobile", Play.Text(Tutorial + "Hint/Text"));
+        Assert.Equal("Click your collection and choose what to record.", Play.Text(Tutorial + "Hint/Text"));
 
         // the collection can't be closed before its video is chosen; the first set-up asks for the camera and the
         // microphone
@@ -61,13 +61,13 @@ public class TutorialTests
         Assert.NotNull(Host.Find(VideoTests.Games));
         Play.Do("click " + VideoTests.Games + "/Record", "frames 500");
         Assert.True(Checked(1));
-        Assert.Equal("tutorial_reminder_video_002_mobile", Play.Text(Tutorial + "Hint/Text"));
+        Assert.Equal("Choose the options of the video and press Start recording.", Play.Text(Tutorial + "Hint/Text"));
         string creativity = "UIController/Screens/UICreativity(Clone)";
-        Assert.Equal("_ERROR_CONFIG", Play.Text(creativity + "/Alert"));
+        Assert.Equal("CHOOSE THE RESOLUTION AND THE MICROPHONE SETTINGS", Play.Text(creativity + "/Alert"));
         Assert.False(Host.Find(creativity + "/Next").GetComponent<Selectable>().IsInteractable());
         VideoTests.SetUp("My first video");
 
-        Assert.Equal("tutorial_video_creativity_gaming", Popup());
+        Assert.Equal("Record your gameplay: play cards from your hand to record clips. Each card spends light bulbs.", Popup());
         OK();
         VideoTests.PlayCards();
         Assert.True(Checked(1));
@@ -76,21 +76,21 @@ public class TutorialTests
         Assert.True(Checked(2));
         Play.Do("drag " + VideoTests.Editor + "/Bin/Clip1 " + VideoTests.Editor + "/Timeline");
 
-        Assert.Equal("tutorial_video_publish_gaming", Popup());
+        Assert.Equal("Your gameplay video is edited. Publish it so your fans can watch it.", Popup());
         OK();
         Play.Do("click " + VideoTests.Editor + "/Publish");
         Assert.True(Engine.Get().tutorial.IsCompleted<TutorialStateVideo>());
         Assert.Equal(VideoMaker.EState.Rendering, Engine.Get().videoMaker[0].status);
 
         // the study: only the study out is on the shelves' menu
-        Assert.Equal("tutorial_introduction_study", Popup());
+        Assert.Equal("You still go to school: study to pass your exams.", Popup());
         OK();
         Play.Do("click Room/Shelves");
         Assert.NotNull(Host.Find(Menu + "Item0"));
         Assert.Null(Host.Find(Menu + "Item1"));
         Play.Do("click " + Menu + "Item0", "frames 60");
         Assert.False(Game.instance.player[0].gameObject.activeSelf);
-        Assert.Equal("tutorial_study_end", Popup());
+        Assert.Equal("You're back from school. Keep studying to pass your exams.", Popup());
         Assert.True(Game.instance.player[0].gameObject.activeSelf);
         OK();
 
@@ -112,9 +112,9 @@ public class TutorialTests
         int exceptions = PlayerLoop.exceptionCount;
 
         Engine.Get().youtuber.energy = 15f;
-        Assert.Equal("tutorial_introduction_dormir", Popup());
+        Assert.Equal("You're tired: go to bed to get your energy back.", Popup());
         OK();
-        Assert.Equal("tutorial_task_dormir_1", Play.Text(Tutorial + "Tooltip/Objective1"));
+        Assert.Equal("Click your bed and choose Sleep", Play.Text(Tutorial + "Tooltip/Objective1"));
         Play.Do("click Room/Bed", "click " + Menu + "Item0", "frames 2");
         Assert.True(Checked(1));
         Play.Do("frames 200");
@@ -142,7 +142,7 @@ public class TutorialTests
             Play.Do("click Room/Collection", "click " + Menu + "Item0", "frames 100", "click UIController/Screens/UIMusicCollection(Clone)/Record");
             VideoMaker song = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
             Engine.Get().youtuber.energy = 15f;
-            Assert.Equal("tutorial_introduction_dormir", Popup());
+            Assert.Equal("You're tired: go to bed to get your energy back.", Popup());
             OK();
             Play.Do("click Room/Bed", "click " + Menu + "Item0", "frames 500");
             Assert.True(Checked(1));

@@ -50,9 +50,9 @@ public class VideoTests : IDisposable
     // From the collection screen: the set-up of the video with the first resolution and microphone, and its title
     internal static void SetUp(string title, string Creativity = Creativity)
     {
-        Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: _video_resolution_1",
-                "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: _mic_filter_1",
-                "click " + Creativity + "/MicRecording", "click " + Creativity + "/MicRecording/Dropdown List/Item 1: _mic_recording_1",
+        Play.Do("click " + Creativity + "/Resolution", "click " + Creativity + "/Resolution/Dropdown List/Item 1: Low resolution",
+                "click " + Creativity + "/MicFilter", "click " + Creativity + "/MicFilter/Dropdown List/Item 1: No filter",
+                "click " + Creativity + "/MicRecording", "click " + Creativity + "/MicRecording/Dropdown List/Item 1: Monodirectional",
                 "click " + Creativity + "/Next", "type " + Creativity + "/PopupName/Title " + title,
                 "click " + Creativity + "/PopupName/Start", "frames 300");
     }
@@ -77,7 +77,7 @@ public class VideoTests : IDisposable
 
     // A video (gaming, unless told) from the PC's menu to the editor, with its clips and the first effect on the
     // timeline; of the collection's game named, if given
-    internal static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "create_video_gaming", string collection = Games, string creativity = Creativity, string game = null)
+    internal static VideoMaker RecordAndEdit(string title, bool copyright = false, string item = "Create a gaming video", string collection = Games, string creativity = Creativity, string game = null)
     {
         Play.Do("click Room/Computer", "frames 30");
         Play.Do("click " + MenuItem(item), "frames 100");
@@ -143,9 +143,9 @@ public class VideoTests : IDisposable
         int exceptions = PlayerLoop.exceptionCount;
 
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_gaming"), "frames 100");
+        Play.Do("click " + MenuItem("Create a gaming video"), "frames 100");
         Assert.Equal("Minecroft", Play.Text(Games + "/Selected/Name"));
-        Assert.Equal("video_type_gameplay (1)", Play.Text(Games + "/Types/Gameplay/Label"));
+        Assert.Equal("Gameplay (1)", Play.Text(Games + "/Types/Gameplay/Label"));
         Play.Do("click " + Games + "/Record", "frames 500");
 
         // the set-up (its first time, asking for the camera and microphone, is the tutorial's video)
@@ -241,12 +241,12 @@ public class VideoTests : IDisposable
         float content = ChannelDAO.getChannel().ContentDesire;
         Play.Do("click " + Editor + "/Publish", "frames 2");
 
-        Assert.Equal("_video_state_rendering", Play.Text(Box + "/Rendering"));
+        Assert.Equal("Rendering", Play.Text(Box + "/Rendering"));
         // a new video is what the audience wants: the moral system's content desire rises with its interest
         Assert.Equal(content + MoralSystemDAO.GetMoralAction(MoralSystemDAO.Type.content, MoralSystemDAO.Action.video, 0).Add * video.data.Trending_video_type / 100f, ChannelDAO.getChannel().ContentDesire, 3);
         RunUntil(video, VideoMaker.EState.Uploading);
         Play.Do("frames 2");
-        Assert.Equal("_video_state_uploading", Play.Text(Box + "/Uploading"));
+        Assert.Equal("Uploading", Play.Text(Box + "/Uploading"));
         RunUntil(video, VideoMaker.EState.Comments);
         Play.Do("frames 2");
         Assert.NotNull(Host.Find(Box + "/Comments"));
@@ -378,7 +378,7 @@ public class VideoTests : IDisposable
         float publication = channel.PublicationDesire;
         DAO.Video_comments comments = VideoComments.GetVideoComments(video.data.Id);
         BoxMenu("View comments");
-        Assert.Equal("ui_ResponseComents", Play.Text("UIController/Extra/uiBoxComments(Clone)/nameText"));
+        Assert.Equal("Answering comments", Play.Text("UIController/Extra/uiBoxComments(Clone)/nameText"));
         for (int i = 0; i < 3000 && video.data.Reply_comments == 0; i += 10)
         {
             Play.Do("frames 10");
@@ -401,7 +401,7 @@ public class VideoTests : IDisposable
         Assert.Equal("Commented", Play.Text(Details + "/Title"));
         Assert.Equal(LocaleManager.formatNumberShort(video.data.Views, 0), Play.Text(Details + "/Results/Views"));
         Assert.Equal("$50", Play.Text(Details + "/Results/Spent"));
-        Assert.Equal("video_type_gameplay", Play.Text(Details + "/Results/Param1/Name"));
+        Assert.Equal("Gameplay", Play.Text(Details + "/Results/Param1/Name"));
         Play.Do("click " + Details + "/TabComments");
         Assert.Equal(YoutuberDAO.GetYoutuberController((int)comments[0].Id_user).name, Play.Text(Details + "/Comments/List/Comment1/Name"));
         Assert.Equal(LocaleManager.getLiteral(comments[0].Comment, new Dictionary<string, string> { { "param1", comments[0].Param1 }, { "param2", comments[0].Param2 }, { "param3", comments[0].Param3 } }), Play.Text(Details + "/Comments/List/Comment1/Text"));
@@ -450,7 +450,7 @@ public class VideoTests : IDisposable
         Assert.True(video.data.Copyright > 0);
         Assert.Equal(1, ChannelDAO.num_strikes);
         Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
-        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+        Assert.Equal("This video has a strike", Play.Text(Box + "/Strike"));
 
         float money = Engine.Get().Money;
         int fine = NetworkDAO.CalcularMulta(video.data);
@@ -458,7 +458,7 @@ public class VideoTests : IDisposable
         BoxMenu("Solve");
         const string Popup = "UIController/Popups/PopupStrike";
         Assert.Equal(video.data.Title, Play.Text(Popup + "/Title"));
-        Assert.Equal("price: " + LocaleManager.formatMoney(fine, 0), Play.Text(Popup + "/Fine"));
+        Assert.Equal("Price: " + LocaleManager.formatMoney(fine, 0), Play.Text(Popup + "/Fine"));
         Assert.False(Interactable(Popup + "/Network"));
         Play.Do("click " + Popup + "/Pay", "frames 5");
 
@@ -533,9 +533,9 @@ public class VideoTests : IDisposable
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Cards", "frames 100");
         ClosePopups();
         Assert.Equal("8<size=28>/20</size>", Play.Text(Album + "/Count"));
-        Assert.Equal("num_cards_section <size=24>2</size>/5", Play.Text(Humor + "/CartasSeccion/Title"));
-        Assert.Equal("_card_name_3", Play.Text(Humor + "/Card(Clone)#3/Name"));
-        Assert.Equal("card_back_bloq", Play.Text(Humor + "/Card(Clone)#3/LevelRequired"));
+        Assert.Equal("Humor cards in your deck <size=24>2</size>/5", Play.Text(Humor + "/CartasSeccion/Title"));
+        Assert.Equal("Comedy sketch", Play.Text(Humor + "/Card(Clone)#3/Name"));
+        Assert.Equal("Unlocks at level 3", Play.Text(Humor + "/Card(Clone)#3/LevelRequired"));
         Play.Do("click " + Album + "/Close", "frames 30");
 
         // level 3 and personality points, as experience and missions give them
@@ -567,13 +567,13 @@ public class VideoTests : IDisposable
             offered.Add(Play.Text(NewCard + "/Cards/Card" + i + "/Name"));
         }
         offered.Sort();
-        Assert.Equal(new List<string> { "_card_name_12", "_card_name_6", "_card_name_9" }, offered);
+        Assert.Equal(new List<string> { "Action scene", "Dramatic moment", "News clip" }, offered);
         string picked = Play.Text(NewCard + "/Cards/Card2/Name");
         Play.Do("click " + NewCard + "/Cards/Card2", "frames 5");
         Assert.Null(Host.Find(NewCard + "/Cards/Card1"));
-        foreach (long id in new long[] { 6, 9, 12 })
+        foreach (KeyValuePair<long, string> card in new Dictionary<long, string> { { 6, "Dramatic moment" }, { 9, "Action scene" }, { 12, "News clip" } })
         {
-            Assert.Equal("_card_name_" + id == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == id)) != null);
+            Assert.Equal(card.Value == picked, CardsDAO.GetIfCardOwned(CardsDAO.InitializeCards().Find(c => c.Id == card.Key)) != null);
         }
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
@@ -624,17 +624,17 @@ public class VideoTests : IDisposable
         Play.NewGame("Music");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_music"), "frames 100");
+        Play.Do("click " + MenuItem("Create a music video"), "frames 100");
         Assert.Equal("Noches de Neón", Play.Text(Songs + "/Selected/Name"));
         Assert.Equal("10,000", Play.Text(Songs + "/Selected/ViewsLeft"));
         Assert.NotNull(Host.Find(Songs + "/Instruments/Micro1"));
         // the tutorial's video was the first cover; it ends before this one begins
-        Assert.Equal("video_type_cover (1)", Play.Text(Songs + "/Types/Cover/Label"));
+        Assert.Equal("Cover (1)", Play.Text(Songs + "/Types/Cover/Label"));
         Play.Do("click " + Songs + "/Close", "frames 30");
         RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
         long views = ChannelDAO.getChannel().Views, subscribers = ChannelDAO.getChannel().Subscribers;
 
-        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "create_video_music", Songs, CreativityMusic);
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("My cover", false, "Create a music video", Songs, CreativityMusic);
         Assert.Equal(VideoMaker.VideoType.Cover, video.videoType);
         Assert.Equal("Noches de Neón", video.song.Name);
         Assert.Equal((long)InstrumentDAO.Instrument.Micro1, video.instrument.Id);
@@ -664,7 +664,7 @@ public class VideoTests : IDisposable
         Engine.Get().talentController.rankUp((int)TalentTree.TalentType.OriginalSong, true);
         const string Composition = "UIController/Screens/UIComposition(Clone)";
         Play.Do("frames 60", "click Youtuber_Marc");
-        Assert.Equal("_crear_composicion", Play.Text(Menu + "Item0/Label"));
+        Assert.Equal("Compose a song", Play.Text(Menu + "Item0/Label"));
         Play.Do("click " + Menu + "Item0", "frames 30", "type " + Composition + "/Compose/Name My Song", "click " + Composition + "/Compose/Compose", "frames 30");
         Assert.Null(Host.Find(Composition));
         Play.Until(() => Host.Find(Composition + "/Result/Accept") != null);
@@ -679,8 +679,8 @@ public class VideoTests : IDisposable
 
         Play.AnswerPopups();
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_music"), "frames 100", "click " + Songs + "/Songs/My Song", "frames 10");
-        Assert.Equal("video_type_originalsong (0)", Play.Text(Songs + "/Types/OriginalSong/Label"));
+        Play.Do("click " + MenuItem("Create a music video"), "frames 100", "click " + Songs + "/Songs/My Song", "frames 10");
+        Assert.Equal("Original song (0)", Play.Text(Songs + "/Types/OriginalSong/Label"));
         Play.Do("click " + Songs + "/Record", "frames 500");
         SetUp("My original", CreativityMusic);
         PlayCards();
@@ -701,19 +701,19 @@ public class VideoTests : IDisposable
         DAO.Music_song_owned owned = MusicSongsOwnedDAO.GetSongsOwned()[0];
         owned.Remaining_views = 10;
         owned.Save();
-        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("Past the licence", false, "create_video_music", Songs, CreativityMusic);
+        VideoMakerMusic video = (VideoMakerMusic)RecordAndEdit("Past the licence", false, "Create a music video", Songs, CreativityMusic);
         Play.Do("click " + Editor + "/Publish");
         RunUntil(video, VideoMaker.EState.Ended);
         Play.Do("frames 2");
         Assert.Equal(1, video.data.Strike);
         Assert.Equal(video.data.Id, ChannelDAO.GetStrikedVideos(video.data.Id_channel)[0].Id);
         Assert.Equal(0, MusicSongsOwnedDAO.GetSongOwnedById((int)video.song.Id).Remaining_views);
-        Assert.Equal("_video_striked", Play.Text(Box + "/Strike"));
+        Assert.Equal("This video has a strike", Play.Text(Box + "/Strike"));
 
         float money = Engine.Get().Money;
         int fine = NetworkDAO.CalcularMulta(video.data);
         BoxMenu("Solve");
-        Assert.Equal("_resolve_striker_description_music", Play.Text("UIController/Popups/PopupStrike/Info"));
+        Assert.Equal("This video got a copyright strike for its song. Pay the fine to renew the song's licence, or ask your network to resolve it. A recent video can also be deleted.", Play.Text("UIController/Popups/PopupStrike/Info"));
         Play.Do("click UIController/Popups/PopupStrike/Pay", "frames 5");
         Assert.Equal(money - fine, Engine.Get().Money);
         Assert.Equal(3, video.data.Strike_fixed);
@@ -729,16 +729,16 @@ public class VideoTests : IDisposable
         Play.NewGame("Cooking");
         int exceptions = PlayerLoop.exceptionCount;
         Play.Do("click Room/Computer", "frames 30");
-        Play.Do("click " + MenuItem("create_video_cocina"), "frames 100");
+        Play.Do("click " + MenuItem("Create a cooking video"), "frames 100");
         Assert.Equal("Hamburguesa casera", Play.Text(Recipes + "/Selected/Name"));
-        Assert.NotNull(Host.Find(Recipes + "/Utensils/cook_utensilio_name_pan1"));
+        Assert.NotNull(Host.Find(Recipes + "/Utensils/Frying pan"));
         // the tutorial's video was the first tip; it ends before this one begins
-        Assert.Equal("cook_video_type_01 (1)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
+        Assert.Equal("Cooking tip (1)", Play.Text(Recipes + "/Types/ConsejoCulinario/Label"));
         Play.Do("click " + Recipes + "/Close", "frames 30");
         RunUntil(Engine.Get().videoMaker.Find(v => v.data.Title == "My first video"), VideoMaker.EState.Finish);
         long views = ChannelDAO.getChannel().Views, subscribers = ChannelDAO.getChannel().Subscribers;
 
-        VideoMakerCocina video = (VideoMakerCocina)RecordAndEdit("My tip", false, "create_video_cocina", Recipes);
+        VideoMakerCocina video = (VideoMakerCocina)RecordAndEdit("My tip", false, "Create a cooking video", Recipes);
         Assert.Equal(VideoMaker.VideoType.ConsejoCulinario, video.videoType);
         Assert.Equal("Hamburguesa casera", video.receta.Name);
         Assert.NotNull(video.utensilio1);
