@@ -26,7 +26,7 @@ public static class Host
         }
         // a new start of the player, as a new process: nothing of the last start is left (what it kept across its
         // scenes goes too, the last made first: the interface before the game it reads), no key or pointer is held
-        // over, and time runs
+        // over, and time runs from its start
         List<GameObject> last = new List<GameObject>(Roots());
         last.Reverse();
         foreach (GameObject root in last)
@@ -36,6 +36,7 @@ public static class Host
         Input.Reset();
         PointerInput.Leave();
         Time.timeScale = 1f;
+        Time.Restart();
         SceneManager.LoadScene(FirstScene);
         PlayerLoop.RunFrame();
     }

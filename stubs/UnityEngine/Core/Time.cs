@@ -60,6 +60,13 @@ namespace UnityEngine
             unscaledTimeValue += captureDeltaTime;
         }
 
+        // A new start of the player: its clock starts again, as a new process's does
+        public static void Restart()
+        {
+            frameCount = 0;
+            scaledTime = unscaledTimeValue = levelLoadTime = 0f;
+        }
+
         internal static void LevelLoaded()
         {
             levelLoadTime = scaledTime;
