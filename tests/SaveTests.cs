@@ -37,11 +37,11 @@ public class SaveTests
     {
         Play.Do("key Escape", "frames 5");
         Assert.True(UIController.instance.IsPauseActive(), Play.Ui() + " popup " + UIController.instance.IsTherePopupVisible() + " screen " + UIController.instance.IsThereScreenVisible() + " box " + UIController.instance.uiGame.IsBoxOptionsOpen() + " loading " + Game.instance.loading + " " + (UIController.instance.activePopup != null ? UIController.instance.activePopup.name : "-"));
-        Play.Do("click " + Pause + "/Main/Save", "frames 5");
+        Play.Do("click " + Pause + "/Main/Save", "frames 30");
     }
 
     // J03, J04: a game saved in the pause menu, in the second house, comes back through Continue after leaving
-    // without saving: money, day, house, videos and friends are the saved ones.
+    // without saving: money, day, house, level, experience, videos and friends are the saved ones.
     [Fact]
     public void AGameSavedInThePauseMenuComesBackThroughContinue()
     {
@@ -53,7 +53,10 @@ public class SaveTests
         Engine.Get().AddMoney(250);
         PublishVideo("My first gameplay");
         Play.Do("key Alpha2", "frames 1500");
-        float day = Engine.Get().current_day;
+        Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(2) + 10);
+        Play.AnswerPopups();
+        float day = Engine.Get().current_day, exp = Engine.Get().youtuber.data.Main_exp;
+        Assert.Equal(2, Engine.Get().youtuber.mainLevel);
         string friends = Friends();
         Assert.NotEqual("", friends);
 
@@ -70,6 +73,8 @@ public class SaveTests
 
         Play.Do("click MainMenu/Main/Continue");
         Assert.True(Host.RunUntilScene("habitacio_marc_house1", 5000));
+        Assert.Equal(2, Engine.Get().youtuber.mainLevel);
+        Assert.Equal(exp, Engine.Get().youtuber.data.Main_exp);
         Play.Do("frames 60");
         Assert.Equal(350f, Engine.Get().Money);
         Assert.Equal(1, Engine.Get().current_house);

@@ -517,7 +517,6 @@ public class Engine
         {
             saveTime();
             yield return null;
-            if (_completeCallback == null)
             {
                 // Save friend data
                 if (friendDatas != null)
