@@ -142,7 +142,7 @@ public class MissionTests
         Assert.Equal("Upload gameplays", Play.Text(Journal + "Info/Name"));
         Assert.Equal("Record gameplays and publish them on your channel.", Play.Text(Journal + "Info/Description"));
         Assert.Equal("0 / 1", Play.Text(Journal + "Info/Middle/ProgressText"));
-        Assert.Equal("$50", Play.Text(Journal + "Info/Rewards/Money/Text"));
+        Assert.Null(Play.Text(Journal + "Info/Rewards/Money/Text"));
         Assert.Equal("3", Play.Text(Journal + "Info/Rewards/Personality/Text"));
         string ui = Play.Ui();
         Assert.Contains(Journal + "Current/UIMissionsBox(Clone)#2/Text: Upload gameplays", ui);
