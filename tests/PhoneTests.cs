@@ -159,7 +159,7 @@ public class PhoneTests
         Assert.Null(Host.Find(Phone + "Back"));
         // the player answers the popups that come meanwhile (a mini story, the first video's CPM), and other
         // notifications may stand above the reminder (the level the tutorial's video gave)
-        Regex reminder = new Regex("/Notification/Content/Box\\(Clone\\)(#\\d+)?/Description: " + Regex.Escape(evento.Name));
+        Regex reminder = new Regex("/Notification/Content/Box\\(Clone\\)(#\\d+)?/Description: " + Regex.Escape(LocaleManager.getLiteral(evento.Name)));
         Play.Until(() => reminder.IsMatch(Play.Ui()), 25000);
         Assert.True(evento.Day - Engine.Get().current_day <= AgendaDAO.daysAdvise);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);

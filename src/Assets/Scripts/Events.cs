@@ -135,7 +135,7 @@ public class Events : DAO.Events
         DAO.Event e = EventDAO.CreateEvent(data, day);
         if (Engine.Get() != null && Engine.Get().agendaDAO != null)
         {
-            Engine.Get().agendaDAO.InsertNewRow(day, Mathf.FloorToInt(CurrentDay()), data.Name, YoutubersEnums.AgendaDAORowType.evento, e.Id.ToString());
+            Engine.Get().agendaDAO.InsertNewRow(day, Mathf.FloorToInt(CurrentDay()), e.Name, YoutubersEnums.AgendaDAORowType.evento, e.Id.ToString());
         }
         AddIncomingEvent(e);
         return e;

@@ -58,7 +58,7 @@ public static class SubscriberTrophies
         gala.Id_savegame = Engine.GetSavegame();
         gala.Id_event = (long)EVENT_TYPE.TrophiesGala;
         DAO.Event_data data = DAO.DAOExcel.Event_data.getByid(gala.Id_event);
-        gala.Name = data != null ? data.Name : "_event_trophies_gala";
+        gala.Name = LocaleManager.getLiteral(data != null ? data.Name : "_event_trophies_gala");
         gala.Day = engine.current_day + DAYS_TO_GALA;
         gala.Cost = 0;
         gala.Payed = 1;

@@ -163,7 +163,7 @@ public class EventDAO
         Event evento = new Event();
         evento.Id_savegame = Engine.GetSavegame();
         evento.Id_event = data.Id;
-        evento.Name = data.Name;
+        evento.Name = LocaleManager.getLiteral(data.Name);
         evento.Day = day;
         evento.Cost = data.Cost;
         evento.Payed = 0;
