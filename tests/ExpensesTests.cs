@@ -30,7 +30,7 @@ public class ExpensesTests
 
         Play.Do("click UIController/HUD/UIGame/OptionsBar/Money", "frames 10");
         string ui = Play.Ui();
-        Assert.Contains(Screen + "/HouseName: Studio flat", ui);
+        Assert.Contains(Screen + "/HouseName: Shared flat", ui);
         Assert.Contains(Screen + "/HousePrice: $150", ui);
         Assert.Contains(Screen + "/SalaryTotals: $0", ui);
         Assert.Contains(Screen + "/TotalExpenses: $150", ui);

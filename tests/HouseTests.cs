@@ -148,7 +148,7 @@ public class HouseTests
         long worn = youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth;
         string bought = OpenTheWardrobeWithANewTop(youtuber);
 
-        Assert.Equal("NAME_TORSO", Play.Text(Closet + "/SectionTitle"));
+        Assert.Equal("TOPS", Play.Text(Closet + "/SectionTitle"));
         Assert.Contains(Closet + "/Scroll/Content/Cloth_" + worn + "/Button [Button, disabled]", Play.Ui());
         Play.Do("click " + Closet + "/Scroll/Content/Cloth_" + bought + "/Button", "frames 10");
         Assert.Equal(long.Parse(bought), youtuber.avatar.GetPiece(CustomizerDAO.ClothType.torso).Id_cloth);
@@ -186,7 +186,7 @@ public class HouseTests
         Play.Do("click Room/Closet");
         Assert.Equal("Mirror", Play.Text("UIController/Extra/CircularMenu/CenterLabel"));
         Play.Do("click UIController/Extra/CircularMenu/Items/Item0", "frames 60");
-        Assert.Equal("NAME_HAT", Play.Text(Closet + "/SectionTitle"));
+        Assert.Equal("HATS", Play.Text(Closet + "/SectionTitle"));
         Play.Do("click " + Closet + "/Sections/Torso", "frames 10");
         return bought;
     }

@@ -130,6 +130,21 @@ public class PeopleTests
         Assert.Equal("10%", Play.Text(Box + "Percent"));
     }
 
+    // J24: now and then a good friend proposes something himself; the popup's No turns him down and costs him relation
+    [Fact]
+    public void AFriendsProposalTurnedDownCostsHimRelation()
+    {
+        Play.NewGame();
+        const string Popup = "UIController/Popups/PopupBi/";
+        Play.Do("key Alpha2");
+        Play.Until(() => (Play.Text(Popup + "Description") ?? "").StartsWith("Hi! Do you want to chat") || (Play.Text(Popup + "Description") ?? "").StartsWith("Hi! Can I come over"));
+        DAO.Friend_data friend = FriendData.FindFriends().Find(f => FriendData.GetName(f) == Play.Text(Popup + "Title"));
+        float level = friend.Level;
+        Assert.Equal("NO", Play.Text(Popup + "Cancel/Label"));
+        Play.Do("frames 40", "click " + Popup + "Cancel", "frames 10");
+        Assert.True(FriendData.GetByYoutuber((int)friend.Youtuber).Level < level);
+    }
+
     // J24: the story's friend who comes to talk (AI_Talk): his menu has only the talk, which runs the story's part
     [Fact]
     public void TheStorysFriendComesToTalkAndTheTalkRunsTheStory()
