@@ -245,7 +245,8 @@ public static class Host
 
     static void Print(Transform t, string path, StringBuilder text)
     {
-        if (!t.gameObject.activeInHierarchy)
+        // what a disabled Canvas holds is not drawn
+        if (!t.gameObject.activeInHierarchy || Array.Exists(t.GetComponents<Canvas>(), canvas => !canvas.enabled))
         {
             return;
         }

@@ -561,6 +561,7 @@ public class HouseTests
         float script = youtuber.scripting;
         Play.Do("click " + CourseResult + "/Accept", "frames 30");
         Assert.Equal(script + 5, youtuber.scripting);
+        Assert.DoesNotContain("CourseStatus", Play.Ui());
         Assert.True(Engine.Get().courses.HasCourse(Courses.CourseType.Guion, youtuber.GetID()));
         Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
