@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -137,7 +138,7 @@ public class PeopleTests
         Play.NewGame();
         const string Popup = "UIController/Popups/PopupBi/";
         Play.Do("key Alpha2");
-        Play.Until(() => (Play.Text(Popup + "Description") ?? "").StartsWith("Hi! Do you want to chat") || (Play.Text(Popup + "Description") ?? "").StartsWith("Hi! Can I come over"));
+        Play.Until(() => Array.Exists(new[] { "Hi! Do you want to chat", "Hi! Can I come over" }, asked => (Play.Text(Popup + "Description") ?? "").StartsWith(asked)));
         DAO.Friend_data friend = FriendData.FindFriends().Find(f => FriendData.GetName(f) == Play.Text(Popup + "Title"));
         float level = friend.Level;
         Assert.Equal("NO", Play.Text(Popup + "Cancel/Label"));
