@@ -59,6 +59,10 @@ public class CollaboratorTests
     {
         Play.Seed(261);
         Play.NewGame();
+        // the other youtubers' channels are drawn among the game's channel types, which the profile shows
+        DAO.Channels channels = new DAO.Channels();
+        channels.GetAll();
+        Assert.All(channels, c => Assert.InRange(c.Type, (long)ChannelDAO.ChannelType.Gaming, (long)ChannelDAO.ChannelType.Tech));
         MoveToTheSecondHouse();
         int exceptions = PlayerLoop.exceptionCount;
         DAO.Friend_data friend = Candidate();

@@ -460,7 +460,7 @@ public class Engine
         foreach (var yt in list)
         {
             if (random)
-                type = (ChannelDAO.ChannelType)MathFuncs.RandomRange(0, Enum.GetValues(typeof(ChannelDAO.ChannelType)).Length - 1);
+                type = (ChannelDAO.ChannelType)MathFuncs.RandomRange(0, Enum.GetValues(typeof(ChannelDAO.ChannelType)).Cast<ChannelDAO.ChannelType>().Distinct().Count() - 1);
 
             var ch = ChannelDAO.createChannel(type, MarketData.MarketLanguages.English, yt.Id, ChannelDAO.GetRandomChannelName(yt, type), current);
             YoutuberController.incYoutuberChannelExperience(yt, type, ch.Views);
