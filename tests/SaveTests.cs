@@ -206,6 +206,39 @@ public class SaveTests
         Assert.Contains("MainMenu/Main/Load [Button, disabled]", ui);
     }
 
+    // J03: a slot and its autosave are listed each with its own Delete: the slot deleted, its autosave stays listed,
+    // also when the Load screen is opened again, and loads the game it saved at the end of the month
+    [Fact]
+    public void ASlotDeletedLeavesItsAutosaveListedAndLoading()
+    {
+        Play.NewGame();
+        SaveFromThePauseMenu();
+        Play.Do("frames 60");
+        Engine.Get().current_day = 30.9f;
+        Play.Do("key Alpha2");
+        Play.Until(() => SlotFiles().Length == 2, 6000);
+        Play.Do("frames 60");
+        Play.AnswerPopups();
+        float money = Engine.Get().Money;
+        Engine.Get().AddMoney(50);
+        Play.Do("key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Accept");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        const string Auto = "MainMenu/Load/Slots/Contents/Slot(Clone)2";
+        Play.Do("click MainMenu/Main/Load", "frames 30");
+        Assert.Equal("Marc", Play.Text(Slot + "/Alias"));
+        Assert.Equal("Marc (autosave)", Play.Text(Auto + "/Alias"));
+        Play.Do("click " + Slot + "/DeleteButton", "frames 40", "click MainMenu/Confirmation/Accept", "frames 30");
+        Assert.StartsWith("_auto_", Path.GetFileName(Assert.Single(SlotFiles())));
+        Play.Do("click MainMenu/Load/Back", "frames 30", "click MainMenu/Main/Load", "frames 30");
+        Assert.DoesNotContain(Slot + "/", Play.Ui());
+        Assert.Equal("Marc (autosave)", Play.Text(Auto + "/Alias"));
+        Play.Do("click " + Auto + "/LoadButton");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        Assert.Equal(money, Engine.Get().Money);
+        Assert.InRange(Engine.Get().current_day, 31f, 31.5f);
+    }
+
     // J03: a slot that can't be read shows the corrupt-save popup, from Continue and from the Load screen
     [Fact]
     public void ASaveThatCantBeReadShowsTheCorruptSavePopup()

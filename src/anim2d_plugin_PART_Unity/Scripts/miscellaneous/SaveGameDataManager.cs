@@ -204,16 +204,11 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
 		callback(true);
 	}
 
-	// Deletes a slot and its autosave, and gives the hash of its saved game.
+	// Deletes a slot, and gives the hash of its saved game.
 	public string DeleteSlot(string filename)
 	{
 		string hash = SaveMetadata.parse(filename).hash;
-		if (filename.StartsWith(AutoPrefix))
-		{
-			filename = filename.Substring(AutoPrefix.Length);
-		}
 		File.Delete(SlotPath(filename));
-		File.Delete(SlotPath(AutoPrefix + filename));
 		return hash;
 	}
 }
