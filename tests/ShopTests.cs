@@ -54,6 +54,8 @@ public class ShopTests
 
         Play.Do("click " + Shop + "Main/Games/Open", "frames 5");
         Assert.NotNull(Host.Find(Shop + "UIAmazon(Clone)/Items"));
+        Play.Do("click " + Shop + "Home", "frames 5", "click " + Shop + "Main/Clothing/Open", "frames 5");
+        Assert.Equal("Gamer hoodie - $60", Play.Text(Shop + "UITobby(Clone)/Items/Gamer hoodie/Label"));
         Play.Do("click " + Shop + "Home", "frames 5", "type " + Shop + "Search Consoles", "frames 5");
         Assert.NotNull(Host.Find(Shop + "UIAllConsoles(Clone)/Items"));
 
