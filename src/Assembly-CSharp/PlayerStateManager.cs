@@ -1604,8 +1604,8 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                             else
                             {
                                 fd = newActionQueue.foodToEat;
-                                targetPlayer.foodToEat = fd;
-                                targetPlayer.autoEat = true;
+                                foodToEat = fd;
+                                autoEat = true;
                             }
                             Game.instance.GetEngine().EatFood(fd, this, true, 100f);
                         }
@@ -2183,7 +2183,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                 }
                 else
                 {
-                    e.CancelCurrentWorkingVideo(Engine.Get().youtuber.GetID());
+                    e.CancelCurrentWorkingVideo(youtuber.GetID());
                 }
             }
             else
