@@ -41,13 +41,14 @@ public class UIHUDMissionsBoxRewards : MonoBehaviour {
 
         anim.gameObject.GetComponent<UIHUDMissionsBox>().rewardGO.SetActive(true);
 
-        if (this.gameObject.activeSelf)
+        if (this.gameObject.activeInHierarchy)
         {
             StartCoroutine(ShowRewards());
         }
         else
         {
             anim.gameObject.GetComponent<UIHUDMissionsBox>().IsActive = false;
+            anim.gameObject.GetComponent<UIHUDMissionsBox>().rewardGO.SetActive(false);
         }
 	}
 
