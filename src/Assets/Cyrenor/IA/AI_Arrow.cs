@@ -71,6 +71,7 @@ public class AI_Arrow : AI_Base
 
                     manager.currentAction = EPlayerActions.PA_ExitArrow;
                     manager.chrMoveto.GetAgent().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
+                    yield break;
                 }
             }
 
