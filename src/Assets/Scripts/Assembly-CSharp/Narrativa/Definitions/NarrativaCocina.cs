@@ -467,7 +467,7 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if(paso == EPaso.Casa1_Encargo)
 		{
-			if (!IsPasoStarted(pasoNum) || primerEncargoRef == null)
+			if (!IsPasoStarted(pasoNum))
 			{
 				primerEncargoRef = parent.Createstory(DAOExcel.Game_balance_narrativa.Casa1_EngargoId_Cocina.Value, DAOExcel.Game_balance_narrativa.Casa1_EngargoDias.Value);
 				parent.EmpezarPaso(pasoNum);
