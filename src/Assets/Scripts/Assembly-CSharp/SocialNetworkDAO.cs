@@ -467,7 +467,7 @@ public class SocialNetworkDAO
             }
             else
             {
-                createTweet(pe, "social_brand_event_new_" + subject + "_" + UnityEngine.Random.Range(1, max_random_alert + 1),modificador_de_peso_event_new);
+                createTweet(pe, LocaleManager.getLiteral("social_brand_event_new_" + UnityEngine.Random.Range(1, max_random_alert + 1), "event", LocaleManager.getLiteral(pe.Name)), modificador_de_peso_event_new);
                 some_is_posted = true;
             }                                 
         }
