@@ -415,15 +415,14 @@ public class UIGameBoxVideo : TObject {
 	}
 	
 	void OnButtonViewResult () {
+		if (coroutine_hidePublishPanel != null) Game.instance.StopCoroutine (coroutine_hidePublishPanel);
+		coroutine_hidePublishPanel = null;
 
 		if (video != null){
 			UIController.instance.ShowVideoDetail(video.data);
-			Debug.Log("nextstate");
-			video.NextStep();
 		}
 
 		hidePublishPanel();
-		Disable();
 	}
 
 	void hidePublishPanel()
