@@ -81,7 +81,10 @@ public class UIRadioSubscribeList : MonoBehaviour
 				Debug.LogError("GamepadGUIController NULL! en " + base.gameObject.name);
 			}
 		}
-		GamepadGUIController.instance.SetFirstItem(radiosGO[0].GetComponent<UIRadioSubscribeHolder>().subscribeButtonGO.GetComponent<Selectable>());
+		if (radiosGO.Count > 0)
+		{
+			GamepadGUIController.instance.SetFirstItem(radiosGO[0].GetComponent<UIRadioSubscribeHolder>().subscribeButtonGO.GetComponent<Selectable>());
+		}
 	}
 
 	public void onRadioSelected(Radio_station_data radioSelected)
