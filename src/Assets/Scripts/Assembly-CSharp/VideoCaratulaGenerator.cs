@@ -19,6 +19,8 @@ public class VideoCaratulaGenerator : SingletonBehaviour<VideoCaratulaGenerator>
 
     Dictionary<string, Texture2D> caratulas = new Dictionary<string, Texture2D>();
 
+    Dictionary<long, Texture2D> gameCovers = new Dictionary<long, Texture2D>();
+
     /// <summary>
     /// The thumbnail of a video of the channels.
     /// </summary>
@@ -82,11 +84,17 @@ public class VideoCaratulaGenerator : SingletonBehaviour<VideoCaratulaGenerator>
     Texture2D GetGameCover(Gaming_game game)
     {
         int size = height - typeBand;
-        Texture2D cover = new Texture2D(size, size);
         long id = game != null ? game.Id : 0;
+        Texture2D cover;
+        if (gameCovers.TryGetValue(id, out cover) && cover != null)
+        {
+            return cover;
+        }
+        cover = new Texture2D(size, size);
         long genre = game != null ? game.Id_genre : 0;
         CaratulaGenerator.Paint(cover, size, size, CaratulaGenerator.ColorOf(genre * 7919 + 29), CaratulaGenerator.ColorOf(id * 104729 + 7), (int)(id % 4) + 3);
         cover.Apply();
+        gameCovers[id] = cover;
         return cover;
     }
 
