@@ -483,6 +483,7 @@ public class LifeObjectivesDAO
                 {
                     value = quant;
                 }
+                bool wasComplete = GetObjectivePercentage(rel) >= 1 && (AMOUNT <= obj.Tier + 1 || objectiveCounts.Exists(o => o.Id_objetivo == objective.Id && o.Tier == obj.Tier + 1));
                 obj.Progress = UnityEngine.Mathf.Max(obj.Progress, value);
 
 
@@ -490,7 +491,7 @@ public class LifeObjectivesDAO
 
                 obj.Save();
 
-                var complete = (obj.Complete == 1 || GetObjectivePercentage(rel) >= 1);
+                var complete = !wasComplete && (obj.Complete == 1 || GetObjectivePercentage(rel) >= 1);
 
                 if (complete)
                 {
@@ -576,7 +577,7 @@ public class LifeObjectivesDAO
         foreach (string rel in myObjectives.Keys)
         {
             Life_objective_count dao = GetObjectiveCount(rel);
-                if (dao != null && dao.Complete!=0)
+                if (areAllTiersCompleted(rel))
                 {
                     completed++;
                 }
