@@ -216,7 +216,7 @@ namespace DAO
         private static string Quote(object value)
         {
             string text = value == null ? "" : System.Convert.ToString(value, CultureInfo.InvariantCulture);
-            if (text.IndexOfAny(new[] { ',', '"', '\n' }) < 0)
+            if (text.IndexOfAny(new[] { ',', '"', '\n' }) < 0 && (text.Length == 0 || text[0] != '#'))
             {
                 return text;
             }
