@@ -146,6 +146,7 @@ public class StoryFactory
             return false;
         }
 
+        bool anyCompleted = false;
         foreach (Story story in activeStories)
         {
             bool story_summary_success = false;
@@ -163,10 +164,10 @@ public class StoryFactory
                 }
             }
 
-            return result;
+            anyCompleted = anyCompleted || result;
         }
 
-        return false;
+        return anyCompleted;
     }
 
     public void CheckStories(Story.StoryEvent eventTrigger, object refObject, bool forceDelete = false)
@@ -541,7 +542,8 @@ public class StoryFactory
         {
             evento.Payed = 0;
         }
-        else
+        else if (!(isgame && (type == EventDAO.EType.Concierto1 || type == EventDAO.EType.Concierto2 ||
+                              type == EventDAO.EType.Concierto3)))
         {
             evento.Payed = 1;
         }
@@ -865,6 +867,7 @@ public class StoryFactory
         for (int i = 0; i < storys.Count; i++)
         {
             storys[i].Id_colaborator = 0;
+            storys[i].Save();
         }
     }
 }
