@@ -368,8 +368,8 @@ public class StoryMakeVideoMusic : Story
             else
             {
                 // OR any better versions of the instrument
-                var nextInstrument = InstrumentDAO.GetNextInstrument(v.instrument.Id);
-                if (nextInstrument != null && nextInstrument.Id == data.Param3)
+                var nextInstrument = InstrumentDAO.GetNextInstrument((int)data.Param3);
+                if (nextInstrument != null && nextInstrument.Id == v.instrument.Id)
                 {
                     validInstrument = true;
                 }
@@ -403,8 +403,8 @@ public class StoryMakeVideoMusic : Story
         else
         {
             // OR any better versions of the instrument
-            var nextInstrument = InstrumentDAO.GetNextInstrument(vm.instrument.Id);
-            if (nextInstrument != null && nextInstrument.Id == data.Param3)
+            var nextInstrument = InstrumentDAO.GetNextInstrument((int)data.Param3);
+            if (nextInstrument != null && nextInstrument.Id == vm.instrument.Id)
             {
                 validInstrument = true;
             }
