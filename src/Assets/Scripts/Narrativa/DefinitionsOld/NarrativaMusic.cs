@@ -515,7 +515,7 @@ public class NarrativaMusic : NarrativaDefinition
         }
         else if (paso == EPaso.Casa1_Encargo)
         {
-            if ((IsPasoStarted(pasoNum) == false) || (primerEncargoRef == null))
+            if (IsPasoStarted(pasoNum) == false)
             {
                 //Crea el encargo
                 primerEncargoRef = parent.Createstory(DAOExcel.Game_balance_narrativa.Casa1_EngargoId_Music.Value, DAOExcel.Game_balance_narrativa.Casa1_EngargoDias.Value);
