@@ -119,6 +119,7 @@ public class UIWebShopScreen : UIGenericScreen
         uiMain.SetActive(false);
         uiPanelTextResults.SetActive(false);
         HideAll();
+        StoreDepth = 0;
 
         if (shop == StoreType.Main || !ShopEnabled(shop))
         {
