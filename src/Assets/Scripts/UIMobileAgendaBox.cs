@@ -824,7 +824,8 @@ public class UIMobileAgendaBox : MonoBehaviour
 		buyButton.interactable = false;
 		if (eventReference.Payed == 0)
 		{
-			if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music && Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.PrimerasCancionesEInstrumentos) && !Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.FinCasaPop))
+			if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music && Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.PrimerasCancionesEInstrumentos) && !Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.FinCasaPop) &&
+				eventReference.Id_event == DAO.DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value)
 			{
 				if (eventReference.Id_event == DAO.DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value)
 				{
@@ -842,7 +843,8 @@ public class UIMobileAgendaBox : MonoBehaviour
 						second_line_message.color = AssistEventColor;
 					}
 				}
-			}else if(Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina && Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.PrimerasCancionesEInstrumentos) && !Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.FinCasaPop))
+			}else if(Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina && Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.PrimerasCancionesEInstrumentos) && !Engine.Get().narrativa.IsPasoCompleted((int)VideosDAO.EPasos.FinCasaPop) &&
+				eventReference.Id_event == DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteId.Value)
 	{
 				if (eventReference.Id_event == DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteId.Value)
 				{
