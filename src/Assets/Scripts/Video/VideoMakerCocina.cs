@@ -650,7 +650,7 @@ public sealed class VideoMakerCocina : VideoMaker
             if (skillcap == 0)
                 skillcap = Mathf.Max (1, skill);
 
-            skill = Mathf.Clamp (0, 100, (skill / skillcap));
+            skill = Mathf.Clamp ((skill / skillcap) * 100, 0, 100);
 
             this.data.Starting_trending_2 = (long)skill;
         } else 
