@@ -436,7 +436,7 @@ public class YoutuberController
 		}
 		set
 		{
-			data.Social_life = 100;
+			data.Social_life = value;
 		}
 	}
 
@@ -448,7 +448,7 @@ public class YoutuberController
 		}
 		set
 		{
-			data.Motivation = 100;
+			data.Motivation = value;
 		}
 	}
 

@@ -14,8 +14,8 @@ namespace DAO
         public long Talent_points;
         public float Energy;
         public float Hunger;
-        public long Motivation;
-        public long Social_life;
+        public float Motivation;
+        public float Social_life;
         public float Scripting;
         public float Acting;
         public float Editing;
