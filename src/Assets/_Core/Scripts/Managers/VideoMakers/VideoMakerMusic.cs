@@ -505,7 +505,7 @@ public sealed class VideoMakerMusic : VideoMaker
             float main_skill_value = YoutuberSkillDAO.getSkillHouseCap();
             if (main_skill_value == 0) main_skill_value = Mathf.Max(1, current_skill_value);
 
-            current_skill_value = Mathf.Clamp(0, 100, (current_skill_value / main_skill_value));
+            current_skill_value = Mathf.Clamp((current_skill_value / main_skill_value) * 100f, 0, 100);
 
 
             float factor_adecuacion = (float)Game_balance_channels.music_instrument_influence_adeq.Value / 100;
@@ -547,7 +547,7 @@ public sealed class VideoMakerMusic : VideoMaker
 		float main_skill_value = YoutuberSkillDAO.getSkillHouseCap();
 		if (main_skill_value == 0) main_skill_value = Mathf.Max(1, current_skill_value);
 
-		current_skill_value = Mathf.Clamp(0, 100, (current_skill_value / main_skill_value));
+		current_skill_value = Mathf.Clamp((current_skill_value / main_skill_value) * 100f, 0, 100);
 
 		if (current_skill_value >= 100f)
 			return 1f + (Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.MastroInstrumental) / 100f);
