@@ -415,7 +415,7 @@ public class UIRadiofyShop : UIGenericShop
     {
         if (songItemList == null) return;
 
-        if (MusicSongsOwnedDAO.FreeSongsSpace() < songItemList.Count)
+        if (MusicSongsOwnedDAO.FreeSongsSpace() <= songItemList.Count)
         {
             if (!UIController.instance.IsTherePopupVisible() && !Engine.Get().tutorial.istutorialActive)
             {
