@@ -122,6 +122,7 @@ public class StoryEventConcertPublico : Story
         else
         {
             concert = DAOExcel.Concert_data.getByid(data.Param2);
+            tipoConcierto = concert.Min_players >= 2 ? EventDAO.EType.Concierto2 : EventDAO.EType.Concierto1;
             offerer = YoutuberDAO.GetYoutuber(concert.Id_organizer);
             song = MusicLibraryDAO.GetSongForID(concert.Song);
         }
@@ -188,6 +189,7 @@ public class StoryEventConcertPublico : Story
             evento = EventDAO.GetEventByDay(nextDateFree);
         }
 
+        eventDay += nextDateFree - (int)eventDay;
         Company_data companyData = CompanyDAO.GetCompanyByRepresentant(concert.Id_organizer);
         if(companyData != null)
             evt = Engine.Get().storyFactory.CreateReferenceEvent(tipoConcierto, eventDay, "X_X_X", concert.Id, false, companyData.Id);
