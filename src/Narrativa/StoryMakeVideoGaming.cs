@@ -126,6 +126,7 @@ public class StoryMakeVideoGaming : Story
                     else
                     {
                         Debug.LogError("StoryMakeVideoGaming No se han encontrado juegos, es necesario crear un juego nuevo");
+                        data.Delete();
                         return;
                     }
                 }
