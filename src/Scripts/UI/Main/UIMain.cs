@@ -116,6 +116,7 @@ public class UIMain : UIMainScreen
                     buttonContinue.interactable = false;
                     popup.showAlertMessage(LocaleManager.getLiteral("_corrupt_savegame"), true);
                     UILoading.instance.HideLoading();
+                    isLoadingSomething = false;
                 }
             }
             else
