@@ -359,6 +359,12 @@ public class UIViewerShop : MonoBehaviour
         if (radio != null)
         {
             songs = RadioDAO.getSongsFromRadio((int)radio.Id);
+            calculateSongDiscounts();
+            if (randomOrderList == null || randomOrderList.Count != songs.Count)
+            {
+                generateRandomOrderList();
+                playingSongIndex = 0;
+            }
             if (playing)
             {
                 prepareSongUI();
