@@ -91,6 +91,7 @@ public class UIStrikeResolvePopup : MonoBehaviour
 			button_network.interactable = false;
 			button_network.GetComponent<CanvasGroup>().alpha = 0.6f;
 		}
+		button_network.gameObject.SetActive(value: true);
 		text_network_fail.SetActive(value: false);
 		video_title.text = video.Title;
 		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music)
