@@ -29,6 +29,7 @@ public class Place : MonoBehaviour
         bool can_end = true;
         do
         {
+            can_end = true;
             if (Engine.Get() != null && Engine.Get().youtuber != null)
             {
                 VideoMaker video = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
