@@ -506,7 +506,7 @@ public class Collaborators
 		float num = contract.Salary;
 		DateTime dia = LocaleManager.getDateTime(Engine.Get().current_day);
 		DateTime dateTime = LocaleManager.getDateTime(contract.End_date);
-		int num2 = dateTime.Month - dia.Month;
+		int num2 = (dateTime.Year - dia.Year) * 12 + dateTime.Month - dia.Month;
 		if (num2 > 0)
 		{
 			switch (num2)
