@@ -135,6 +135,10 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
 				DiskFullExceptionAction();
 			}
 		}
+		catch (Exception e)
+		{
+			Debug.LogError("Saving " + filename + ": " + e.Message);
+		}
 		DiskOperationEnded();
 		if (callback != null)
 		{
