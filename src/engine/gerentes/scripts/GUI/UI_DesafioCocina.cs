@@ -296,6 +296,10 @@ public class UIDesafioCocina : UIGenericScreen
         {
             MaxRestaurantAllowed = 1;
         }
+        else
+        {
+            MaxRestaurantAllowed = restautantPlayers.Length - 1;
+        }
 
         if (CrearRestaurante || ReyesMagos || SanValentin)
         {
