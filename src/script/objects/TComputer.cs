@@ -713,10 +713,10 @@ public class TComputer : TGenericConsole
 		switch (coursecount)
 		{
 			case 1:
-				isfreerep = GetRemainingLifetime() >= life_to_repair + (computerPartItem.Life_time - life_to_repair) / 2;
+				isfreerep = GetRemainingLifetime() >= life_to_repair / 2f;
 				break;
 			case 2:
-				isfreerep = GetRemainingLifetime() >= life_to_repair;
+				isfreerep = GetRemainingLifetime() >= GetLifeTimeDead();
 				break;
 			case 3:
 				isfreerep = true;
