@@ -48,13 +48,13 @@ public static class Play
     }
 
     // A new game of the channel (Gaming, Music or Cooking) in the first house, past the new game's tutorial as the
-    // player goes through it, unless asked to stop at its start.
-    public static void NewGame(string channel = "Gaming", bool tutorial = false)
+    // player goes through it, unless asked to stop at its start; the youtuber is Marc unless given another name.
+    public static void NewGame(string channel = "Gaming", bool tutorial = false, string name = "Marc")
     {
         MainMenu();
         Do("click MainMenu/Main/New");
         Assert.True(Host.RunUntilScene("characterCreation", 3000));
-        Do("type CharacterCreation/YoutuberName Marc",
+        Do("type CharacterCreation/YoutuberName " + name,
            "type CharacterCreation/ChannelName Marc Plays",
            "click CharacterCreation/" + channel,
            "click CharacterCreation/Create");

@@ -261,5 +261,23 @@ public class SaveTests
         Assert.Contains("MainMenu/Main/Continue [Button, disabled]", Play.Ui());
         Assert.Equal(Host.MainMenu, Play.Do("click MainMenu/Popup/OK", "scene").Trim());
         Assert.Null(Play.Text("MainMenu/Popup/Message"));
+        // and New, after the popup, still opens the character creation
+        Play.Do("click MainMenu/Main/New");
+        Assert.True(Host.RunUntilScene("characterCreation", 3000));
+    }
+
+    // J03: a youtuber named "#Marc", saved in the pause menu, comes back through Continue with his name, in his house
+    [Fact]
+    public void AYoutuberNamedWithAHashComesBackThroughContinue()
+    {
+        Play.NewGame(name: "#Marc");
+        SaveFromThePauseMenu();
+        Play.Do("frames 30", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+
+        Play.Do("click MainMenu/Main/Continue", "frames 30");
+        Assert.Null(Play.Text("MainMenu/Popup/Message"));
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        Assert.Equal("#Marc", Engine.Get().youtuber.data.Name);
     }
 }
