@@ -84,6 +84,29 @@ public class ShopTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J40: a search made inside a store's page (Radiofy's list of stations) shows its results, and Back from them goes
+    // to the shop's main page.
+    [Fact]
+    public void BackAfterASearchFromAStoresPageGoesToTheShopsMainPage()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            int exceptions = PlayerLoop.exceptionCount;
+            OpenShop();
+            string radiofy = Shop + "UIRadiofy(Clone)/";
+            Play.Do("click " + Shop + "Main/Music/Open", "frames 30", "click " + radiofy + "Radios/UIRadioPrefab(Clone)/Empty/BackgroundEmpty", "frames 10");
+            Assert.NotNull(Host.Find(radiofy + "Subscribe/Window"));
+
+            Play.Do("type " + Shop + "Search zzz", "frames 5");
+            Assert.NotNull(Host.Find(Shop + "Results"));
+            Play.Do("click " + Shop + "Back", "frames 5");
+            Assert.Null(Host.Find(Shop + "Results"));
+            Assert.NotNull(Host.Find(Shop + "Main/Music/Open"));
+            Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+        }
+    }
+
     // J42: the main menu's in-app purchase box offers the music and cooking channels as not bought; buying goes to the
     // billing stand-in and fails, the channel stays locked, and a music save made while it was bought can't be
     // continued nor loaded.
@@ -182,6 +205,40 @@ public class ShopTests
             Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
             Assert.Equal(money - 500f, Engine.Get().Money);
             Assert.StartsWith("Copyright licence: <color=#00B7FF>Silver licence", Play.Text(radiofy + "Licence/Description"));
+        }
+    }
+
+    // J41: once every station on the air is subscribed, the next empty slot, opened at the next visit, shows an empty
+    // list of stations, and its Exit goes back to the slots.
+    [Fact]
+    public void RadiofysListOfStationsIsEmptyOnceEveryStationOnTheAirIsSubscribed()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            int exceptions = PlayerLoop.exceptionCount;
+            OpenShop();
+            Play.Do("click " + Shop + "Main/Music/Open", "frames 30");
+            string radiofy = Shop + "UIRadiofy(Clone)/";
+            string slots = radiofy + "Radios/UIRadioPrefab(Clone)";
+            string holder = radiofy + "Subscribe/Window/List/UIRadioSubscribeHolder(Clone)";
+            // the two stations on the air before day 20
+            Play.Do("click " + slots + "/Empty/BackgroundEmpty", "frames 10", "click " + holder + "/Subscribe", "frames 10",
+                    "click " + slots + "#2/Empty/BackgroundEmpty", "frames 10", "click " + holder + "/Subscribe", "frames 10");
+            Assert.Equal(2, RadioDAO.getSubscribedRadios().Count);
+            Assert.Empty(RadioDAO.getActiveNotSubscribedRadios(Engine.Get().current_day));
+
+            // the shop closed and opened again, its lists made anew
+            Play.Do("click " + Shop + "Close", "frames 30");
+            OpenShop();
+            Play.Do("click " + Shop + "Main/Music/Open", "frames 30", "click " + slots + "#3/Empty/BackgroundEmpty", "frames 10");
+            Assert.NotNull(Host.Find(radiofy + "Subscribe/Window"));
+            Assert.Null(Host.Find(holder));
+            Assert.Null(Host.Find(radiofy + "Radios"));
+            Play.Do("click " + radiofy + "Subscribe/Window/Exit", "frames 10");
+            Assert.Null(Host.Find(radiofy + "Subscribe/Window"));
+            Assert.Contains(slots + "#3/Empty/BackgroundEmpty [Button]", Play.Ui());
+            Assert.Equal(exceptions, PlayerLoop.exceptionCount);
         }
     }
 }
