@@ -125,4 +125,36 @@ public class BoardTests
         Assert.Equal(1, DAO.Database.Select<DAO.Story>(s => s.Id == second.Id)[0].Complete);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
+
+    // J47: a music channel in a network that gives events (Gamma Media), the story up to the second house's own concert
+    // (what opens the public concerts) and a company met: OK on the board accepts the network's public concert, whose
+    // event goes to the agenda
+    [Fact]
+    public void OKOnTheBoardAcceptsTheNetworksPublicConcertIntoTheAgenda()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            int exceptions = PlayerLoop.exceptionCount;
+            foreach (NarrativaMusic.EPaso paso in new[] { NarrativaMusic.EPaso.Casa1_Inicio, NarrativaMusic.EPaso.Casa1_Trabajar, NarrativaMusic.EPaso.Casa1_FinTutorial, NarrativaMusic.EPaso.Casa1_ConsigueSubs, NarrativaMusic.EPaso.Casa1_Encargo, NarrativaMusic.EPaso.Casa1_EncargoFin, NarrativaMusic.EPaso.Casa2_CrearConcierto })
+            {
+                Engine.Get().narrativa.CompletarPaso((int)paso);
+            }
+            CompanyDAO.UnlockCompany(1);
+            NetworkDAO.JoinNetwork(Engine.Get().youtuber.GetID(), ChannelDAO.getChannel().Id, 2);
+
+            DAO.Story offer = AwaitNetworkCommission();
+            Play.AnswerPopups();
+            Play.Do("key N", "frames 30");
+            Assert.Equal("Concert for your network", Play.Text(Board + "Active/Events/List/Box(Clone)/Title"));
+            Play.Do("click " + Board + "Active/Events/List/Box(Clone)", "frames 2", "click " + Board + "Active/OK", "frames 30");
+            Assert.Null(Host.Find(Board));
+            DAO.Event concert = EventDAO.GetEvent(DAO.Database.Select<DAO.Story>(s => s.Id == offer.Id)[0].Param3);
+            Assert.Equal(offer.Param2, concert.Param1);
+            DAO.Agendas agenda = new DAO.Agendas();
+            agenda.FillData(a => a.Extra_data == concert.Id.ToString() && a.Type == (long)YoutubersEnums.AgendaDAORowType.evento);
+            Assert.Single(agenda);
+            Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+        }
+    }
 }

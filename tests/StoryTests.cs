@@ -131,19 +131,31 @@ public class StoryTests : IDisposable
         return Game.instance.friends.Exists(f => f.youtuberID == friend && f.currentStateEnum != EPlayerStates.PS_EnterHouse) && !UILoading.instance.IsShowing();
     }
 
-    // Talked to, the friend of the story hands over the first commission with his OK: saved as started
-    static void TakeTheFirstCommission()
+    // Talked to, the friend of the story hands over the first commission (a video, or the music channel's: its step has
+    // the same number) with his OK: saved as started, the only one of its kind
+    static void TakeTheFirstCommission(string asks = "Marc, could you make a video for me? The order has the details.")
     {
         Play.Until(FriendWaits);
         long friend = Narrativa.GetYoutuberController().GetID();
         Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("Marc, could you make a video for me? The order has the details."));
+        Play.Until(() => Says(asks));
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.True(Paso(NarrativaGaming.EPaso.Casa1_Encargo));
-        Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming);
+        Story commission = Engine.Get().storyFactory.activeStories.Find(s => s is StoryMakeVideoGaming || s is StoryMakeVideoMusic);
         DAO.Storys rows = new DAO.Storys();
         rows.FillData(o => o.Id == commission.data.Id && o.Started == 1);
         Assert.True(rows[0].Finish_date > Engine.Get().current_day);
+        Assert.Single(DAO.Database.Select<DAO.Story>(o => o.Id_savegame == Engine.GetSavegame() && o.Type == commission.data.Type));
+    }
+
+    // The game saved before, continued after leaving without saving
+    static void ExitAndContinue()
+    {
+        const string Pause = "UIController/Screens/UIOptions(Clone)";
+        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
+        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
+        Play.Do("click MainMenu/Main/Continue");
+        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
     }
 
     // J51 (J46, J50): the first commission, made when the friend comes, goes on after a night out (the scenes load
@@ -172,12 +184,7 @@ public class StoryTests : IDisposable
         SaveTests.SaveFromThePauseMenu();
         TakeTheFirstCommission();
 
-        // the game as saved before, continued after leaving without saving
-        const string Pause = "UIController/Screens/UIOptions(Clone)";
-        Play.Do("frames 60", "key Escape", "frames 5", "click " + Pause + "/Main/Exit", "frames 5", "click " + Pause + "/ExitConfirm/Cancel");
-        Assert.True(Host.RunUntilScene(Host.MainMenu, 3000));
-        Play.Do("click MainMenu/Main/Continue");
-        Assert.True(Host.RunUntilScene("habitacio_marc_house0", 5000));
+        ExitAndContinue();
         TakeTheFirstCommission();
 
         // let lapse, it brings the friend back, whose news open the friends' commissions: a friend comes with his own
@@ -196,7 +203,8 @@ public class StoryTests : IDisposable
     }
 
     // J51: the music channel's story: the tutorial's cover of the first song brings its first subscribers, which open
-    // the earnings, and the friend comes with a music commission.
+    // the earnings, and the friend comes with a music commission; after Continue of the game saved as he waited, he
+    // hands over the one saved, not a second.
     [Fact]
     public void TheMusicStoryBringsAMusicCommission()
     {
@@ -212,13 +220,12 @@ public class StoryTests : IDisposable
         Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_ConsigueSubs));
         Play.Do("frames 40", "click UIController/Popups/PopupCPM/Close", "frames 5");
 
-        YoutuberController friend = Narrativa.GetYoutuberController();
-        Play.Until(() => Game.instance.friends.Exists(f => f.youtuberID == friend.GetID() && f.currentStateEnum != EPlayerStates.PS_EnterHouse));
-        Play.Do("click " + Game.instance.friends.Find(f => f.youtuberID == friend.GetID()).name, "click UIController/Extra/CircularMenu/Items/Item0");
-        Play.Until(() => Says("Marc, could you record a music video for me? The order has the details."));
-        Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
-        Assert.True(story.IsPasoCompleted((int)NarrativaMusic.EPaso.Casa1_Encargo));
+        Play.Until(FriendWaits);
+        SaveTests.SaveFromThePauseMenu();
+        TakeTheFirstCommission("Marc, could you record a music video for me? The order has the details.");
         Assert.Contains(Engine.Get().storyFactory.activeStories, s => s is StoryMakeVideoMusic);
+        ExitAndContinue();
+        TakeTheFirstCommission("Marc, could you record a music video for me? The order has the details.");
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 }
