@@ -82,6 +82,31 @@ public class ObjectiveTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J44: a youtuber who loves money: two videos end together, one of them earning $300; the tiers it passes ($50,
+    // $100, $250) are each claimed once, in turn, and the tracker goes on to the next one with the money kept
+    [Fact]
+    public void AVideosMoneyPastSeveralTiersHasEachClaimedOnce()
+    {
+        Play.Seed(13);
+        NewGameAs("Ricachon");
+        Engine.Get().narrativa.ShowCPMScreen();
+        int exceptions = PlayerLoop.exceptionCount;
+        VideoMaker rich = VideoTests.RecordAndEdit("Rich");
+        Play.Do("click " + VideoTests.Editor + "/Publish", "frames 2");
+        VideoTests.RunUntil(rich, VideoMaker.EState.Comments);
+        VideoMaker other = VideoTests.RecordAndEdit("Other");
+        Play.Do("click " + VideoTests.Editor + "/Publish", "frames 2");
+        VideoTests.RunUntil(rich, VideoMaker.EState.Ended);
+        // what the video earned, as a bigger channel's does
+        rich.data.Money = 300;
+        VideoTests.RunUntil(other, VideoMaker.EState.Finish);
+        Play.Do("frames 900");
+
+        Assert.Equal("$300 / $500", Play.Text(Box + "Content/Progress"));
+        Assert.Equal(new[] { "0:1", "1:1", "2:1", "3:0" }, Counts().ConvertAll(o => o.Tier + ":" + o.Complete));
+        Assert.Equal(exceptions, PlayerLoop.exceptionCount);
+    }
+
     // J44: the action of another personality's objective counts for nothing: a date of a youtuber who loves money
     [Fact]
     public void AnotherPersonalitysActionCountsForNothing()

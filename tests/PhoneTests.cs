@@ -165,6 +165,26 @@ public class PhoneTests
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
     }
 
+    // J39: in the music channel's first-house story (its first commission done, its concert not yet played), the agenda
+    // still pays a cinema or disco night
+    [Fact]
+    public void DuringTheFirstHouseStoryTheAgendaPaysACinemaOrDiscoNight()
+    {
+        using (Premium.Bought(Purchaser.kProductIDNonConsumableMusic))
+        {
+            Play.NewGame("Music");
+            Engine.Get().narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa1_EncargoFin);
+            Play.Do("frames 100", "click UIController/HUD/UIGame/Mobile/buttonMobile", "frames 3500", "click " + Phone + "Apps/Agenda", "frames 30");
+            // the second entry, the disco night
+            Play.Do("click " + Phone + "AgendaScreen/List/Content/UIMobileAgendaBoxList(Clone)#2", "frames 10");
+            DAO.Event evento = Engine.Get().events.GetEvent(int.Parse(Engine.Get().agendaDAO.GetNextTen(Engine.Get().current_day)[1].Extra_data));
+            Play.Do("click " + Phone + "AgendaScreen/Info/Details/Pay", "frames 10");
+            Assert.Equal(100f - evento.Cost, Engine.Get().Money);
+            Assert.Equal(1, DAOExcel.Event.getByid(evento.Id).Payed);
+            Assert.Equal("Attend", Play.Text(Phone + "AgendaScreen/Info/Status"));
+        }
+    }
+
     // J39: the agenda promotes the player's own concert (music channel) for its price.
     [Fact]
     public void TheAgendaPromotesTheConcertThePlayerOrganised()
