@@ -31,6 +31,8 @@ public static class Play
         Restart(typeof(StoryMakeVideoOutside), "nextStory", -1f);
         Restart(typeof(StoryMakeVideoCocina), "nextStory", 0f);
         Restart(typeof(StoryMakeVideoGaming), "nextStory", 0f);
+        Restart(typeof(StoryMakeVideoMusic), "nextStory", 0f);
+        Restart(typeof(StoryMakeVideoCocinaOutside), "nextStory", -1f);
         Restart(typeof(StoryEventCinemaParty), "dayNextStory", 0f);
         Restart(typeof(StoryEventConsolePresentation), "dayNextstory", 0f);
         Restart(typeof(StoryEventCinemaParty), "friend", null);
