@@ -315,7 +315,8 @@ public class ConcertTests : IDisposable
         Play.Until(() => Play.Text(Popup + "/Description") == "The event is over: time to go home.");
         Play.Do("frames 40", "click " + Popup + "/OK");
         Play.Until(() => Play.Do("scene") == "habitacio_marc_house0\n" && !Game.instance.loading);
-        Play.Until(() => Play.Text(Popup + "/Description") == "Marc, you opened Marshall's concert and gained experience.");
+        string organiser = YoutuberDAO.GetYoutuber(ConcertDAO.GetConcertData(act).Id_organizer).Name;
+        Play.Until(() => Play.Text(Popup + "/Description") == "Marc, you opened " + organiser + "'s concert and gained experience.");
         Play.Do("frames 40", "click " + Popup + "/OK", "frames 10");
         Assert.DoesNotContain(Engine.Get().storyFactory.activeStories, st => st is StoryEventConcert);
         Assert.Equal(exceptions, PlayerLoop.exceptionCount);
