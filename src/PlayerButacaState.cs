@@ -33,9 +33,9 @@ public class PlayerButacaState : BasePlayerState
 
     public override void OnExitState()
     {
-        this.tObject.isBeingUsed = false;
         if (this.ok)
         {
+            this.tObject.isBeingUsed = false;
             this.manager.transform.position = this.originalPos;
         }
     }
