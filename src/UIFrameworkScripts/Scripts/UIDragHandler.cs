@@ -41,8 +41,8 @@ public class UIDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 			{
 				itemCanvas.sortingOrder = 200;
 			}
+			OnEndD(eventData);
 		}
-		OnEndD(eventData);
 	}
 	//---------------------------------------------------------------------
 	protected virtual void OnBeginD(PointerEventData eventData)
