@@ -40,8 +40,8 @@ public class UIGenericPopupInfo : UIGenericPopup {
             imagePerson.texture = rt;
             renderTextureId = id;
         });
-        textTitle.text = "info_title_" + _data.title;
-        textDes.text = "info_desc_" + _data.title;
+        textTitle.text = LocaleManager.getLiteral("info_title_" + _data.title);
+        textDes.text = LocaleManager.getLiteral("info_desc_" + _data.title);
         In(null, null);
     }
     public override void In(delegate_InFinished callback, delegate_Result _callbackResult)
