@@ -1587,7 +1587,7 @@ public class SocialNetworkDAO
 
     public void UnFollowFB(int youtuberID)
     {
-        DAO.DAOExcel.Social_network.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Youtuber_id == youtuberID);
+        DAO.DAOExcel.Social_network_friend.DeleteData(o => o.Id_savegame == Engine.GetSavegame() && o.Youtuber_id == youtuberID);
         friendList.RemoveAll(sf => sf.youtuber.GetID() == youtuberID);
     }
 

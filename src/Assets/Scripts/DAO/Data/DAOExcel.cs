@@ -38,6 +38,7 @@ namespace DAO
         public static Table<DAO.Radio_station_song> Radio_station_song = new Table<DAO.Radio_station_song>();
         public static Table<DAO.Radio_station_subscribed> Radio_station_subscribed = new Table<DAO.Radio_station_subscribed>();
         public static Table<DAO.Social_network> Social_network = new Table<DAO.Social_network>();
+        public static Table<DAO.Social_network_friend> Social_network_friend = new Table<DAO.Social_network_friend>();
         public static Socialmedia_publication_data_table Socialmedia_publication_data = new Socialmedia_publication_data_table();
         public static Socialmedia_publish_data_table Socialmedia_publish_data = new Socialmedia_publish_data_table();
         public static Table<DAO.Story_data> Story_data = new Table<DAO.Story_data>();
